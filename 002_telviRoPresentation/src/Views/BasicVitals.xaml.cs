@@ -1,0 +1,81 @@
+#region Using directives
+
+using telviRo.Presentation.UserControls;
+using telviRo.Presentation.Windows;
+using telviRo.ViewModels;
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using log4net;
+using telviRo.Library;
+using telviRo.Library.Entities;
+using telviRo.Library.Helpers;
+using telviRo.Library.Managers;
+using telviRo.Library.Utility;
+#endregion
+
+namespace telviRo.Presentation.Views
+{
+    /// <summary>
+    /// This class is used to construct the UI representation portion of Basic Vital view
+    /// </summary>
+    public partial class BasicVitals : UserControl
+    {
+        /// <summary>
+        /// Class handlers cannot be removed and fire for every TextBox in the application, so this
+        /// static flag allows one registration per process.
+        /// </summary>
+        private static bool isGotFocusRegistered = false;
+        #region Constructors
+
+        /// <summary>
+        /// Constructor for BasicVital Control
+        /// </summary>
+        public BasicVitals()
+        {
+            this.InitializeComponent();
+            if (!isGotFocusRegistered)
+            {
+                EventManager.RegisterClassHandler(typeof(TextBox), UIElement.GotFocusEvent, new RoutedEventHandler(TextBox_GotFocus));
+                isGotFocusRegistered = true;
+            }
+        }
+
+        private void TextBoxTextChanged(object sender, TextChangedEventArgs e)
+        {
+            var txtbox = sender as TextBox;
+            // Text that mixes P with other characters, and has no minus sign, is cut to its tail
+            // from index MaxLength - 1 and upper-cased.
+            if (!txtbox.Text.IsNumeric() && (txtbox.Text.ToUpper() != "P") && (txtbox.Text != "-") && (!txtbox.Text.Contains('-')) && txtbox.Text.ToUpper().Contains("P"))
+                txtbox.Text = txtbox.Text.Substring(txtbox.MaxLength - 1).ToUpper();
+            // A palpated reading is always stored as upper-case P.
+            if (txtbox.Text.ToUpper().Contains("P"))
+                txtbox.Text = txtbox.Text.ToUpper();
+        }
+        #endregion
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            txtHeartRate.Focus();
+        }
+        private void TextBox_GotFocus(object sender, RoutedEventArgs e)
+        {
+            // numericalPad is null once the view has unloaded.
+            if (numericalPad != null)
+            {
+                // The P key is offered only in textBoxP or in a box holding exactly P.
+                if (sender == textBoxP || (sender as TextBox).Text == "P")
+                    numericalPad.EnablePCharacter = true;
+                else
+                    numericalPad.EnablePCharacter = false;
+            }
+
+        }
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (numericalPad != null)
+                numericalPad = null;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using log4net;
+using telviRo.Library.Miscellaneous;
+using telviRo.Library.Classes;
+
+using System.Printing;
+
+namespace telviRo.Presentation.Views
+{
+    /// <summary>
+    /// Interaction logic for ProcedureLabViewControl.xaml
+    /// </summary>
+    public partial class ProcedureLabControl : UserControl
+    {
+        /// <summary>
+        /// The XAML x:Class names ProcedureLabControl, so renaming this class needs the same change
+        /// there.
+        /// </summary>
+        public ProcedureLabControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

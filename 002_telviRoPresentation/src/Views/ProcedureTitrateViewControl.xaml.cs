@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using log4net;
+using telviRo.Library.Miscellaneous;
+using telviRo.Library.Classes;
+
+using System.Printing;
+
+namespace telviRo.Presentation.Views
+{
+    /// <summary>
+    /// Interaction logic for ProcedureTitrateViewControl.xaml
+    /// </summary>
+    public partial class ProcedureTitrateViewControl : UserControl
+    {
+        /// <summary>
+        /// InitializeComponent creates the declared elements; their named fields are null before it
+        /// returns.
+        /// </summary>
+        public ProcedureTitrateViewControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

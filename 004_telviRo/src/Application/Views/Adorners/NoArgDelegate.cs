@@ -1,0 +1,7 @@
+namespace telviRo.Application.Views.Adorners
+{
+   /// <summary>
+   /// Delegate declaration without arguments.
+   /// </summary>
+   internal delegate void NoArgDelegate();
+}
