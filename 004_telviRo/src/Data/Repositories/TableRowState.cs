@@ -5,6 +5,10 @@ namespace telviRo.Data.Repositories
     /// </summary>
     public enum TableRowState
     {
-        New,Original,Updated
+        New,Original,Updated,
+        /// <summary>
+        /// The name callers compare with for a row that matches its stored copy; the same state as Original.
+        /// </summary>
+        Unchanged = Original
     }
 }
