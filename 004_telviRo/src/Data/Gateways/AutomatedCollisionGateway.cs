@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using telviRo.Data.Gateways.Interfaces;
-using telviRo.Data.Resources;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;

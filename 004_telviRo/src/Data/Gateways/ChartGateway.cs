@@ -5,7 +5,6 @@ using System.Configuration;
 using System.Data;
 using System.Linq;
 using telviRo.Data.Gateways.Interfaces;
-using telviRo.Data.Resources;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;

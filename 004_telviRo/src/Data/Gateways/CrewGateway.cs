@@ -1,12 +1,10 @@
 using System;
 using System.Data;
 using System.Linq;
-using telviRo.Contract.Framework.Data;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;
-using telviRo.Utilities.Data;
 
 namespace telviRo.Data.Gateways
 {

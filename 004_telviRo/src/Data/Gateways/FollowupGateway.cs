@@ -6,7 +6,6 @@ using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE; 
 using System.Linq;
 using telviRo.Application;
-using telviRo.BusinessFactories;
 using telviRo.Data.Gateways.Interfaces;
 
 namespace telviRo.Data.Gateways
