@@ -1,6 +1,5 @@
 namespace telviRo.Application.Views.Interfaces
 {
-   using System.Windows;
    using telviRo.Framework;
 
    /// <summary>

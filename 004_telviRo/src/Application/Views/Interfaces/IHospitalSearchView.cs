@@ -1,0 +1,11 @@
+namespace telviRo.Application.Views.Interfaces
+{
+   using telviRo.Framework;
+
+   /// <summary>
+   /// Hospital (and EMS agency) search window.
+   /// </summary>
+   public interface IHospitalSearchView : IView
+   {
+   }
+}

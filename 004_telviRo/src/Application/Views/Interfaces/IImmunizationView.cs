@@ -1,0 +1,11 @@
+namespace telviRo.Application.Views.Interfaces
+{
+   using telviRo.Framework;
+
+   /// <summary>
+   /// Patient immunization window.
+   /// </summary>
+   public interface IImmunizationView : IView
+   {
+   }
+}

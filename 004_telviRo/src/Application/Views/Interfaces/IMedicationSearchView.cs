@@ -1,0 +1,11 @@
+namespace telviRo.Application.Views.Interfaces
+{
+   using telviRo.Framework;
+
+   /// <summary>
+   /// Medication search window.
+   /// </summary>
+   public interface IMedicationSearchView : IView
+   {
+   }
+}

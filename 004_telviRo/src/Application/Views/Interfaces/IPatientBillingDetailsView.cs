@@ -1,0 +1,11 @@
+namespace telviRo.Application.Views.Interfaces
+{
+   using telviRo.Framework;
+
+   /// <summary>
+   /// Patient billing details window.
+   /// </summary>
+   public interface IPatientBillingDetailsView : IView
+   {
+   }
+}

@@ -1,0 +1,11 @@
+namespace telviRo.Application.Views.Interfaces
+{
+   using telviRo.Framework;
+
+   /// <summary>
+   /// Patient chart labs window.
+   /// </summary>
+   public interface IPatientChartLabView : IView
+   {
+   }
+}

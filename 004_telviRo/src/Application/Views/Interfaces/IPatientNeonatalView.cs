@@ -1,0 +1,11 @@
+namespace telviRo.Application.Views.Interfaces
+{
+   using telviRo.Framework;
+
+   /// <summary>
+   /// Neonatal details window.
+   /// </summary>
+   public interface IPatientNeonatalView : IView
+   {
+   }
+}

@@ -1,0 +1,11 @@
+namespace telviRo.Application.Views.Interfaces
+{
+   using telviRo.Framework;
+
+   /// <summary>
+   /// Search window.
+   /// </summary>
+   public interface ISearchView : IView
+   {
+   }
+}
