@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using telviRo.Application.ViewModels;
-using telviRo.Presentation.Helpers;
 using System.Windows;
 using Microsoft.Win32;
 using telviRo.Application;
-using telviRo.Application.ViewModels.EventArguments;
 using System.Windows.Controls.Primitives;
 
 namespace telviRo.Presentation.UserControls

@@ -1,17 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using telviRo.ViewModel;
-using telviRo.Core.Common;
 using System.Windows.Controls.Primitives;
-using telviRo.XmlSerializer;
-using telviRo.Core;
-using telviRo.Document;
 using System.Windows.Threading;
-using telviRo.Library.BusinessLayer;
 
-using telviRo.Presentation.Common;
-using telviRo.Library.Common;
 
 namespace telviRo.Presentation.UserControls
 {

@@ -1,20 +1,11 @@
 #region Using directives
-using telviRo.Library;
-using telviRo.Library.Helpers;
-using telviRo.Library.Managers;
-using telviRo.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 using log4net;
 using telviRo.Presentation.UserControls;
 
-using telviRo.Library.Entities;
-using telviRo.Library.DataStore;
 
 using System.Windows.Controls.Primitives;
-using telviRo.Library.Helpers.CustomPopupHelper;
-using telviRo.Presentation.Controls;
-using telviRo.ViewModels.Narratives;
 
 #endregion
 namespace telviRo.Presentation.Views

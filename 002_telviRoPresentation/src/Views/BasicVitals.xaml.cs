@@ -1,18 +1,11 @@
 #region Using directives
 
 using telviRo.Presentation.UserControls;
-using telviRo.Presentation.Windows;
-using telviRo.ViewModels;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using log4net;
-using telviRo.Library;
-using telviRo.Library.Entities;
-using telviRo.Library.Helpers;
-using telviRo.Library.Managers;
-using telviRo.Library.Utility;
 #endregion
 
 namespace telviRo.Presentation.Views

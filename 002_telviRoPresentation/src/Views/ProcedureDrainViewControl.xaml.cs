@@ -2,22 +2,10 @@
 
 using log4net;
 using System.Windows;
-using telviRo.ViewModels;
 using telviRo.Presentation.UserControls;
-using telviRo.Library.Entities;
-using telviRo.Library.DataStore;
-using telviRo.Common;
-using telviRo.Library.Helpers;
-using telviRo.Library;
-using Funq;
-using telviRo.ViewModels.Narratives;
 using System.Windows.Controls;
-using telviRo.Presentation.Controls;
-using telviRo.Presentation.Views.UserControls;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
-using telviRo.Library.Helpers.CustomPopupHelper;
-using telviRo.Presentation.Popups;
 
 #endregion
 

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Printing;
-using telviRo.Library.Miscellaneous;
-using telviRo.Library.Classes;
 
 using log4net;
 

@@ -2,11 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using log4net;
-using telviRo.Library.Miscellaneous;
-using telviRo.Library.Classes;
-using telviRo.Library.ViewModels;
-using telviRo.Library.Properties;
-using telviRo.Convertors;
 
 using System.Printing;
 using telviRo.Presentation.UserControls;

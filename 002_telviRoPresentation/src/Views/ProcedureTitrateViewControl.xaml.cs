@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using log4net;
-using telviRo.Library.Miscellaneous;
-using telviRo.Library.Classes;
 
 using System.Printing;
 

@@ -3,12 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using log4net;
-using telviRo.Library.Miscellaneous;
-using telviRo.Library.Classes;
-using telviRo.Library.ViewModels;
 
 using System.Printing;
-using telviRo.Library.Properties;
 
 namespace telviRo.Presentation.Views
 {

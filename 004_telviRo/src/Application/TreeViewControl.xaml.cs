@@ -6,12 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using telviRo.Application;
-using telviRo.Application.Helpers.FenveVoK;
 using telviRo.Domain;
 using System.Xml;
 using telviRo.Application.ViewModels;
-using telviRo.Interface;
-using telviRo.Application.Helpers;
 
 namespace telviRo.Application
 {
