@@ -1,5 +1,6 @@
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
+using telviRo.Application.Views;
 using telviRo.Application.Views.Adorners;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Framework;
@@ -28,6 +29,7 @@ namespace telviRo.Application.Services
             // replaces an earlier one, so the ones below win where a view model is registered in
             // both places.
             RegisterViewModels(container);
+            RegisterViews(container);
             // The view models below get their view through the constructor, so each one is tied to
             // the view it resolves here.
             container.Register(c => new NotepadViewModel(c.Resolve<INotepadView>()));
@@ -118,6 +120,68 @@ namespace telviRo.Application.Services
             container.Register(c => new QuickActionHistoryViewModel(c.Resolve<IQuickActionHistory>()));
             container.Register(c => new ERMobileChatViewModel(c.Resolve<IERMobileChatView>()));
             container.Register(c => new PainScaleViewModel(c.Resolve<IPainScaleView>()));
+        }
+
+        /// <summary>
+        /// The windows of the view models. Each resolve makes a new window, so every view model
+        /// gets its own.
+        /// </summary>
+        private static void RegisterViews(Container container)
+        {
+            container.Register<IAcnDeltaForceView>(c => new AcnDeltaForceView());
+            container.Register<IAcnPhoneCallbackView>(c => new AcnPhoneCallbackView());
+            container.Register<IAcnSeatLocationView>(c => new AcnSeatLocationView());
+            container.Register<IAlternateLoginView>(c => new AlternateLoginView());
+            container.Register<IBloodProductPtaAdminView>(c => new BloodProductPtaAdminView());
+            container.Register<IBodyPartSelectionView>(c => new BodyPartSelectionView());
+            container.Register<IChartUploadStatusView>(c => new ChartUploadStatusView());
+            container.Register<IChartView>(c => new ChartView());
+            container.Register<IDataValidationSummaryView>(c => new DataValidationSummaryView());
+            container.Register<IDocumentViewerView>(c => new DocumentViewerView());
+            container.Register<IERMobileChatView>(c => new ERMobileChatView());
+            container.Register<IEkgCasesView>(c => new EkgCasesView());
+            container.Register<IEkgEventsView>(c => new EkgEventsView());
+            container.Register<IEkgImportAttachmentView>(c => new EkgImportAttachmentView());
+            container.Register<IEkgReportsView>(c => new EkgReportsView());
+            container.Register<IEmailInformationView>(c => new EmailInformationView());
+            container.Register<IExternalReportView>(c => new ExternalReportView());
+            container.Register<IFollowupCommentView>(c => new FollowupCommentView());
+            container.Register<IHomeView>(c => new HomeView());
+            container.Register<IHospitalSearchView>(c => new HospitalSearchView());
+            container.Register<IIabpMaintenanceView>(c => new IabpMaintenanceView());
+            container.Register<IImmunizationView>(c => new ImmunizationView());
+            container.Register<ILoginView>(c => new LoginView());
+            container.Register<IMedicationSearchView>(c => new MedicationSearchView());
+            container.Register<IMessageBoxServiceView>(c => new MessageBoxServiceView());
+            container.Register<INPPHistoryView>(c => new NPPHistoryView());
+            container.Register<INotepadView>(c => new NotepadView());
+            container.Register<IOtherComplaintView>(c => new OtherComplaintView());
+            container.Register<IOtherEmsView>(c => new OtherEmsView());
+            container.Register<IPMHXMedsAllergySearchView>(c => new PMHXMedsAllergySearchView());
+            container.Register<IPainQualityView>(c => new PainQualityView());
+            container.Register<IPainScaleView>(c => new PainScaleView());
+            container.Register<IPatientBillingDetailsView>(c => new PatientBillingDetailsView());
+            container.Register<IPatientChartIVView>(c => new PatientChartIVView());
+            container.Register<IPatientChartLabView>(c => new PatientChartLabView());
+            container.Register<IPatientChartMedsView>(c => new PatientChartMedsView());
+            container.Register<IPatientDetailsView>(c => new PatientDetailsView());
+            container.Register<IPatientNeonatalAPGARView>(c => new PatientNeonatalAPGARView());
+            container.Register<IPatientNeonatalView>(c => new PatientNeonatalView());
+            container.Register<IPatientRelationshipView>(c => new PatientRelationshipView());
+            container.Register<IPediatricTraumaScoreView>(c => new PediatricTraumaScoreView());
+            container.Register<IPhoneInformationView>(c => new PhoneInformationView());
+            container.Register<IPhysicianView>(c => new PhysicianView());
+            container.Register<IPrintPreviewView>(c => new PrintPreviewView());
+            container.Register<IQuickActionHistory>(c => new QuickActionHistoryView());
+            container.Register<IQuickActionView>(c => new QuickActionView());
+            container.Register<ISearchView>(c => new SearchView());
+            container.Register<ISecondarySurveyView>(c => new SecondarySurveyView());
+            container.Register<ISedationView>(c => new SedationView());
+            container.Register<IServiceSettingView>(c => new ServiceSettingView());
+            container.Register<ISplashView>(c => new SplashView());
+            container.Register<ITimesView>(c => new TimesView());
+            container.Register<IToolboxView>(c => new ToolboxView());
+            container.Register<IVitalsView>(c => new VitalsView());
         }
 
         #endregion

@@ -1,0 +1,27 @@
+using System.Windows;
+
+using telviRo.Application.Views.Interfaces;
+
+namespace telviRo.Application.Views
+{
+    /// <summary>
+    /// ER mobile chat window, where the crew and the receiving hospital exchange messages. Implements <see cref="IERMobileChatView"/>; its view model makes itself the DataContext.
+    /// </summary>
+    public partial class ERMobileChatView : Window, IERMobileChatView
+    {
+        public ERMobileChatView()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Set by the view model when the window is opened as a dialog of another window.
+        /// </summary>
+        public bool IsWithinSameProcess { get; set; }
+
+        /// <summary>
+        /// Cleared by the chart when it maximises the window for a new chart.
+        /// </summary>
+        public bool IsWindowSizeChanged { get; set; }
+    }
+}

@@ -1,0 +1,65 @@
+using System.ComponentModel;
+using System.Windows;
+
+using telviRo.Application.ViewModels;
+using telviRo.Application.Views.Interfaces;
+
+namespace telviRo.Application.Views
+{
+    /// <summary>
+    /// Login window. A PasswordBox cannot be bound, so its text is handed to the view model here,
+    /// and a password the view model clears is cleared in the box. Implements
+    /// <see cref="ILoginView"/>; its view model makes itself the DataContext.
+    /// </summary>
+    public partial class LoginView : Window, ILoginView
+    {
+        public LoginView()
+        {
+            this.InitializeComponent();
+            this.DataContextChanged += this.OnDataContextChanged;
+        }
+
+        /// <summary>
+        /// Set by the view model when the window is opened as a dialog of another window.
+        /// </summary>
+        public bool IsWithinSameProcess { get; set; }
+
+        /// <summary>
+        /// Cleared by the chart when it maximises the window for a new chart.
+        /// </summary>
+        public bool IsWindowSizeChanged { get; set; }
+
+        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var oldModel = e.OldValue as INotifyPropertyChanged;
+            if (oldModel != null)
+            {
+                oldModel.PropertyChanged -= this.OnModelPropertyChanged;
+            }
+
+            var newModel = e.NewValue as INotifyPropertyChanged;
+            if (newModel != null)
+            {
+                newModel.PropertyChanged += this.OnModelPropertyChanged;
+            }
+        }
+
+        private void OnModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var model = sender as LoginViewModel;
+            if (e.PropertyName == "Password" && model != null && model.Password != this.passwordBox.Password)
+            {
+                this.passwordBox.Password = model.Password ?? string.Empty;
+            }
+        }
+
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            var model = this.DataContext as LoginViewModel;
+            if (model != null && model.Password != this.passwordBox.Password)
+            {
+                model.Password = this.passwordBox.Password;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+
+using telviRo.Application.Views.Interfaces;
+
+namespace telviRo.Application.Views
+{
+    /// <summary>
+    /// Secondary survey body diagram window. Implements <see cref="ISecondarySurveyView"/>; its view model makes itself the DataContext.
+    /// </summary>
+    public partial class SecondarySurveyView : Window, ISecondarySurveyView
+    {
+        public SecondarySurveyView()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Set by the view model when the window is opened as a dialog of another window.
+        /// </summary>
+        public bool IsWithinSameProcess { get; set; }
+
+        /// <summary>
+        /// Cleared by the chart when it maximises the window for a new chart.
+        /// </summary>
+        public bool IsWindowSizeChanged { get; set; }
+    }
+}
