@@ -181,6 +181,17 @@ namespace telviRo.Presentation.UserControls
         }
 
         /// <summary>
+        /// Builds one rectangular sub region, named like a main region and marked as a sub part.
+        /// </summary>
+        private static Adorner CreateSubBodyPart(Image humanBody, HumanBodyPart bodyPart, List<HumanBodyView> belongsTo, Point startLocation, Size size)
+        {
+            RectangleAdorner rectAdorner = new RectangleAdorner(humanBody, bodyPart, belongsTo, startLocation, size);
+            rectAdorner.BodyPartName = BodyPartNames[bodyPart.ToString()];
+            rectAdorner.IsSubBodyPart = true;
+            return rectAdorner;
+        }
+
+        /// <summary>
         /// Returns a new list on every call. It is empty, never null, when the body type matches
         /// none of the cases.
         /// </summary>

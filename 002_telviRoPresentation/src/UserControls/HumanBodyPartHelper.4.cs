@@ -347,5 +347,112 @@ namespace telviRo.Presentation.UserControls
         }
         #endregion
 
+
+        #region Create Sub Parts AdultFemale
+        /// <summary>
+        /// Builds the same regions in the same order as the other methods, fitted to the female
+        /// picture: the anterior cells lie over the female hip region (163.2, 214, 90 by 70), the
+        /// ears share the female ear band (184.2, 80.5, 45 by 15), and the posterior columns and
+        /// rows lie over the female back thorax (162.2, 120.11, 96 by 195).
+        /// </summary>
+        private static void CreateSubBodyPartsForFemale(Image humanBody, List<Adorner> subBodyPartAdorners)
+        {
+            // The anterior cells are 45 by 35, with columns at 163 and 208 and rows at 214 and
+            // 249.
+            Adorner subBodyPart;
+
+            //larynx
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.Larynx, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(208, 214), new Size(45, 35));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //trachea
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.Trachea, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(208, 249), new Size(45, 35));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //left clavicle
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.LeftClavicle, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(163, 214), new Size(45, 35));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //right clavicle
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.RightClavicle, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(163, 249), new Size(45, 35));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //neck
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.Neck, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(185, 249), new Size(45, 35));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //chest
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.Chest, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(163.2, 214), new Size(90, 70));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //abdomen
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.Abdomen, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(202.5, 120), new Size(15, 39));
+            // The posterior columns are 162 to 202.5, a 15-wide stripe to 217.5, and 217.5 to 258.
+            // Rows start at 120, 159, 237 and 276, and the second row is 78 tall, twice the
+            // others' 39, so the four rows fill the 195 of the back thorax.
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //hips
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.Hips, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(202.5, 159), new Size(15, 78));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //left hand
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.LeftHand, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(202.5, 237), new Size(15, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //right hand
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.RightHand, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(202.5, 276), new Size(15, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //left ear
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.LeftEar, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(184.2, 80.5), new Size(22.5, 15));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //right ear
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.RightEar, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(206.7, 80.5), new Size(22.5, 15));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //both ears
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.BothEars, new List<HumanBodyView> { HumanBodyView.Anterior }, new Point(184.2, 80.5), new Size(45, 15));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //left upper arm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.LeftUpperArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(162, 120), new Size(40.5, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //left forearm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.LeftForeArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(162, 159), new Size(40.5, 78));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //right upper arm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.RightUpperArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(162, 237), new Size(40.5, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //right forearm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.RightForeArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(162, 276), new Size(40.5, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //left body upper arm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.LeftBodyUpperArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(217.5, 120), new Size(40.5, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //left body forearm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.LeftBodyForeArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(217.5, 159), new Size(40.5, 78));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //right body upper arm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.RightBodyUpperArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(217.5, 237), new Size(40.5, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //right body forearm
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.RightBodyForeArm, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(217.5, 276), new Size(40.5, 39));
+            subBodyPartAdorners.Add(subBodyPart);
+
+            //back
+            subBodyPart = CreateSubBodyPart(humanBody, HumanBodyPart.Back, new List<HumanBodyView> { HumanBodyView.Posterior }, new Point(160, 152), new Size(96, 126));
+            // The back is the female back chest region, 160 to 256 across and 152 to 278 down.
+            subBodyPartAdorners.Add(subBodyPart);
+        }
+        #endregion
     }
 }

@@ -1,5 +1,7 @@
 using telviRo.Application.ViewModels;
+using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -14,6 +16,27 @@ namespace telviRo.Presentation.UserControls
         private static Dictionary<string, string> bodyPartNames;
         private static Dictionary<string, string> bodyImagePath;
 
+        /// <summary>
+        /// Names every body part for display, from its enum name ("LeftUpperArm" reads "Left Upper
+        /// Arm", "Boy_R_13" reads "Boy R 13"), and points each body diagram at its picture (the
+        /// adult male diagram is found under Male and under Man).
+        /// </summary>
+        static HumanBodyPartHelper()
+        {
+            bodyPartNames = new Dictionary<string, string>();
+            foreach (string name in Enum.GetNames(typeof(HumanBodyPart)))
+            {
+                bodyPartNames[name] = Regex.Replace(name.Replace('_', ' '), @"(?<=[a-z])(?=[A-Z0-9])|(?<=[0-9])(?=[A-Z])", " ");
+            }
+
+            bodyImagePath = new Dictionary<string, string>();
+            foreach (string type in new[] { "Male", "Female", "Boy", "Infant" })
+            {
+                bodyImagePath[type] = "/telviRo;component/Images/HumanBody/" + type + ".png";
+            }
+
+            bodyImagePath["Man"] = bodyImagePath["Male"];
+        }
 
         /// <summary>
         /// Returns the shared static dictionary itself, not a copy, so any change a caller makes is
