@@ -1,8 +1,4 @@
-using telviRo.Domain;
-using telviRo.Data.Gateways.Interfaces;
-using telviRo.Application.Services.DTOs;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Data.Repositories;
 
 namespace telviRo.Application.Services
 {

@@ -1,8 +1,6 @@
 using System;
 using telviRo.Domain;
-using telviRo.Data.Repositories;
 using MDTComm;
-using telviRo.Data.Gateways.Interfaces;
 
 namespace telviRo.Application.Services.Interfaces
 {

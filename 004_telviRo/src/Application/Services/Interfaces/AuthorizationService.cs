@@ -1,5 +1,4 @@
 using telviRo.Domain;
-using telviRo.Framework.Cache;
 using telviRo.Data.Gateways.Interfaces;
 
 namespace telviRo.Application.Services.Interfaces
