@@ -4,14 +4,11 @@ namespace telviRo.Application.Services
     using System.Collections.Generic;
     using System.Linq;
     using telviRo.Application.Services.Interfaces;
-    using telviRo.CustomExceptions;
     using telviRo.Data.Gateways.Interfaces;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
-    using telviRo.Services;
     using System.Collections.ObjectModel;
     using System.Data;
-    using EnumStringDeclarations = telviRo.Domain.EnumStringDeclarations;
 
     /// <summary>
     /// To Save and Get Data Related to ACN Used

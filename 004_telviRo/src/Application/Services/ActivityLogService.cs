@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.ObjectExtensions;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;

@@ -6,15 +6,12 @@ namespace telviRo.Application.Services
     using System.Data;
 
     using telviRo.Application.Services.Interfaces;
-    using telviRo.CustomExceptions;
     using telviRo.Data.Gateways.Interfaces;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using System.Linq;
 
-    using telviRo.Common;
 
-    using telviRo.Services;
 
     /// <summary>
     /// Represents the service class for BillingInformation

@@ -4,7 +4,6 @@ namespace telviRo.Application.Services
     using System.Globalization;
     using System.Linq;
     using telviRo.Application.Services.Interfaces;
-    using telviRo.CustomExceptions;
     using telviRo.Data.Gateways.Interfaces;
     using telviRo.Domain;
     using telviRo.Data.Repositories;

@@ -7,7 +7,6 @@ using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Gateways.Interfaces;
 using System.Collections.ObjectModel;
 using telviRo.Data.Repositories;
-using telviRo.Data.Sql;
 
 namespace telviRo.Application.Services
 {

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using telviRo.Domain;
 using telviRo.Data.Gateways.Interfaces;
-using telviRo.Application.Services.DTOs;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using telviRo.Application.Services.DTOs;
 using telviRo.Application.Services.Interfaces;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
-using telviRo.Application.Services.DTOs;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
-using System.Windows;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Domain.Extensions;
-using telviRo.Library;
 
 namespace telviRo.Application.Services
 {

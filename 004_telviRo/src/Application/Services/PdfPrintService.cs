@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using System.Printing;
 using WebSupergoo.ABCpdf10;
 using telviRo.Domain;

@@ -6,7 +6,6 @@ using telviRo.Data.Repositories;
 using System;
 using System.Data;
 using System.Linq;
-using telviRo.Repositories;
 using System.Collections.Generic;
 
 namespace telviRo.Application.Services

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using telviRo.Domain;
 using telviRo.Data.Gateways.Interfaces;
-using telviRo.Application.Services.DTOs;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using System.Data;
-using System.Windows;
 
 namespace telviRo.Application.Services
 {

@@ -1,6 +1,5 @@
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Gateways.Interfaces;
-using telviRo.Data.Properties;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 namespace telviRo.Application.Services.Interfaces
 {
    using System.Data;
-   using System.Windows;
    using telviRo.Domain;
 
    /// <summary>
