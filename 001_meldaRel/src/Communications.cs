@@ -602,7 +602,7 @@ namespace meldaRel
             int res = 0;
             try
             {
-                HttpWebRequest req = (HttpWebRequest)WebRequest.Create("http://www.evteza.com/pub/cfprobe.cfm");
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["CFProbeURL"]);
                 req.Timeout = 12000;
                 HttpWebResponse respo = (HttpWebResponse)req.GetResponse();
                 if (respo.StatusCode == HttpStatusCode.OK)

@@ -96,8 +96,8 @@ namespace telviRo.Application.Controllers
         }
         private Dictionary<URLEnum, string> URLPath = new Dictionary<URLEnum, string>
             {
-                { URLEnum.STANDARD, "https://www.charting-portal.example/pub/ssoLogin.cfm?api=" },
-                { URLEnum.GOLD, "https://gold.charting-portal.example/pub/ssoLogin.cfm?api="}
+                { URLEnum.STANDARD, ConfigurationManager.AppSettings.Get("ChartingPortalSSOURL") },
+                { URLEnum.GOLD, ConfigurationManager.AppSettings.Get("ChartingPortalGoldSSOURL") }
             };
         URLEnum webPath;
 
@@ -1430,7 +1430,7 @@ namespace telviRo.Application.Controllers
         public static HttpWebRequest CreateWebRequest()
         {
             //Get username token API
-            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create("https://ws.charting-portal.example/API/1.0/Security.asmx");
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings.Get("ChartingPortalSecurityURL"));
             webRequest.Headers.Add("SOAP:Action");
             webRequest.ContentType = "text/xml; charset=\"utf-8\"";
             webRequest.Accept = "text/xml";
