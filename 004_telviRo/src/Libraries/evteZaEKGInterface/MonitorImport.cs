@@ -109,9 +109,9 @@ namespace evteZaEKGInterface
         private readonly List<EKGCase> cases = new List<EKGCase>();
 
         /// <summary>
-        /// The case folders already read (or being read), so each is read once.
+        /// 1 while the import folder is being looked at.
         /// </summary>
-        private readonly HashSet<string> seenFolders = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private int looking;
 
         private readonly object sync = new object();
 
@@ -239,15 +239,12 @@ namespace evteZaEKGInterface
         {
             if (ekgCase == null)
                 return;
+            // The case file goes first, so that a look in between does not read the case again.
+            File.Delete(Path.Combine(ekgCase.Folder, CaseFileName));
+            Directory.Delete(ekgCase.Folder, true);
             lock (this.cases)
             {
                 this.cases.Remove(ekgCase);
-            }
-
-            Directory.Delete(ekgCase.Folder, true);
-            lock (this.seenFolders)
-            {
-                this.seenFolders.Remove(ekgCase.Folder);
             }
         }
 
@@ -270,23 +267,24 @@ namespace evteZaEKGInterface
         }
 
         /// <summary>
-        /// Reads every new case folder; runs on the timer, one run at a time.
+        /// Reads every case folder not read yet; runs on the timer, one run at a time. The chart is
+        /// asked to pick a case only after the run, since its handler may wait for the whole import.
         /// </summary>
         private void LookForCases()
         {
-            if (!Monitor.TryEnter(this.seenFolders))
+            if (Interlocked.CompareExchange(ref this.looking, 1, 0) != 0)
                 return;
+            bool found = false;
             try
             {
-                List<string> newFolders = Directory.GetDirectories(this.importFolder)
-                    .Where(f => File.Exists(Path.Combine(f, CaseFileName)) && !this.seenFolders.Contains(f))
-                    .ToList();
-                if (newFolders.Count == 0)
-                    return;
-
-                foreach (string folder in newFolders)
+                foreach (string folder in Directory.GetDirectories(this.importFolder))
                 {
-                    this.seenFolders.Add(folder);
+                    lock (this.cases)
+                    {
+                        if (!File.Exists(Path.Combine(folder, CaseFileName)) || this.cases.Any(c => c.Folder == folder))
+                            continue;
+                    }
+
                     if (this.importDetected != null) this.importDetected();
                     Dictionary<string, byte[]> files = this.Download(folder);
                     EKGCase ekgCase = this.Process(folder, files);
@@ -294,20 +292,21 @@ namespace evteZaEKGInterface
                     {
                         this.cases.Add(ekgCase);
                     }
-                }
 
-                if (this.needToSelectCase != null) this.needToSelectCase();
+                    found = true;
+                }
             }
             catch (Exception)
             {
-                // A case folder still being written or a drive taken out is read again on the
+                // A case folder still being written, or a drive taken out, is read again on the
                 // next look; an exception must not leave the timer thread.
-                this.seenFolders.RemoveWhere(f => !this.cases.Any(c => c.Folder == f));
             }
             finally
             {
-                Monitor.Exit(this.seenFolders);
+                this.looking = 0;
             }
+
+            if (found && this.needToSelectCase != null) this.needToSelectCase();
         }
 
         /// <summary>
