@@ -1,0 +1,74 @@
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using telviRo.Framework;
+
+namespace telviRo.Application.ViewModels
+{
+    /// <summary>
+    /// View model of the extremities page of a chart: the extremity assessments, either as a list or, where the service applies pertinent negatives, as a list with present and not present marks.
+    /// </summary>
+    public class ExtremitiesViewModel : BaseViewModel
+    {
+        #region Instance Variables
+        private ObservableCollection<object> pERTINENTEXTREMITIESASSESSMENT = new ObservableCollection<object>();
+        private bool isPRNEGATIVEApplied;
+        private bool iSASSESEEMENTLISTVISIBLE;
+        private ICommand defaultExtremitiesCommand;
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// Initializes a new instance of the ExtremitiesViewModel class.
+        /// </summary>
+        public ExtremitiesViewModel()
+        {
+        }
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// Gets or sets the assessments offered with pertinent negatives.
+        /// </summary>
+        public ObservableCollection<object> PERTINENTEXTREMITIESASSESSMENT
+        {
+            get { return this.pERTINENTEXTREMITIESASSESSMENT; }
+            set { this.pERTINENTEXTREMITIESASSESSMENT = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the service applies pertinent negatives.
+        /// </summary>
+        public bool IsPRNEGATIVEApplied
+        {
+            get { return this.isPRNEGATIVEApplied; }
+            set
+            {
+                this.isPRNEGATIVEApplied = value;
+                this.RaisePropertyChanged("IsPRNEGATIVEApplied");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the plain list of assessments is shown.
+        /// </summary>
+        public bool ISASSESEEMENTLISTVISIBLE
+        {
+            get { return this.iSASSESEEMENTLISTVISIBLE; }
+            set
+            {
+                this.iSASSESEEMENTLISTVISIBLE = value;
+                this.RaisePropertyChanged("ISASSESEEMENTLISTVISIBLE");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the command that fills the page with the chart defaults.
+        /// </summary>
+        public ICommand DefaultExtremitiesCommand
+        {
+            get { return this.defaultExtremitiesCommand; }
+            set { this.defaultExtremitiesCommand = value; }
+        }
+        #endregion
+    }
+}

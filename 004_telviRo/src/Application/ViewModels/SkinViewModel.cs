@@ -1,0 +1,74 @@
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using telviRo.Framework;
+
+namespace telviRo.Application.ViewModels
+{
+    /// <summary>
+    /// View model of the skin page of a chart: the skin assessments, either as a list or, where the service applies pertinent negatives, as a list with present and not present marks.
+    /// </summary>
+    public class SkinViewModel : BaseViewModel
+    {
+        #region Instance Variables
+        private ObservableCollection<object> pERTINENTSKINASSESSMENT = new ObservableCollection<object>();
+        private bool isPRNEGATIVEApplied;
+        private bool iSASSESEEMENTLISTVISIBLE;
+        private ICommand defaultSkinCommand;
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// Initializes a new instance of the SkinViewModel class.
+        /// </summary>
+        public SkinViewModel()
+        {
+        }
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// Gets or sets the assessments offered with pertinent negatives.
+        /// </summary>
+        public ObservableCollection<object> PERTINENTSKINASSESSMENT
+        {
+            get { return this.pERTINENTSKINASSESSMENT; }
+            set { this.pERTINENTSKINASSESSMENT = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the service applies pertinent negatives.
+        /// </summary>
+        public bool IsPRNEGATIVEApplied
+        {
+            get { return this.isPRNEGATIVEApplied; }
+            set
+            {
+                this.isPRNEGATIVEApplied = value;
+                this.RaisePropertyChanged("IsPRNEGATIVEApplied");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the plain list of assessments is shown.
+        /// </summary>
+        public bool ISASSESEEMENTLISTVISIBLE
+        {
+            get { return this.iSASSESEEMENTLISTVISIBLE; }
+            set
+            {
+                this.iSASSESEEMENTLISTVISIBLE = value;
+                this.RaisePropertyChanged("ISASSESEEMENTLISTVISIBLE");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the command that fills the page with the chart defaults.
+        /// </summary>
+        public ICommand DefaultSkinCommand
+        {
+            get { return this.defaultSkinCommand; }
+            set { this.defaultSkinCommand = value; }
+        }
+        #endregion
+    }
+}
