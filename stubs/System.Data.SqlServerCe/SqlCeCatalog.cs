@@ -378,64 +378,62 @@ namespace System.Data.SqlServerCe
                     sequences[(string)row[0]] = Convert.ToInt64(row[1], CultureInfo.InvariantCulture);
 
             this.Execute("SAVEPOINT sqlce_information_schema");
+            foreach (object[] master in this.Rows("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!' ORDER BY name"))
             {
-                foreach (object[] master in this.Rows("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!' ORDER BY name"))
+                string table = (string)master[0];
+                string quoted = SqlCeSyntax.Quote(table);
+                this.Insert("INFORMATION_SCHEMA_TABLES", null, null, table, "TABLE");
+
+                bool autoincrement = ((string)master[1]).IndexOf("AUTOINCREMENT", StringComparison.OrdinalIgnoreCase) >= 0;
+                var key = new List<string>();
+                foreach (object[] column in this.Rows("PRAGMA table_info(" + quoted + ")"))
                 {
-                    string table = (string)master[0];
-                    string quoted = SqlCeSyntax.Quote(table);
-                    this.Insert("INFORMATION_SCHEMA_TABLES", null, null, table, "TABLE");
-
-                    bool autoincrement = ((string)master[1]).IndexOf("AUTOINCREMENT", StringComparison.OrdinalIgnoreCase) >= 0;
-                    var key = new List<string>();
-                    foreach (object[] column in this.Rows("PRAGMA table_info(" + quoted + ")"))
+                    string name = (string)column[1];
+                    string type = column[2] as string ?? string.Empty;
+                    bool primary = Convert.ToInt64(column[5], CultureInfo.InvariantCulture) > 0;
+                    bool identity = primary && autoincrement && string.Equals(type, "INTEGER", StringComparison.OrdinalIgnoreCase);
+                    if (primary) key.Add(name);
+                    object next = DBNull.Value;
+                    if (identity)
                     {
-                        string name = (string)column[1];
-                        string type = column[2] as string ?? string.Empty;
-                        bool primary = Convert.ToInt64(column[5], CultureInfo.InvariantCulture) > 0;
-                        bool identity = primary && autoincrement && string.Equals(type, "INTEGER", StringComparison.OrdinalIgnoreCase);
-                        if (primary) key.Add(name);
-                        object next = DBNull.Value;
-                        if (identity)
-                        {
-                            long seq;
-                            next = (sequences.TryGetValue(table, out seq) ? seq : 0) + 1;
-                        }
-                        int[] size = Sizes(type);
-                        string baseType = identity ? "int" : SqlCeSyntax.BaseType(type);
-                        if (baseType == "integer") baseType = "int";
-                        bool text = SqlCeSyntax.IsTextType(type) || baseType == "image" || baseType == "varbinary" || baseType == "binary";
-                        this.Insert("INFORMATION_SCHEMA_COLUMNS", null, null, table, name, Convert.ToInt64(column[0], CultureInfo.InvariantCulture) + 1,
-                            column[4] is DBNull ? 0L : 1L, column[4], primary || Convert.ToInt64(column[3], CultureInfo.InvariantCulture) != 0 ? "NO" : "YES", baseType,
-                            text ? (object)(size.Length > 0 ? size[0] : baseType == "ntext" ? 536870911 : baseType == "image" ? 1073741823 : 1) : DBNull.Value,
-                            !text && size.Length > 0 ? (object)size[0] : DBNull.Value, !text && size.Length > 1 ? (object)size[1] : DBNull.Value,
-                            identity ? (object)1L : DBNull.Value, identity ? (object)1L : DBNull.Value, next);
+                        long seq;
+                        next = (sequences.TryGetValue(table, out seq) ? seq : 0) + 1;
                     }
+                    int[] size = Sizes(type);
+                    string baseType = identity ? "int" : SqlCeSyntax.BaseType(type);
+                    if (baseType == "integer") baseType = "int";
+                    bool text = SqlCeSyntax.IsTextType(type) || baseType == "image" || baseType == "varbinary" || baseType == "binary";
+                    this.Insert("INFORMATION_SCHEMA_COLUMNS", null, null, table, name, Convert.ToInt64(column[0], CultureInfo.InvariantCulture) + 1,
+                        column[4] is DBNull ? 0L : 1L, column[4], primary || Convert.ToInt64(column[3], CultureInfo.InvariantCulture) != 0 ? "NO" : "YES", baseType,
+                        text ? (object)(size.Length > 0 ? size[0] : baseType == "ntext" ? 536870911 : baseType == "image" ? 1073741823 : 1) : DBNull.Value,
+                        !text && size.Length > 0 ? (object)size[0] : DBNull.Value, !text && size.Length > 1 ? (object)size[1] : DBNull.Value,
+                        identity ? (object)1L : DBNull.Value, identity ? (object)1L : DBNull.Value, next);
+                }
 
-                    string primaryName = "PK_" + table;
-                    List<SqlCeToken> createTokens = SqlCeToken.Tokenize((string)master[1]);
-                    int open = createTokens.FindIndex(t => t.Is("("));
-                    foreach (List<SqlCeToken> definition in SqlCeSyntax.Split(createTokens, open + 1, SqlCeSyntax.Match(createTokens, open), ","))
-                    {
-                        string constraint = SqlCeSyntax.ConstraintName(definition);
-                        if (constraint == null) continue;
-                        List<string> columns = SqlCeSyntax.IsConstraint(definition)
-                            ? SqlCeSyntax.ConstraintColumns(definition, 0)
-                            : new List<string> { definition[0].Name };
-                        if (definition.Any(t => t.Is("PRIMARY"))) primaryName = constraint;
-                        for (int k = 0; k < columns.Count; k++)
-                            this.Insert("INFORMATION_SCHEMA_KEY_COLUMN_USAGE", null, null, constraint, null, null, table, columns[k], k + 1);
-                    }
+                string primaryName = "PK_" + table;
+                List<SqlCeToken> createTokens = SqlCeToken.Tokenize((string)master[1]);
+                int open = createTokens.FindIndex(t => t.Is("("));
+                foreach (List<SqlCeToken> definition in SqlCeSyntax.Split(createTokens, open + 1, SqlCeSyntax.Match(createTokens, open), ","))
+                {
+                    string constraint = SqlCeSyntax.ConstraintName(definition);
+                    if (constraint == null) continue;
+                    List<string> columns = SqlCeSyntax.IsConstraint(definition)
+                        ? SqlCeSyntax.ConstraintColumns(definition, 0)
+                        : new List<string> { definition[0].Name };
+                    if (definition.Any(t => t.Is("PRIMARY"))) primaryName = constraint;
+                    for (int k = 0; k < columns.Count; k++)
+                        this.Insert("INFORMATION_SCHEMA_KEY_COLUMN_USAGE", null, null, constraint, null, null, table, columns[k], k + 1);
+                }
 
-                    for (int k = 0; k < key.Count; k++)
-                        this.Insert("INFORMATION_SCHEMA_INDEXES", null, null, table, primaryName, 1L, 1L, k + 1, key[k]);
-                    foreach (object[] index in this.Rows("PRAGMA index_list(" + quoted + ")"))
-                    {
-                        if ((string)index[3] == "pk") continue;
-                        string indexName = (string)index[1];
-                        foreach (object[] column in this.Rows("PRAGMA index_info(" + SqlCeSyntax.Quote(indexName) + ")"))
-                            this.Insert("INFORMATION_SCHEMA_INDEXES", null, null, table, indexName, 0L, Convert.ToInt64(index[2], CultureInfo.InvariantCulture),
-                                Convert.ToInt64(column[0], CultureInfo.InvariantCulture) + 1, column[2]);
-                    }
+                for (int k = 0; k < key.Count; k++)
+                    this.Insert("INFORMATION_SCHEMA_INDEXES", null, null, table, primaryName, 1L, 1L, k + 1, key[k]);
+                foreach (object[] index in this.Rows("PRAGMA index_list(" + quoted + ")"))
+                {
+                    if ((string)index[3] == "pk") continue;
+                    string indexName = (string)index[1];
+                    foreach (object[] column in this.Rows("PRAGMA index_info(" + SqlCeSyntax.Quote(indexName) + ")"))
+                        this.Insert("INFORMATION_SCHEMA_INDEXES", null, null, table, indexName, 0L, Convert.ToInt64(index[2], CultureInfo.InvariantCulture),
+                            Convert.ToInt64(column[0], CultureInfo.InvariantCulture) + 1, column[2]);
                 }
             }
             this.Execute("RELEASE sqlce_information_schema");

@@ -21,15 +21,10 @@ namespace System.Data.SqlServerCe
             this.UpdatedRowSource = UpdateRowSource.None;
         }
 
-        public SqlCeCommand(string commandText)
+        public SqlCeCommand(string commandText, SqlCeConnection connection)
             : this()
         {
             this.CommandText = commandText;
-        }
-
-        public SqlCeCommand(string commandText, SqlCeConnection connection)
-            : this(commandText)
-        {
             this.Connection = connection;
         }
 
@@ -103,11 +98,6 @@ namespace System.Data.SqlServerCe
         public new SqlCeDataReader ExecuteReader()
         {
             return (SqlCeDataReader)this.ExecuteDbDataReader(CommandBehavior.Default);
-        }
-
-        public new SqlCeDataReader ExecuteReader(CommandBehavior behavior)
-        {
-            return (SqlCeDataReader)this.ExecuteDbDataReader(behavior);
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)

@@ -11,31 +11,16 @@ namespace System.Data.SqlServerCe
     /// </summary>
     public sealed class SqlCeCommandBuilder : DbCommandBuilder
     {
-        public SqlCeCommandBuilder()
+        public SqlCeCommandBuilder(SqlCeDataAdapter adapter)
         {
             this.QuotePrefix = "[";
             this.QuoteSuffix = "]";
-        }
-
-        public SqlCeCommandBuilder(SqlCeDataAdapter adapter)
-            : this()
-        {
             this.DataAdapter = adapter;
         }
 
         public new SqlCeCommand GetInsertCommand()
         {
             return (SqlCeCommand)base.GetInsertCommand();
-        }
-
-        public new SqlCeCommand GetUpdateCommand()
-        {
-            return (SqlCeCommand)base.GetUpdateCommand();
-        }
-
-        public new SqlCeCommand GetDeleteCommand()
-        {
-            return (SqlCeCommand)base.GetDeleteCommand();
         }
 
         protected override void ApplyParameterInfo(DbParameter parameter, DataRow row, StatementType statementType, bool whereClause)

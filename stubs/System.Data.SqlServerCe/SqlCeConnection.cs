@@ -88,7 +88,7 @@ namespace System.Data.SqlServerCe
             if (this.state == ConnectionState.Open)
                 throw new InvalidOperationException("The connection is already Open (state=Open).");
 
-            string path = this.DataSource;
+            string path = FilePath(this.DataSource);
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 throw new SqlCeException(string.Format("The database file cannot be found. Check the path to the database. [ Data Source = {0} ]", path));
 
@@ -156,6 +156,14 @@ namespace System.Data.SqlServerCe
         {
             if (disposing) this.Close();
             base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// The file path as SQLite opens it: Windows separators become this system's.
+        /// </summary>
+        internal static string FilePath(string dataSource)
+        {
+            return Path.DirectorySeparatorChar == '/' ? dataSource.Replace('\\', '/') : dataSource;
         }
 
         /// <summary>

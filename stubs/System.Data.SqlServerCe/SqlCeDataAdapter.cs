@@ -9,10 +9,6 @@ namespace System.Data.SqlServerCe
     /// </summary>
     public sealed class SqlCeDataAdapter : DbDataAdapter
     {
-        public SqlCeDataAdapter()
-        {
-        }
-
         public SqlCeDataAdapter(SqlCeCommand selectCommand)
         {
             this.SelectCommand = selectCommand;
@@ -38,18 +34,6 @@ namespace System.Data.SqlServerCe
         {
             get { return (SqlCeCommand)base.InsertCommand; }
             set { base.InsertCommand = value; }
-        }
-
-        public new SqlCeCommand UpdateCommand
-        {
-            get { return (SqlCeCommand)base.UpdateCommand; }
-            set { base.UpdateCommand = value; }
-        }
-
-        public new SqlCeCommand DeleteCommand
-        {
-            get { return (SqlCeCommand)base.DeleteCommand; }
-            set { base.DeleteCommand = value; }
         }
 
         protected override void OnRowUpdating(RowUpdatingEventArgs value)

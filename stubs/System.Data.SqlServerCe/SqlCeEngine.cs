@@ -10,23 +10,19 @@ namespace System.Data.SqlServerCe
     /// </summary>
     public sealed class SqlCeEngine : IDisposable
     {
-        public SqlCeEngine()
-        {
-        }
+        private readonly string connectionString;
 
         public SqlCeEngine(string connectionString)
         {
-            this.LocalConnectionString = connectionString;
+            this.connectionString = connectionString;
         }
-
-        public string LocalConnectionString { get; set; }
 
         /// <summary>
         /// Creates the database file; fails, as SQL Server Compact does, when the file exists.
         /// </summary>
         public void CreateDatabase()
         {
-            string path = SqlCeConnection.Keyword(this.LocalConnectionString, "data source", "datasource", "ssce:data source");
+            string path = SqlCeConnection.FilePath(SqlCeConnection.Keyword(this.connectionString, "data source", "datasource", "ssce:data source"));
             if (File.Exists(path))
                 throw new SqlCeException(string.Format("File already exists. Try using a different database name. [ File name = {0} ]", path));
 
@@ -37,7 +33,7 @@ namespace System.Data.SqlServerCe
                 {
                     connection.Open();
                     new SqlCeCatalog(connection).SetPassword(
-                        SqlCeConnection.Keyword(this.LocalConnectionString, "password", "pwd", "ssce:database password", "database password"));
+                        SqlCeConnection.Keyword(this.connectionString, "password", "pwd", "ssce:database password", "database password"));
                 }
             }
             catch (SqliteException e)
@@ -51,7 +47,7 @@ namespace System.Data.SqlServerCe
         /// </summary>
         public void Shrink()
         {
-            using (var connection = new SqlCeConnection(this.LocalConnectionString))
+            using (var connection = new SqlCeConnection(this.connectionString))
             {
                 connection.Open();
                 try
