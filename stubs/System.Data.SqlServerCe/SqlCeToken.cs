@@ -5,17 +5,6 @@ using System.Text;
 
 namespace System.Data.SqlServerCe
 {
-    internal enum SqlCeTokenKind
-    {
-        Space,
-        Word,
-        Quoted,
-        String,
-        Number,
-        Parameter,
-        Symbol
-    }
-
     /// <summary>
     /// One token of a statement; the text of all tokens put together gives the statement back.
     /// </summary>
