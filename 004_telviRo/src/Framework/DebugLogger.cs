@@ -1,6 +1,5 @@
 using System;
 using telviRo.Framework;
-using telviRoComponents;
 
 namespace telviRo.Framework
 {
@@ -35,6 +34,30 @@ namespace telviRo.Framework
         }
 
         public void Instrument(string message)
+        {
+        }
+
+        public void Debug(string message)
+        {
+        }
+
+        public void Info(string message)
+        {
+        }
+
+        public void Warn(string message)
+        {
+        }
+
+        public void Error(Exception ex)
+        {
+        }
+
+        public void Error(string message, Exception ex)
+        {
+        }
+
+        public void Instrumentation(string message)
         {
         }
     }

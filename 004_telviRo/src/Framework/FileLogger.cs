@@ -4,11 +4,6 @@ using System.Text;
 using System.Threading;
 using telviRo.Application;
 using telviRo.Framework;
-using telviRo.Upload;
-using telviRoComponents;
-using log4net;
-using log4net.Config;
-using MDTComm;
 
 namespace telviRo.Framework
 {
@@ -158,6 +153,45 @@ namespace telviRo.Framework
             {
                 File.AppendAllText(InstrumentationLogFileName, DateTime.Now.ToString() + "," + message.ToSafeString() + Environment.NewLine);
             }
+        }
+
+        /// <summary>
+        /// Written to the debugger output only.
+        /// </summary>
+        public void Debug(string message)
+        {
+            System.Diagnostics.Debug.WriteLine(message);
+        }
+
+        /// <summary>
+        /// Same as LogInformation: an audit entry.
+        /// </summary>
+        public void Info(string message)
+        {
+            LogInformation(message);
+        }
+
+        public void Warn(string message)
+        {
+            LogWarning(message);
+        }
+
+        public void Error(Exception ex)
+        {
+            LogApplicationError(ex);
+        }
+
+        public void Error(string message, Exception ex)
+        {
+            LogApplicationError(message, ex);
+        }
+
+        /// <summary>
+        /// Same as Instrument: one row of the instrumentation file.
+        /// </summary>
+        public void Instrumentation(string message)
+        {
+            Instrument(message);
         }
     }
 }

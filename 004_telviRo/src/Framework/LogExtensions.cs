@@ -1,5 +1,3 @@
-using telviRoComponents;
-
 namespace telviRo.Framework
 {
     /// <summary>

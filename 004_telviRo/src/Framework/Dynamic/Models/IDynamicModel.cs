@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace telviRo.Framework.Dynamic.Models
 {
@@ -17,5 +19,15 @@ namespace telviRo.Framework.Dynamic.Models
         /// Lets definitions raise change notices for their own property by name.
         /// </summary>
         void RaisePropertyChangedEvent(string propertyName);
+
+        /// <summary>
+        /// Adds a property whose value comes from getter and is written through setter.
+        /// </summary>
+        void Property(string name, Type type, Func<object> getter, Action<object> setter);
+
+        /// <summary>
+        /// Adds a property, named after the lookup, whose value is the lookup list.
+        /// </summary>
+        void AddLookupsProperty(string name, ObservableCollection<object> lookup);
     }
 }

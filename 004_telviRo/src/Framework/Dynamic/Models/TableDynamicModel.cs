@@ -2,7 +2,7 @@ using System;
 using telviRo.Data.Repositories;
 
 namespace telviRo.Framework.Dynamic.Models {
-    public class TableDynamicModel : DynamicModelBase{
+    public class TableDynamicModel : DynamicModel{
 
 		public TableDynamicModel(TableRow row) {
 			// Each accessor reads or writes the row itself on every call.
