@@ -189,6 +189,12 @@ namespace telviRo.Application {
             }
         }
         
+        internal static string ALT_TEXT {
+            get {
+                return ResourceManager.GetString("ALT_TEXT", resourceCulture);
+            }
+        }
+
         internal static string AMYLASE {
             get {
                 return ResourceManager.GetString("AMYLASE", resourceCulture);
@@ -525,6 +531,36 @@ namespace telviRo.Application {
             }
         }
         
+        internal static string CODE_TABLE {
+            get {
+                return ResourceManager.GetString("CODE_TABLE", resourceCulture);
+            }
+        }
+
+        internal static string COLUMN_ID {
+            get {
+                return ResourceManager.GetString("COLUMN_ID", resourceCulture);
+            }
+        }
+
+        internal static string COLUMN_NAME {
+            get {
+                return ResourceManager.GetString("COLUMN_NAME", resourceCulture);
+            }
+        }
+
+        internal static string COMP_OP {
+            get {
+                return ResourceManager.GetString("COMP_OP", resourceCulture);
+            }
+        }
+
+        internal static string COMP_VALUE {
+            get {
+                return ResourceManager.GetString("COMP_VALUE", resourceCulture);
+            }
+        }
+
         internal static string CO_NUM {
             get {
                 return ResourceManager.GetString("CO_NUM", resourceCulture);
@@ -609,6 +645,96 @@ namespace telviRo.Application {
             }
         }
         
+        internal static string CRITERIA_RULE_ID {
+            get {
+                return ResourceManager.GetString("CRITERIA_RULE_ID", resourceCulture);
+            }
+        }
+
+        internal static string CUSTOM_WHERE {
+            get {
+                return ResourceManager.GetString("CUSTOM_WHERE", resourceCulture);
+            }
+        }
+
+        internal static string DATA_TYPE {
+            get {
+                return ResourceManager.GetString("DATA_TYPE", resourceCulture);
+            }
+        }
+
+        internal static string DEFINE_ID {
+            get {
+                return ResourceManager.GetString("DEFINE_ID", resourceCulture);
+            }
+        }
+
+        internal static string DEFINE_TYPE {
+            get {
+                return ResourceManager.GetString("DEFINE_TYPE", resourceCulture);
+            }
+        }
+
+        internal static string DIFF_VALUE {
+            get {
+                return ResourceManager.GetString("DIFF_VALUE", resourceCulture);
+            }
+        }
+
+        internal static string FIELD_ID {
+            get {
+                return ResourceManager.GetString("FIELD_ID", resourceCulture);
+            }
+        }
+
+        internal static string MODULE_ID {
+            get {
+                return ResourceManager.GetString("MODULE_ID", resourceCulture);
+            }
+        }
+
+        internal static string ON_FAIL {
+            get {
+                return ResourceManager.GetString("ON_FAIL", resourceCulture);
+            }
+        }
+
+        internal static string PROCTYPE {
+            get {
+                return ResourceManager.GetString("PROCTYPE", resourceCulture);
+            }
+        }
+
+        internal static string PR_DISPATCH_ID {
+            get {
+                return ResourceManager.GetString("PR_DISPATCH_ID", resourceCulture);
+            }
+        }
+
+        internal static string PR_LOCAL_ID {
+            get {
+                return ResourceManager.GetString("PR_LOCAL_ID", resourceCulture);
+            }
+        }
+
+        internal static string RULE_ID {
+            get {
+                return ResourceManager.GetString("RULE_ID", resourceCulture);
+            }
+        }
+
+        internal static string SQL_PRID {
+            get {
+                return ResourceManager.GetString("SQL_PRID", resourceCulture);
+            }
+        }
+
+        internal static string TABLE_NAME {
+            get {
+                return ResourceManager.GetString("TABLE_NAME", resourceCulture);
+            }
+        }
+
         internal static string contact_method {
             get {
                 return ResourceManager.GetString("contact_method", resourceCulture);

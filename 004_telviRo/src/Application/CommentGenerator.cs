@@ -7,8 +7,6 @@ using System.Text;
 using telviRo.Data;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Globalization;
-using telviRo.Services;
 
 namespace telviRo.Application
 {

@@ -47,6 +47,36 @@ namespace telviRo.Application {
             }
         }
         
+        internal static string AdminSettings {
+            get {
+                return ResourceManager.GetString("AdminSettings", resourceCulture);
+            }
+        }
+
+        internal static string ApplicationSettings {
+            get {
+                return ResourceManager.GetString("ApplicationSettings", resourceCulture);
+            }
+        }
+
+        internal static string AuthenticationFailed {
+            get {
+                return ResourceManager.GetString("AuthenticationFailed", resourceCulture);
+            }
+        }
+
+        internal static string BackwardSlash {
+            get {
+                return ResourceManager.GetString("BackwardSlash", resourceCulture);
+            }
+        }
+
+        internal static string DataHighlight {
+            get {
+                return ResourceManager.GetString("DataHighlight", resourceCulture);
+            }
+        }
+
         internal static string _0 {
             get {
                 return ResourceManager.GetString("_0", resourceCulture);

@@ -1571,6 +1571,12 @@ namespace telviRo.Application {
             }
         }
         
+        internal static string TB_GEOCODE {
+            get {
+                return ResourceManager.GetString("TB_GEOCODE", resourceCulture);
+            }
+        }
+
         internal static string TB_LABS_ABG_ACCESS {
             get {
                 return ResourceManager.GetString("TB_LABS_ABG_ACCESS", resourceCulture);
@@ -1673,6 +1679,12 @@ namespace telviRo.Application {
             }
         }
         
+        internal static string TB_PRPROTOCOL_BUTTON {
+            get {
+                return ResourceManager.GetString("TB_PRPROTOCOL_BUTTON", resourceCulture);
+            }
+        }
+
         internal static string TB_PT_RELATIVES {
             get {
                 return ResourceManager.GetString("TB_PT_RELATIVES", resourceCulture);

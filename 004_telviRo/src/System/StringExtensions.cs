@@ -1,4 +1,3 @@
-using telviRo.Application.Views.UserControls;
 using telviRo.Application.Views.ValidationRules;
 using System.Text.RegularExpressions;
 

@@ -125,11 +125,13 @@ namespace telviRo.Framework.Dynamic.Models
         }
 
         /// <summary>
-        /// Adds a read-only property, named after the lookup, whose value is the lookup list.
+        /// Adds a property, named after the lookup, whose value is the lookup list; setting it
+        /// replaces the list (e.g. with a filtered copy).
         /// </summary>
         public void AddLookupsProperty(string name, ObservableCollection<object> lookup)
         {
-            this.Property(name, typeof(ObservableCollection<object>), () => lookup, null);
+            var current = lookup;
+            this.Property(name, typeof(ObservableCollection<object>), () => current, value => current = (ObservableCollection<object>)value);
         }
 
         private IPropertyDefinition Find(string name)
