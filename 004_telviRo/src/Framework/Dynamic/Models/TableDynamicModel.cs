@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using telviRo.Data.Repositories;
 
 namespace telviRo.Framework.Dynamic.Models {
