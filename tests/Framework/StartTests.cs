@@ -1,0 +1,74 @@
+using System;
+using Funq;
+using telviRo.Application.Services;
+using telviRo.Application.Services.Interfaces;
+using telviRo.Data.Gateways;
+using telviRo.Data.Gateways.Interfaces;
+using telviRo.Framework;
+using telviRo.Framework.Data.SqlCE;
+using telviRo.Framework.Messaging;
+using telviRo.Framework.Services;
+using telviRo.Framework.Services.Interfaces;
+using Xunit;
+
+namespace telviRo.Tests.Framework
+{
+    /// <summary>
+    /// The container as the start fills it: the Bootstrapper's container, then the registrars in
+    /// the order App adds them. The services and gateways ApplicationController is built with
+    /// resolve to the program's own classes, without any WPF type.
+    /// </summary>
+    public class StartTests
+    {
+        private readonly Container container;
+
+        public StartTests()
+        {
+            this.container = new Bootstrapper().Container;
+            new ServiceRegistrar().RegisterDependencies(this.container);
+            new SettingsRegistrar().RegisterDependencies(this.container);
+            new ControllerRegistrar().RegisterDependencies(this.container);
+            new ViewModelRegistrar().RegisterDependencies(this.container);
+        }
+
+        [Fact]
+        public void ServicesAndGatewaysOfTheApplicationControllerResolveToTheProgramsClasses()
+        {
+            Assert.IsType<DataStoreService>(this.container.Resolve<IDataStoreService>());
+            Assert.IsType<NetworkStatusService>(this.container.Resolve<INetworkStatusService>());
+            Assert.IsType<ConfigurationService>(this.container.Resolve<IConfigurationService>());
+            Assert.IsType<SqlCeMetadataProvider>(this.container.Resolve<IMetadataProvider>());
+            Assert.IsType<Database>(this.container.Resolve<IDatabase>());
+            Assert.IsType<LookupGateway>(this.container.Resolve<ILookupGateway>());
+            Assert.Same(Messenger.Default, this.container.Resolve<IMessenger>());
+            // LoginController's services.
+            Assert.IsType<UserService>(this.container.Resolve<IUserService>());
+            Assert.IsType<AuthenticationService>(this.container.Resolve<IAuthenticationService>());
+            Assert.IsType<AuthorizationService>(this.container.Resolve<IAuthorizationService>());
+            Assert.IsType<PatientRecordService>(this.container.Resolve<IChartService>());
+        }
+
+        [Fact]
+        public void InstancesAreSharedAndFactoriesBuildAnewEachTime()
+        {
+            // Registered as instances: the database and its connection string, the configuration.
+            Assert.Same(this.container.Resolve<IDatabase>(), this.container.Resolve<IDatabase>());
+            Assert.Same(this.container.Resolve<IConfigurationService>(), this.container.Resolve<IConfigurationService>());
+            Assert.Equal(
+                string.Format("data source={0};password={1};encrypt database=TRUE;", "telviRo.sdf", telviRo.Application.FenveVoContext.Current.DatabasePassword),
+                this.container.ResolveNamed<string>("ConnectionString"));
+            // Registered as factories, with the Bootstrapper's default reuse None.
+            Assert.NotSame(this.container.Resolve<IUserService>(), this.container.Resolve<IUserService>());
+        }
+
+        [Fact]
+        public void WhatOnlyTheStartRegistersIsMissingFromTheRegistrars()
+        {
+            // App registers the WPF application service itself; without it ApplicationController
+            // cannot be built.
+            var error = Assert.Throws<ResolutionException>(() => this.container.Resolve<IApplicationService>());
+            Assert.Contains(typeof(IApplicationService).FullName, error.Message);
+            Assert.Throws<ResolutionException>(() => this.container.ResolveNamed<string>("Unknown"));
+        }
+    }
+}
