@@ -1,6 +1,7 @@
 namespace telviRo.Data.Gateways
 {
     using System.Collections.ObjectModel;
+    using System.Data;
     using telviRo.Data.Gateways.Interfaces;
     using telviRo.Domain;
     using telviRo.Framework;
