@@ -77,7 +77,7 @@ namespace telviRo.Tests.Data
             Assert.Equal(Convert.ToDecimal(row["SQL_PR_MAIN_ID"]), (decimal)row["PRID"]);
             TableRow stored = DataContext.Current.Query("PR_MAIN").SelectAllColumns().Where(new Dictionary<string, object> { { "PRID", row["PRID"] } }).AsRows().Single();
             Assert.Equal(TableRowState.Original, stored.RowState);
-            Assert.False(stored.PropertyNames.Contains("IS_SCREEN_ONLY"));
+            Assert.DoesNotContain("IS_SCREEN_ONLY", stored.PropertyNames);
         }
 
         [Fact]
