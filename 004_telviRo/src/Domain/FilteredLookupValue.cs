@@ -1,6 +1,3 @@
-using telviRo.Application;
-using telviRo.Data;
-using telviRo.Framework;
 namespace telviRo.Domain
 {
     public class FilteredLookupValue : LookupValue

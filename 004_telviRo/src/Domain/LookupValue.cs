@@ -1,5 +1,3 @@
-using telviRo.Application;
-using telviRo.Data;
 using telviRo.Framework;
 namespace telviRo.Domain
 {

@@ -1,9 +1,4 @@
-using telviRo.Application;
 using telviRo.Data.Repositories;
-using telviRo.Framework;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
 namespace telviRo.Domain
 {
     /// <summary>

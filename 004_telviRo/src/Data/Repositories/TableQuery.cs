@@ -1,7 +1,5 @@
 namespace telviRo.Data.Repositories
 {
-    using System.Linq;
-    using telviRo.Framework.Data.Metadata;
 
     /// <summary>
     /// A query on one table, before it is known to select, insert, update or delete.

@@ -1,5 +1,4 @@
 using System.Data;
-using telviRo.Data.Repositories;
 using telviRo.Domain;
 using System.Collections.ObjectModel;
 

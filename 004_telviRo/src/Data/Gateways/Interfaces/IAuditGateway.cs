@@ -1,4 +1,3 @@
-using telviRo.Data.Repositories;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using telviRo.Data.Repositories;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

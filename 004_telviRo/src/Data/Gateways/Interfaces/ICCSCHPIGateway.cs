@@ -1,5 +1,3 @@
-using System.ComponentModel;
-using telviRo.Data.Repositories;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

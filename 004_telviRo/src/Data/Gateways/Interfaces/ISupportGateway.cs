@@ -1,4 +1,3 @@
-using System.Data.SqlServerCe;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

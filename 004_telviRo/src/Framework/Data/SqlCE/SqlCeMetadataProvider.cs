@@ -1,8 +1,6 @@
 namespace telviRo.Framework.Data.SqlCE
 {
-    using System;
     using System.Collections.Generic;
-    using System.Data;
     using System.Linq;
     using telviRo.Framework.Data.Metadata;
 
