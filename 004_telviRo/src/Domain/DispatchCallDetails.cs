@@ -97,6 +97,8 @@ namespace telviRo.Domain
         private string tail_number;
         private string gps_lat;
         private string gps_lon;
+        private string selectedTab;
+        private string triage;
 
         #endregion
 
@@ -1230,6 +1232,32 @@ namespace telviRo.Domain
             {
                 this.gps_lon = value;
                 this.RaisePropertyChanged("Gps_lon");
+            }
+        }
+
+        public string SelectedTab
+        {
+            get
+            {
+                return this.selectedTab;
+            }
+            set
+            {
+                this.selectedTab = value;
+                this.RaisePropertyChanged("SelectedTab");
+            }
+        }
+
+        public string Triage
+        {
+            get
+            {
+                return this.triage;
+            }
+            set
+            {
+                this.triage = value;
+                this.RaisePropertyChanged("Triage");
             }
         }
 

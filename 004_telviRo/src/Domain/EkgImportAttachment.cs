@@ -11,6 +11,7 @@ namespace telviRo.Domain
 
         private decimal id;
         private string name;
+        private bool isChecked;
 
         #endregion
 
@@ -39,6 +40,22 @@ namespace telviRo.Domain
             {
                 this.name = value;
                 this.RaisePropertyChanged("Name");
+            }
+        }
+
+        /// <summary>
+        /// True while the attachment is ticked in the list.
+        /// </summary>
+        public bool IsChecked
+        {
+            get
+            {
+                return this.isChecked;
+            }
+            set
+            {
+                this.isChecked = value;
+                this.RaisePropertyChanged("IsChecked");
             }
         }
 

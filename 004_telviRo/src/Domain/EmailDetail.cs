@@ -11,7 +11,7 @@ namespace telviRo.Domain
 
         private decimal emailDetailsId;
         private string emailAddress;
-        private LookupValue emailType;
+        private string emailType;
         private decimal? emailTypeValue;
         private decimal prid;
         private decimal? ptid;
@@ -46,7 +46,7 @@ namespace telviRo.Domain
             }
         }
 
-        public LookupValue EmailType
+        public string EmailType
         {
             get
             {

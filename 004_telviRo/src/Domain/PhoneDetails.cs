@@ -12,7 +12,7 @@ namespace telviRo.Domain
         private decimal phoneDetailsId;
         private decimal phoneDetailsSeq;
         private string phoneNumber;
-        private LookupValue phoneNumberType;
+        private string phoneNumberType;
         private decimal? phoneTypeValue;
         private decimal prid;
         private decimal? ptid;
@@ -60,7 +60,7 @@ namespace telviRo.Domain
             }
         }
 
-        public LookupValue PhoneNumberType
+        public string PhoneNumberType
         {
             get
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Input;
 using telviRo.Framework;
 
 namespace telviRo.Domain
@@ -27,6 +28,8 @@ namespace telviRo.Domain
         private string colorTimeLimit;
         private string runningCondition;
         private bool isEnable;
+        private ICommand showHistory;
+        private ICommand actionClicked;
 
         #endregion
 
@@ -250,6 +253,32 @@ namespace telviRo.Domain
             {
                 this.isEnable = value;
                 this.RaisePropertyChanged("IsEnable");
+            }
+        }
+
+        public ICommand ShowHistory
+        {
+            get
+            {
+                return this.showHistory;
+            }
+            set
+            {
+                this.showHistory = value;
+                this.RaisePropertyChanged("ShowHistory");
+            }
+        }
+
+        public ICommand ActionClicked
+        {
+            get
+            {
+                return this.actionClicked;
+            }
+            set
+            {
+                this.actionClicked = value;
+                this.RaisePropertyChanged("ActionClicked");
             }
         }
 

@@ -58,7 +58,7 @@ namespace telviRo.Data.Gateways
                         EmailDetailsId = p.GetValue<int>(0),
                         EmailAddress = p.GetValue<string>(1),
                         EmailTypeValue = p.GetValue<decimal?>(2),
-                        EmailType = new LookupValue { Display = p.GetValue<string>(3), Value = p.GetValue<decimal?>(2) },
+                        EmailType = p.GetValue<string>(3),
                         Prid = p.GetValue<decimal>(4),
                         Ptid = p.GetValue<decimal?>(5)
                     }).ToArray();
@@ -104,7 +104,7 @@ namespace telviRo.Data.Gateways
                         PhoneDetailsId = p.GetValue<int>(0),
                         PhoneNumber = p.GetValue<string>(1),
                         PhoneTypeValue = p.GetValue<decimal?>(2),
-                        PhoneNumberType = new LookupValue { Display = p.GetValue<string>(3), Value = p.GetValue<decimal?>(2) },
+                        PhoneNumberType = p.GetValue<string>(3),
                         Prid = p.GetValue<decimal>(4),
                         Ptid = p.GetValue<decimal?>(5),
                         PhoneDetailsSeq = p.GetValue<decimal>(6)
