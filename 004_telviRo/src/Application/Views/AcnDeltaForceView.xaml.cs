@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// ACN delta force (change in velocity) window of an automated collision notification. Implements <see cref="IAcnDeltaForceView"/>; its view model makes itself the DataContext.
+    /// ACN delta force (change in velocity) window of an automated collision notification.
+    /// Implements <see cref="IAcnDeltaForceView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class AcnDeltaForceView : Window, IAcnDeltaForceView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// ACN phone callback window of an automated collision notification. Implements <see cref="IAcnPhoneCallbackView"/>; its view model makes itself the DataContext.
+    /// ACN phone callback window of an automated collision notification. Implements <see
+    /// cref="IAcnPhoneCallbackView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class AcnPhoneCallbackView : Window, IAcnPhoneCallbackView
     {

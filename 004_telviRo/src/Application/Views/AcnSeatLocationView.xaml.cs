@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// ACN seat location window of an automated collision notification. Implements <see cref="IAcnSeatLocationView"/>; its view model makes itself the DataContext.
+    /// ACN seat location window of an automated collision notification. Implements <see
+    /// cref="IAcnSeatLocationView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class AcnSeatLocationView : Window, IAcnSeatLocationView
     {

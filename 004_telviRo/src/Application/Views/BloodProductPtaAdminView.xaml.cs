@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Blood product administered prior to arrival window. Implements <see cref="IBloodProductPtaAdminView"/>; its view model makes itself the DataContext.
+    /// Blood product administered prior to arrival window. Implements <see
+    /// cref="IBloodProductPtaAdminView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class BloodProductPtaAdminView : Window, IBloodProductPtaAdminView
     {

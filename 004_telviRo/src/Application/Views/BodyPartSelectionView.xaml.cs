@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Sub body part selection window, opened for a body area that has sub parts. Implements <see cref="IBodyPartSelectionView"/>; its view model makes itself the DataContext.
+    /// Sub body part selection window, opened for a body area that has sub parts. Implements <see
+    /// cref="IBodyPartSelectionView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class BodyPartSelectionView : Window, IBodyPartSelectionView
     {

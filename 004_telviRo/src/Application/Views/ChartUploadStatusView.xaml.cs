@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Chart upload status window, which lists the charts being sent to the server. Implements <see cref="IChartUploadStatusView"/>; its view model makes itself the DataContext.
+    /// Chart upload status window, which lists the charts being sent to the server. Implements <see
+    /// cref="IChartUploadStatusView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class ChartUploadStatusView : Window, IChartUploadStatusView
     {

@@ -2,10 +2,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Input;
 
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Framework.Dynamic.Views;
+using JHVirtualKeyboard;
+using telviRo.Presentation.Services;
 
 namespace telviRo.Application.Views
 {
@@ -14,11 +17,12 @@ namespace telviRo.Application.Views
     /// protocol and chart defaults panels on the right. Implements <see cref="IChartView"/>; its
     /// view model makes itself the DataContext.
     /// </summary>
-    public partial class ChartView : Window, IChartView
+    public partial class ChartView : Window, IChartView, IVirtualKeyboardInjectable
     {
         public ChartView()
         {
             this.InitializeComponent();
+            VirtualKeyboardService.Attach(this);
         }
 
         /// <summary>
@@ -27,9 +31,32 @@ namespace telviRo.Application.Views
         public bool IsWithinSameProcess { get; set; }
 
         /// <summary>
-        /// Set when the user resizes the window; cleared by the chart when it maximises a new chart.
+        /// Set when the user resizes the window; cleared by the chart when it maximises a new
+        /// chart.
         /// </summary>
         public bool IsWindowSizeChanged { get; set; }
+
+        #region IVirtualKeyboardInjectable Members
+
+        /// <summary>
+        /// The focused field of this window, which the on-screen keyboard types into.
+        /// </summary>
+        public Control ControlToInjectInto
+        {
+            get { return FocusManager.GetFocusedElement(this) as Control; }
+        }
+
+        /// <summary>
+        /// Caps lock of the on-screen keyboard, kept for the next time it opens.
+        /// </summary>
+        public bool CapsOnStatus { get; set; }
+
+        /// <summary>
+        /// Whether the on-screen keyboard is open for this window.
+        /// </summary>
+        public bool KeyboardVisibleStatus { get; set; }
+
+        #endregion
 
         #region IChartView Members
 
@@ -58,7 +85,8 @@ namespace telviRo.Application.Views
         }
 
         /// <summary>
-        /// Paints the left panel entry of the given page group with the given brush, e.g. "#FFC0C0C0".
+        /// Paints the left panel entry of the given page group with the given brush, e.g.
+        /// "#FFC0C0C0".
         /// </summary>
         public void ChangeLeftPanelSelectedColor(string selectedHeader, string brush)
         {
@@ -133,6 +161,7 @@ namespace telviRo.Application.Views
 
         private void KeyboardButton_Click(object sender, RoutedEventArgs e)
         {
+            VirtualKeyboardService.Show(this);
         }
     }
 }

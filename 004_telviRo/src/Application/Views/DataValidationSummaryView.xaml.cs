@@ -5,7 +5,9 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Data validation summary window, which lists the chart fields that fail validation. Implements <see cref="IDataValidationSummaryView"/>; its view model makes itself the DataContext.
+    /// Data validation summary window, which lists the chart fields that fail validation.
+    /// Implements <see cref="IDataValidationSummaryView"/>; its view model makes itself the
+    /// DataContext.
     /// </summary>
     public partial class DataValidationSummaryView : Window, IDataValidationSummaryView
     {

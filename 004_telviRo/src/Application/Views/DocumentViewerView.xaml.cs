@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Document viewer window, which shows the documents attached to a chart. Implements <see cref="IDocumentViewerView"/>; its view model makes itself the DataContext.
+    /// Document viewer window, which shows the documents attached to a chart. Implements <see
+    /// cref="IDocumentViewerView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class DocumentViewerView : Window, IDocumentViewerView
     {

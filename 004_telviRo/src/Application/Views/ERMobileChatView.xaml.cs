@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// ER mobile chat window, where the crew and the receiving hospital exchange messages. Implements <see cref="IERMobileChatView"/>; its view model makes itself the DataContext.
+    /// ER mobile chat window, where the crew and the receiving hospital exchange messages.
+    /// Implements <see cref="IERMobileChatView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class ERMobileChatView : Window, IERMobileChatView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// EKG cases window, which lists the cases read from the monitor. Implements <see cref="IEkgCasesView"/>; its view model makes itself the DataContext.
+    /// EKG cases window, which lists the cases read from the monitor. Implements <see
+    /// cref="IEkgCasesView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class EkgCasesView : Window, IEkgCasesView
     {

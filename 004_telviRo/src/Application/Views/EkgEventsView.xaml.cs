@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// EKG events window, which lists the events of one monitor case. Implements <see cref="IEkgEventsView"/>; its view model makes itself the DataContext.
+    /// EKG events window, which lists the events of one monitor case. Implements <see
+    /// cref="IEkgEventsView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class EkgEventsView : Window, IEkgEventsView
     {

@@ -5,7 +5,9 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// EKG import attachment window, which lists the monitor reports attached to a chart. Implements <see cref="IEkgImportAttachmentView"/>; its view model makes itself the DataContext.
+    /// EKG import attachment window, which lists the monitor reports attached to a chart.
+    /// Implements <see cref="IEkgImportAttachmentView"/>; its view model makes itself the
+    /// DataContext.
     /// </summary>
     public partial class EkgImportAttachmentView : Window, IEkgImportAttachmentView
     {

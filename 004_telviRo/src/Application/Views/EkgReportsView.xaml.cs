@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// EKG reports window, which lists the reports of one monitor case. Implements <see cref="IEkgReportsView"/>; its view model makes itself the DataContext.
+    /// EKG reports window, which lists the reports of one monitor case. Implements <see
+    /// cref="IEkgReportsView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class EkgReportsView : Window, IEkgReportsView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Patient email information window. Implements <see cref="IEmailInformationView"/>; its view model makes itself the DataContext.
+    /// Patient email information window. Implements <see cref="IEmailInformationView"/>; its view
+    /// model makes itself the DataContext.
     /// </summary>
     public partial class EmailInformationView : Window, IEmailInformationView
     {

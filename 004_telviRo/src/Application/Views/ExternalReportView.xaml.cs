@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// External report window, where reports from other agencies are recorded. Implements <see cref="IExternalReportView"/>; its view model makes itself the DataContext.
+    /// External report window, where reports from other agencies are recorded. Implements <see
+    /// cref="IExternalReportView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class ExternalReportView : Window, IExternalReportView
     {

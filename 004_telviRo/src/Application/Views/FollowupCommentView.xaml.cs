@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Follow-up comment window. Implements <see cref="IFollowupCommentView"/>; its view model makes itself the DataContext.
+    /// Follow-up comment window. Implements <see cref="IFollowupCommentView"/>; its view model
+    /// makes itself the DataContext.
     /// </summary>
     public partial class FollowupCommentView : Window, IFollowupCommentView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Home window: patient records, new chart, toolbox and the unit's menus. Implements <see cref="IHomeView"/>; its view model makes itself the DataContext.
+    /// Home window: patient records, new chart, toolbox and the unit's menus. Implements <see
+    /// cref="IHomeView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class HomeView : Window, IHomeView
     {

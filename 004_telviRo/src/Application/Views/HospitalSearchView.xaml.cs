@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Hospital (and EMS agency) search window. Implements <see cref="IHospitalSearchView"/>; its view model makes itself the DataContext.
+    /// Hospital (and EMS agency) search window. Implements <see cref="IHospitalSearchView"/>; its
+    /// view model makes itself the DataContext.
     /// </summary>
     public partial class HospitalSearchView : Window, IHospitalSearchView
     {

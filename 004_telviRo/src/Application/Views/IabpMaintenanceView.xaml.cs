@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// IABP maintenance window of the critical care procedure. Implements <see cref="IIabpMaintenanceView"/>; its view model makes itself the DataContext.
+    /// IABP maintenance window of the critical care procedure. Implements <see
+    /// cref="IIabpMaintenanceView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class IabpMaintenanceView : Window, IIabpMaintenanceView
     {

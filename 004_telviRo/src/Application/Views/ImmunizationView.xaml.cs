@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Patient immunization window. Implements <see cref="IImmunizationView"/>; its view model makes itself the DataContext.
+    /// Patient immunization window. Implements <see cref="IImmunizationView"/>; its view model
+    /// makes itself the DataContext.
     /// </summary>
     public partial class ImmunizationView : Window, IImmunizationView
     {

@@ -1,8 +1,12 @@
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
+using JHVirtualKeyboard;
+using telviRo.Presentation.Services;
 
 namespace telviRo.Application.Views
 {
@@ -11,11 +15,12 @@ namespace telviRo.Application.Views
     /// and a password the view model clears is cleared in the box. Implements
     /// <see cref="ILoginView"/>; its view model makes itself the DataContext.
     /// </summary>
-    public partial class LoginView : Window, ILoginView
+    public partial class LoginView : Window, ILoginView, IVirtualKeyboardInjectable
     {
         public LoginView()
         {
             this.InitializeComponent();
+            VirtualKeyboardService.Attach(this);
             this.DataContextChanged += this.OnDataContextChanged;
         }
 
@@ -28,6 +33,28 @@ namespace telviRo.Application.Views
         /// Cleared by the chart when it maximises the window for a new chart.
         /// </summary>
         public bool IsWindowSizeChanged { get; set; }
+
+        #region IVirtualKeyboardInjectable Members
+
+        /// <summary>
+        /// The focused field of this window, which the on-screen keyboard types into.
+        /// </summary>
+        public Control ControlToInjectInto
+        {
+            get { return FocusManager.GetFocusedElement(this) as Control; }
+        }
+
+        /// <summary>
+        /// Caps lock of the on-screen keyboard, kept for the next time it opens.
+        /// </summary>
+        public bool CapsOnStatus { get; set; }
+
+        /// <summary>
+        /// Whether the on-screen keyboard is open for this window.
+        /// </summary>
+        public bool KeyboardVisibleStatus { get; set; }
+
+        #endregion
 
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {

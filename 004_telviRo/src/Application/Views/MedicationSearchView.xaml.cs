@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Medication search window. Implements <see cref="IMedicationSearchView"/>; its view model makes itself the DataContext.
+    /// Medication search window. Implements <see cref="IMedicationSearchView"/>; its view model
+    /// makes itself the DataContext.
     /// </summary>
     public partial class MedicationSearchView : Window, IMedicationSearchView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// NPP history window. Implements <see cref="INPPHistoryView"/>; its view model makes itself the DataContext.
+    /// NPP history window. Implements <see cref="INPPHistoryView"/>; its view model makes itself
+    /// the DataContext.
     /// </summary>
     public partial class NPPHistoryView : Window, INPPHistoryView
     {

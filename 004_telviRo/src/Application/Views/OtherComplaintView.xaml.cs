@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Other complaint window. Implements <see cref="IOtherComplaintView"/>; its view model makes itself the DataContext.
+    /// Other complaint window. Implements <see cref="IOtherComplaintView"/>; its view model makes
+    /// itself the DataContext.
     /// </summary>
     public partial class OtherComplaintView : Window, IOtherComplaintView
     {

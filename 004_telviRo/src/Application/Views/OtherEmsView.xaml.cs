@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Other EMS agencies on scene window. Implements <see cref="IOtherEmsView"/>; its view model makes itself the DataContext.
+    /// Other EMS agencies on scene window. Implements <see cref="IOtherEmsView"/>; its view model
+    /// makes itself the DataContext.
     /// </summary>
     public partial class OtherEmsView : Window, IOtherEmsView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Past medical history, medications and allergies search window. Implements <see cref="IPMHXMedsAllergySearchView"/>; its view model makes itself the DataContext.
+    /// Past medical history, medications and allergies search window. Implements <see
+    /// cref="IPMHXMedsAllergySearchView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class PMHXMedsAllergySearchView : Window, IPMHXMedsAllergySearchView
     {

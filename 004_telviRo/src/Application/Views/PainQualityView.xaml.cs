@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Pain quality window, opened from the pain assessment. Implements <see cref="IPainQualityView"/>; its view model makes itself the DataContext.
+    /// Pain quality window, opened from the pain assessment. Implements <see
+    /// cref="IPainQualityView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class PainQualityView : Window, IPainQualityView
     {

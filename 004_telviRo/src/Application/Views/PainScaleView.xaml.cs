@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Pain scale window, opened from the vitals. Implements <see cref="IPainScaleView"/>; its view model makes itself the DataContext.
+    /// Pain scale window, opened from the vitals. Implements <see cref="IPainScaleView"/>; its view
+    /// model makes itself the DataContext.
     /// </summary>
     public partial class PainScaleView : Window, IPainScaleView
     {

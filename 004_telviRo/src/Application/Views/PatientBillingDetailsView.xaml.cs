@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Patient billing details window. Implements <see cref="IPatientBillingDetailsView"/>; its view model makes itself the DataContext.
+    /// Patient billing details window. Implements <see cref="IPatientBillingDetailsView"/>; its
+    /// view model makes itself the DataContext.
     /// </summary>
     public partial class PatientBillingDetailsView : Window, IPatientBillingDetailsView
     {

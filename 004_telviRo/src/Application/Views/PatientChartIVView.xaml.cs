@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// IV started prior to arrival window. Implements <see cref="IPatientChartIVView"/>; its view model makes itself the DataContext.
+    /// IV started prior to arrival window. Implements <see cref="IPatientChartIVView"/>; its view
+    /// model makes itself the DataContext.
     /// </summary>
     public partial class PatientChartIVView : Window, IPatientChartIVView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Patient chart labs window. Implements <see cref="IPatientChartLabView"/>; its view model makes itself the DataContext.
+    /// Patient chart labs window. Implements <see cref="IPatientChartLabView"/>; its view model
+    /// makes itself the DataContext.
     /// </summary>
     public partial class PatientChartLabView : Window, IPatientChartLabView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Medications given prior to arrival window. Implements <see cref="IPatientChartMedsView"/>; its view model makes itself the DataContext.
+    /// Medications given prior to arrival window. Implements <see cref="IPatientChartMedsView"/>;
+    /// its view model makes itself the DataContext.
     /// </summary>
     public partial class PatientChartMedsView : Window, IPatientChartMedsView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Patient details window. Implements <see cref="IPatientDetailsView"/>; its view model makes itself the DataContext.
+    /// Patient details window. Implements <see cref="IPatientDetailsView"/>; its view model makes
+    /// itself the DataContext.
     /// </summary>
     public partial class PatientDetailsView : Window, IPatientDetailsView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Neonatal APGAR score window. Implements <see cref="IPatientNeonatalAPGARView"/>; its view model makes itself the DataContext.
+    /// Neonatal APGAR score window. Implements <see cref="IPatientNeonatalAPGARView"/>; its view
+    /// model makes itself the DataContext.
     /// </summary>
     public partial class PatientNeonatalAPGARView : Window, IPatientNeonatalAPGARView
     {

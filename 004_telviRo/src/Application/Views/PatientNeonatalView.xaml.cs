@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Neonatal details window. Implements <see cref="IPatientNeonatalView"/>; its view model makes itself the DataContext.
+    /// Neonatal details window. Implements <see cref="IPatientNeonatalView"/>; its view model makes
+    /// itself the DataContext.
     /// </summary>
     public partial class PatientNeonatalView : Window, IPatientNeonatalView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Pediatric trauma score window. Implements <see cref="IPediatricTraumaScoreView"/>; its view model makes itself the DataContext.
+    /// Pediatric trauma score window. Implements <see cref="IPediatricTraumaScoreView"/>; its view
+    /// model makes itself the DataContext.
     /// </summary>
     public partial class PediatricTraumaScoreView : Window, IPediatricTraumaScoreView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Patient phone information window. Implements <see cref="IPhoneInformationView"/>; its view model makes itself the DataContext.
+    /// Patient phone information window. Implements <see cref="IPhoneInformationView"/>; its view
+    /// model makes itself the DataContext.
     /// </summary>
     public partial class PhoneInformationView : Window, IPhoneInformationView
     {

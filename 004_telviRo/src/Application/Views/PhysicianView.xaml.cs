@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Patient physician window. Implements <see cref="IPhysicianView"/>; its view model makes itself the DataContext.
+    /// Patient physician window. Implements <see cref="IPhysicianView"/>; its view model makes
+    /// itself the DataContext.
     /// </summary>
     public partial class PhysicianView : Window, IPhysicianView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Print preview window of a chart. Implements <see cref="IPrintPreviewView"/>; its view model makes itself the DataContext.
+    /// Print preview window of a chart. Implements <see cref="IPrintPreviewView"/>; its view model
+    /// makes itself the DataContext.
     /// </summary>
     public partial class PrintPreviewView : Window, IPrintPreviewView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Quick action history window, which lists the quick actions taken on a chart. Implements <see cref="IQuickActionHistory"/>; its view model makes itself the DataContext.
+    /// Quick action history window, which lists the quick actions taken on a chart. Implements <see
+    /// cref="IQuickActionHistory"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class QuickActionHistoryView : Window, IQuickActionHistory
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Search window. Implements <see cref="ISearchView"/>; its view model makes itself the DataContext.
+    /// Search window. Implements <see cref="ISearchView"/>; its view model makes itself the
+    /// DataContext.
     /// </summary>
     public partial class SearchView : Window, ISearchView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Sedation assessment window. Implements <see cref="ISedationView"/>; its view model makes itself the DataContext.
+    /// Sedation assessment window. Implements <see cref="ISedationView"/>; its view model makes
+    /// itself the DataContext.
     /// </summary>
     public partial class SedationView : Window, ISedationView
     {

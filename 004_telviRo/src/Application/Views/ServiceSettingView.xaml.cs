@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Service setting window, where the mobile server address is set. Implements <see cref="IServiceSettingView"/>; its view model makes itself the DataContext.
+    /// Service setting window, where the mobile server address is set. Implements <see
+    /// cref="IServiceSettingView"/>; its view model makes itself the DataContext.
     /// </summary>
     public partial class ServiceSettingView : Window, IServiceSettingView
     {

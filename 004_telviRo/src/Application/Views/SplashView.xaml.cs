@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Splash window shown while the client starts. Implements <see cref="ISplashView"/>; its view model makes itself the DataContext.
+    /// Splash window shown while the client starts. Implements <see cref="ISplashView"/>; its view
+    /// model makes itself the DataContext.
     /// </summary>
     public partial class SplashView : Window, ISplashView
     {

@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Chart times window. Implements <see cref="ITimesView"/>; its view model makes itself the DataContext.
+    /// Chart times window. Implements <see cref="ITimesView"/>; its view model makes itself the
+    /// DataContext.
     /// </summary>
     public partial class TimesView : Window, ITimesView
     {

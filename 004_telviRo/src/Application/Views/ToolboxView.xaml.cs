@@ -5,7 +5,8 @@ using telviRo.Application.Views.Interfaces;
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Toolbox window. Implements <see cref="IToolboxView"/>; its view model makes itself the DataContext.
+    /// Toolbox window. Implements <see cref="IToolboxView"/>; its view model makes itself the
+    /// DataContext.
     /// </summary>
     public partial class ToolboxView : Window, IToolboxView
     {
