@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 using telviRo.Application.Views.Interfaces;
 
@@ -24,5 +25,13 @@ namespace telviRo.Application.Views
         /// Cleared by the chart when it maximises the window for a new chart.
         /// </summary>
         public bool IsWindowSizeChanged { get; set; }
+
+        /// <summary>
+        /// The browser that shows the chart's report.
+        /// </summary>
+        public WebBrowser PreviewBrowser
+        {
+            get { return this.previewBrowser; }
+        }
     }
 }

@@ -1,5 +1,7 @@
 namespace telviRo.Application.Views.Interfaces
 {
+   using System.Windows.Controls;
+
    using telviRo.Framework;
 
    /// <summary>
@@ -7,5 +9,9 @@ namespace telviRo.Application.Views.Interfaces
    /// </summary>
    public interface IPrintPreviewView : IView
    {
+      /// <summary>
+      /// The browser that shows the chart's report.
+      /// </summary>
+      WebBrowser PreviewBrowser { get; }
    }
 }
