@@ -109,7 +109,7 @@ namespace telviRo.Application.Services
                 }
                 , 
                 {
-                  Domain.ColumnStringDeclarations.PRID,
+                  ColumnStringDeclarations.PRID,
                    prid
                 }
             };
@@ -134,7 +134,7 @@ namespace telviRo.Application.Services
                 }
                 , 
                 {
-                  Domain.ColumnStringDeclarations.PRID,
+                  ColumnStringDeclarations.PRID,
                    prid
                 }
             };
@@ -159,7 +159,7 @@ namespace telviRo.Application.Services
                 }
                 , 
                 {
-                  Domain.ColumnStringDeclarations.PRID,
+                  ColumnStringDeclarations.PRID,
                    prid
                 }
             };
