@@ -15,7 +15,7 @@ namespace telviRo.Application.ViewModels
         private PatientBillingDetails selectedPatientBillingInformation;
         private bool isNppVisible;
         private bool isPrimaryPayMethodVisible;
-        private bool iSShowNPPHistory;
+        private bool isshownpphistory;
         private ICommand newBillingInformationCommand;
         private ICommand openBillingInformationCommand;
         private ICommand deleteBillingInformationCommand;
@@ -90,10 +90,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISShowNPPHistory
         {
-            get { return this.iSShowNPPHistory; }
+            get { return this.isshownpphistory; }
             set
             {
-                this.iSShowNPPHistory = value;
+                this.isshownpphistory = value;
                 this.RaisePropertyChanged("ISShowNPPHistory");
             }
         }

@@ -12,7 +12,7 @@ namespace telviRo.Application.ViewModels
         #region Instance Variables
         private ObservableCollection<CBDefault> listBoxUp;
         private string textUp;
-        private string cBEArroeImagePath;
+        private string cbearroeimagepath;
         #endregion
 
         #region Constructor
@@ -56,10 +56,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public string CBEArroeImagePath
         {
-            get { return this.cBEArroeImagePath; }
+            get { return this.cbearroeimagepath; }
             set
             {
-                this.cBEArroeImagePath = value;
+                this.cbearroeimagepath = value;
                 this.RaisePropertyChanged("CBEArroeImagePath");
             }
         }

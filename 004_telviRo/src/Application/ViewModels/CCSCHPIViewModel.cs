@@ -16,14 +16,14 @@ namespace telviRo.Application.ViewModels
         private CCSCHPIComplaint selectedOtherComplaintDetail;
         private IEnumerable<object> selectedOtherComplaintEnumerable;
         private int complaintLength;
-        private bool iSVISIBLEDURATIONOFCOMPLAINT;
-        private bool iSVISIBLEALSASSESSMENT;
-        private bool iSVISIBLERULEOUT;
-        private bool iSVISIBLEINSTRUCTIONSASPERNEMSIS3;
-        private bool iSVISIBLEINSTRUCTIONGIVEN;
-        private bool iSVISIBLESECCOMPLAINT;
-        private bool iSVISIBLEOTHERCOMPLAINT;
-        private bool iSVisibleAnatomicLocation;
+        private bool isvisibledurationofcomplaint;
+        private bool isvisiblealsassessment;
+        private bool isvisibleruleout;
+        private bool isvisibleinstructionsaspernemsis3;
+        private bool isvisibleinstructiongiven;
+        private bool isvisibleseccomplaint;
+        private bool isvisibleothercomplaint;
+        private bool isvisibleanatomiclocation;
         private string vehicalMfgText;
         private string vehicalMakeText;
         private string vehicalModelText;
@@ -100,10 +100,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEDURATIONOFCOMPLAINT
         {
-            get { return this.iSVISIBLEDURATIONOFCOMPLAINT; }
+            get { return this.isvisibledurationofcomplaint; }
             set
             {
-                this.iSVISIBLEDURATIONOFCOMPLAINT = value;
+                this.isvisibledurationofcomplaint = value;
                 this.RaisePropertyChanged("ISVISIBLEDURATIONOFCOMPLAINT");
             }
         }
@@ -113,10 +113,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEALSASSESSMENT
         {
-            get { return this.iSVISIBLEALSASSESSMENT; }
+            get { return this.isvisiblealsassessment; }
             set
             {
-                this.iSVISIBLEALSASSESSMENT = value;
+                this.isvisiblealsassessment = value;
                 this.RaisePropertyChanged("ISVISIBLEALSASSESSMENT");
             }
         }
@@ -126,10 +126,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLERULEOUT
         {
-            get { return this.iSVISIBLERULEOUT; }
+            get { return this.isvisibleruleout; }
             set
             {
-                this.iSVISIBLERULEOUT = value;
+                this.isvisibleruleout = value;
                 this.RaisePropertyChanged("ISVISIBLERULEOUT");
             }
         }
@@ -139,10 +139,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEINSTRUCTIONSASPERNEMSIS3
         {
-            get { return this.iSVISIBLEINSTRUCTIONSASPERNEMSIS3; }
+            get { return this.isvisibleinstructionsaspernemsis3; }
             set
             {
-                this.iSVISIBLEINSTRUCTIONSASPERNEMSIS3 = value;
+                this.isvisibleinstructionsaspernemsis3 = value;
                 this.RaisePropertyChanged("ISVISIBLEINSTRUCTIONSASPERNEMSIS3");
             }
         }
@@ -152,10 +152,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEINSTRUCTIONGIVEN
         {
-            get { return this.iSVISIBLEINSTRUCTIONGIVEN; }
+            get { return this.isvisibleinstructiongiven; }
             set
             {
-                this.iSVISIBLEINSTRUCTIONGIVEN = value;
+                this.isvisibleinstructiongiven = value;
                 this.RaisePropertyChanged("ISVISIBLEINSTRUCTIONGIVEN");
             }
         }
@@ -165,10 +165,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLESECCOMPLAINT
         {
-            get { return this.iSVISIBLESECCOMPLAINT; }
+            get { return this.isvisibleseccomplaint; }
             set
             {
-                this.iSVISIBLESECCOMPLAINT = value;
+                this.isvisibleseccomplaint = value;
                 this.RaisePropertyChanged("ISVISIBLESECCOMPLAINT");
             }
         }
@@ -178,10 +178,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEOTHERCOMPLAINT
         {
-            get { return this.iSVISIBLEOTHERCOMPLAINT; }
+            get { return this.isvisibleothercomplaint; }
             set
             {
-                this.iSVISIBLEOTHERCOMPLAINT = value;
+                this.isvisibleothercomplaint = value;
                 this.RaisePropertyChanged("ISVISIBLEOTHERCOMPLAINT");
             }
         }
@@ -191,10 +191,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVisibleAnatomicLocation
         {
-            get { return this.iSVisibleAnatomicLocation; }
+            get { return this.isvisibleanatomiclocation; }
             set
             {
-                this.iSVisibleAnatomicLocation = value;
+                this.isvisibleanatomiclocation = value;
                 this.RaisePropertyChanged("ISVisibleAnatomicLocation");
             }
         }

@@ -11,7 +11,7 @@ namespace telviRo.Application.ViewModels
     public class DispatchViewModel : ViewModel
     {
         #region Instance Variables
-        private string cADStatus;
+        private string cadstatus;
         private ObservableCollection<DispatchCallDetails> dispatchCalls = new ObservableCollection<DispatchCallDetails>();
         private DispatchCallDetails selectedDispatchCallDetail;
         private ObservableCollection<LookupValue> units;
@@ -37,10 +37,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public string CADStatus
         {
-            get { return this.cADStatus; }
+            get { return this.cadstatus; }
             set
             {
-                this.cADStatus = value;
+                this.cadstatus = value;
                 this.RaisePropertyChanged("CADStatus");
             }
         }

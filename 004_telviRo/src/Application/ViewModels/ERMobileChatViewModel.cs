@@ -11,7 +11,7 @@ namespace telviRo.Application.ViewModels
     public class ERMobileChatViewModel : BaseViewModel<IERMobileChatView>
     {
         #region Instance Variables
-        private decimal pRID;
+        private decimal prid;
         private decimal recId;
         private string enterMobileMsgtoER = string.Empty;
         private ObservableCollection<ERMobileChatModel> gridValue = new ObservableCollection<ERMobileChatModel>();
@@ -35,10 +35,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public decimal PRID
         {
-            get { return this.pRID; }
+            get { return this.prid; }
             set
             {
-                this.pRID = value;
+                this.prid = value;
                 this.RaisePropertyChanged("PRID");
             }
         }

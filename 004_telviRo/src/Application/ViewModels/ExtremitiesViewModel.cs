@@ -10,9 +10,9 @@ namespace telviRo.Application.ViewModels
     public class ExtremitiesViewModel : BaseViewModel
     {
         #region Instance Variables
-        private ObservableCollection<object> pERTINENTEXTREMITIESASSESSMENT = new ObservableCollection<object>();
+        private ObservableCollection<object> pertinentextremitiesassessment = new ObservableCollection<object>();
         private bool isPRNEGATIVEApplied;
-        private bool iSASSESEEMENTLISTVISIBLE;
+        private bool isasseseementlistvisible;
         private ICommand defaultExtremitiesCommand;
         #endregion
 
@@ -31,8 +31,8 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public ObservableCollection<object> PERTINENTEXTREMITIESASSESSMENT
         {
-            get { return this.pERTINENTEXTREMITIESASSESSMENT; }
-            set { this.pERTINENTEXTREMITIESASSESSMENT = value; }
+            get { return this.pertinentextremitiesassessment; }
+            set { this.pertinentextremitiesassessment = value; }
         }
 
         /// <summary>
@@ -53,10 +53,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISASSESEEMENTLISTVISIBLE
         {
-            get { return this.iSASSESEEMENTLISTVISIBLE; }
+            get { return this.isasseseementlistvisible; }
             set
             {
-                this.iSASSESEEMENTLISTVISIBLE = value;
+                this.isasseseementlistvisible = value;
                 this.RaisePropertyChanged("ISASSESEEMENTLISTVISIBLE");
             }
         }

@@ -15,15 +15,15 @@ namespace telviRo.Application.ViewModels
         private ObservableCollection<OtherEmsDetail> collectionOtherEms;
         private OtherEmsDetail selectedOtherEmsDetail;
         private IEnumerable<object> selectedOtherEmsEnumerable;
-        private bool iSLAWENFORCEMENTVISIBLE;
-        private bool iSFIREINCIDENTVISIBLE;
-        private bool iSVISIBLERSQ911MISSIONCODE;
-        private bool iSVISIBLEOTHERAGENCIES;
-        private bool iSVISIBLEDISASTER;
-        private bool iSVISIBLEPATIENTSATSCENE;
-        private bool iSVISIBLENYLOCATIONCODE;
-        private bool iSENABLENYLOCCODE;
-        private bool iSVISIBLENYLOCMSG;
+        private bool islawenforcementvisible;
+        private bool isfireincidentvisible;
+        private bool isvisiblersq911missioncode;
+        private bool isvisibleotheragencies;
+        private bool isvisibledisaster;
+        private bool isvisiblepatientsatscene;
+        private bool isvisiblenylocationcode;
+        private bool isenablenyloccode;
+        private bool isvisiblenylocmsg;
         private ICommand newOtherEmsCommand;
         private ICommand openOtherEmsCommand;
         private ICommand deleteOtherEmsCommand;
@@ -84,10 +84,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISLAWENFORCEMENTVISIBLE
         {
-            get { return this.iSLAWENFORCEMENTVISIBLE; }
+            get { return this.islawenforcementvisible; }
             set
             {
-                this.iSLAWENFORCEMENTVISIBLE = value;
+                this.islawenforcementvisible = value;
                 this.RaisePropertyChanged("ISLAWENFORCEMENTVISIBLE");
             }
         }
@@ -97,10 +97,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISFIREINCIDENTVISIBLE
         {
-            get { return this.iSFIREINCIDENTVISIBLE; }
+            get { return this.isfireincidentvisible; }
             set
             {
-                this.iSFIREINCIDENTVISIBLE = value;
+                this.isfireincidentvisible = value;
                 this.RaisePropertyChanged("ISFIREINCIDENTVISIBLE");
             }
         }
@@ -110,10 +110,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLERSQ911MISSIONCODE
         {
-            get { return this.iSVISIBLERSQ911MISSIONCODE; }
+            get { return this.isvisiblersq911missioncode; }
             set
             {
-                this.iSVISIBLERSQ911MISSIONCODE = value;
+                this.isvisiblersq911missioncode = value;
                 this.RaisePropertyChanged("ISVISIBLERSQ911MISSIONCODE");
             }
         }
@@ -123,10 +123,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEOTHERAGENCIES
         {
-            get { return this.iSVISIBLEOTHERAGENCIES; }
+            get { return this.isvisibleotheragencies; }
             set
             {
-                this.iSVISIBLEOTHERAGENCIES = value;
+                this.isvisibleotheragencies = value;
                 this.RaisePropertyChanged("ISVISIBLEOTHERAGENCIES");
             }
         }
@@ -136,10 +136,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEDISASTER
         {
-            get { return this.iSVISIBLEDISASTER; }
+            get { return this.isvisibledisaster; }
             set
             {
-                this.iSVISIBLEDISASTER = value;
+                this.isvisibledisaster = value;
                 this.RaisePropertyChanged("ISVISIBLEDISASTER");
             }
         }
@@ -149,10 +149,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLEPATIENTSATSCENE
         {
-            get { return this.iSVISIBLEPATIENTSATSCENE; }
+            get { return this.isvisiblepatientsatscene; }
             set
             {
-                this.iSVISIBLEPATIENTSATSCENE = value;
+                this.isvisiblepatientsatscene = value;
                 this.RaisePropertyChanged("ISVISIBLEPATIENTSATSCENE");
             }
         }
@@ -162,10 +162,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLENYLOCATIONCODE
         {
-            get { return this.iSVISIBLENYLOCATIONCODE; }
+            get { return this.isvisiblenylocationcode; }
             set
             {
-                this.iSVISIBLENYLOCATIONCODE = value;
+                this.isvisiblenylocationcode = value;
                 this.RaisePropertyChanged("ISVISIBLENYLOCATIONCODE");
             }
         }
@@ -175,10 +175,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISENABLENYLOCCODE
         {
-            get { return this.iSENABLENYLOCCODE; }
+            get { return this.isenablenyloccode; }
             set
             {
-                this.iSENABLENYLOCCODE = value;
+                this.isenablenyloccode = value;
                 this.RaisePropertyChanged("ISENABLENYLOCCODE");
             }
         }
@@ -188,10 +188,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISVISIBLENYLOCMSG
         {
-            get { return this.iSVISIBLENYLOCMSG; }
+            get { return this.isvisiblenylocmsg; }
             set
             {
-                this.iSVISIBLENYLOCMSG = value;
+                this.isvisiblenylocmsg = value;
                 this.RaisePropertyChanged("ISVISIBLENYLOCMSG");
             }
         }

@@ -10,9 +10,9 @@ namespace telviRo.Application.ViewModels
     public class SkinViewModel : BaseViewModel
     {
         #region Instance Variables
-        private ObservableCollection<object> pERTINENTSKINASSESSMENT = new ObservableCollection<object>();
+        private ObservableCollection<object> pertinentskinassessment = new ObservableCollection<object>();
         private bool isPRNEGATIVEApplied;
-        private bool iSASSESEEMENTLISTVISIBLE;
+        private bool isasseseementlistvisible;
         private ICommand defaultSkinCommand;
         #endregion
 
@@ -31,8 +31,8 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public ObservableCollection<object> PERTINENTSKINASSESSMENT
         {
-            get { return this.pERTINENTSKINASSESSMENT; }
-            set { this.pERTINENTSKINASSESSMENT = value; }
+            get { return this.pertinentskinassessment; }
+            set { this.pertinentskinassessment = value; }
         }
 
         /// <summary>
@@ -53,10 +53,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public bool ISASSESEEMENTLISTVISIBLE
         {
-            get { return this.iSASSESEEMENTLISTVISIBLE; }
+            get { return this.isasseseementlistvisible; }
             set
             {
-                this.iSASSESEEMENTLISTVISIBLE = value;
+                this.isasseseementlistvisible = value;
                 this.RaisePropertyChanged("ISASSESEEMENTLISTVISIBLE");
             }
         }
