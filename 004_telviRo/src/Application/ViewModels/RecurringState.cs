@@ -23,6 +23,11 @@ namespace telviRo.Application.ViewModels
       /// <summary>
       /// Indicates That state OF thread change is ne
       /// </summary>
-      Warning
+      Warning,
+
+      /// <summary>
+      /// Indicates That the step is not counting down (not done, or its entry closed)
+      /// </summary>
+      None
    }
 }
