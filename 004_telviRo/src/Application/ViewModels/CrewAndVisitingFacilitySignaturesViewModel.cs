@@ -11,7 +11,7 @@ namespace telviRo.Application.ViewModels
     {
         #region Instance Variables
         private ObservableCollection<SignatureTabItem> signatureTab = new ObservableCollection<SignatureTabItem>();
-        private ObservableCollection<LookupValue> crew;
+        private ObservableCollection<LookupValue> crewMembers;
         private LookupValue selectedCrew;
         private string printedName;
         private string title;
@@ -42,13 +42,13 @@ namespace telviRo.Application.ViewModels
         /// <summary>
         /// Gets or sets the crew members of the chart.
         /// </summary>
-        public ObservableCollection<LookupValue> Crew
+        public ObservableCollection<LookupValue> CrewMembers
         {
-            get { return this.crew; }
+            get { return this.crewMembers; }
             set
             {
-                this.crew = value;
-                this.RaisePropertyChanged("Crew");
+                this.crewMembers = value;
+                this.RaisePropertyChanged("CrewMembers");
             }
         }
 

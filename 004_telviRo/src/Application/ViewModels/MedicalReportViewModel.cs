@@ -1,0 +1,19 @@
+using telviRo.Framework;
+
+namespace telviRo.Application.ViewModels
+{
+    /// <summary>
+    /// View model of the medical report page of the toolbox; the report itself, made from the patient summary, is shown by the view.
+    /// </summary>
+    public class MedicalReportViewModel : ViewModel
+    {
+        #region Constructor
+        /// <summary>
+        /// Initializes a new instance of the MedicalReportViewModel class.
+        /// </summary>
+        public MedicalReportViewModel()
+        {
+        }
+        #endregion
+    }
+}
