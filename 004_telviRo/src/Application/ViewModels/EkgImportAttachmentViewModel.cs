@@ -1,5 +1,4 @@
 using telviRo.Application.Views.Interfaces;
-using telviRo.Common.Repository;
 using telviRo.Domain;
 using telviRo.Framework;
 using System;

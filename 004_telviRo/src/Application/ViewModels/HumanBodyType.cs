@@ -20,6 +20,26 @@ namespace telviRo.Application.ViewModels
       /// <summary>
       /// Infant Type
       /// </summary>
-      Infant
+      Infant,
+      /// <summary>
+      /// Male Type
+      /// </summary>
+      Male,
+      /// <summary>
+      /// Burn area chart for ages under one year
+      /// </summary>
+      Age00M,
+      /// <summary>
+      /// Burn area chart for ages one to five years
+      /// </summary>
+      Age01M,
+      /// <summary>
+      /// Burn area chart for ages five to ten years
+      /// </summary>
+      Age05M,
+      /// <summary>
+      /// Burn area chart for ages ten years and over
+      /// </summary>
+      Age10M
    }
 }

@@ -3,8 +3,6 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 using telviRo.Framework;
 using telviRo.Framework.Services;
-using telviRo.Service;
-using telviRo.Report;
 using telviRo.Domain;
 using System.Windows;
 

@@ -1,6 +1,5 @@
 using telviRo.Framework;
 using telviRo.Framework.Services;
-using telviRo.Service;
 using System.Collections.ObjectModel;
 using System.Linq;
 using telviRo.Domain;

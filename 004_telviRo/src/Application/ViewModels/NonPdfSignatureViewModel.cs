@@ -1,5 +1,3 @@
-using telviRo.Application.Helpers;
-using telviRo.Common.FileHandling;
 using telviRo.Domain;
 using telviRo.Framework;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using telviRo.Framework;
 using telviRo.Framework.Services;
-using telviRo.Service;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 
 using telviRo.Application.Services.Interfaces;
-using telviRo.Data.Repositories.Extensions;
 using telviRo.Domain;
 using telviRo.Framework.Dynamic.Models;
 

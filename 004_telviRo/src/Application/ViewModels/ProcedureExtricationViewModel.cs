@@ -1,5 +1,4 @@
 using telviRo.Application.Services.Interfaces;
-using telviRo.Data.FilteredTableAdapters;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework.Dynamic.Models;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using telviRo.Framework.Views.ViewModel;
 using telviRo.Application.Services.Interfaces;
 using System.Data;
 using System.Globalization;
@@ -8,7 +7,6 @@ using System.Linq;
 using telviRo.Framework.Dynamic.Models;
 using System.ComponentModel;
 using telviRo.Domain;
-using telviRo.Application.ApplicationSupport.Constants;
 using System.Collections.ObjectModel;
 
 namespace telviRo.Application.ViewModels

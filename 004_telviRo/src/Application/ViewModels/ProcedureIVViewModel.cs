@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Data.Extensions;
 using telviRo.Domain;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Data.Repositories;
@@ -257,6 +256,20 @@ namespace telviRo.Application.ViewModels
 
             this.AddPropertyForComboBox(this.Tables, TableStringDeclarations.PR_PROCEDURES, "IVSITEVALUE", LookupStringDeclarations.IVSITE, ColumnStringDeclarations.FIELD1);
             this.AddPropertyForComboBox(this.Tables, TableStringDeclarations.PR_PROCEDURES, "IVTYPEVALUE", LookupStringDeclarations.IVTYPE, ColumnStringDeclarations.FIELD3);
+        }
+
+        /// <summary>
+        /// The IV form has no commands of its own.
+        /// </summary>
+        protected override void RegisterCommands()
+        {
+        }
+
+        /// <summary>
+        /// The IV form has no computed properties of its own.
+        /// </summary>
+        protected override void RegisterProperties()
+        {
         }
 
         #endregion

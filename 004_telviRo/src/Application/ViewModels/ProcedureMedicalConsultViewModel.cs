@@ -6,7 +6,6 @@ using System.Windows.Input;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Domain.Lookups;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
 

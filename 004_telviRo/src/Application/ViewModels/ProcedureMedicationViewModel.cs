@@ -1,7 +1,6 @@
 namespace telviRo.Application.ViewModels
 {
     using telviRo.Application.Services.Interfaces;
-    using telviRo.Application.ViewModels.Constants;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using telviRo.Framework;

@@ -1,11 +1,9 @@
 namespace telviRo.Application.ViewModels
 {
     using telviRo.Application.Services.Interfaces;
-    using telviRo.Application.Services.LookupService;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using telviRo.Framework;
-    using telviRo.UI.ViewModels.ProcedureMedication;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using telviRo.Application.Events;
 using telviRo.Data.Repositories;
 using System;
 using System.Data;

@@ -1,6 +1,4 @@
 using telviRo.Domain;
-using telviRo.Framework;
-using telviRo.Framework.Utilities;
 
 namespace telviRo.Application.ViewModels
 {

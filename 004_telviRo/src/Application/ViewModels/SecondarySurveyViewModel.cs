@@ -1,6 +1,5 @@
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
-using telviRo.Framework.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Windows;

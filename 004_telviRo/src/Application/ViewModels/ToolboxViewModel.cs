@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using telviRo.Application.Factories;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Framework;
 

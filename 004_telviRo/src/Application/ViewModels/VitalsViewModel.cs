@@ -3,7 +3,6 @@ namespace telviRo.Application.ViewModels
     #region using
 
 
-    using telviRo.Application.Navigation;
     using telviRo.Application.Views.Interfaces;
     using telviRo.Domain;   
     #endregion
