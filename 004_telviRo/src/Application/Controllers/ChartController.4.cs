@@ -503,6 +503,21 @@ namespace telviRo.Application.Controllers
             this.notepadController.Show(ViewModel.View);
         }
 
+        /// <summary>
+        /// shows the on-screen keyboard over the lower half of the chart window; it types into the
+        /// field of the chart window that has the focus.
+        /// </summary>
+        /// <param name="sender">
+        /// The sender is ViewModel
+        /// </param>
+        private void ShowKeyboardWindow(object sender)
+        {
+            var chartWindow = (System.Windows.Window)ViewModel.View;
+            var keyboard = new JHVirtualKeyboard.VirtualKeyboard(chartWindow.Left, chartWindow.Top + chartWindow.ActualHeight / 2);
+            keyboard.Owner = chartWindow;
+            keyboard.Show();
+        }
+
         #endregion
 
         #region Public Method

@@ -607,6 +607,7 @@ namespace telviRo.Application.Controllers
             this.ViewModel.ShowVitalsActivityCommand = new RelayCommand<object>(this.ShowVitalsWindow);
             this.ViewModel.ShowQuickActionsCommand = new RelayCommand<object>(this.ShowQuickActionWindow);
             this.ViewModel.ShowNotepadCommand = new RelayCommand<object>(this.ShowNotepadWindow);
+            this.ViewModel.ShowKeyboardCommand = new RelayCommand<object>(this.ShowKeyboardWindow);
             this.ViewModel.ShowAttachmentsCommand = new RelayCommand<object>(this.ShowAttachmentWindow);
         }
 

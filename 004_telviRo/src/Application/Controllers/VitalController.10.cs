@@ -18,9 +18,6 @@ namespace telviRo.Application.Controllers
     public partial class VitalController : BaseController<VitalsViewModel, IVitalsView>
     {
         private IMessageBoxService messageBoxService;
-        private PainQualityController painQualityController;
-        private SedationController sedationController;
-        private PediatricTraumaScoreController pediatricTraumaScoreController;
 
         /// <summary>
         /// Releases the model, the vital and procedure field watchers, and the three

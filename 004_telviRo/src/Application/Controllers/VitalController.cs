@@ -50,8 +50,6 @@ namespace telviRo.Application.Controllers
 
         private PediatricTraumaScoreController pediatricTraumaScoreController;
 
-        private readonly IMessageBoxService messageBoxService;
-
         private AuditController audit;
 
         private string strMap;
