@@ -9,7 +9,6 @@ using System.IO;
 using telviRo.Framework;
 using telviRo.Application.ViewModels;
 using telviRo.Validations;
-using telviRo.Application.Views.Pages;
 using System.Xml;
 
 #endregion

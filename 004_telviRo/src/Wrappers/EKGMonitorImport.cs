@@ -1,7 +1,6 @@
 using evteZaEKGInterface;
 using telviRo.Application;
 using telviRo.Application.ViewModels;
-using telviRo.Application.Views.Pages;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;

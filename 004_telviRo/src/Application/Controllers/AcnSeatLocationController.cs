@@ -6,7 +6,6 @@ using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Services.Interfaces;
 using System.Collections.Generic;
 using telviRo.Data.Repositories;
-using telviRo.Framework.Resolver;
 using System.Collections.ObjectModel;
 using Funq;
 using System.ComponentModel;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
-using telviRo.Application.Data;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Domain;

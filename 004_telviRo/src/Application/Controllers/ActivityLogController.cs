@@ -8,7 +8,6 @@ namespace telviRo.Application.Controllers
     using System.Linq;
     using System.Windows.Forms;
     using telviRo.Application.ViewModels;
-    using telviRo.Application.Services.Implementations;
     using telviRo.Application.Services.Interfaces;
     using telviRo.Domain;
     using telviRo.Framework;

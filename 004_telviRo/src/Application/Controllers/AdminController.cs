@@ -12,7 +12,6 @@ using telviRo.Framework;
 using telviRo.Application.ViewModels;
 using telviRo.Framework.Messaging;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Framework.ActivityMonitoring;
 using telviRo.Wrappers;
 using evteZaEKGInterface;
 

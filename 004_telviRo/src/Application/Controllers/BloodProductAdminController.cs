@@ -5,16 +5,10 @@ namespace telviRo.Application.Controllers
     using Framework;
     using Framework.Dynamic.Models;
     using Framework.Services.Interfaces;
-    using DataBinding.TableFactory;
-    using DataBinding.Binding;
-    using DataBinding.TableFactory.Interfaces;
     using Data.Repositories;
     using System.Collections.ObjectModel;
     using System.Collections.Generic;
     using Application.Services.Interfaces;
-    using Data.DataTables;
-    using Framework.DataAccess;
-    using Framework.DataAccess.SaveQueryGeneration;
     using telviRo.Application.Services;
     using System;
     using System.ComponentModel;

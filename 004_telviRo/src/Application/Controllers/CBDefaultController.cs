@@ -3,9 +3,6 @@ namespace telviRo.Application.Controllers
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Configuration;
-    using DataBinding.TableFactory;
-    using DataBinding.TableFactory.Interfaces;
-    using Data.DataTables;
     using Data.Repositories;
     using Domain;
     using telviRo.Application.Services.Interfaces;
@@ -17,8 +14,6 @@ namespace telviRo.Application.Controllers
     using System;
     using System.Linq;
     using System.Threading;
-    using Framework.DataAccess;
-    using Framework.DataAccess.SaveQueryGeneration;
 
     /// <summary>
     /// The CBDefaultController controller

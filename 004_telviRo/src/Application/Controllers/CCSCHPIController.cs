@@ -11,13 +11,10 @@ namespace telviRo.Application.Controllers
     using System.Threading;
     using System.Threading.Tasks;
     using telviRo.Application.Services.Interfaces;
-    using telviRo.Application.Translations;
     using telviRo.Application.ViewModels;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using telviRo.Framework;
-    using telviRo.Framework.Controls;
-    using telviRo.Framework.Dynamic.Extensions;
     using telviRo.Framework.Dynamic.Models;
     using telviRo.Framework.Messaging;
     using telviRo.Framework.Services.Interfaces;

@@ -12,14 +12,12 @@ using meldaRel;
 
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
-using telviRo.Data.Models;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Dynamic.Views;
 
-using PropertyStringDeclarations = telviRo.Data.Repositories.PropertyStringDeclarations;
 using telviRo.Application.Services.Interfaces;
 
 #endregion Namespace Imports

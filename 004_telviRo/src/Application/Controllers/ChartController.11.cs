@@ -2,14 +2,12 @@ namespace telviRo.Application.Controllers {
     using telviRo.Application.ViewModels;
     using telviRo.Application.Views.Interfaces;
     using telviRo.Framework;
-    using telviRo.Framework.Dynamic.Controllers;
     using telviRo.Framework.Services;
     using telviRo.Framework.Services.Interfaces;
     using telviRo.Framework.Messaging;
     using telviRo.Wrappers;
     using telviRo.Framework.Dynamic.Models;
     using telviRo.Framework.Dynamic.Views;
-    using telviRo.Framework.Utilities;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -17,13 +15,8 @@ namespace telviRo.Application.Controllers {
     using telviRo.Data.Repositories;
     using System.ComponentModel;
     using System.Data;
-    using telviRo.Framework.Dispatcher;
-    using telviRo.Framework.Controls;
-    using telviRo.Utilties;
     using Microsoft.AspNet.SignalR.Client.Hubs;
     using Microsoft.AspNet.SignalR.Client;
-    using telviRo.Application.Communication;
-    using telviRo.Logging;
 
     /// <summary>
     /// the chart controller

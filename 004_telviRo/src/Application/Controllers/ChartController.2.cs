@@ -4,23 +4,14 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Windows;
-using evteZa.Library.Exam;
-using evteZa.Library.Visit;
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
-using telviRo.Application.CustomException;
-using telviRo.Exceptions;
-using telviRo.Framework.Controllers;
 using telviRo.Data.Repositories;
-using telviRo.Domain.Enums;
 using telviRo.Framework;
-using telviRo.Framework.Messages;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Wrappers;
-using DataUtil = telviRo.Framework.DataUtil;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Rules;
 
 
 namespace telviRo.Application.Controllers

@@ -1,8 +1,6 @@
-using telviRo.Application.StringDeclarations;
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Data.Repositories;
-using telviRo.Framework.Dynamic.Controllers;
 using telviRo.Framework.Dynamic.Views;
 using System;
 using System.Collections.Generic;

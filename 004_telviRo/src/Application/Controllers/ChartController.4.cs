@@ -16,8 +16,6 @@ namespace telviRo.Application.Controllers
     using telviRo.Framework.Services.Interfaces;
     using telviRo.Presentation.ViewModels;
     using telviRo.Properties;
-    using telviRo.Services;
-    using telviRo.Utilities;
     using telviRo.Wrappers;
     using telviRo.Application.Services;
 

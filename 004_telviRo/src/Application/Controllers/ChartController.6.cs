@@ -8,11 +8,9 @@ namespace telviRo.Application.Controllers
     using telviRo.Framework;
     using telviRo.Framework.Dynamic;
     using telviRo.Framework.Dynamic.Views;
-    using telviRo.Framework.Helpers;
     using telviRo.Framework.Messaging;
     using telviRo.Framework.Services;
     using telviRo.Framework.Services.Interfaces;
-    using telviRo.Framework.Validation;
     using telviRo.Wrappers;
     using System;
     using System.Collections.Generic;
@@ -25,7 +23,6 @@ namespace telviRo.Application.Controllers
     using System.Windows.Threading;
     using evteZaDynamicPageComp;
     using telviRo.Data.Repositories;
-    using DataHelper;
 
     /// <summary>
     /// Controller for the chart window.

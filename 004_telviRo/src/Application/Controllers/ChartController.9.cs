@@ -12,7 +12,6 @@ using telviRo.Application.Views.Interfaces;
 using telviRo.Framework.Data.Metadata;
 using telviRo.Framework.Dynamic.Views;
 using telviRo.Framework.Dynamic.Models;
-using telviRo.Infrastructure.Repository;
 
 
 namespace telviRo.Application.Controllers

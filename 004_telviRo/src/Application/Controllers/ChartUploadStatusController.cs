@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using telviRo.Application.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Domain;
 using telviRo.Framework;

@@ -5,13 +5,9 @@ namespace telviRo.Application.Controllers
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using telviRo.Framework;
-    using telviRo.Framework.Controllers;
     using telviRo.Framework.Data.Metadata;
-    using telviRo.Framework.Diagnostics;
     using telviRo.Framework.Dynamic.Models;
     using telviRo.Framework.Dynamic.Views;
-    using telviRo.Framework.Events;
-    using telviRo.Framework.Logging;
     using System;
     using System.Collections;
     using System.Collections.Generic;

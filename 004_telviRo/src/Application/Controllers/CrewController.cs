@@ -18,7 +18,6 @@ namespace telviRo.Application.Controllers
 
     using Framework;
 
-    using Services.Implementations;
     using Services.Interfaces;
 
     using ViewModels;

@@ -1,16 +1,10 @@
-using telviRo.Application.Model;
-using telviRo.Application.Services.Sanitization;
 using telviRo.Application.ViewModels;
 using telviRo.Common;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
-using telviRo.Framework.Dynamic.Services;
 using telviRo.Framework.Dynamic.Views;
-using Framework;
-using Framework.Services.DataLayer;
-using Fenvevo.Framework;
 using System;
 using System.Collections.Generic;
 using System.Data;

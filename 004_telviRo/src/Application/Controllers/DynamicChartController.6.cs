@@ -8,7 +8,6 @@ using telviRo.Data.Repositories;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Views;
 using telviRo.Application.ViewModels;
-using telviRo.Framework.MVC;
 
 #endregion
 

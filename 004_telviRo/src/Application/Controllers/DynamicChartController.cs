@@ -1,9 +1,5 @@
 using System;
-using telviRo.Application.ViewModels.Dynamic;
 using telviRo.Framework.Dynamic.Views;
-using telviRo.Framework.Dynamic.Serialization;
-using telviRo.Application.Services.Dynamic;
-using telviRo.Framework.Dynamic.Controls.Primitives;
 using System.Drawing.Printing;
 using telviRo.Application.ViewModels;
 using telviRo.Domain;
@@ -21,21 +17,10 @@ using System.Data.SqlTypes;
 using telviRo.Data.Repositories;
 using System.ServiceProcess;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Framework.Dynamic.Controls;
 using MDTComm.Serialization;
 using telviRo.Application.Views;
-using telviRo.Domain.MDT;
-using telviRo.Framework.Image.Controls;
 using emsComm;
-using evteZa.Application.Controllers.Dynamic;
-using evteZa.Application.Enums;
-using evteZa.Core;
-using evteZa.Dynamic;
-using evteZa.Dynamic.Services;
-using evteZa.Domain;
 using log4net;
-using evteZa.Controllers.Dynamic;
-using evteZa.Utils;
 
 namespace telviRo.Application.Controllers
 {

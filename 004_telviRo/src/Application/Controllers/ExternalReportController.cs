@@ -6,8 +6,6 @@ using System.Data;
 using System.Linq;
 using telviRo.Application.ViewModels;
 using telviRo.Domain;
-using telviRo.Domain.Contracts;
-using telviRo.Domain.Security;
 using telviRo.Framework;
 using telviRo.Framework.Services.Interfaces;
 using Repositories = telviRo.Data.Repositories;

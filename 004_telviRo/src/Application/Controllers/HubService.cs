@@ -1,4 +1,3 @@
-using telviRo.Application.Services.Implementation;
 using telviRo.Domain;
 using log4net;
 using Microsoft.AspNet.SignalR.Client;

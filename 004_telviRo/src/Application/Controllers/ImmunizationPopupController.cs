@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using telviRo.Application.Middleware;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Data.Repositories;

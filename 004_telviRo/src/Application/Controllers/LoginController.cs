@@ -11,7 +11,6 @@ using telviRo.Framework.Services;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Wrappers;
 using IAuthenticationService = telviRo.Application.Services.Interfaces.IAuthenticationService;
-using Resources = telviRo.Resources.Resources;
 using System.Configuration;
 using System.Windows.Forms;
 using System.IO;

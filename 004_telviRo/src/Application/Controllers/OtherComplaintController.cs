@@ -1,11 +1,9 @@
-using telviRo.Application.Mapping;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic;
-using telviRo.Framework.Dynamic.Metadata;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Services.Interfaces;
 using System;

@@ -9,7 +9,6 @@ using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Services.Interfaces;
 using System.Collections.Generic;
 using telviRo.Data.Repositories;
-using telviRo.Framework.Exceptions;
 using System.Windows.Threading;
 
 namespace telviRo.Application.Controllers

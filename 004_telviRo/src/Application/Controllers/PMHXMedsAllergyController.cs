@@ -12,7 +12,6 @@ using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Framework.Services.MessageBoxService;
 
 namespace telviRo.Application.Controllers
 {

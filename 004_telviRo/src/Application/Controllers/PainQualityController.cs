@@ -9,7 +9,6 @@ using telviRo.Domain;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
-using telviRo.Application.Views.Base;
 using telviRo.Application.Views.Interfaces;
 
 namespace telviRo.Application.Controllers

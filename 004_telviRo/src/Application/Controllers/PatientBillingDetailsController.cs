@@ -10,9 +10,7 @@ namespace telviRo.Application.Controllers
     using telviRo.Framework.Services.Interfaces;
     using System.Collections.ObjectModel;
     using System;
-    using telviRo.Framework.Repositories;
     using telviRo.Data.Repositories;
-    using telviRo.Framework.Services.EventAggregation;
     using System.ComponentModel;
 
     /// <summary>

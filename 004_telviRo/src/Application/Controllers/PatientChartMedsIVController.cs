@@ -6,7 +6,6 @@ using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Domain.Repositories.Interfaces;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Services.Interfaces;

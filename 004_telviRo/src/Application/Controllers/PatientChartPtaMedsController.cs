@@ -8,7 +8,6 @@ using telviRo.Application.ViewModels;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
-using telviRo.Framework.Constants;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Services.Interfaces;
 using log4net;

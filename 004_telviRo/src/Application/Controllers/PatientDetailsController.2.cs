@@ -12,7 +12,6 @@ namespace telviRo.Application.Controllers
     using telviRo.Application.ViewModels;
     using telviRo.Domain;
     using telviRo.Framework;
-    using telviRo.Framework.Attributes;
     using telviRo.Framework.Dynamic.Models;
     using log4net;
     using Data.Repositories;

@@ -8,15 +8,10 @@ using System.Windows.Forms;
 
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
-using telviRo.Data.Services.Interfaces;
 using telviRo.Domain;
 using telviRo.Data.Repositories;
 using telviRo.Framework;
-using telviRo.Framework.Constraints;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.GUI.UserControls.TableDetails;
-using telviRo.Data.Extensions;
-using telviRo.GUI.UserControls.ChartList;
 using telviRo.Application.Controllers;
 
 namespace telviRo.Application.Controllers

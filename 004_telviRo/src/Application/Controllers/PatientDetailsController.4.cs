@@ -1,6 +1,5 @@
 #region
 
-using Commons.DynamicModels;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Domain;

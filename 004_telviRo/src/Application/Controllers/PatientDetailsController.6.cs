@@ -6,7 +6,6 @@ using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views;
 using telviRo.Application.Views.ValidationRules;
-using telviRo.Application.Views.Widgets;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;

@@ -6,18 +6,11 @@ using System.Collections.ObjectModel;
 using System.Data;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
-using telviRo.Data.Common;
-using telviRo.Data.Constants;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
-using telviRo.Framework.Commands;
 using telviRo.Framework.Messaging;
-using telviRo.Framework.Messaging.Messages;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Resources.Common;
-using telviRo.Utilities;
-using PMHXMedsAllergy.Application.Controllers;
 
 #endregion
 

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Application.Validations;
 using telviRo.Application.ViewModels;
 using telviRo.Data.Repositories;
 using telviRo.Domain;

@@ -9,7 +9,6 @@ using telviRo.Application.ViewModels;
 using telviRo.Framework;
 using telviRo.Framework.Services.Interfaces;
 using WebSupergoo.ABCpdf10;
-using telviRo.Framework.Properties;
 using telviRo.Wrappers;
 
 namespace telviRo.Application.Controllers

@@ -6,14 +6,11 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
 using telviRo.Application.ViewModels;
-using telviRo.Application.Validations;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
-using telviRo.Framework.Utilities;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Data.SqlServerCe.Repositories;
 
 namespace telviRo.Application.Controllers
 {

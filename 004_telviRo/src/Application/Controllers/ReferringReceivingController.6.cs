@@ -19,7 +19,6 @@ using telviRo.Framework.Dynamic.Models;
 using System.Threading;
 using telviRo.Application.Services;
 using System.Text.RegularExpressions;
-using telviRo.Framework.Dynamic.Service;
 
 namespace telviRo.Application.Controllers
 {

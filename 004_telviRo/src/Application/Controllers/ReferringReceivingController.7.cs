@@ -6,17 +6,13 @@ using System.Linq;
 using System.Windows.Threading;
 using System.Windows;
 using telviRo.Application.ViewModels;
-using telviRo.Application.Controllers.Interfaces;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Data;
-using telviRo.UI.Exceptions;
 using telviRo.Framework;
-using telviRo.Framework.Extensions;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Framework.Dynamic.Models;
-using telviRo.Detail.Models;
 #endregion
 
 namespace telviRo.Application.Controllers

@@ -1,6 +1,5 @@
 namespace telviRo.Application.Controllers {
     using telviRo.Application.ViewModels;
-    using telviRo.Data.Linq;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using telviRo.Framework;

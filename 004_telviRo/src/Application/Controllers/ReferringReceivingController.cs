@@ -5,17 +5,14 @@ using System.Linq;
 using System.Windows;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
-using telviRo.Data.Dynamic.Models;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Messaging;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Framework.ViewModels;
 using System.Windows.Threading;
 using System.Collections.ObjectModel;
-using telviRo.Security.ViewModel;
 
 
 

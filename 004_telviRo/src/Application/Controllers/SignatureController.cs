@@ -2,7 +2,6 @@ namespace telviRo.Application.Controllers {
     using telviRo.Application.Services.Interfaces;
     using telviRo.Domain;
     using telviRo.Framework;
-    using telviRo.Utility;
     using System;
     using System.ComponentModel;
     using telviRo.Application.ViewModels;
@@ -11,10 +10,7 @@ namespace telviRo.Application.Controllers {
     using System.Collections.Generic;
     using System.Windows.Controls;
     using telviRo.Framework.Dynamic;
-    using telviRo.Framework.C1;
-    using telviRo.Application.Services.SignalR;
     using telviRo.Application.Views;
-    using telviRo.Application.Services.SignalR.Contracts;
 
     public class SignatureController : Controller {
         private IChartService ChartService;

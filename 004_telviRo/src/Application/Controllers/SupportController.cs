@@ -3,7 +3,6 @@ using telviRo.Application.ViewModels;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Resources;
 using telviRo.Wrappers;
 using System;
 using System.Data;

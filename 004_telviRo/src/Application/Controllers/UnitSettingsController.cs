@@ -7,7 +7,6 @@ using telviRo.Application.ViewModels;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Domain;
-using telviRo.Application.Models;
 
 
 namespace telviRo.Application.Controllers

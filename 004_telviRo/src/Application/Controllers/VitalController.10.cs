@@ -3,17 +3,11 @@ namespace telviRo.Application.Controllers
     using System.ComponentModel;
     using System.Windows.Threading;
     using meldaRel.enums;
-    using telviRo.Application.Controls;
     using telviRo.Application.ViewModels;
     using telviRo.Application.Views.Interfaces;
-    using telviRo.Controls;
     using telviRo.Data;
     using telviRo.Framework.Services.Interfaces;
-    using telviRo.Framework.Utilities;
-    using telviRo.Framework.ViewModels;
-    using telviRo.Framework.ViewModels.Menu;
     using log4net;
-    using RelayCommand = Framework.Commands.RelayCommand;
 
     public partial class VitalController : BaseController<VitalsViewModel, IVitalsView>
     {

@@ -10,7 +10,6 @@ using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Application.Helpers;
 
 
 namespace telviRo.Application.Controllers

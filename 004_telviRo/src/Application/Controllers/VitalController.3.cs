@@ -6,9 +6,7 @@ using telviRo.Application.Services.Interfaces;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Framework.Controls.Specialized;
 using telviRo.Framework.Dynamic.Models;
-using telviRo.Framework.Dynamic.Queries;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Application.ViewModels;
 

@@ -1,18 +1,11 @@
 using System;
-using telviRo.Framework.MVC.Interfaces;
 using telviRo.Framework.Dynamic.Models;
-using telviRo.Components.Services.ViewModel.Interfaces;
 using telviRo.Application.Views.Interfaces;
-using telviRo.Application.Constants;
 using telviRo.Application.ViewModels;
 using obsaNixLayer;
 using telviRo.Library;
 using telviRoComp;
 using telviRo.Data;
-using telviRo.Application.Model;
-using telviRo.Application.ViewModels.ScriptModel;
-using telviRo.Framework.Scripting.Interfaces;
-using telviRo.Components.Services.Interfaces;
 
 namespace telviRo.Application.Controllers
 {

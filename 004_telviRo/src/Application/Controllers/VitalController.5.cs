@@ -2,7 +2,6 @@ using System;
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
-using telviRo.Framework.Logging;
 using telviRo.Framework.Dynamic.Models;
 
 

@@ -1,23 +1,14 @@
 using MDTComm;
 using System;
-using telviRo.Application.Modules;
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
-using telviRo.DataProvider.Services;
-using telviRo.DataProvider.Services.Interfaces;
 using telviRo.Framework.Data;
 using System.Data;
 using System.Linq;
-using telviRo.Framework.DependencyInjection;
 using System.Windows;
 using System.Windows.Input;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Application.Main.Views;
-using telviRo.Framework.Business;
 using telviRo.Application.Views;
-using telviRo.Distribution;
-using telviRo.Application.HelperClasses;
-using telviRo.Application.Main.ViewModels;
 
 namespace telviRo.Application.Controllers
 {

@@ -9,8 +9,6 @@ using telviRo.Application.Views.Interfaces;
 using telviRo.Framework;
 using telviRo.Application.ViewModels;
 using telviRo.Data;
-using telviRo.Framework.Dynamic.Core;
-using telviRo.Framework.Dynamic.Criteria;
 using telviRo.Data.Repositories;
 using telviRo.Framework.Dynamic.Models;
 using System.ComponentModel;

@@ -12,7 +12,6 @@ namespace telviRo.Application.Controllers
     using System.Data;
     using System.Windows.Input;
 
-    using telviRo.Application.Services.Implementations;
     using telviRo.Application.Services.Interfaces;
     using telviRo.Application.ViewModels;
     using telviRo.Application.Views.Interfaces;
