@@ -212,6 +212,28 @@ namespace telviRo.Application.Controllers
             LoadTable(pageGrp);         
         }
 
+        /// <summary>
+        /// Refreshes the highlight of the validation rules and extra properties that a change
+        /// touched: each is a computed property of the view model, re-read when it is raised.
+        /// </summary>
+        /// <param name="invokedProperties">The rule ids and property names the change touched.</param>
+        /// <param name="updatedRow">The changed row.</param>
+        protected virtual void UpdateHighlightProperties(List<string> invokedProperties, TableRow updatedRow)
+        {
+            invokedProperties.ToList().ForEach(p => ViewModel.Properties.RaisePropertyChangedEvent(p.ToUpper()));
+        }
+
+        /// <summary>
+        /// Refreshes the properties that depend on PR_MAIN after a change of PR_MAIN made outside
+        /// the chart window's own pages.
+        /// </summary>
+        /// <param name="invokedProperties">The property names the change touched.</param>
+        /// <param name="updatedRow">The changed PR_MAIN row.</param>
+        protected virtual void UpdatePR_MAINProperties(List<string> invokedProperties, TableRow updatedRow)
+        {
+            invokedProperties.ToList().ForEach(p => ViewModel.Properties.RaisePropertyChangedEvent(p.ToUpper()));
+        }
+
         private void GetCrew()
         {
             // The crew list is stored only in this field and keyed by the chart's PRID, so
