@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
-using meldaRel;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using telviRo.Data;
