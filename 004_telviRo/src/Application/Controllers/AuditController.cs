@@ -80,7 +80,7 @@ namespace telviRo.Application.Controllers
             var currentUser = FenveVoContext.Current.CurrentUser;
             return new AuditModel
             {
-                UserId = currentUser != null ? currentUser.UserId : null,
+                UserId = currentUser != null ? currentUser.UserId : 0,
                 DT = DateTime.Now,
                 Template = template,
                 PRID = this.ChartDetails != null ? (decimal?)this.ChartDetails.PRID : null,

@@ -1,6 +1,7 @@
 namespace telviRo.Application.Controllers
 {
     using System;
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Linq;

@@ -1,5 +1,7 @@
 namespace telviRo.Application.Controllers
 {
+    using System;
+    using System.Collections.Generic;
     using System.Linq;
     using telviRo.Application.Services.Interfaces;
     using telviRo.Application.ViewModels;
