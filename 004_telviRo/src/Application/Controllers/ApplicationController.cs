@@ -34,6 +34,7 @@ namespace telviRo.Application.Controllers
     using telviRo.Framework.Messaging;
     using telviRo.Framework.Services;
     using telviRo.Framework.Services.Interfaces;
+    using telviRo.Presentation.Views;
     using Microsoft.Win32;
     using telviRo.Wrappers;
     using evteZaEKGInterface;
@@ -471,8 +472,8 @@ namespace telviRo.Application.Controllers
                     }
                 }
                 chatlist = chatlist.TrimEnd('*');
-                ChartsCollection.chartlist = chatlist;
-                ChartsCollection.progressstatus = "PARTIALOPENCHART";
+                ChartCollection.chartlist = chatlist;
+                ChartCollection.progressstatus = "PARTIALOPENCHART";
                 UpdateDbForChartUploadAutoClosePopup("PARTIALOPENCHART", string.Join("*", lstChart), "PARTIALOPENCHART", string.Join("*", ichart));
                 _hub.Invoke("SendPartialChartUploadFromWPF", objHubService);
             }
@@ -516,8 +517,8 @@ namespace telviRo.Application.Controllers
             try
             {
                 int chartid = Convert.ToInt32(objHubService.ChartId);
-                ChartsCollection.prid = chartid;
-                ChartsCollection.progressstatus = "PARTIALUPLOADON";
+                ChartCollection.prid = chartid;
+                ChartCollection.progressstatus = "PARTIALUPLOADON";
                 var chart = FenveVoContext.Current.ChartViewModels
                                             .Where(c => c.Value.Compare(chartid))
                                             .Select(s => s.Key).FirstOrDefault() as ChartViewModel;
@@ -551,8 +552,8 @@ namespace telviRo.Application.Controllers
                 if (isvalid)
                 {
                     string patientname = (!string.IsNullOrEmpty(Convert.ToString(objHubService.PatientName))) ? " (" + Convert.ToString(objHubService.PatientName) + ")" : "";
-                    ChartsCollection.prid = chartid;
-                    ChartsCollection.progressstatus = "PARTIALUPLOADOFF";
+                    ChartCollection.prid = chartid;
+                    ChartCollection.progressstatus = "PARTIALUPLOADOFF";
                     var chart = FenveVoContext.Current.ChartViewModels
                                         .Where(c => c.Value.Compare(chartid))
                                         .Select(s => s.Key).FirstOrDefault() as ChartViewModel;

@@ -194,9 +194,10 @@ namespace telviRo.Application.Controllers
     internal static void UpdateTableRow(
       TableRow copyFrom,
       TableRow copyTo,
-      string[] avoidColumns,
-      string[] columnsToCopy)
+      string[] avoidColumns = null,
+      string[] columnsToCopy = null)
     {
+      avoidColumns = avoidColumns ?? new string[0];
       if (columnsToCopy != null && ((IEnumerable<string>) columnsToCopy).Count<string>() > 0)
         copyTo.PropertyNames.ForEach<string>((Action<string>) (p =>
         {

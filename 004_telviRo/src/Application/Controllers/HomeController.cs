@@ -222,7 +222,7 @@ namespace telviRo.Application.Controllers {
       this.model.Show();
     }
 
-    public void MinimizeViews(bool visible) {
+    public void MinimizeViews(bool visible = false) {
       this.model.ControlViewVisiblility(visible);
       List<Object> tempList = new List<Object>();
 

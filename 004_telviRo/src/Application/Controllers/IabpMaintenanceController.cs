@@ -1,5 +1,6 @@
 namespace telviRo.Application.Controllers
 {
+    using System;
     using System.Collections.Generic;
     using telviRo.Application.Services.Interfaces;
     using telviRo.Application.ViewModels;

@@ -42,7 +42,7 @@ namespace telviRo.Application.Controllers
         /// </summary>
         /// <param name="parentWindow">parent window</param>
         /// <returns>dialog result</returns>
-        public bool? ShowWindow(IView parentWindow, string displayTitle, bool icd9LayoutWithTreeView, bool isIcd9, ObservableCollection<object> lookupForSearchIcd9Full, bool isOpenFromPriorMedication, bool isIcd10)
+        public bool? ShowWindow(IView parentWindow, string displayTitle, bool icd9LayoutWithTreeView = false, bool isIcd9 = false, ObservableCollection<object> lookupForSearchIcd9Full = null, bool isOpenFromPriorMedication = false, bool isIcd10 = false)
         {
             this.isOpenFromPriorMedication = isOpenFromPriorMedication;
             this.lookupForSearchIcd9Full = lookupForSearchIcd9Full;
