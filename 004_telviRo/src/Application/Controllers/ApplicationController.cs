@@ -22,23 +22,19 @@ namespace telviRo.Application.Controllers
     using System.Diagnostics;
     using meldaRelunication = meldaRel.Communications;
     using telviRo.Application.ViewModels;
-    using telviRo.Client.UI.Test;
     using telviRo.Data.Gateways;
     using telviRo.Data.Gateways.Interfaces;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using telviRo.Framework;
-    using telviRo.Framework.ActivityMonitoring;
     using telviRo.Framework.Cache;
-    using telviRo.Framework.Controllers;
     using telviRo.Framework.Data.Metadata;
     using telviRo.Framework.Data.SqlCE;
     using telviRo.Framework.Dynamic.Views;
-    using telviRo.Framework.Exceptions;
-    using telviRo.Framework.Helpers;
     using telviRo.Framework.Messaging;
     using telviRo.Framework.Services;
     using telviRo.Framework.Services.Interfaces;
+    using telviRo.Presentation.Views;
     using Microsoft.Win32;
     using telviRo.Wrappers;
     using evteZaEKGInterface;
@@ -476,8 +472,8 @@ namespace telviRo.Application.Controllers
                     }
                 }
                 chatlist = chatlist.TrimEnd('*');
-                ChartsCollection.chartlist = chatlist;
-                ChartsCollection.progressstatus = "PARTIALOPENCHART";
+                ChartCollection.chartlist = chatlist;
+                ChartCollection.progressstatus = "PARTIALOPENCHART";
                 UpdateDbForChartUploadAutoClosePopup("PARTIALOPENCHART", string.Join("*", lstChart), "PARTIALOPENCHART", string.Join("*", ichart));
                 _hub.Invoke("SendPartialChartUploadFromWPF", objHubService);
             }
@@ -521,8 +517,8 @@ namespace telviRo.Application.Controllers
             try
             {
                 int chartid = Convert.ToInt32(objHubService.ChartId);
-                ChartsCollection.prid = chartid;
-                ChartsCollection.progressstatus = "PARTIALUPLOADON";
+                ChartCollection.prid = chartid;
+                ChartCollection.progressstatus = "PARTIALUPLOADON";
                 var chart = FenveVoContext.Current.ChartViewModels
                                             .Where(c => c.Value.Compare(chartid))
                                             .Select(s => s.Key).FirstOrDefault() as ChartViewModel;
@@ -556,8 +552,8 @@ namespace telviRo.Application.Controllers
                 if (isvalid)
                 {
                     string patientname = (!string.IsNullOrEmpty(Convert.ToString(objHubService.PatientName))) ? " (" + Convert.ToString(objHubService.PatientName) + ")" : "";
-                    ChartsCollection.prid = chartid;
-                    ChartsCollection.progressstatus = "PARTIALUPLOADOFF";
+                    ChartCollection.prid = chartid;
+                    ChartCollection.progressstatus = "PARTIALUPLOADOFF";
                     var chart = FenveVoContext.Current.ChartViewModels
                                         .Where(c => c.Value.Compare(chartid))
                                         .Select(s => s.Key).FirstOrDefault() as ChartViewModel;
