@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -6,7 +7,7 @@ namespace telviRo.Presentation.UserControls
 {
     /// <summary>
     /// List box for choosing several lookup values. <see cref="MultipleSelectItems"/> holds the
-    /// stored choices: the view copies them into the selection when the list loads, and after that
+    /// stored choices: they are copied into the selection each time the list loads, and after that
     /// every change of the selection replaces them with a new list of the selected items, which a
     /// two-way binding hands to the view model.
     /// </summary>
@@ -19,9 +20,12 @@ namespace telviRo.Presentation.UserControls
             DependencyProperty.Register("MultipleSelectItems", typeof(IList), typeof(MultipleSelectionListBoxNormal),
                                         new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
+        private bool isCopying;
+
         public MultipleSelectionListBoxNormal()
         {
             this.SelectionMode = SelectionMode.Multiple;
+            this.Loaded += this.OnLoaded;
             this.SelectionChanged += this.OnSelectionChanged;
         }
 
@@ -31,10 +35,27 @@ namespace telviRo.Presentation.UserControls
             set { this.SetValue(MultipleSelectItemsProperty, value); }
         }
 
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            var stored = this.MultipleSelectItems;
+            this.isCopying = true;
+            this.SelectedItems.Clear();
+            if (stored != null)
+            {
+                foreach (var item in stored.Cast<object>().ToList())
+                {
+                    this.SelectedItems.Add(item);
+                }
+            }
+
+            this.isCopying = false;
+        }
+
         private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Before the list has loaded, the selection does not yet show the stored choices.
-            if (this.IsLoaded)
+            // Before the list has loaded, or while the stored choices are copied in, the selection
+            // does not yet show them.
+            if (this.IsLoaded && !this.isCopying)
             {
                 this.MultipleSelectItems = new ArrayList(this.SelectedItems);
             }
