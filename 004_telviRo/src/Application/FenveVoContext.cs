@@ -13,7 +13,6 @@ using System.IO;
 using System.Globalization;
 using telviRo.Application.ViewModels;
 using telviRo.Framework.Data.Metadata;
-using telviRo.Framework.Services;
 
 namespace telviRo.Application
 {

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime;
 using System.Windows;
 using System.ComponentModel;
 

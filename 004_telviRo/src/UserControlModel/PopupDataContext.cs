@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Controls;
 
 namespace telviRo.UserControlModel

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using telviRo.Framework.Dynamic.Models;
 
 namespace telviRo.Framework.Dynamic.Models
 {

@@ -1,5 +1,3 @@
-using System;
-
 namespace telviRo.Framework.Dynamic.Views
 {
     public enum ControlType

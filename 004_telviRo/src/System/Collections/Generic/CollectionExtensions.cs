@@ -1,6 +1,5 @@
 #region References
 
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using telviRo.Validations;
