@@ -16,8 +16,6 @@ namespace telviRo.Application.Controllers
     using telviRo.Framework.Services.Interfaces;
     using telviRo.Presentation.ViewModels;
     using telviRo.Properties;
-    using telviRo.Services;
-    using telviRo.Utilities;
     using telviRo.Wrappers;
     using telviRo.Application.Services;
 
@@ -501,6 +499,21 @@ namespace telviRo.Application.Controllers
             // A new notepad controller is created each time the window opens.
             this.notepadController = this.lazyLoadNotepadController(ChartDetails);
             this.notepadController.Show(ViewModel.View);
+        }
+
+        /// <summary>
+        /// shows the on-screen keyboard over the lower half of the chart window; it types into the
+        /// field of the chart window that has the focus.
+        /// </summary>
+        /// <param name="sender">
+        /// The sender is ViewModel
+        /// </param>
+        private void ShowKeyboardWindow(object sender)
+        {
+            var chartWindow = (System.Windows.Window)ViewModel.View;
+            var keyboard = new JHVirtualKeyboard.VirtualKeyboard(chartWindow.Left, chartWindow.Top + chartWindow.ActualHeight / 2);
+            keyboard.Owner = chartWindow;
+            keyboard.Show();
         }
 
         #endregion

@@ -1,9 +1,5 @@
 using System;
-using telviRo.Application.ViewModels.Dynamic;
 using telviRo.Framework.Dynamic.Views;
-using telviRo.Framework.Dynamic.Serialization;
-using telviRo.Application.Services.Dynamic;
-using telviRo.Framework.Dynamic.Controls.Primitives;
 using System.Drawing.Printing;
 using telviRo.Application.ViewModels;
 using telviRo.Domain;
@@ -21,21 +17,10 @@ using System.Data.SqlTypes;
 using telviRo.Data.Repositories;
 using System.ServiceProcess;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Framework.Dynamic.Controls;
 using MDTComm.Serialization;
 using telviRo.Application.Views;
-using telviRo.Domain.MDT;
-using telviRo.Framework.Image.Controls;
 using emsComm;
-using evteZa.Application.Controllers.Dynamic;
-using evteZa.Application.Enums;
-using evteZa.Core;
-using evteZa.Dynamic;
-using evteZa.Dynamic.Services;
-using evteZa.Domain;
 using log4net;
-using evteZa.Controllers.Dynamic;
-using evteZa.Utils;
 
 namespace telviRo.Application.Controllers
 {
@@ -225,6 +210,28 @@ namespace telviRo.Application.Controllers
             // When no group contains the page, pageGrp stays empty and LoadTable is still called
             // with the empty string.
             LoadTable(pageGrp);         
+        }
+
+        /// <summary>
+        /// Refreshes the highlight of the validation rules and extra properties that a change
+        /// touched: each is a computed property of the view model, re-read when it is raised.
+        /// </summary>
+        /// <param name="invokedProperties">The rule ids and property names the change touched.</param>
+        /// <param name="updatedRow">The changed row.</param>
+        protected virtual void UpdateHighlightProperties(List<string> invokedProperties, TableRow updatedRow)
+        {
+            invokedProperties.ToList().ForEach(p => ViewModel.Properties.RaisePropertyChangedEvent(p.ToUpper()));
+        }
+
+        /// <summary>
+        /// Refreshes the properties that depend on PR_MAIN after a change of PR_MAIN made outside
+        /// the chart window's own pages.
+        /// </summary>
+        /// <param name="invokedProperties">The property names the change touched.</param>
+        /// <param name="updatedRow">The changed PR_MAIN row.</param>
+        protected virtual void UpdatePR_MAINProperties(List<string> invokedProperties, TableRow updatedRow)
+        {
+            invokedProperties.ToList().ForEach(p => ViewModel.Properties.RaisePropertyChangedEvent(p.ToUpper()));
         }
 
         private void GetCrew()

@@ -6,8 +6,6 @@ using System.Data;
 using System.Linq;
 using telviRo.Application.ViewModels;
 using telviRo.Domain;
-using telviRo.Domain.Contracts;
-using telviRo.Domain.Security;
 using telviRo.Framework;
 using telviRo.Framework.Services.Interfaces;
 using Repositories = telviRo.Data.Repositories;
@@ -53,7 +51,7 @@ namespace telviRo.Application.Controllers
                 { model.Tables.AddTableProperty(t.Key, t.Value); });
 
             Lookups.ForEach(t =>
-                { model.Lookups.AddLookupsProperty((IDynamicModel) model.Lookups, t.Key, t.Value); });
+                { model.Lookups.AddLookupsProperty(t.Key, t.Value); });
 
             AddComboBoxProperty(model);
 

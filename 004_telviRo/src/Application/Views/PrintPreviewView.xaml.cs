@@ -1,11 +1,13 @@
 using System.Windows;
+using System.Windows.Controls;
 
 using telviRo.Application.Views.Interfaces;
 
 namespace telviRo.Application.Views
 {
     /// <summary>
-    /// Print preview window of a chart. Implements <see cref="IPrintPreviewView"/>; its view model makes itself the DataContext.
+    /// Print preview window of a chart. Implements <see cref="IPrintPreviewView"/>; its view model
+    /// makes itself the DataContext.
     /// </summary>
     public partial class PrintPreviewView : Window, IPrintPreviewView
     {
@@ -23,5 +25,13 @@ namespace telviRo.Application.Views
         /// Cleared by the chart when it maximises the window for a new chart.
         /// </summary>
         public bool IsWindowSizeChanged { get; set; }
+
+        /// <summary>
+        /// The browser that shows the chart's report.
+        /// </summary>
+        public WebBrowser PreviewBrowser
+        {
+            get { return this.previewBrowser; }
+        }
     }
 }
