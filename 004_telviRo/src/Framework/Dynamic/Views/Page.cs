@@ -15,6 +15,7 @@ namespace telviRo.Framework.Dynamic.Views
         private bool isVisibleByConfiguration = true;
         private bool isEnabled;
         private bool isChecked;
+        private int isHighlight;
         #endregion
 
         #region Properties
@@ -86,6 +87,16 @@ namespace telviRo.Framework.Dynamic.Views
         {
             get { return this.isChecked; }
             set { this.isChecked = value; RaisePropertyChanged("IsChecked"); }
+        }
+
+        /// <summary>
+        /// Highest highlight level of the page's fields that fail a data validation rule; 0 when
+        /// none fails.
+        /// </summary>
+        public int IsHighlight
+        {
+            get { return this.isHighlight; }
+            set { this.isHighlight = value; RaisePropertyChanged("IsHighlight"); }
         }
         #endregion
     }

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace telviRo.Framework.Dynamic.Views
 {
@@ -11,6 +12,7 @@ namespace telviRo.Framework.Dynamic.Views
         private bool isVisible;
         private bool isSelected;
         private bool isExpanded;
+        private int isHighlight;
         #endregion
 
         #region Properties
@@ -41,6 +43,27 @@ namespace telviRo.Framework.Dynamic.Views
         {
             get { return this.isExpanded; }
             set { this.isExpanded = value; RaisePropertyChanged("IsExpanded"); }
+        }
+
+        /// <summary>
+        /// Highest highlight level of the group's shown pages.
+        /// </summary>
+        public int IsHighlight
+        {
+            get { return this.isHighlight; }
+            set { this.isHighlight = value; RaisePropertyChanged("IsHighlight"); }
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Takes the highest highlight level of the group's shown pages, after the pages' levels
+        /// were worked out. The group shown now (currentPageGroup) is set the same way, so its
+        /// entry in the page tree agrees with its pages.
+        /// </summary>
+        public void SetHighlightStatus(string currentPageGroup)
+        {
+            this.IsHighlight = this.Pages == null ? 0 : this.Pages.Where(p => p.IsVisible && p.IsVisibleByConfiguration).Select(p => p.IsHighlight).DefaultIfEmpty(0).Max();
         }
         #endregion
     }
