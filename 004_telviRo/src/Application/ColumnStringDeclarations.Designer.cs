@@ -663,12 +663,6 @@ namespace telviRo.Application {
             }
         }
 
-        internal static string DEFINE_ID {
-            get {
-                return ResourceManager.GetString("DEFINE_ID", resourceCulture);
-            }
-        }
-
         internal static string DEFINE_TYPE {
             get {
                 return ResourceManager.GetString("DEFINE_TYPE", resourceCulture);
