@@ -213,6 +213,20 @@ namespace telviRo.Data.Repositories
         }
 
         /// <summary>
+        /// Value of a column as T; the default of T when it is null or not held.
+        /// </summary>
+        public T Value<T>(string columnName)
+        {
+            object value = this.Value(columnName);
+            if (value == null)
+                return default(T);
+            if (value is T)
+                return (T)value;
+
+            return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
+        }
+
+        /// <summary>
         /// Type of a column's values.
         /// </summary>
         public Type Type(string columnName)
