@@ -12,7 +12,6 @@ namespace telviRo.Application.Controllers
     using System.Data;
     using System.Windows.Input;
 
-    using telviRo.Application.Services.Implementations;
     using telviRo.Application.Services.Interfaces;
     using telviRo.Application.ViewModels;
     using telviRo.Application.Views.Interfaces;
@@ -49,8 +48,6 @@ namespace telviRo.Application.Controllers
         private readonly Func<TableRow[], PediatricTraumaScoreController> lazyLoadPediatricTraumaScoreController;
 
         private PediatricTraumaScoreController pediatricTraumaScoreController;
-
-        private readonly IMessageBoxService messageBoxService;
 
         private AuditController audit;
 
