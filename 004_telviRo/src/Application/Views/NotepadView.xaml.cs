@@ -10,6 +10,8 @@ using System.Windows.Media.Imaging;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
 
+using StoredColor = telviRo.Domain.Color;
+
 namespace telviRo.Application.Views
 {
     /// <summary>
@@ -56,7 +58,8 @@ namespace telviRo.Application.Views
             foreach (var stroke in this.inkCanvas.Strokes)
             {
                 imageStroke.ThicknessCollection.Add(new Size(stroke.DrawingAttributes.Width, stroke.DrawingAttributes.Height));
-                imageStroke.StrokeColorCollection.Add(stroke.DrawingAttributes.Color);
+                var color = stroke.DrawingAttributes.Color;
+                imageStroke.StrokeColorCollection.Add(new StoredColor { Alpha = color.A, Red = color.R, Green = color.G, Blue = color.B });
             }
 
             using (var stream = new MemoryStream())
@@ -117,7 +120,8 @@ namespace telviRo.Application.Views
 
                 if (i < imageStrokeObject.StrokeColorCollection.Count)
                 {
-                    stroke.DrawingAttributes.Color = imageStrokeObject.StrokeColorCollection[i];
+                    var color = imageStrokeObject.StrokeColorCollection[i];
+                    stroke.DrawingAttributes.Color = System.Windows.Media.Color.FromArgb(color.Alpha, color.Red, color.Green, color.Blue);
                 }
 
                 this.inkCanvas.Strokes.Add(stroke);
