@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Funq;
+using MDTComm;
+using telviRo.Application.Services;
+using telviRo.Application.Services.Interfaces;
+using telviRo.Data.Repositories;
+using telviRo.Domain;
+using telviRo.Framework;
+using telviRo.Framework.Cache;
+using telviRo.Framework.Data.SqlCE;
+using Xunit;
+
+namespace telviRo.Tests.Services
+{
+    /// <summary>
+    /// The jobs the screens hand to the services, on services resolved from the container as the
+    /// start fills it (ServiceRegistrar, with the IDatabase SettingsRegistrar would register), on a
+    /// database the program's own schema creates, prepared as ApplicationController prepares it.
+    /// </summary>
+    [Collection("DataContext")]
+    public class ServiceTests : IDisposable
+    {
+        private readonly string folder;
+        private readonly ConnectionManager manager;
+        private readonly Database database;
+        private readonly Container container;
+
+        public ServiceTests()
+        {
+            this.folder = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(this.folder);
+            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
+            this.database = new Database(this.manager);
+            this.database.Create();
+
+            DataContext.Current.Database = this.database;
+            DataStore.Current.Clear();
+            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
+
+            this.container = new Bootstrapper().Container;
+            new ServiceRegistrar().RegisterDependencies(this.container);
+            this.container.Register<IDatabase>(this.database);
+        }
+
+        public void Dispose()
+        {
+            DataStore.Current.Clear();
+            this.database.CloseConnection();
+            this.manager.Dispose();
+            Directory.Delete(this.folder, true);
+        }
+
+        [Fact]
+        public void LoginTakesTheUsersPasswordAndRefusesAnother()
+        {
+            this.AddUser(5, "medic", "s3cret");
+
+            User user = this.container.Resolve<IUserService>().GetAllUsers().Single(u => u.UserName == "medic");
+            IAuthenticationService authentication = this.container.Resolve<IAuthenticationService>();
+
+            Assert.True(authentication.Validate(user, "s3cret"));
+            Assert.False(authentication.Validate(user, "secret"));
+            Assert.False(this.container.Resolve<IAuthorizationService>().IsAdmin(user));
+        }
+
+        [Fact]
+        public void NewChartIsSavedAndItsMainRowEdited()
+        {
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            IChartService charts = this.container.Resolve<IChartService>();
+
+            TableRow prMain = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
+            Assert.Equal("D-3", prMain["DISPID"]);
+            prMain["CC"] = "Chest pain";
+            Assert.True(charts.SaveTableRow(prMain, "PR_MAIN", "SQL_PR_MAIN_ID", null));
+            Assert.False(charts.SaveTableRow(prMain, "PR_MAIN", " ", null));
+
+            Assert.Equal("Chest pain", charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } })["CC"]);
+            Assert.Null(charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", 999m } })["PRID"]);
+        }
+
+        [Fact]
+        public void VitalsAreSavedAsTheirOwnEvent()
+        {
+            decimal prid = this.NewChart("Roe", "D-4", 5m);
+            IVitalService vitals = this.container.Resolve<IVitalService>();
+
+            // As VitalController loads a new event and saves it.
+            TableRow row = vitals.GetEditableVitals(0);
+            row["PRID"] = prid;
+            row["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
+            row.AcceptChanges();
+            row["VS_HR"] = 88m;
+            Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
+            decimal eventId = Convert.ToDecimal(row["SQL_PR_VITALS_ID"]);
+            row["EVENTID"] = eventId;
+            Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID"));
+
+            TableRow saved = vitals.GetEditableVitals(eventId, prid);
+            Assert.Equal(88m, Convert.ToDecimal(saved["VS_HR"]));
+            Assert.Null(vitals.GetEditableVitals(eventId, prid + 1)["EVENTID"]);
+        }
+
+        [Fact]
+        public void MedicationGivenBeforeArrivalIsSavedAndListed()
+        {
+            decimal prid = this.NewChart("Poe", "D-5", 5m);
+            IPatientChartMedsIVService meds = this.container.Resolve<IPatientChartMedsIVService>();
+
+            // As PatientChartMedsIVController opens a new medication and PatientChartPtaMedsController saves it.
+            TableRow row = meds.GetTableRow("PR_PRIOR_MEDS", new Dictionary<string, object> { { "PRID", prid }, { "MEDSEQ", meds.GetMaxSeqMeds(prid) + 1 } });
+            row["PRID"] = prid;
+            row["MEDICATION"] = "Aspirin";
+            Assert.True(meds.SavePatientDetails(row, "SQL_PR_PRIOR_MEDS_ID", "PR_PRIOR_MEDS", "MEDSEQ"));
+
+            PatientChartMedsIV given = meds.GetMedsDataASDataView(prid).Single();
+            Assert.Equal("Aspirin", given.Medication);
+            Assert.True(meds.DeleteTableRowBySqlMedsId(prid, given.MedSeq));
+            Assert.Empty(meds.GetMedsDataASDataView(prid));
+        }
+
+        [Fact]
+        public void SupportTicketIsTakenOnlyOnceTheServiceIsSetUp()
+        {
+            this.AddUser(5, "medic", "pw");
+            User user = this.container.Resolve<IUserService>().GetAllUsers().Single();
+            ISupportService support = this.container.Resolve<ISupportService>();
+            var ticket = new Support
+            {
+                QuestionOrProblem = "The printer does not print.",
+                EmailAddress = "medic@example.org",
+                ContactOption = support.GetContactOptions().Single(o => o.Id == (int)PreferedContactOptions.Email)
+            };
+
+            Assert.False(support.SaveSupportTicket(user, ticket));
+            this.Execute("INSERT INTO SERVICES (SERVICE_ID, NAME) VALUES (12, 'County EMS')");
+            Assert.Equal(12m, support.ServiceId);
+            Assert.True(support.SaveSupportTicket(user, ticket));
+        }
+
+        [Fact]
+        public void UnitSettingsOfferTheServicesUnitsAndShifts()
+        {
+            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID) VALUES (1, 'Medic 7')");
+            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID, HIDDEN) VALUES (2, 'Retired', 1)");
+            this.Execute("INSERT INTO TB_PRSHIFT (ID, NAME) VALUES (3, 'Night')");
+            IUnitSettingService settings = this.container.Resolve<IUnitSettingService>();
+
+            Assert.Equal(new[] { "Medic 7" }, settings.GetAllUnits().Select(u => u.Display));
+            Assert.Equal(1m, Convert.ToDecimal(settings.GetAllUnits().Single().Value));
+            Assert.Equal(new[] { "Night" }, settings.GetAllShifts().Select(s => s.Display));
+        }
+
+        [Fact]
+        public void FilteredLookupKeepsTheValuesOfTheCriteria()
+        {
+            this.Execute("INSERT INTO TB_COUNTY (ID, NAME, STATE) VALUES (1, 'Coconino', 'AZ')");
+            this.Execute("INSERT INTO TB_COUNTY (ID, NAME, STATE) VALUES (2, 'Yavapai', 'AZ')");
+            this.Execute("INSERT INTO TB_COUNTY (ID, NAME, STATE) VALUES (3, 'Clark', 'NV')");
+            ILookupService lookups = this.container.Resolve<ILookupService>();
+
+            Assert.Equal(new[] { "Coconino", "Yavapai" }, lookups.GetFilteredLookupFor("County", "AZ").Select(c => c.Display));
+            Assert.Equal(3, lookups.GetFilteredLookupFor("County").Count());
+            Assert.Empty(lookups.GetFilteredLookupFor("County", (object)null));
+        }
+
+        /// <summary>
+        /// A user as the mobile server delivers it, its password encrypted as AuthenticationService
+        /// compares it.
+        /// </summary>
+        private void AddUser(decimal userId, string userName, string password)
+        {
+            this.database.CreateCommand("INSERT INTO USERS (USER_ID, USERNAME, FNAME, LNAME, PASSWORD) VALUES (@ID, @NAME, 'Pat', 'Lee', @PASSWORD)")
+                .AddParameter("@ID", System.Data.SqlDbType.Decimal, userId)
+                .AddParameter("@NAME", System.Data.SqlDbType.NVarChar, userName)
+                .AddParameter("@PASSWORD", System.Data.SqlDbType.NVarChar, Convert.ToBase64String(new tripleDES().Encrypt(password, false)))
+                .AsNonQuery();
+        }
+
+        /// <summary>
+        /// A new chart as the dispatch screen saves it through DispatchService.SaveChart.
+        /// </summary>
+        private decimal NewChart(string lastName, string dispatchId, decimal crew1)
+        {
+            IDispatchService dispatch = this.container.Resolve<IDispatchService>();
+            TableRow ptMain = dispatch.GetTableRow("PT_MAIN");
+            ptMain["LNAME"] = lastName;
+            TableRow prMain = dispatch.PRMainDetails;
+            prMain["DISPID"] = dispatchId;
+            prMain["CREW1"] = crew1;
+            prMain["DT_DISP"] = new DateTime(2024, 5, 1, 10, 0, 0);
+
+            Assert.True(dispatch.SaveChart(prMain, dispatch.GetTableRow("PR_ADDRESS"), dispatch.GetTableRow("PR_ADDRESS"), ptMain));
+            return Convert.ToDecimal(prMain["PRID"]);
+        }
+
+        private void Execute(string sql)
+        {
+            this.database.CreateCommand(sql).AsNonQuery();
+        }
+    }
+}
