@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Input;
 using telviRo.Domain;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

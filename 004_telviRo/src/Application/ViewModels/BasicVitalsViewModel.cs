@@ -1,4 +1,3 @@
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using telviRo.Domain;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using telviRo.Application.Views.Interfaces;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,6 +1,5 @@
 using telviRo.Domain;
 using System.Collections.Generic;
-using System.Windows;
 using System.Windows.Input;
 
 namespace telviRo.Application.ViewModels

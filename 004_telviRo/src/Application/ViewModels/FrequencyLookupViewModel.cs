@@ -1,4 +1,3 @@
-using System.Windows.Controls;
 using System.Data;
 using System.Windows.Input;
 using telviRo.Framework;

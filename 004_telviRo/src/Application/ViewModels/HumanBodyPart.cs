@@ -1,6 +1,5 @@
 namespace telviRo.Application.ViewModels
 {
-   using System;
 
    /// <summary>
    /// Human Body Part.

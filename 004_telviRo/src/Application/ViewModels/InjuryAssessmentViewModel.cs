@@ -1,10 +1,7 @@
-using System;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using telviRo.Framework;
-using telviRo.Framework.Services;
 using telviRo.Domain;
-using System.Windows;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,4 +1,3 @@
-using telviRo.Domain;
 using telviRo.Framework;
 using System;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using telviRo.Application.Views.Interfaces;
-using telviRo.Domain;
 
 namespace telviRo.Application.ViewModels
 {

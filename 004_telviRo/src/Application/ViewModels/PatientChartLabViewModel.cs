@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using telviRo.Application.Views.Interfaces;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,6 +1,5 @@
 using System.Data;
 using System.Windows.Input;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,5 +1,4 @@
 using telviRo.Application.Views.Interfaces;
-using telviRo.Framework;
 using System.Windows.Input;
 
 namespace telviRo.Application.ViewModels

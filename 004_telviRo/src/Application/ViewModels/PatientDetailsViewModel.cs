@@ -1,5 +1,4 @@
 using System;
-using telviRo.Framework;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using telviRo.Framework;
 using telviRo.Domain;
 using System.Collections.ObjectModel;
 using Input = System.Windows.Input;

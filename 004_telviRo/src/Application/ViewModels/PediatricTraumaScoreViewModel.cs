@@ -1,5 +1,4 @@
 using telviRo.Application.Views.Interfaces;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
-using System.Linq;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;

@@ -1,6 +1,5 @@
 using telviRo.Data.Repositories;
 using telviRo.Application.Services.Interfaces;
-using telviRo.Framework.Dynamic.Models;
 using telviRo.Domain;
 using System.Linq;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
 
 namespace telviRo.Application.ViewModels

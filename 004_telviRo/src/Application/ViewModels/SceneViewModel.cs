@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using telviRo.Domain;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

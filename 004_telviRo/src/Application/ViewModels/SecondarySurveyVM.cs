@@ -1,7 +1,5 @@
 namespace telviRo.Application.ViewModels
 {
-   using System;
-   using telviRo.Application.Views.Adorners;
 
    /// <summary>
    ///   Type of secondary Survey

@@ -1,9 +1,7 @@
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
-using telviRo.Framework;
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Windows.Input;
 
 namespace telviRo.Application.ViewModels

@@ -4,7 +4,6 @@ namespace telviRo.Application.ViewModels
 
 
     using telviRo.Application.Views.Interfaces;
-    using telviRo.Domain;   
     #endregion
 
     /// <summary>
