@@ -1407,9 +1407,10 @@ namespace telviRo.Application.Controllers
 
                 configurationService.UpdateSetting("AutoLogoffTimeInMinutes", sessionTimeOut.ToSafeString());
                 configurationService.SaveSettings();
-                AutoLogOffHelper.LogOffTime = sessionTimeOut.SafeConvert<int>();
-                AutoLogOffHelper.ResetLogOffTimerForNewInterval();
             }
+
+            AutoLogOffHelper.LogOffTime = configurationService.GetSetting("AutoLogoffTimeInMinutes").SafeConvert<int>();
+            AutoLogOffHelper.ResetLogOffTimerForNewInterval();
 
             this.mainTimer = new System.Windows.Forms.Timer();
             this.mainTimer.Interval = 1 * 1000 * 30;

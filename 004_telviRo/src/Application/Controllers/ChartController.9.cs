@@ -82,6 +82,22 @@ namespace telviRo.Application.Controllers
             return DataContext.Current.Query(tablename).SelectAllColumns().Where(new { PRID = prid }).AsTable();
         }
 
+        /// <summary>
+        /// Same as GetAllHospitalProcedures for the rows of any table of the chart: the IDs of its
+        /// rows, each followed by the delimiter.
+        /// </summary>
+        private string GetAllIDS(string tablename)
+        {
+            var allIds = new System.Text.StringBuilder();
+            foreach (DataRow r in GetTablesDataByPRID(ChartDetails.PRID.ToSafeString(), tablename).Rows)
+            {
+                allIds.Append(r[ColumnStringDeclarations.ID].ToSafeString());
+                allIds.Append(StringDeclarations.StringDelimiter);
+            }
+
+            return allIds.ToString();
+        }
+
         public bool DeletePCSReason(TableRow row)
         {
             return DataContext.Current.Query(TableStringDeclarations.PR_PCS_REASON).Delete(row).AsNonQuery() > 0;

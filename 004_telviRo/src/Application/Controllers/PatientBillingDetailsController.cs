@@ -327,7 +327,7 @@ namespace telviRo.Application.Controllers
 
             // The row is passed together with its table name and the id column name used for the
             // save.
-            this.billingInformationService.SavePatientDetails(this.tables[TableStringDeclarations.PT_BILLING], telviRo.Data.Repositories.ColumnStringDeclarations.SQL_PT_BILLING_ID, TableStringDeclarations.PT_BILLING, telviRo.Data.Repositories.ColumnStringDeclarations.SQL_PT_BILLING_ID);
+            this.billingInformationService.SavePatientDetails(this.tables[TableStringDeclarations.PT_BILLING], ColumnStringDeclarations.SQL_PT_BILLING_ID, TableStringDeclarations.PT_BILLING, ColumnStringDeclarations.SQL_PT_BILLING_ID);
 
             this.model.Close();
         }

@@ -628,7 +628,7 @@ namespace telviRo.Application.Controllers
 		{
 			// Canadian addresses are checked against the Canadian format, and all others against
 			// the US format.
-			if (!StringExtensions.IsValidZipCode(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.ZIP].ToSafeString(), (this.model.IsCanadianAddress ? ZipCodeType.Canadian : ZipCodeType.US)))
+			if (!StringExtensions.IsValidZipCode(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.ZIP].ToSafeString(), (this.model.IsCanadianAddress ? ZipCodeType.Canada : ZipCodeType.Usa)))
 			{
 				messageBoxService.ShowOk(StringDeclarations.Information, MessageDeclarations.ValidPostalCode, CustomDialogIcon.Information);
 				return false;

@@ -44,7 +44,7 @@ namespace telviRo.Application.Controllers
 
             // Weight and the sixth value are not required here. A blank weight converts to 0 and
             // so falls in the under-10 band, which subtracts 1.
-            if (!t1.ToSafeString().IsNullOrEmpty() && !t2.ToSafeString().IsNullOrEmpty() && !t3.ToSafeString().IsNullOrEmpty() && !t4.ToSafeString().IsNullOrEmpty())
+            if (!t1.ToSafeString().IsStringMissing() && !t2.ToSafeString().IsStringMissing() && !t3.ToSafeString().IsStringMissing() && !t4.ToSafeString().IsStringMissing())
             {
                 var weight = 0.0;
 

@@ -346,7 +346,7 @@ namespace telviRo.Application.Controllers
             {
                 // When no row matches, a blank PR_PAINSCALE row is returned, so callers never
                 // receive null from this method.
-                tableRow = this.vitalService.GetBlankTableRow("PR_PAINSCALE");
+                tableRow = this.vitalService.GetBlankTableRow("PR_PAINSCALE", null);
             }
 
             return tableRow;
@@ -362,7 +362,7 @@ namespace telviRo.Application.Controllers
         private TableRow CopyRowData(KeyValuePair<string, string> pair, DataTable dataTable, DataRow dataRow)
         {
             // Create a new BluePenguinIo TableRow
-            var localiDataRow = this.vitalService.GetBlankTableRow(pair.Key);
+            var localiDataRow = this.vitalService.GetBlankTableRow(pair.Key, null);
 
             // Populate the values from table into the TableRow
             foreach (DataColumn col in dataTable.Columns)
@@ -459,6 +459,19 @@ namespace telviRo.Application.Controllers
             return this.filterQualifiers;
         }
 
+        /// <summary>
+        /// Shows the entry window for a protocol step over the protocol window, and gives the id of
+        /// the event it saved: 0 when a new entry was not saved.
+        /// </summary>
+        /// <param name="parentWindow">The protocol window.</param>
+        /// <param name="procedure">The protocol step whose procedure or vitals are entered.</param>
+        /// <returns>The id of the saved event.</returns>
+        public decimal ShowAsMainWindowFromProtocol(IView parentWindow, ProtocolCommandViewModel procedure)
+        {
+            this.ShowAsMainWindow(parentWindow);
+            return this.chartDetails.SelectedEventId;
+        }
+
         protected override void CreateViewModels()
         {
             // These keys are the names the view-switch commands look up, so renaming a resource
@@ -528,7 +541,7 @@ namespace telviRo.Application.Controllers
                                     },
                                     { 
                                         "CalculateRTSCommand", 
-                                        new RelayCommand<BasicVitalsViewModel>(o => this.CalculateRTS(o), m => this.CanCalculateRTS(m))
+                                        new RelayCommand<BasicVitalsViewModel>(o => this.CalculateRTS(o), m => CanCalculateRTS(m))
                                     },
                                     { 
                                         "PainQualityCommand",
@@ -540,7 +553,7 @@ namespace telviRo.Application.Controllers
                                     },
                                     { 
                                         "PainScaleCommand",
-                                        new RelayCommand<BasicVitalsViewModel>(o => this.OpenPainScaleWindow(o), m => this.CanOpenPainScaleWindow(m))
+                                        new RelayCommand<BasicVitalsViewModel>(o => this.OpenPainScaleWindow(o), m => CanOpenPainScaleWindow(m))
                                     }
                                 };
         }
