@@ -164,6 +164,84 @@ namespace telviRo.Application.Controllers
             }
         }
 
+        /// <summary>
+        /// A typed ZIP lists the cities of its FIPS rows for the ZIP popup; when only one row holds
+        /// the ZIP, its city, state and county are taken at once.
+        /// </summary>
+        private void OnZIPChanged(object source, PropertyChangedEventArgs args)
+        {
+            var cities = model.Lookups[LookupStringDeclarations.ALLMULTICITYFROMTB_FIPS];
+            cities.Clear();
+            string zip = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.ZIP].ToSafeString().Split('-')[0].Trim();
+            if (zip.Length == 0 || tb_Fips == null)
+            {
+                return;
+            }
+
+            DataRow[] rows = tb_Fips.Rows.Cast<DataRow>().Where(r => IsUserEnteredZipInSeletedRange(zip, r[ColumnStringDeclarations.ZIP_CODE].ToSafeString().Replace("-", ""), r[ColumnStringDeclarations.ZIP_CODE_RANGE].GetDecimal()))
+                .OrderBy(r => r[ColumnStringDeclarations.NAME].ToSafeString()).ToArray();
+            rows.ForEach(r => cities.Add(new LookupValue
+            {
+                Display = string.Format("{0}, {1}, {2} {3}", r[ColumnStringDeclarations.NAME].ToSafeString(), r["CO_NAME"].ToSafeString(), r[ColumnStringDeclarations.STATE_ABBR].ToSafeString(), r[ColumnStringDeclarations.ZIP_CODE].GetDecimal().ToFiveCharZip()),
+                Value = r[ColumnStringDeclarations.NAME]
+            }));
+
+            if (rows.Length == 1)
+            {
+                model.PopupZipSelection = cities[0] as LookupValue;
+                model.UpdateZipCityFromPopupSelection();
+            }
+        }
+
+        /// <summary>
+        /// A typed city that the city list holds is shown chosen in the list.
+        /// </summary>
+        private void OnCITYChanged(object source, PropertyChangedEventArgs args)
+        {
+            SetCityComboSelectedItemIfExist(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.CITY].ToSafeString());
+        }
+
+        /// <summary>
+        /// A city chosen in the list becomes the patient's city.
+        /// </summary>
+        private void OnComboCityChanged(object source, PropertyChangedEventArgs args)
+        {
+            if (model.ComboCity != null && !model.ComboCity.Value.ToSafeString().Equals(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.CITY].ToSafeString()))
+            {
+                model.Tables[TableStringDeclarations.PT_MAIN].SetValue(ColumnStringDeclarations.CITY, model.ComboCity.Value.ToSafeString());
+            }
+        }
+
+        /// <summary>
+        /// Shows the city list with the city chosen when the list holds it; any other city is
+        /// shown as free text.
+        /// </summary>
+        private void SetCityComboSelectedItemIfExist(string city)
+        {
+            LookupValue cityValue = model.Lookups[LookupStringDeclarations.ALLCITYFROMTB_PRCITY].Cast<LookupValue>().FirstOrDefault(l => l.Value.ToSafeString().Equals(city, StringComparison.InvariantCultureIgnoreCase));
+            model.IsCityDropDownVisible = cityValue != null;
+            if (model.ComboCity != cityValue)
+            {
+                model.ComboCity = cityValue;
+            }
+        }
+
+        /// <summary>
+        /// Tells whether a ZIP lies in the ZIP range of a FIPS row: from its ZIP_CODE to the
+        /// ZIP_CODE whose last digits are the range, e.g. 12300 with range 99 holds 12300 to 12399.
+        /// </summary>
+        private bool IsUserEnteredZipInSeletedRange(string zip, string fipsZip, decimal zipCodeRange)
+        {
+            if (string.IsNullOrEmpty(zip) || string.IsNullOrEmpty(fipsZip))
+            {
+                return false;
+            }
+
+            string range = zipCodeRange > decimal.Zero ? zipCodeRange.ToSafeString() : string.Empty;
+            string fipsZipMax = range.Length > 0 && range.Length <= fipsZip.Length ? fipsZip.Substring(0, fipsZip.Length - range.Length) + range : fipsZip;
+            return zip.GetDecimal() >= fipsZip.GetDecimal() && zip.GetDecimal() <= fipsZipMax.GetDecimal();
+        }
+
         private void OnNameUnknownChanged(object source, PropertyChangedEventArgs args)
         {
 
