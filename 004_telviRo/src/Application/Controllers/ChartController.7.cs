@@ -489,6 +489,28 @@ namespace telviRo.Application.Controllers
             quickActionController = lazyLoadQuickActionController(ChartDetails);
             quickActionController.ShowAsMainWindow(ViewModel.View, ViewModel);
         }
+
+        /// <summary>
+        /// A tap on an action button of a page counts and saves as a tap on its quick action.
+        /// </summary>
+        protected override void ActionCommand(DynamicControlData item)
+        {
+            var actionButton = QuickActionService.GetQuickActionDetailsByID(Convert.ToDecimal(item.QuickActionID), ChartDetails.PRID).FirstOrDefault();
+            if (actionButton != null)
+            {
+                lazyLoadQuickActionController(ChartDetails).ActionCommand(actionButton);
+                item.ProcCount = actionButton.ProcCount;
+                item.TimeLast = actionButton.TimeLast;
+            }
+        }
+
+        /// <summary>
+        /// The history of an action button of a page is shown in the quick action window.
+        /// </summary>
+        protected override void ShowHistory(DynamicControlData item)
+        {
+            ShowQuickActionWindow(item);
+        }
         private void ShowProtocol()
         {
             // The protocol controller is built only on first use; later calls only refresh the

@@ -496,7 +496,7 @@ namespace telviRo.Application.Controllers
         /// delimiter, for example "3|7|". No rows give an empty string. The Tracer name refers to
         /// the follow-up controller.
         /// </summary>
-        private string GetAllProcedures()
+        protected override string GetAllProcedures()
         {
             using (new Tracer("FollowupController-GetAllProcedures"))
             {
@@ -514,7 +514,7 @@ namespace telviRo.Application.Controllers
         /// <summary>
         /// Same as GetAllProcedures but for type "H" procedures.
         /// </summary>
-        private string GetAllHospitalProcedures()
+        protected override string GetAllHospitalProcedures()
         {
             using (new Tracer("FollowupController-GetAllHospitalProcedures"))
             {

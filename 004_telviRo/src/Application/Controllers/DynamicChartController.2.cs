@@ -408,5 +408,127 @@ namespace telviRo.Application.Controllers
                 });
             }
         }
+
+        /// <summary>
+        /// Adds a working property with its default value to a loaded table row that has no such
+        /// column yet; a value already on the row is kept.
+        /// </summary>
+        protected static void AddExtraProperty(string tableName, Dictionary<string, TableRow> tables, object defaultValue, string propertyName)
+        {
+            if (tables.ContainsKey(tableName) && !tables[tableName].PropertyNames.Contains(propertyName))
+            {
+                tables[tableName].Add(propertyName, defaultValue);
+            }
+        }
+
+        /// <summary>
+        /// Puts the chart's PRID on a row whose PRID column holds another value, so rows found by
+        /// other keys are saved against this chart.
+        /// </summary>
+        private static void CheckAndUpdatePRID(TableRow row, string pridColumn, string prid)
+        {
+            if (row.PropertyNames.Contains(pridColumn) && row[pridColumn].ToSafeString() != prid)
+            {
+                row[pridColumn] = prid.GetDecimal();
+            }
+        }
+
+        /// <summary>
+        /// Labels of the local and dispatch ids of the dispatch page.
+        /// </summary>
+        private void SetLabelText()
+        {
+            Tables[TableStringDeclarations.PR_MAIN][PropertyStringDeclarations.LOCALIDLABEL] = "Local ID :";
+            Tables[TableStringDeclarations.PR_MAIN][PropertyStringDeclarations.DISPATCHIDLABEL] = "Dispatch ID :";
+        }
+
+        /// <summary>
+        /// Flight information is shown for a unit whose type records altitude, when the service
+        /// records the maximum altitude or instrument flight.
+        /// </summary>
+        private void SetFlightInformation()
+        {
+            var unitTypes = ChartService.DataTableUnitType;
+            bool isAirUnit = unitTypes != null && unitTypes.Rows.Cast<DataRow>().Any(r => r[ColumnStringDeclarations.UNIT_ID].ToSafeString() == Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.UNIT_ID].ToSafeString() && r[ColumnStringDeclarations.MAXALT].ToSafeString() == "1");
+            bool isFlightRecorded = Tables.ContainsKey(TableStringDeclarations.TB_DATAPOINTS) && (Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_MAXALT].ToSafeString() == "1" || Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_IFR].ToSafeString() == "1");
+            Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.ISFLIGHTINFORMATIONVISIBLE] = isAirUnit && isFlightRecorded;
+        }
+
+        /// <summary>
+        /// The special equipment of the chart for its multiple selection list: SPEC_EQUIP is stored
+        /// comma-separated, the list reads the values delimited.
+        /// </summary>
+        private string FillMultiEquipment()
+        {
+            return Tables[TableStringDeclarations.PR_MAIN]["SPEC_EQUIP"].ToSafeString().Replace(",", StringDeclarations.StringDelimiter);
+        }
+
+        /// <summary>
+        /// The dispatch delay factors are shown when the service records dispatch delays.
+        /// </summary>
+        private void SetDispatchFactorsVisibility()
+        {
+            Tables[TableStringDeclarations.PR_FACTORS_DF][PropertyStringDeclarations.ISVISIBLEDISPATCHFACTORS] = Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_PR_DISP_DELAY].ToSafeString() == "1";
+        }
+
+        /// <summary>
+        /// The turnaround delay factors are shown when the service records turnaround delays.
+        /// </summary>
+        private void SetTurnaroundFactorsVisibility()
+        {
+            Tables[TableStringDeclarations.PR_FACTORS_TURF][PropertyStringDeclarations.ISVISIBLETURNAROUNDFACTORS] = Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_PR_TURNAROUND_DELAY].ToSafeString() == "1";
+        }
+
+        /// <summary>
+        /// Shows the stored role of each of the four crew slots.
+        /// </summary>
+        private void GetSelectedCrewRole()
+        {
+            Tables[TableStringDeclarations.PR_CREW][PropertyStringDeclarations.SELECTEDCREW1ROLE] = chartCrewList.Where(c => c.Id == 1).Select(c => c.Role).FirstOrDefault();
+            Tables[TableStringDeclarations.PR_CREW][PropertyStringDeclarations.SELECTEDCREW2ROLE] = chartCrewList.Where(c => c.Id == 2).Select(c => c.Role).FirstOrDefault();
+            Tables[TableStringDeclarations.PR_CREW][PropertyStringDeclarations.SELECTEDCREW3ROLE] = chartCrewList.Where(c => c.Id == 3).Select(c => c.Role).FirstOrDefault();
+            Tables[TableStringDeclarations.PR_CREW][PropertyStringDeclarations.SELECTEDCREW4ROLE] = chartCrewList.Where(c => c.Id == 4).Select(c => c.Role).FirstOrDefault();
+        }
+
+        private void GetSelectedCrew1PS()
+        {
+            SetSelectedCrewPS(1, PropertyStringDeclarations.ISCHECKEDCREW1PRECEPTOR, PropertyStringDeclarations.ISCHECKEDCREW1STUDENT);
+        }
+
+        private void GetSelectedCrew2PS()
+        {
+            SetSelectedCrewPS(2, PropertyStringDeclarations.ISCHECKEDCREW2PRECEPTOR, PropertyStringDeclarations.ISCHECKEDCREW2STUDENT);
+        }
+
+        private void GetSelectedCrew3PS()
+        {
+            SetSelectedCrewPS(3, PropertyStringDeclarations.ISCHECKEDCREW3PRECEPTOR, PropertyStringDeclarations.ISCHECKEDCREW3STUDENT);
+        }
+
+        private void GetSelectedCrew4PS()
+        {
+            SetSelectedCrewPS(4, PropertyStringDeclarations.ISCHECKEDCREW4PRECEPTOR, PropertyStringDeclarations.ISCHECKEDCREW4STUDENT);
+        }
+
+        /// <summary>
+        /// Checks the preceptor or the student box of a crew slot as its stored level "P" or "S"
+        /// says.
+        /// </summary>
+        private void SetSelectedCrewPS(decimal crewId, string preceptorProperty, string studentProperty)
+        {
+            string level = chartCrewList.Where(c => c.Id == crewId).Select(c => c.PS).FirstOrDefault().ToSafeString().ToUpper();
+            Tables[TableStringDeclarations.PR_CREW][preceptorProperty] = level == "P";
+            Tables[TableStringDeclarations.PR_CREW][studentProperty] = level == "S";
+        }
+
+        /// <summary>
+        /// The ids of the chart's emergency department procedures, each followed by the delimiter.
+        /// </summary>
+        protected abstract string GetAllProcedures();
+
+        /// <summary>
+        /// The ids of the chart's hospital procedures, each followed by the delimiter.
+        /// </summary>
+        protected abstract string GetAllHospitalProcedures();
     }
 }

@@ -109,6 +109,46 @@ namespace telviRo.Application.Controllers
                         });
         }
 
+        /// <summary>
+        /// Adds to a table of the view model a property that shows the stored code of a column as
+        /// its lookup entry, for a combo box: reads give the entry whose Value matches the column,
+        /// writes store the entry's Value, or null when the selection is cleared.
+        /// </summary>
+        protected void AddPropertyForComboBox(
+            DynamicModelBase tables,
+            string tableName,
+            string propertyName,
+            string lookupType,
+            string lookupForProperty)
+        {
+            tableName = tableName.ToUpper();
+
+            lookupType = lookupType.ToUpper();
+
+            if (tables.Properties.Where(p => p.Name == tableName).Count() == 0)
+            {
+                return;
+            }
+
+            DynamicModel table = tables.GetValue<DynamicModel>(tableName);
+
+            if (table == null || table.Properties.Where(p => p.Name == propertyName).Count() > 0)
+            {
+                return;
+            }
+
+            table.Property(
+                propertyName,
+                typeof(LookupValue),
+                () => Lookups.ContainsKey(lookupType) ? Lookups[lookupType].FirstOrDefault(l => (l as LookupValue).Value.Compare(Tables[tableName][lookupForProperty])) : null,
+                s =>
+                {
+                    Tables[tableName][lookupForProperty] = s != null ? (s as LookupValue).Value : null;
+                    table.RaisePropertyChangedEvent(propertyName);
+                    table.RaisePropertyChangedEvent(lookupForProperty);
+                });
+        }
+
         protected void LoadPagesFromXml(ChartViewModel viewModel, bool isFullChart, LookupValue templateFileName)
         {
             try
@@ -302,7 +342,7 @@ namespace telviRo.Application.Controllers
                                                     while (y.GetType().GetProperty("Rule" + ruleNumber) != null)
                                                     {
                                                         string rule =
-                                                            y.GetType().GetProperty("Rule" + ruleNumber).GetValue(y, null).DBToSafeString();
+                                                            y.GetType().GetProperty("Rule" + ruleNumber).GetValue(y, null).ToSafeString();
 
                                                         if (!string.IsNullOrEmpty(rule))
                                                         {

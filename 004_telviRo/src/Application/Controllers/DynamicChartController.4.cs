@@ -334,6 +334,47 @@ namespace telviRo.Application.Controllers
                     DefaultValue = GetAttributeValue(c, "DefaultValue")
                 }).ToList();
         }
+
+        /// <summary>
+        /// Gets the value of an optional attribute; a missing attribute gives an empty string.
+        /// </summary>
+        /// <param name="e">The element.</param>
+        /// <param name="attributeName">The attribute name.</param>
+        /// <returns>The attribute value, or an empty string.</returns>
+        private static string GetAttributeValue(XElement e, string attributeName)
+        {
+            return e != null && e.Attribute(attributeName) != null ? e.Attribute(attributeName).Value : string.Empty;
+        }
+
+        /// <summary>
+        /// Gets the kind of a control's label: a Button when the attribute says so, else a Label.
+        /// </summary>
+        /// <param name="labelType">The LabelType attribute, if any.</param>
+        /// <returns>The label type.</returns>
+        private static LabelType GetLabeType(XAttribute labelType)
+        {
+            LabelType type;
+            return labelType != null && Enum.TryParse(labelType.Value, true, out type) ? type : LabelType.Label;
+        }
+
+        /// <summary>
+        /// Gets the layout of a page: for each section of the page, the path that shows or
+        /// collapses it and the sections laid out inside it.
+        /// </summary>
+        /// <param name="p">The page element.</param>
+        /// <param name="dataSource">The data source of the controls.</param>
+        /// <returns>The layout data.</returns>
+        private LayoutData GetLayoutData(XElement p, Object dataSource)
+        {
+            var layoutData = new LayoutData();
+            p.Elements("Layout").Elements("Sections").Elements("Section").ForEach(s => layoutData.SectionsData.Add(new SectionData
+            {
+                SectionId = GetAttributeValue(s, "SectionId"),
+                SectionVisibleCollapsedPath = GetAttributeValue(s, "SectionVisibleCollapsedPath"),
+                Sections = GetSections(s, dataSource)
+            }));
+            return layoutData;
+        }
     }
 
     #endregion

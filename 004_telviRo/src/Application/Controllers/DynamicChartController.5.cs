@@ -354,6 +354,70 @@ namespace telviRo.Application.Controllers
                          })
                  .ToList();
         }
+
+        /// <summary>
+        /// Gets the horizontal alignment of a text block: one of the WPF alignments, Left when the
+        /// attribute is missing or holds anything else.
+        /// </summary>
+        private static string GetHorizontalAlignment(string alignment)
+        {
+            System.Windows.HorizontalAlignment value;
+            return Enum.TryParse(alignment, true, out value) ? value.ToString() : System.Windows.HorizontalAlignment.Left.ToString();
+        }
+
+        /// <summary>
+        /// Brings the time since the last tap of an action button up to date: setting TimeLast
+        /// again raises its change, and the button shows the time from then to now.
+        /// </summary>
+        /// <param name="state">The action button's control data.</param>
+        private static void updateTimeSince(object state)
+        {
+            var item = state as DynamicControlData;
+            if (item != null && item.TimeLast.HasValue)
+            {
+                item.TimeLast = item.TimeLast;
+            }
+        }
+
+        /// <summary>
+        /// A plain button runs the chart command its content names.
+        /// </summary>
+        private void OnButtonClick(string buttonContent)
+        {
+            this.ExecuteViewModelCommand(buttonContent);
+        }
+
+        /// <summary>
+        /// A command button runs the chart command its Command attribute names.
+        /// </summary>
+        private void OnCommandButtonClick(string command)
+        {
+            this.ExecuteViewModelCommand(command);
+        }
+
+        /// <summary>
+        /// Runs the command of the view model with the given property name, e.g.
+        /// ShowVitalsActivityCommand; a name the view model has no command for does nothing.
+        /// </summary>
+        private void ExecuteViewModelCommand(string commandName)
+        {
+            var property = string.IsNullOrEmpty(commandName) ? null : this.ViewModel.GetType().GetProperty(commandName.Replace(" ", string.Empty));
+            var command = property != null ? property.GetValue(this.ViewModel, null) as System.Windows.Input.ICommand : null;
+            if (command != null && command.CanExecute(null))
+            {
+                command.Execute(null);
+            }
+        }
+
+        /// <summary>
+        /// Counts and saves a tap on an action button of a page, as a tap on the same quick action.
+        /// </summary>
+        protected abstract void ActionCommand(DynamicControlData item);
+
+        /// <summary>
+        /// Shows the history of the quick action of an action button of a page.
+        /// </summary>
+        protected abstract void ShowHistory(DynamicControlData item);
         #endregion
     }
 }

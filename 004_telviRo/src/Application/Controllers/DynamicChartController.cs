@@ -75,6 +75,16 @@ namespace telviRo.Application.Controllers
 
         private T model;
 
+        private Dictionary<string, TableRow> tables = new Dictionary<string, TableRow>();
+
+        private readonly object TablesLockObject = new object();
+
+        private Dictionary<string, ObservableCollection<object>> lookups = new Dictionary<string, ObservableCollection<object>>();
+
+        private Dictionary<string, ObservableCollection<DynamicTableDefinition>> tableDictionary = new Dictionary<string, ObservableCollection<DynamicTableDefinition>>();
+
+        private Dictionary<string, string> pageGroupName = new Dictionary<string, string>();
+
         protected Dictionary<string, TableRow> Tables
         {
             get

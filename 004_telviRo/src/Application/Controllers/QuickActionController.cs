@@ -303,7 +303,7 @@ namespace telviRo.Application.Controllers
         /// Actions the command.
         /// </summary>
         /// <param name="actionButton">The action button.</param>
-        private void ActionCommand(QuickActionButton actionButton)
+        internal void ActionCommand(QuickActionButton actionButton)
         {
             // Counts on from the previous tap only when that tap lies in the past. A first tap, or
             // a TimeLast at or after now, restarts the count at 1.
