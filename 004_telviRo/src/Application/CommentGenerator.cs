@@ -4,11 +4,8 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Text;
-using telviRo.Data;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Globalization;
-using telviRo.Services;
 
 namespace telviRo.Application
 {

@@ -8,15 +8,11 @@ using System.Collections.ObjectModel;
 using System.Configuration;
 using System.Reflection;
 using System.Windows;
-using telviRo.Framework.Security;
-using telviRo.Common;
-using telviRo.Framework.Extentions;
 using System.Threading;
 using System.IO;
 using System.Globalization;
 using telviRo.Application.ViewModels;
 using telviRo.Framework.Data.Metadata;
-using telviRo.Framework.Services;
 
 namespace telviRo.Application
 {
