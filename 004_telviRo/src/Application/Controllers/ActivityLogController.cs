@@ -3,6 +3,7 @@ namespace telviRo.Application.Controllers
     #region Imports
 
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Data;
     using System.Linq;

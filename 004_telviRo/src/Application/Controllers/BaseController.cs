@@ -132,18 +132,43 @@ namespace telviRo.Application.Controllers
 
         /// <summary>
         /// Adds to the named table model a property holding the LookupValue whose value the
-        /// column holds; choosing a value writes it to the column, clearing writes null.
+        /// column holds; choosing a value writes it to the column, clearing writes nullValue.
         /// </summary>
-        protected void AddPropertyForComboBox(DynamicModelBase tables, string tableName, string propertyName, string lookupType, string lookupForProperty)
+        protected void AddPropertyForComboBox(DynamicModelBase tables, string tableName, string propertyName, string lookupType, string lookupForProperty, object nullValue = null)
         {
             var table = tables.GetValue<DynamicModel>(tableName);
             table.Property(propertyName, typeof(LookupValue),
                 () => this.Lookups[lookupType].FirstOrDefault(l => (l as LookupValue).Value.Compare(this.Tables[tableName][lookupForProperty])),
                 s =>
                 {
-                    this.Tables[tableName][lookupForProperty] = s != null ? (s as LookupValue).Value : null;
+                    this.Tables[tableName][lookupForProperty] = s != null ? (s as LookupValue).Value : nullValue;
                     table.RaisePropertyChangedEvent(propertyName);
                     table.RaisePropertyChangedEvent(lookupForProperty);
+                });
+        }
+
+        /// <summary>
+        /// Adds to the named table model a property holding the LookupValues whose values the
+        /// column holds, joined by the string delimiter; a cleared selection writes an empty string.
+        /// </summary>
+        protected void AddPropertyForMultipleSelection(DynamicModelBase tables, string tableName, string propertyName, string lookupType, string lookupForProperty)
+        {
+            tables.GetValue<DynamicModel>(tableName).Property(propertyName, typeof(System.Collections.IEnumerable),
+                () =>
+                {
+                    string value = this.Tables[tableName][lookupForProperty].ToSafeString();
+                    if (string.IsNullOrEmpty(value))
+                    {
+                        return new List<LookupValue>();
+                    }
+
+                    return value.Split(new string[] { StringDeclarations.StringDelimiter }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(v => this.Lookups[lookupType].FirstOrDefault(l => (l as LookupValue).Value.Compare(v.Trim())))
+                        .Where(l => l != null).ToArray();
+                },
+                s =>
+                {
+                    this.Tables[tableName][lookupForProperty] = s != null ? string.Join(StringDeclarations.StringDelimiter, (s as System.Collections.IEnumerable).Cast<LookupValue>().Select(l => l.Value).Where(v => v != null)) : string.Empty;
                 });
         }
 

@@ -14,7 +14,6 @@ namespace telviRo.Application.Controllers
     using telviRo.Framework.Data.SqlCE;
     using telviRo.Framework.Messaging;
     using telviRo.Framework.Services.Interfaces;
-    using telviRo.Presentation.ViewModels;
     using telviRo.Properties;
     using telviRo.Wrappers;
     using telviRo.Application.Services;

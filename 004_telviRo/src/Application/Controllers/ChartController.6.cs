@@ -21,7 +21,6 @@ namespace telviRo.Application.Controllers
     using System.Windows;
     using System.Windows.Forms;
     using System.Windows.Threading;
-    using evteZaDynamicPageComp;
     using telviRo.Data.Repositories;
 
     /// <summary>

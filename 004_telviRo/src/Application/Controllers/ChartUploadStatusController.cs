@@ -8,7 +8,6 @@ using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Messaging;
 using telviRo.Framework.Services.Interfaces;
-using telviRo.Presentation.Utility.Resources;
 using telviRo.Wrappers;
 
 namespace telviRo.Application.Controllers

@@ -139,19 +139,36 @@ namespace telviRo.Application.Controllers
         internal static class ColumnStringDeclarations
         {
             internal const string ACTIVITY = "ACTIVITY";
+            internal const string ADDR1 = "ADDR1";
+            internal const string ADDR2 = "ADDR2";
             internal const string APPEARANCE = "APPEARANCE";
+            internal const string CITY = "CITY";
+            internal const string COUNTRY = "COUNTRY";
+            internal const string COUNTY = "COUNTY";
+            internal const string DEFINE_ID = "DEFINE_ID";
             internal const string GCS_E = "GCS_E";
             internal const string GCS_M = "GCS_M";
             internal const string GCS_V = "GCS_V";
             internal const string IRRITABILITY = "IRRITABILITY";
+            internal const string NAME = "NAME";
             internal const string PAIN = "PAIN";
             internal const string PRID = "PRID";
             internal const string PULSE = "PULSE";
             internal const string RESPIRATION = "RESPIRATION";
             internal const string RHY_ID = "RHY_ID";
+            internal const string STATE = "STATE";
             internal const string VS_BPD = "VS_BPD";
             internal const string VS_BPS = "VS_BPS";
             internal const string VS_TEMP_DEGREES = "VS_TEMP_DEGREES";
+            internal const string ZIP = "ZIP";
+        }
+
+        /// <summary>
+        /// Names of the lookups.
+        /// </summary>
+        internal static class LookupStringDeclarations
+        {
+            internal const string CENSUS_TRACT = "CENSUS_TRACT";
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using telviRo.Application.ViewModels;
-using telviRo.Common;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using telviRo.Framework.Dynamic;
 using log4net;
-using meldaRel.Component.Medical.Drug;
 
 namespace telviRo.Application.Controllers
 {

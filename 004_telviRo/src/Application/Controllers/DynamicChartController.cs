@@ -17,9 +17,7 @@ using System.Data.SqlTypes;
 using telviRo.Data.Repositories;
 using System.ServiceProcess;
 using telviRo.Application.Services.Interfaces;
-using MDTComm.Serialization;
 using telviRo.Application.Views;
-using emsComm;
 using log4net;
 
 namespace telviRo.Application.Controllers

@@ -260,8 +260,31 @@ namespace telviRo.Application.Controllers
             AddWeakEventListener(Tables[TableStringDeclarations.PR_MAIN], OnPRMAINChanged);
         }
 
-        private static void FillLookupZip(string zip, string lookupName)
+        /// <summary>
+        /// Refills the city list lookupName with the FIPS rows whose ZIP range holds zip (the part
+        /// before a dash), without choosing a city.
+        /// </summary>
+        private void FillLookupZip(string zip, string lookupName)
         {
+            decimal zipValue = zip.ToSafeString().Split('-')[0].Trim().GetDecimal();
+            Lookups[lookupName].Clear();
+            if (zipValue == 0)
+            {
+                return;
+            }
+
+            tb_Fips.Select().Where(r =>
+                {
+                    string zipCodeAll = r[ColumnStringDeclarations.ZIP_CODE].ToSafeString().Replace("-", "");
+                    string zipCodeMax = zipCodeAll.Substring(0, zipCodeAll.Length - r[ColumnStringDeclarations.ZIP_CODE_RANGE].ToSafeString().Length) + r[ColumnStringDeclarations.ZIP_CODE_RANGE].ToSafeString();
+                    return zipValue >= zipCodeAll.GetDecimal() && zipValue <= (r[ColumnStringDeclarations.ZIP_CODE_RANGE].GetDecimal() > decimal.Zero
+                        && r[ColumnStringDeclarations.ZIP_CODE_RANGE].ToSafeString().Length > 0 ? zipCodeMax.GetDecimal() : zipCodeAll.GetDecimal());
+                }).OrderBy(t => t["NAME"]).ToArray().ForEach(r =>
+                {
+                    string display = string.Format("{0}, {1} {2}", r[ColumnStringDeclarations.NAME].ToSafeString(),
+                        r[ColumnStringDeclarations.STATE_ABBR].ToSafeString(), r[ColumnStringDeclarations.ZIP_CODE].GetDecimal().ToFiveCharZip());
+                    Lookups[lookupName].Add(new LookupValue() { Display = display, Value = r[ColumnStringDeclarations.NAME] });
+                });
         }
         private void SetStateCountyZipBasedOnCityRefOther(string cityCollectionLookup, LookupValue cityZipPopupValue, bool isRaisedFromCity)
         {

@@ -1,5 +1,6 @@
 #region Namespace References
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Data;
 using System.Linq;

@@ -91,9 +91,9 @@ namespace telviRo.Application.Controllers {
             var table = tables.GetValue<DynamicModel>(tableName);
             table
                 .Property(
-                    propertyName: propertyName,
-                    propertyType: typeof(IEnumerable),
-                    getPropertyValue: () => {
+                    name: propertyName,
+                    type: typeof(IEnumerable),
+                    getter: () => {
                         var data = this.Tables[tableName].Value<object>(lookupForProperty).ToSafeString();
                         if(string.IsNullOrEmpty(data)) {
                             return new List<LookupValue>();
@@ -109,7 +109,7 @@ namespace telviRo.Application.Controllers {
                                             .ToArray();
                         }
                     },
-                    setPropertyValue: s => {
+                    setter: s => {
                         // A null selection is saved as an empty string, and items whose value is
                         // null are skipped.
                         this.Tables[tableName][lookupForProperty] = s != null

@@ -57,6 +57,16 @@ namespace telviRo.Application.Controllers
         private readonly object lock_pr_destinationbasis = new object();
 
         /// <summary>
+        /// The REF_TYPE / REC_TYPE codes of a referring or receiving location.
+        /// </summary>
+        private enum Type
+        {
+            OTHER = 0,
+            EMS = 1,
+            Hospital = 2
+        }
+
+        /// <summary>
         /// Lookups required by the referring / receiving screen
         /// </summary>
         private Dictionary<string, string> lookupsRequired = new Dictionary<string, string>

@@ -5,7 +5,6 @@ using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic;
 using telviRo.Framework.Dynamic.Models;
-using FenvevoFramework;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
 namespace telviRo.Application.Controllers
 {
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Windows.Threading;
-    using meldaRel.enums;
     using telviRo.Application.ViewModels;
     using telviRo.Application.Views.Interfaces;
     using telviRo.Data;

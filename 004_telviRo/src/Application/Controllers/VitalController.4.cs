@@ -2,9 +2,6 @@ using System;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Application.ViewModels;
-using obsaNixLayer;
-using telviRo.Library;
-using telviRoComp;
 using telviRo.Data;
 
 namespace telviRo.Application.Controllers
