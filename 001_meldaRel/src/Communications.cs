@@ -15,7 +15,6 @@ using System.Data.SqlServerCe;
 using System.Diagnostics;
 using System.Threading;
 using System.ServiceModel;
-using System.Drawing;
 using System.Configuration;
 using Microsoft.Win32;
 using System.Security.AccessControl;
@@ -24,7 +23,6 @@ using System.Net;
 
 using meldaRel.MobileServer;
 using MDTComm;
-using obsaNix;
 
 namespace meldaRel
 {

@@ -1,4 +1,3 @@
-using CEM;
 
 namespace meldaRel
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlServerCe;
 using System.Configuration;
 using System.IO;
-using System.Threading;
 
 namespace meldaRel
 {

@@ -1,6 +1,4 @@
 namespace meldaRel.MobileServer {
-    using System.Runtime.Serialization;
-    using System;
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -99,8 +97,6 @@ namespace meldaRel.MobileServer {
 
 
 namespace meldaRel.MobileServer {
-    using System.Data;
-    using System.ServiceModel;
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
