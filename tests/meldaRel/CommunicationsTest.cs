@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Reflection;
+using System.ServiceModel.Configuration;
+using meldaRel;
+using meldaRel.MobileServer;
+using Microsoft.Win32;
+using MobileServerStandIn;
+using Xunit;
+
+namespace telviRo.Tests.MeldaRel
+{
+    /// <summary>
+    /// meldaRel's Communications keeps its state in static fields, the registry and the program's
+    /// folder, so its tests run one at a time.
+    /// </summary>
+    [CollectionDefinition("meldaRel.Communications", DisableParallelization = true)]
+    public class CommunicationsCollection
+    {
+    }
+
+    /// <summary>
+    /// Base of the tests of meldaRel.Communications as telviRo calls it: the mobile server stand-in
+    /// listening where the test configuration's XMLBasedMobileComm and MTOMBasedMobileComm
+    /// endpoints point (127.0.0.1), a local database in a temp folder, and afterwards the
+    /// Communications state, the registry key and the files it wrote beside the program removed.
+    /// </summary>
+    [Collection("meldaRel.Communications")]
+    public abstract class CommunicationsTest : IDisposable
+    {
+        private const string RegistryPath = "SOFTWARE\\evteZa\\telviRo\\3.0";
+
+        private static readonly string[] ProgramFolders = { "Capture", "Template", "print", "refDocs" };
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "meldarel-" + Guid.NewGuid().ToString("N"));
+
+        private readonly List<string> madeBesideProgram = new List<string>();
+
+        static CommunicationsTest()
+        {
+            // Mono's WCF looks the configured contract (MobileServer.IMobileService) up in the types
+            // of every loaded assembly; the first look-up fails on telviRo.dll, whose WPF base types
+            // Mono lacks, and later ones pass it by.
+            try
+            {
+                new MobileServiceClient("XMLBasedMobileComm").Abort();
+            }
+            catch (ReflectionTypeLoadException)
+            {
+            }
+        }
+
+        protected CommunicationsTest()
+        {
+            // meldaRel reads the client's version from the entry assembly, which telviRo.exe is in
+            // a run and the test host leaves unset; running an exe's Main sets it for the domain
+            // (the stand-in's Main, without arguments, only prints its usage).
+            if (Assembly.GetEntryAssembly() == null)
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(MobileServerHost).Assembly.Location);
+
+            foreach (string name in ProgramFolders)
+            {
+                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
+                if (!Directory.Exists(path))
+                    this.madeBesideProgram.Add(path);
+            }
+            this.madeBesideProgram.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templatecomplete.xsl"));
+            // The client's folder ships with its print folder.
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "print"));
+
+            Directory.CreateDirectory(this.folder);
+            this.DatabasePath = Path.Combine(this.folder, "telviRo.sdf");
+            this.Held = ServerData.Create();
+            this.Server = new MobileServerHost(ServerAddress(), this.Held);
+        }
+
+        protected DataSet Held { get; private set; }
+
+        protected MobileServerHost Server { get; private set; }
+
+        protected DataSet Received
+        {
+            get { return this.Server.Service.Received; }
+        }
+
+        protected string DatabasePath { get; private set; }
+
+        public void Dispose()
+        {
+            this.Server.Dispose();
+            foreach (string field in new[] { "mobileCEDB", "mobileServer" })
+                SetField(field, null);
+            Communications.CurrentServiceID = 0;
+            Communications.CurrentUserID = 0;
+            SetField("DBCreationProgress", 0D);
+            Registry.LocalMachine.DeleteSubKeyTree(RegistryPath, false);
+            foreach (string path in this.madeBesideProgram)
+            {
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+                else if (File.Exists(path))
+                    File.Delete(path);
+            }
+            Directory.Delete(this.folder, true);
+        }
+
+        /// <summary>
+        /// Signs in and registers this machine as telviRo's setup does: VerifyUserAccount, the
+        /// service chosen from its list, RegisterDevice.
+        /// </summary>
+        protected void RegisterDevice(string deviceName = "Medic 7")
+        {
+            Communications.VerifyUserAccount(ServerData.UserName, ServerData.Password);
+            Communications.CurrentServiceID = ServerData.ServiceId;
+            Assert.True(Communications.RegisterDevice(deviceName));
+        }
+
+        /// <summary>
+        /// Communications.CreateDatabase step by step: its mobileDatabase.Create and
+        /// SetDirectoryPermissions set Windows file permissions, which throw
+        /// PlatformNotSupportedException under Mono, so the file and control table are made here as
+        /// Create makes them and the steps between are called as CreateDatabase calls them; then
+        /// ContinueConfigDownload, as telviRo calls it to go on with a download.
+        /// </summary>
+        protected void DownloadDatabase()
+        {
+            string device = (string)Call("GetDevice");
+            var database = new mobileDatabase(this.DatabasePath);
+            SetField("mobileCEDB", database);
+            using (var engine = new SqlCeEngine(database.GetConnectionString()))
+                engine.CreateDatabase();
+            this.Execute("CREATE TABLE [MOBILEDB_INFO] ([DatabaseCreated] int NULL, [LastUpdate] nvarchar(50) NULL, [NextScript] int NULL, [NextTable] nvarchar(100) NULL, [PercentComplete] int NULL, [DeviceID] int NULL)");
+            this.Execute("insert into mobiledb_info (DatabaseCreated, LastUpdate, NextScript, NextTable, PercentComplete) values (-1,NULL,-1,NULL,NULL)");
+
+            Call("SetRegistryValue", "DatabaseCreated", 0, false);
+            Call("LoadDBSchema", (string)Call("GetSchemaFromServer", device));
+            Call("SetRegistryValue", "DatabaseCreated", 1, false);
+            Call("SetRegistryValue", "NextTable", "", false);
+            Call("LoadLocalDataset", "tb_fips.xml");
+            Communications.ContinueConfigDownload(this.DatabasePath);
+        }
+
+        protected void Execute(string sql)
+        {
+            using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
+            {
+                cn.Open();
+                using (var command = new SqlCeCommand(sql, cn))
+                    command.ExecuteNonQuery();
+            }
+        }
+
+        protected DataTable Query(string sql)
+        {
+            var table = new DataTable();
+            using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
+            using (var adapter = new SqlCeDataAdapter(sql, cn))
+                adapter.Fill(table);
+            return table;
+        }
+
+        /// <summary>
+        /// Adds a chart as telviRo's new chart does (base, unit, crew, dispatch time) and returns its
+        /// PRID.
+        /// </summary>
+        protected int NewChart()
+        {
+            this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (" + ServerData.ServiceId + ", 1, 2, " +
+                ServerData.UserId + ", '2024-05-01 10:00:00')");
+            return Convert.ToInt32(this.Query("SELECT max(PRID) FROM PR_MAIN").Rows[0][0]);
+        }
+
+        protected static object Call(string name, params object[] args)
+        {
+            MethodInfo method = null;
+            foreach (MethodInfo candidate in typeof(Communications).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+            {
+                if (candidate.Name == name && candidate.GetParameters().Length == args.Length)
+                    method = candidate;
+            }
+
+            try
+            {
+                return method.Invoke(null, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        private static void SetField(string name, object value)
+        {
+            typeof(Communications).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        }
+
+        private static string ServerAddress()
+        {
+            var client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            foreach (ChannelEndpointElement endpoint in client.Endpoints)
+            {
+                if (endpoint.Name == "XMLBasedMobileComm")
+                    return endpoint.Address.ToString();
+            }
+            throw new InvalidOperationException("No XMLBasedMobileComm endpoint in " + AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+        }
+    }
+}
