@@ -65,5 +65,11 @@ namespace telviRo.Framework.Dynamic.Views
         public string MultiSelectTableName { get; set; }
 
         public string MultiSelectColumnName { get; set; }
+
+        /// <summary>
+        /// Query that adds to the choices of the multi-selection list the rule is for; empty when
+        /// there is none.
+        /// </summary>
+        public string MultiSelectScriptForAddon { get; set; } = string.Empty;
     }
 }
