@@ -25,9 +25,9 @@ namespace telviRo.Application.Services
         }
 
         /// <summary>
-        /// The items are FilteredLookupValues, each carrying its Criteria.
+        /// Each value carries its Criteria.
         /// </summary>
-        public IEnumerable<LookupValue> GetFilteredLookupFor(string lookupType)
+        public IEnumerable<FilteredLookupValue> GetFilteredLookupFor(string lookupType)
         {
             return this.lookupGateway.GetFilteredLookupFor(lookupType);
         }

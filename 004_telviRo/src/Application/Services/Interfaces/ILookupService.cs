@@ -8,7 +8,7 @@ namespace telviRo.Application.Services.Interfaces
     public interface ILookupService
     {
         IEnumerable<LookupValue> GetLookupFor(string lookupType);
-        IEnumerable<LookupValue> GetFilteredLookupFor(string lookupType);
+        IEnumerable<FilteredLookupValue> GetFilteredLookupFor(string lookupType);
         IEnumerable<LookupValue> GetFilteredLookupForOtherRefRec(string lookupType);
         /// <summary>
         /// criteria is dynamic, so its shape is checked only at run time.
