@@ -1,7 +1,5 @@
 namespace telviRo.Application.Services
 {
-    using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Data;
 

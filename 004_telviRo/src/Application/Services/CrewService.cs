@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using telviRo.Domain;
 using telviRo.Application.Services.Interfaces;

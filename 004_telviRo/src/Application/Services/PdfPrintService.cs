@@ -1,8 +1,6 @@
 using System;
 using System.Printing;
 using WebSupergoo.ABCpdf10;
-using telviRo.Domain;
-using System.IO;
 using telviRo.Framework;
 
 

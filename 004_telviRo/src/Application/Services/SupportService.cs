@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using telviRo.Data.Gateways.Interfaces;
-using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Application.Services.Interfaces;
 

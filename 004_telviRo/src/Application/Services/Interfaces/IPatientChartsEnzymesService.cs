@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using telviRo.Domain;
 using telviRo.Data.Repositories;
 namespace telviRo.Application.Services.Interfaces
 {
