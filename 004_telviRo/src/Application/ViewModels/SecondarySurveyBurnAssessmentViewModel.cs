@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using telviRo.Domain;
-using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {
