@@ -1137,7 +1137,7 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         private void RaiseTableProperties(string tableName, params string[] propertyNames)
         {
-            DynamicModel table = this.Tables.GetValue<DynamicModel>(tableName);
+            DynamicModel table = this.FindTable(tableName);
             if (table != null)
             {
                 propertyNames.ForEach(p => table.RaisePropertyChangedEvent(p));
@@ -1149,11 +1149,19 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         private void RaiseAllTableProperties(string tableName)
         {
-            DynamicModel table = this.Tables.GetValue<DynamicModel>(tableName);
+            DynamicModel table = this.FindTable(tableName);
             if (table != null)
             {
                 table.Properties.ToArray().ForEach(p => table.RaisePropertyChangedEvent(p.Name));
             }
+        }
+
+        /// <summary>
+        /// The model of a table of the page, or null when the page does not hold the table.
+        /// </summary>
+        private DynamicModel FindTable(string tableName)
+        {
+            return this.Tables.Properties.Any(p => p.Name == tableName) ? this.Tables.GetValue<DynamicModel>(tableName) : null;
         }
 
         /// <summary>
