@@ -46,6 +46,11 @@ namespace telviRo.Application.Controllers
         /// </summary>
         private ChartDetails chartDetails;
 
+        /// <summary>
+        /// The attached view model
+        /// </summary>
+        private CrewAndVisitingFacilitySignaturesViewModel model;
+
         #endregion
 
         #region Contructor
@@ -61,6 +66,9 @@ namespace telviRo.Application.Controllers
             this.crewService = crewService;
             this.messenger = messenger;
             this.chartDetails = chartDetails;
+            // The times page sends the chart's main row when the arrival at the receiving
+            // facility changes.
+            this.messenger.Register<Dictionary<string, TableRow>>(this, this.UpdateReceivingFacilityTime);
         }
 
         #endregion
@@ -77,16 +85,18 @@ namespace telviRo.Application.Controllers
         /// <param name="chartService">Chart service</param>
         public void AttachModel(CrewAndVisitingFacilitySignaturesViewModel model, DataTable dtPatientSig, TableRow prFormStandard, IChartService chartService)
         {
+            this.model = model;
+
             // The crew to choose from are the chart's crew members.
             var selectedCrew = this.crewService.GetSelectedCrewUser(this.chartDetails.PRID);
             var crewIds = selectedCrew == null ? new List<string>() : new List<string> { selectedCrew.SelectedCrew1User.ToSafeString(), selectedCrew.SelectedCrew2User.ToSafeString(), selectedCrew.SelectedCrew3User.ToSafeString(), selectedCrew.SelectedCrew4User.ToSafeString() };
             model.CrewMembers = new ObservableCollection<LookupValue>(this.crewService.GetAllUsers().Where(u => crewIds.Contains(u.Value.ToSafeString())));
 
-            // The receiving facility is the chart's receiving hospital, received at transfer of care.
+            // The receiving facility is the chart's receiving hospital, reached at DT_ARVREC.
             var prMain = chartService.GetTableRow(TableStringDeclarations.PR_MAIN, new Dictionary<string, object> { { ColumnStringDeclarations.PRID, this.chartDetails.PRID } });
             var hospital = FenveVoContext.Current.AllHospitalsDataTable == null ? null : FenveVoContext.Current.AllHospitalsDataTable.Rows.Cast<DataRow>().FirstOrDefault(r => r[ColumnStringDeclarations.HOSP_ID].ToSafeString() == prMain[ColumnStringDeclarations.REC_ID].ToSafeString());
             model.ReceivingFacility = hospital != null ? hospital[ColumnStringDeclarations.NAME].ToSafeString() : string.Empty;
-            model.ReceivingFacilityTime = prMain[ColumnStringDeclarations.PR_DT_TXCARE].ToSafeString();
+            model.ReceivingFacilityTime = prMain[ColumnStringDeclarations.DT_ARVREC].ToSafeString();
             model.ReasonText = prFormStandard["UNABLE_TO_SIGN"].ToSafeString();
 
             var crewTab = new SignatureTabItem { Header = "Crew Member Signature", SignatureId = CrewSignatureType, IsTabItemEnabled = true, IsTabItemSelected = true, Signature = new StrokeCollection() };
@@ -134,6 +144,35 @@ namespace telviRo.Application.Controllers
                     tab.IsTabItemEnabled = row.Table.Columns.Contains("LOCKFORM") ? row["LOCKFORM"].GetDecimal() == 0 : false;
                 }
             }
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Shows the arrival time of the main row sent by the times page.
+        /// </summary>
+        /// <param name="tables">The chart's PR_MAIN row by table name</param>
+        private void UpdateReceivingFacilityTime(Dictionary<string, TableRow> tables)
+        {
+            if (this.model != null && tables.ContainsKey(TableStringDeclarations.PR_MAIN))
+            {
+                this.model.ReceivingFacilityTime = tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.DT_ARVREC].ToSafeString();
+            }
+        }
+
+        /// <summary>
+        /// Stops the messages to this controller.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.messenger.Unregister<Dictionary<string, TableRow>>(this);
+            }
+
+            base.Dispose(disposing);
         }
 
         #endregion
