@@ -68,8 +68,9 @@ namespace MobileServerStandIn
         [OperationContract(Action = "http://tempuri.org/IMobileService/FinalizeUpload64", ReplyAction = "http://tempuri.org/IMobileService/FinalizeUpload64Response")]
         string FinalizeUpload64(int serviceID, ulong webPRID);
 
+        // The client serializes this message with XmlSerializer; the data contract serializer reads
+        // the same XML here, and Mono's service side fills no XmlSerializer message headers.
         [OperationContract(Action = "http://tempuri.org/IMobileService/UploadChartImageBin64", ReplyAction = "http://tempuri.org/IMobileService/UploadChartImageBin64Response")]
-        [XmlSerializerFormat(SupportFaults = true)]
         UploadChartImageBin64Response UploadChartImageBin64(FileTransferRequest64 request);
 
         [OperationContract(Action = "http://tempuri.org/IMobileService/UpdateDeviceStatus", ReplyAction = "http://tempuri.org/IMobileService/UpdateDeviceStatusResponse")]

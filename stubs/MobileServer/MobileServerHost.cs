@@ -1,9 +1,11 @@
 // Stand-in for the mobile server: hosts the service on the two bindings the client's endpoints name,
-// basicHttpBinding with text encoding (XMLBasedMobileComm) at the address and with MTOM encoding
-// (MTOMBasedMobileComm) at the address + "/mtom".
+// basicHttpBinding with text encoding (XMLBasedMobileComm) at the address, and MTOM over HTTP
+// (MTOMBasedMobileComm) at the address + "/mtom": a custom binding of MtomEncoder and the HTTP
+// transport, since Mono's basicHttpBinding cannot read MTOM (see MtomEncoder).
 using System;
 using System.Data;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.Threading;
 
 namespace MobileServerStandIn
@@ -18,14 +20,19 @@ namespace MobileServerStandIn
         /// <summary>
         /// Starts serving the tables held at the address.
         /// </summary>
-        /// <param name="address">The service address, e.g. http://127.0.0.1:8087/MobileService.svc.</param>
+        /// <param name="address">The service address, e.g. http://127.0.0.1:8080/MobileService.svc.</param>
         /// <param name="held">The tables the server serves.</param>
         public MobileServerHost(string address, DataSet held)
         {
             this.Service = new MobileService(held);
             this.host = new ServiceHost(this.Service, new Uri(address));
-            this.host.AddServiceEndpoint(typeof(IMobileService), CreateBinding(WSMessageEncoding.Text), string.Empty);
-            this.host.AddServiceEndpoint(typeof(IMobileService), CreateBinding(WSMessageEncoding.Mtom), "mtom");
+            // The MTOM endpoint goes first: Mono hands a request to the first endpoint whose address
+            // starts its path.
+            HttpTransportBindingElement transport = new HttpTransportBindingElement();
+            transport.MaxReceivedMessageSize = int.MaxValue;
+            transport.MaxBufferSize = int.MaxValue;
+            this.host.AddServiceEndpoint(typeof(IMobileService), new CustomBinding(new MtomEncodingBindingElement(), transport), "mtom");
+            this.host.AddServiceEndpoint(typeof(IMobileService), CreateBinding(), string.Empty);
             // Opened on a thread of its own: Mono's ServiceHost.Open leaves a transaction scope
             // current on the thread that opens it, which database connections would then join.
             Exception failure = null;
@@ -63,10 +70,9 @@ namespace MobileServerStandIn
             }
         }
 
-        private static BasicHttpBinding CreateBinding(WSMessageEncoding encoding)
+        private static BasicHttpBinding CreateBinding()
         {
             BasicHttpBinding binding = new BasicHttpBinding();
-            binding.MessageEncoding = encoding;
             binding.MaxReceivedMessageSize = int.MaxValue;
             binding.MaxBufferSize = int.MaxValue;
             binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;

@@ -37,7 +37,7 @@ namespace MobileServerStandIn
     /// <summary>
     /// The mobile server's operations, over the tables it holds and receives.
     /// </summary>
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
     public class MobileService : IMobileService
     {
         #region Fields

@@ -12,7 +12,7 @@ namespace MobileServerStandIn
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: MobileServer.exe <address, e.g. http://127.0.0.1:8087/MobileService.svc> <held tables .xml> [received tables .xml]");
+                Console.Error.WriteLine("usage: MobileServer.exe <address, e.g. http://127.0.0.1:8080/MobileService.svc> <held tables .xml> [received tables .xml]");
                 return 1;
             }
 

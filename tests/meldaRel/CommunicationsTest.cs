@@ -34,11 +34,15 @@ namespace telviRo.Tests.MeldaRel
     {
         private const string RegistryPath = "SOFTWARE\\evteZa\\telviRo\\3.0";
 
+        private const string RegistryRoot = "SOFTWARE\\evteZa";
+
         private static readonly string[] ProgramFolders = { "Capture", "Template", "print", "refDocs" };
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "meldarel-" + Guid.NewGuid().ToString("N"));
 
         private readonly List<string> madeBesideProgram = new List<string>();
+
+        private readonly bool registryRootExisted;
 
         static CommunicationsTest()
         {
@@ -62,6 +66,9 @@ namespace telviRo.Tests.MeldaRel
             if (Assembly.GetEntryAssembly() == null)
                 AppDomain.CurrentDomain.ExecuteAssembly(typeof(MobileServerHost).Assembly.Location);
 
+            using (RegistryKey root = Registry.LocalMachine.OpenSubKey(RegistryRoot))
+                this.registryRootExisted = root != null;
+
             foreach (string name in ProgramFolders)
             {
                 string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
@@ -76,7 +83,17 @@ namespace telviRo.Tests.MeldaRel
             this.DatabasePath = Path.Combine(this.folder, "telviRo.sdf");
             this.Held = ServerData.Create();
             this.Server = new MobileServerHost(ServerAddress(), this.Held);
+
+            // telviRo's Communications wrapper listens from its start; meldaRel calls the handler
+            // without checking for one.
+            this.Progress = new List<int>();
+            Communications.ConfigDownloadProgress += this.OnConfigDownloadProgress;
         }
+
+        /// <summary>
+        /// Gets the progress the configuration download reported, in order.
+        /// </summary>
+        protected List<int> Progress { get; private set; }
 
         protected DataSet Held { get; private set; }
 
@@ -91,13 +108,14 @@ namespace telviRo.Tests.MeldaRel
 
         public void Dispose()
         {
+            Communications.ConfigDownloadProgress -= this.OnConfigDownloadProgress;
             this.Server.Dispose();
             foreach (string field in new[] { "mobileCEDB", "mobileServer" })
                 SetField(field, null);
             Communications.CurrentServiceID = 0;
             Communications.CurrentUserID = 0;
             SetField("DBCreationProgress", 0D);
-            Registry.LocalMachine.DeleteSubKeyTree(RegistryPath, false);
+            Registry.LocalMachine.DeleteSubKeyTree(this.registryRootExisted ? RegistryPath : RegistryRoot, false);
             foreach (string path in this.madeBesideProgram)
             {
                 if (Directory.Exists(path))
@@ -131,10 +149,17 @@ namespace telviRo.Tests.MeldaRel
             string device = (string)Call("GetDevice");
             var database = new mobileDatabase(this.DatabasePath);
             SetField("mobileCEDB", database);
+            Call("CreateBSILDirectory");
             using (var engine = new SqlCeEngine(database.GetConnectionString()))
                 engine.CreateDatabase();
             this.Execute("CREATE TABLE [MOBILEDB_INFO] ([DatabaseCreated] int NULL, [LastUpdate] nvarchar(50) NULL, [NextScript] int NULL, [NextTable] nvarchar(100) NULL, [PercentComplete] int NULL, [DeviceID] int NULL)");
             this.Execute("insert into mobiledb_info (DatabaseCreated, LastUpdate, NextScript, NextTable, PercentComplete) values (-1,NULL,-1,NULL,NULL)");
+
+            // The batch size the download falls back to is written as SetValue(name, 2, String),
+            // which Windows stores as "2" and Mono refuses ("Value could not be converted to
+            // specified type"): the test stores it as Windows would.
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(RegistryPath))
+                key.SetValue("BatchSize", "2", RegistryValueKind.String);
 
             Call("SetRegistryValue", "DatabaseCreated", 0, false);
             Call("LoadDBSchema", (string)Call("GetSchemaFromServer", device));
@@ -172,6 +197,11 @@ namespace telviRo.Tests.MeldaRel
             this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (" + ServerData.ServiceId + ", 1, 2, " +
                 ServerData.UserId + ", '2024-05-01 10:00:00')");
             return Convert.ToInt32(this.Query("SELECT max(PRID) FROM PR_MAIN").Rows[0][0]);
+        }
+
+        private void OnConfigDownloadProgress(int status, string message)
+        {
+            this.Progress.Add(status);
         }
 
         protected static object Call(string name, params object[] args)

@@ -1,0 +1,67 @@
+using System;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.Linq;
+using meldaRel;
+using Xunit;
+
+namespace telviRo.Tests.MeldaRel
+{
+    /// <summary>
+    /// A chart's upload as telviRo's chart upload runs it: the chart's tables as XML over the text
+    /// endpoint, each image over the MTOM endpoint, then the finalize; the server's chart number is
+    /// kept on the local chart.
+    /// </summary>
+    public class ChartUploadTests : CommunicationsTest
+    {
+        [Fact]
+        public void TheServerHoldsTheChartItsImagesAndTheFinalizeAndTheChartItsServerNumber()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            int prid = this.NewChart();
+            byte[] picture = Enumerable.Range(0, 3000).Select(i => (byte)(i % 251)).ToArray();
+            using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
+            {
+                cn.Open();
+                using (var insert = new SqlCeCommand("INSERT INTO PR_BLOB (ID, PRID, NAME, CONTENTS, FILE_SIZE) VALUES (1, @prid, 'scene.jpg', @contents, 3000)", cn))
+                {
+                    insert.Parameters.AddWithValue("@prid", prid);
+                    insert.Parameters.AddWithValue("@contents", picture);
+                    insert.ExecuteNonQuery();
+                }
+            }
+
+            int announced = 0;
+            Communications.newEMSChartIDHandler onNumber = id => announced = id;
+            Communications.newEMSChartPRID += onNumber;
+            try
+            {
+                Communications.UploadChart(Convert.ToUInt64(prid), this.DatabasePath);
+            }
+            finally
+            {
+                Communications.newEMSChartPRID -= onNumber;
+            }
+
+            DataRow chart = Assert.Single(this.Received.Tables["CHARTS"].Rows.Cast<DataRow>());
+            Assert.True((bool)chart["FINALIZED"]);
+            var sent = new DataSet();
+            sent.ReadXml(new System.IO.StringReader((string)chart["CHART_XML"]));
+            Assert.Equal(prid.ToString(), sent.Tables["PR_MAIN"].Rows[0]["PRID"]);
+            Assert.Equal(ServerData.ServiceId.ToString(), sent.Tables["PR_MAIN"].Rows[0]["SERVICE_ID"]);
+            Assert.Equal(prid.ToString(), sent.Tables["PR_MAIN"].Rows[0]["PARENT_PRID"]);
+
+            DataRow image = Assert.Single(this.Received.Tables["CHART_IMAGES"].Rows.Cast<DataRow>());
+            Assert.Equal(chart["WEB_PRID"], image["WEB_PRID"]);
+            Assert.Equal((long)prid, image["ORIG_PRID"]);
+            Assert.Equal("CONTENTS", image["COLUMN_NAME"]);
+            Assert.Equal(picture, (byte[])image["DATA"]);
+            Assert.Contains("scene.jpg", (string)image["TABLE_XML"]);
+            Assert.DoesNotContain("<CONTENTS>", (string)image["TABLE_XML"]);
+
+            Assert.Equal(Convert.ToInt32(chart["WEB_PRID"]), announced);
+            Assert.Equal(Convert.ToDecimal(chart["WEB_PRID"]), this.Query("SELECT EVTEZA_PRID FROM PR_MAIN WHERE PRID = " + prid).Rows[0][0]);
+        }
+    }
+}

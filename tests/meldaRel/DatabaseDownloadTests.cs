@@ -1,0 +1,43 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using meldaRel;
+using Xunit;
+
+namespace telviRo.Tests.MeldaRel
+{
+    /// <summary>
+    /// The first download of a device's local database: the schema, the configuration tables the
+    /// server lists (users and services among them), tb_fips from obsaNix, the print designs and
+    /// templates beside the program, and the final DDL.
+    /// </summary>
+    public class DatabaseDownloadTests : CommunicationsTest
+    {
+        [Fact]
+        public void TheServersSchemaAndTablesAndTheFipsCodesMakeACompleteLocalDatabase()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+
+            Assert.Equal(new[] { "driver", "medic" }, this.Query("SELECT USERNAME FROM USERS ORDER BY USERNAME").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(this.Held.Tables["USERS"].Rows[0]["PASSWORD"], this.Query("SELECT PASSWORD FROM USERS WHERE USER_ID = " + ServerData.UserId).Rows[0][0]);
+            Assert.Equal(2, this.Query("SELECT * FROM SERVICES").Rows.Count);
+            Assert.Equal(2, this.Query("SELECT * FROM SERVICE_USER").Rows.Count);
+            Assert.Equal(5, this.Query("SELECT * FROM TB_FIPS").Rows.Count);
+            Assert.Equal("Sangamon", this.Query("SELECT CO_NAME FROM TB_FIPS WHERE ZIP_CODE = '62701'").Rows[0][0]);
+            Assert.Single(this.Query("SELECT * FROM INFORMATION_SCHEMA.INDEXES WHERE INDEX_NAME = 'IX_USERS_USERNAME'").Rows);
+
+            string programFolder = AppDomain.CurrentDomain.BaseDirectory;
+            Assert.Contains("xsl:stylesheet", File.ReadAllText(Path.Combine(programFolder, "print", "pcroutput_mobile.xslt")));
+            Assert.True(File.Exists(Path.Combine(programFolder, "print", "complete.xsl")));
+            Assert.Contains("cardiac", File.ReadAllText(Path.Combine(programFolder, "Template", "cardiac.xml")));
+
+            Assert.Equal(100, this.Progress.Last());
+            Assert.True(Communications.DatabaseComplete(this.DatabasePath));
+            DataRow info = this.Query("SELECT * FROM MOBILEDB_INFO").Rows[0];
+            Assert.Equal("false", info["NextTable"]);
+            Assert.Equal(Convert.ToInt32(this.Held.Tables["MOBILE_SCHEMA"].Rows.Cast<DataRow>().Last()["ID"]), Convert.ToInt32(info["NextScript"]));
+        }
+    }
+}
