@@ -16,6 +16,7 @@ namespace telviRo.Domain
         private AdvancedVital advancedVital;
         private Procedure procedure;
         private DateTime time;
+        private bool isChecked;
 
         #endregion
 
@@ -96,6 +97,22 @@ namespace telviRo.Domain
             {
                 this.time = value;
                 this.RaisePropertyChanged("Time");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the event is ticked in the activity log.
+        /// </summary>
+        public bool IsChecked
+        {
+            get
+            {
+                return this.isChecked;
+            }
+            set
+            {
+                this.isChecked = value;
+                this.RaisePropertyChanged("IsChecked");
             }
         }
 

@@ -9,7 +9,7 @@ namespace telviRo.Domain
     {
         #region Fields
 
-        private int billingId;
+        private decimal? billingId;
         private decimal? active;
         private string company;
         private string companyCodedName;
@@ -26,7 +26,7 @@ namespace telviRo.Domain
 
         #region Properties
 
-        public int BillingId
+        public decimal? BillingId
         {
             get
             {
