@@ -663,6 +663,12 @@ namespace telviRo.Application {
             }
         }
 
+        internal static string DEFINE_ID {
+            get {
+                return ResourceManager.GetString("define_id", resourceCulture);
+            }
+        }
+        
         internal static string DEFINE_TYPE {
             get {
                 return ResourceManager.GetString("DEFINE_TYPE", resourceCulture);

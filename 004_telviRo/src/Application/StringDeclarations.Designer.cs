@@ -1025,6 +1025,18 @@ namespace telviRo.Application {
             }
         }
         
+        internal static string PRID {
+            get {
+                return ResourceManager.GetString("PRID", resourceCulture);
+            }
+        }
+        
+        internal static string PTID {
+            get {
+                return ResourceManager.GetString("PTID", resourceCulture);
+            }
+        }
+        
         internal static string PRMAIN_DISPATCH_COLUMNNAME {
             get {
                 return ResourceManager.GetString("PRMAIN_DISPATCH_COLUMNNAME", resourceCulture);

@@ -29,5 +29,10 @@ namespace telviRo.Framework.Dynamic.Views
         /// Page whose data the condition reads.
         /// </summary>
         public string RelatedPageId { get; set; }
+
+        /// <summary>
+        /// Whether the condition held when the property was last worked out.
+        /// </summary>
+        public bool Output { get; set; }
     }
 }
