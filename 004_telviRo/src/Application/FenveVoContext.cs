@@ -32,6 +32,7 @@ namespace telviRo.Application
         private int getUploadWaitTime = Convert.ToInt32(ConfigurationManager.AppSettings["UploadWaitTime"]);
         private int getUploadWaitAttempts = Convert.ToInt32(ConfigurationManager.AppSettings["UploadWaitAttempts"]);
         private bool isApplicationIdle;
+        private object activeWindow;
         private string currentDatabaseName = "telviRo.sdf";
         internal Dictionary<int, int> ChartsPrintUploadStatus = new Dictionary<int, int>();
         private bool isICD9FileCreated;
@@ -491,10 +492,14 @@ namespace telviRo.Application
             set;
         }
 
+        /// <summary>
+        /// The window in front. Kept in an object field, so that the context loads where WPF does
+        /// not (the services and gateways that read the context run under Mono).
+        /// </summary>
         public Window ActiveWindow
         {
-            get;
-            set;
+            get { return (Window)this.activeWindow; }
+            set { this.activeWindow = value; }
         }
 
         public DataTable TbfipsDataTable { get; set; }
