@@ -1407,9 +1407,10 @@ namespace telviRo.Application.Controllers
 
                 configurationService.UpdateSetting("AutoLogoffTimeInMinutes", sessionTimeOut.ToSafeString());
                 configurationService.SaveSettings();
-                AutoLogOffHelper.LogOffTime = sessionTimeOut.SafeConvert<int>();
-                AutoLogOffHelper.ResetLogOffTimerForNewInterval();
             }
+
+            AutoLogOffHelper.LogOffTime = configurationService.GetSetting("AutoLogoffTimeInMinutes").SafeConvert<int>();
+            AutoLogOffHelper.ResetLogOffTimerForNewInterval();
 
             this.mainTimer = new System.Windows.Forms.Timer();
             this.mainTimer.Interval = 1 * 1000 * 30;
@@ -1840,9 +1841,9 @@ namespace telviRo.Application.Controllers
             TableRow smcservice = this.lookupService.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { 
                                    { ColumnStringDeclarations.MODULE_ID, 35 },
                                    { ColumnStringDeclarations.DEFINE_TYPE,'S' },
-                                   { ColumnStringDeclarations.DEFINE_ID,this.communication.CurrentServiceId }
+                                   { Constants.ColumnStringDeclarations.DEFINE_ID,this.communication.CurrentServiceId }
                                   });
-            FenveVoContext.Current.IsVisibleRsq911Missioncode = smcservice != null && smcservice[ColumnStringDeclarations.DEFINE_ID].GetDecimal() > 0;
+            FenveVoContext.Current.IsVisibleRsq911Missioncode = smcservice != null && smcservice[Constants.ColumnStringDeclarations.DEFINE_ID].GetDecimal() > 0;
             List<DataRow> CriteriaRows = new List<DataRow>();
             List<DataRow> RequiredActionRows = new List<DataRow>();
 
