@@ -28,8 +28,8 @@ namespace telviRo.Framework {
 		/// Executes an action on UI thread.
 		/// </summary>
 		/// <param name="action">The action.</param>
-		/// <param name="isSynchronized">if set to <c>true</c> then the method will block until action is executed</param>
-        public static void OnUIThread(Action action, bool isSynchronized)
+		/// <param name="isSynchronized">if set to <c>true</c> (the default) then the method will block until action is executed</param>
+        public static void OnUIThread(Action action, bool isSynchronized = true)
         {
             // UIDispatcher stays null until Initialize runs, so calls before then throw
             // NullReferenceException. On the UI thread the action runs inline, whatever
