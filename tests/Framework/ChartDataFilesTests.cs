@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using telviRo.Data.Gateways;
+using telviRo.Data.Repositories;
 using telviRo.Framework.Data.SqlCE;
 using Xunit;
 
