@@ -3,7 +3,6 @@ using telviRo.Application.Views.Adorners;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 
 namespace telviRo.Presentation.UserControls
 {

@@ -1,11 +1,6 @@
 #region Using directives
 
-using log4net;
-using System.Windows;
-using telviRo.Presentation.UserControls;
 using System.Windows.Controls;
-using System.Windows.Xps.Packaging;
-using System.Windows.Xps;
 
 #endregion
 

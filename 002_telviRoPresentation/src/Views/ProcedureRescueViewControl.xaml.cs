@@ -1,10 +1,5 @@
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
-using log4net;
 
-using System.Printing;
-using telviRo.Presentation.UserControls;
 
 namespace telviRo.Presentation.Views
 {

@@ -1,9 +1,5 @@
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
-using log4net;
 
-using System.Printing;
 
 namespace telviRo.Presentation.Views
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows.Media;
 using System.Windows;
-using System.Windows.Controls;
 
 using telviRo.Application.ViewModels;
 

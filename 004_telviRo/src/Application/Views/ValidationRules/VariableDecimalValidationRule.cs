@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using System.Text;
 using System.Windows.Controls;
 using System.Text.RegularExpressions;
