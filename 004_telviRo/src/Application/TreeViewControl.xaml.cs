@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using telviRo.Application;
 using telviRo.Domain;
 using System.Xml;
 using telviRo.Application.ViewModels;
