@@ -509,10 +509,7 @@ namespace telviRo.Application.Controllers
         /// </param>
         private void ShowKeyboardWindow(object sender)
         {
-            var chartWindow = (System.Windows.Window)ViewModel.View;
-            var keyboard = new JHVirtualKeyboard.VirtualKeyboard(chartWindow.Left, chartWindow.Top + chartWindow.ActualHeight / 2);
-            keyboard.Owner = chartWindow;
-            keyboard.Show();
+            telviRo.Presentation.Services.VirtualKeyboardService.Show((System.Windows.Window)ViewModel.View);
         }
 
         #endregion

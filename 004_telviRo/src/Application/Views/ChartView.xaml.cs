@@ -158,10 +158,5 @@ namespace telviRo.Application.Views
                 model.OnPageGroupSelection(pageGroup);
             }
         }
-
-        private void KeyboardButton_Click(object sender, RoutedEventArgs e)
-        {
-            VirtualKeyboardService.Show(this);
-        }
     }
 }
