@@ -99,10 +99,10 @@ namespace telviRo.Tests.External
         {
             Assert.Throws<MonitorConfgiurationException>(() => new MonitorImport(MonitorImport.MonitorType.ZOLL, new DataSet(), this.Config("")));
             Assert.Throws<MonitorConfgiurationException>(() => new MonitorImport(MonitorImport.MonitorType.Lifepak12, new DataSet(),
-                this.Config("<add key='ZollTransmitMethod' value='1' /><add key='ZollDrive' value='" + this.importFolder + "' />")));
+                this.Config("<add key='ZollTransmitMethod' value='Serial' /><add key='ZollDrive' value='" + this.importFolder + "' />")));
 
             var import = new MonitorImport(MonitorImport.MonitorType.Lifepak12, new DataSet(),
-                this.Config("<add key='ZollTransmitMethod' value='2' /><add key='ZollDrive' value='" + this.importFolder + "' />"));
+                this.Config("<add key='ZollTransmitMethod' value='Drive' /><add key='ZollDrive' value='" + this.importFolder + "' />"));
             Directory.Delete(this.importFolder);
             Assert.Throws<MonitorListenException>(() => import.listenForImport(42));
             Directory.CreateDirectory(this.importFolder);

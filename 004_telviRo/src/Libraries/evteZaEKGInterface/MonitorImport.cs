@@ -141,9 +141,9 @@ namespace evteZaEKGInterface
             if (!FolderSettings.TryGetValue(monitorType, out folderSetting))
                 throw new MonitorConfgiurationException("No import folder can be set for the " + monitorType + " monitor.");
 
-            // Lifepak12 exports to a drive only with transmit method 2; the other methods are
-            // links to the monitor itself (serial port, memory window).
-            if (monitorType == MonitorType.Lifepak12 && setting("ZollTransmitMethod") != "2")
+            // Lifepak12 exports to a drive only with the Drive transmit method (the admin screen
+            // saves the method's name); the others are links to the monitor itself.
+            if (monitorType == MonitorType.Lifepak12 && !string.Equals(setting("ZollTransmitMethod"), "Drive", StringComparison.OrdinalIgnoreCase))
                 throw new MonitorConfgiurationException("The monitor's transmit method must be Drive to import its cases.");
 
             this.importFolder = setting(folderSetting);
