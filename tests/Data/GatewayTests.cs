@@ -209,6 +209,26 @@ namespace telviRo.Tests.Data
         }
 
         [Fact]
+        public void PertinentChoicesShowWhatTheChartHoldsAndWhatItRulesOut()
+        {
+            decimal prid = this.NewChart("Hoe", "Cy", "D-6");
+            decimal other = this.NewChart("Joe", "Di", "D-7");
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (1, 'Front')");
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (2, 'Rear')");
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (3, 'Side')");
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME, HIDDEN) VALUES (4, 'Retired', 1)");
+            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (" + prid + ", 1)");
+            this.Execute("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, CODE) VALUES (" + prid + ", 2)");
+            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (" + other + ", 3)");
+
+            MultiSelectionTable[] choices = new PatientInformationGateway(this.database).GetPertinentTableRecord("PR_MVI_IMPACT", prid, "TB_PRMVI_IMPACT").ToArray();
+
+            Assert.Equal(new[] { "Front", "Rear", "Side" }, choices.Select(c => c.Name));
+            Assert.Equal(new int?[] { 1, 0, 0 }, choices.Select(c => c.Present));
+            Assert.Equal(new int?[] { 0, 1, 0 }, choices.Select(c => c.NotPresent));
+        }
+
+        [Fact]
         public void MissingRowsGiveNothing()
         {
             Assert.Empty(DataContext.Current.Query("PR_MAIN").SelectAllColumns().Where(new { Prid = 999m }).AsRows());

@@ -1310,7 +1310,12 @@ CREATE TABLE [PR_VENT] (
     [ACTION] numeric(18,0) NULL,
     [PROCEDURE_ID] numeric(18,0) NULL,
     [PTA] numeric(18,0) NULL,
-    [VERSION] numeric(18,0) NULL
+    [VERSION] numeric(18,0) NULL,
+    [VENT_MODE] numeric(18,0) NULL,
+    [RATE] nvarchar(50) NULL,
+    [TIDAL_VOLUME] nvarchar(50) NULL,
+    [PEEP] nvarchar(50) NULL,
+    [FIO2] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_WOUNDCARE_SITE] (
@@ -2829,7 +2834,8 @@ CREATE TABLE [PR_AIR_MODIFIER] (
 GO
 CREATE TABLE [PR_AIRWAY_ASSESS] (
     [SQL_PR_AIRWAY_ASSESS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_ASSESS] (
@@ -2844,12 +2850,16 @@ CREATE TABLE [PR_ASSESS_SELECT] (
     [OLDVALUENEUROLOGICAL] numeric(18,0) NULL,
     [TYPE] numeric(18,0) NULL,
     [VALUEMENTAL] numeric(18,0) NULL,
-    [VALUENEUROLOGICAL] numeric(18,0) NULL
+    [VALUENEUROLOGICAL] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL,
+    [ASSESS_TYPE] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_ASSESS_SELECT_NEGATIVE] (
     [SQL_PR_ASSESS_SELECT_NEGATIVE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL,
+    [ASSESS_TYPE] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_ASSESSNEURO_SELECT] (
@@ -2930,7 +2940,8 @@ CREATE TABLE [PR_CMS_AMB_CONDITION_IND] (
 GO
 CREATE TABLE [PR_CMS_CODING] (
     [SQL_PR_CMS_CODING_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_CMS_TRANSPORT_REASON] (
@@ -2940,7 +2951,8 @@ CREATE TABLE [PR_CMS_TRANSPORT_REASON] (
 GO
 CREATE TABLE [PR_CV_ASSESS] (
     [SQL_PR_CV_ASSESS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_DEFAULTS] (
@@ -2974,12 +2986,14 @@ GO
 CREATE TABLE [PR_DRUGALC_INDICATORS] (
     [SQL_PR_DRUGALC_INDICATORS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [SELECTED_IND_TEXT] numeric(18,0) NULL
+    [SELECTED_IND_TEXT] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_DRUGALC_INDICATORS_NEGATIVE] (
     [SQL_PR_DRUGALC_INDICATORS_NEGATIVE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_EXAM_EXTREMITIES] (
@@ -3004,24 +3018,29 @@ GO
 CREATE TABLE [PR_EXPOSURE] (
     [SQL_PR_EXPOSURE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [CREW_ID] numeric(18,0) NULL
+    [CREW_ID] numeric(18,0) NULL,
+    [EXPOSEDTO] numeric(18,0) NULL,
+    [FLUIDCONTACT] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_EXPOSURE_CREW] (
     [SQL_PR_EXPOSURE_CREW_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [OTHER_NAMES] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [PR_EXPOSURE_EQUIPMENT] (
     [SQL_PR_EXPOSURE_EQUIPMENT_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [CREW_ID] numeric(18,0) NULL
+    [CREW_ID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_EXPOSURE_FLUIDTYPE] (
     [SQL_PR_EXPOSURE_FLUIDTYPE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [CREW_ID] numeric(18,0) NULL
+    [CREW_ID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_EXT_EMSIRS2_TRIAGE_PRID] (
@@ -3039,7 +3058,9 @@ CREATE TABLE [PR_EXT_IL2_RESOURCES_PRID] (
 GO
 CREATE TABLE [PR_FACTORS] (
     [SQL_PR_FACTORS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [FACTOR_ID] numeric(18,0) NULL,
+    [FACTOR_TYPE] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_FACTORS_DF] (
@@ -3114,7 +3135,10 @@ CREATE TABLE [PR_IABP] (
     [PTA] numeric(18,0) NULL,
     [SEQ] numeric(18,0) NULL,
     [SEQUENCE] numeric(18,0) NULL,
-    [TASK] numeric(18,0) NULL
+    [TASK] numeric(18,0) NULL,
+    [AUGMENTATION] numeric(18,0) NULL,
+    [TIMING] numeric(18,0) NULL,
+    [FREQUENCY] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_IMPRESSION] (
@@ -3126,7 +3150,8 @@ CREATE TABLE [PR_IMPRESSION] (
 GO
 CREATE TABLE [PR_INJURY_CAUSE] (
     [SQL_PR_INJURY_CAUSE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CAUSE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_INJURY_LOCATION] (
@@ -3137,17 +3162,20 @@ CREATE TABLE [PR_INJURY_LOCATION] (
 GO
 CREATE TABLE [PR_INJURY_MECH] (
     [SQL_PR_INJURY_MECH_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_INJURY_SYMPTOMS] (
     [SQL_PR_INJURY_SYMPTOMS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_INJURY_TRAUMA_CRITERIA] (
     [SQL_PR_INJURY_TRAUMA_CRITERIA_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_MVI] (
@@ -3163,34 +3191,58 @@ CREATE TABLE [PR_MVI] (
 GO
 CREATE TABLE [PR_MVI_AIRBAG] (
     [SQL_PR_MVI_AIRBAG_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_MVI_IMPACT] (
     [SQL_PR_MVI_IMPACT_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_MVI_IMPACT_NEGATIVE] (
     [SQL_PR_MVI_IMPACT_NEGATIVE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_MVI_SAFETY] (
     [SQL_PR_MVI_SAFETY_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_MVI_VEHIMPACT] (
     [SQL_PR_MVI_VEHIMPACT_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_NABC] (
     [SQL_PR_NABC_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [CV_TEMP] numeric(18,0) NULL,
-    [CV_TEMP_DEGREES] numeric(18,0) NULL
+    [CV_TEMP_DEGREES] numeric(18,0) NULL,
+    [GCS_EYE] numeric(18,0) NULL,
+    [GCS_VERBAL] numeric(18,0) NULL,
+    [GCS_MOTOR] numeric(18,0) NULL,
+    [GCS_TOTAL] nvarchar(50) NULL,
+    [RTS] nvarchar(50) NULL,
+    [PRTS] nvarchar(50) NULL,
+    [BROSELOW_COLOR] numeric(18,0) NULL,
+    [PUPIL_LEFT] nvarchar(50) NULL,
+    [PUPIL_RIGHT] nvarchar(50) NULL,
+    [PUPIL_COMMENTS] nvarchar(255) NULL,
+    [MOTOR_COMMENTS] nvarchar(255) NULL,
+    [SENSORY_COMMENTS] nvarchar(255) NULL,
+    [BREATH_TYPE] numeric(18,0) NULL,
+    [EFFORT] numeric(18,0) NULL,
+    [AIRWAY_COMMENTS] nvarchar(255) NULL,
+    [ARTLINE_SITE] nvarchar(50) NULL,
+    [CVP] nvarchar(50) NULL,
+    [PAP] nvarchar(50) NULL,
+    [PCWP] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_OBGYN] (
@@ -3270,12 +3322,14 @@ CREATE TABLE [PR_PT_PMHX_OBTAINED_FROM] (
 GO
 CREATE TABLE [PR_PT_POSITION] (
     [SQL_PR_PT_POSITION_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_PTMOVED_VIA] (
     [SQL_PR_PTMOVED_VIA_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_PTRACE] (
@@ -3298,7 +3352,8 @@ CREATE TABLE [PR_REFREC] (
 GO
 CREATE TABLE [PR_RESP_ASSESS] (
     [SQL_PR_RESP_ASSESS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [CODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_RESPONSEMODE_DESCR] (
@@ -3562,5 +3617,124 @@ CREATE TABLE [TB_PRRESPONSE_CODES] (
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
     [DEFAULTITEM] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_CMS_CONDITION_CODE] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_NHTSA_DRUGUSE] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_NHTSA_EQUIPMENT] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_NHTSA_FLUIDEXP] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRAIRWAY_ASSESS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRCARE_FACTORS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRCV_ASSESS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PREXPOSURE_TO] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRINJ_MECH] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRMENTAL_ASSESS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRMVI_AIRBAG] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRMVI_IMPACT] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRMVI_SAFETY] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRNEURO_ASSESS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRPT_POSITION] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRRESP_ASSESS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PRTRAUMA_CRITERIA] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
 )
 GO
