@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;
@@ -10,7 +9,7 @@ namespace telviRo.Application.Services
 {
     /// <summary>
     /// Gets the patients that share one dispatch and removes a patient's rows; the lists come from
-    /// IAssociatedPatientsGateway, single rows from DataContext.
+    /// IAssociatedPatientsGateway, single rows from TableRowStore.
     /// </summary>
     internal class AssociatedPatientsService : IAssociatedPatientsService
     {
@@ -29,17 +28,9 @@ namespace telviRo.Application.Services
             return new ObservableCollection<LookupValue>(this.associatedPatientsGateway.GetPatientsBasedOnDispatchedId(parentPrid, prid));
         }
 
-        /// <summary>
-        /// Never returns null: empty criteria reads the table's first row, and no match gives an
-        /// empty row with the table's columns.
-        /// </summary>
         public TableRow GetTableRow(string tableName, Dictionary<string, object> criteria)
         {
-            TableRow row = criteria.Keys.Count > 0
-                ? DataContext.Current.Query(tableName).SelectAllColumns().Where(criteria).AsRows().FirstOrDefault()
-                : DataContext.Current.Query(tableName).SelectAllColumns().AsRows().FirstOrDefault();
-
-            return row ?? DataContext.Current.Query(tableName).SelectAllColumns().EmptyRow();
+            return TableRowStore.GetTableRow(tableName, criteria);
         }
 
         public bool DeleteRow(string tableName, string whereClause)

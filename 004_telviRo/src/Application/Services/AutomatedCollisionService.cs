@@ -1,7 +1,5 @@
 namespace telviRo.Application.Services
 {
-    using System.Collections.Generic;
-    using System.Linq;
     using telviRo.Application.Services.Interfaces;
     using telviRo.Data.Gateways.Interfaces;
     using telviRo.Data.Repositories;
@@ -23,21 +21,12 @@ namespace telviRo.Application.Services
         }
 
         /// <summary>
-        /// To Get Editable MVI Details
+        /// To Get Editable MVI Details: the chart's PR_MVI row, or an empty one for a new entry
         /// </summary>
         /// <returns>Table Row</returns>
         public TableRow GetEditableMVIDetails(decimal? prid)
         {
-            TableRow tableRow = null;
-            // With no prid the query is skipped and an empty PR_MVI row is returned for a new entry.
-            if (prid.HasValue)
-            {
-                tableRow = DataContext.Current.Query(TableStringDeclarations.PR_MVI).SelectAllColumns()
-                    .Where(new Dictionary<string, object> { { ColumnStringDeclarations.SQL_PRID, prid.Value } })
-                    .AsRows().FirstOrDefault();
-            }
-
-            return tableRow ?? DataContext.Current.Query(TableStringDeclarations.PR_MVI).SelectAllColumns().EmptyRow();
+            return TableRowStore.GetEditableRow(TableStringDeclarations.PR_MVI, ColumnStringDeclarations.SQL_PRID, prid);
         }
 
         /// <summary>
@@ -50,21 +39,7 @@ namespace telviRo.Application.Services
         /// <returns>Returns Boolean Value to represent Success/Failure</returns>
         public bool SaveMVIDetails(TableRow mviDetails, string criteriaColumn, string tableName, string columnToBeUpdatedWithIdentity)
         {
-            int rowAffected;
-            if (mviDetails.Value(criteriaColumn.ToUpper()) == null)
-            {
-                rowAffected = string.IsNullOrEmpty(columnToBeUpdatedWithIdentity)
-                    ? DataContext.Current.Query(tableName).Insert(mviDetails).AsNonQuery()
-                    : DataContext.Current.Query(tableName).Insert(mviDetails).AsNonQuery(columnToBeUpdatedWithIdentity);
-            }
-            else
-            {
-                rowAffected = DataContext.Current.Query(tableName).Update(mviDetails)
-                    .Where(new Dictionary<string, object> { { criteriaColumn.ToUpper(), mviDetails.Value(criteriaColumn.ToUpper()) } })
-                    .AsNonQuery();
-            }
-
-            return rowAffected > 0;
+            return TableRowStore.SaveTableRow(mviDetails, tableName, criteriaColumn, columnToBeUpdatedWithIdentity);
         }
     }
 }
