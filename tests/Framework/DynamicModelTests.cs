@@ -63,7 +63,8 @@ namespace telviRo.Tests.Framework
             Assert.Equal(new[] { "TEMPMAXVALUE" }, changed);
             Assert.Equal(42m, properties["TEMPMAXVALUE"]);
             Assert.Throws<System.InvalidOperationException>(() => properties.SetValue("IsVisible", true));
-            Assert.Throws<KeyNotFoundException>(() => properties.GetValue<object>("Unknown"));
+            Assert.Null(properties.GetValue<DynamicModel>("Unknown"));
+            Assert.Throws<KeyNotFoundException>(() => properties.SetValue("Unknown", 1));
         }
 
         [Fact]

@@ -88,11 +88,17 @@ namespace telviRo.Framework.Dynamic.Models
         }
 
         /// <summary>
-        /// Returns the value of the named property. An unknown name throws KeyNotFoundException.
+        /// Returns the value of the named property; the default of T for a property not added
+        /// (yet), e.g. a table not loaded, which callers test for null.
         /// </summary>
         public T GetValue<T>(string name)
         {
-            return (T)this.Find(name).Getter(this);
+            IPropertyDefinition definition;
+            lock (this.syncRoot)
+            {
+                definition = this.properties.FirstOrDefault(p => p.Name == name);
+            }
+            return definition == null ? default(T) : (T)definition.Getter(this);
         }
 
         /// <summary>
