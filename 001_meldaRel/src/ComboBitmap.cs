@@ -93,7 +93,7 @@ namespace meldaRel
             {
 
                 int elementHeight = desiredHeight > (bmp.Height - vPosition) ? (bmp.Height - vPosition) : desiredHeight;
-                if (currentMode.Equals(Mode.Vertical)) elementHeight = FindWhiteRowFromEnd(bmp, vPosition, elementHeight);
+                if (currentMode.Equals(Mode.Vertical)) elementHeight = FindWhiteRowFromEnd(bmp, vPosition, vPosition + elementHeight) - vPosition;
                 int elementWidth = bmp.Width > (hPosition + desiredWidth) ? (bmp.Width - hPosition) : desiredWidth;
 
                 images.Add(Crop(bmp, hPosition, vPosition, elementWidth, elementHeight));

@@ -36,16 +36,19 @@ namespace telviRo.Tests.MeldaRel
 
         private const string RegistryRoot = "SOFTWARE\\evteZa";
 
-        private static readonly string[] ProgramFolders = { "Capture", "Template", "print", "refDocs" };
+        private static readonly string[] ProgramFolders = { "Capture", "Template", "print", "Print", "refDocs" };
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "meldarel-" + Guid.NewGuid().ToString("N"));
 
         private readonly List<string> madeBesideProgram = new List<string>();
 
-        private readonly bool registryRootExisted;
+        private static readonly bool RegistryRootExisted;
 
         static CommunicationsTest()
         {
+            using (RegistryKey root = Registry.LocalMachine.OpenSubKey(RegistryRoot))
+                RegistryRootExisted = root != null;
+
             // Mono's WCF looks the configured contract (MobileServer.IMobileService) up in the types
             // of every loaded assembly; the first look-up fails on telviRo.dll, whose WPF base types
             // Mono lacks, and later ones pass it by.
@@ -66,8 +69,8 @@ namespace telviRo.Tests.MeldaRel
             if (Assembly.GetEntryAssembly() == null)
                 AppDomain.CurrentDomain.ExecuteAssembly(typeof(MobileServerHost).Assembly.Location);
 
-            using (RegistryKey root = Registry.LocalMachine.OpenSubKey(RegistryRoot))
-                this.registryRootExisted = root != null;
+            this.Held = ServerData.Create();
+            this.Server = new MobileServerHost(ServerAddress(), this.Held);
 
             foreach (string name in ProgramFolders)
             {
@@ -76,13 +79,14 @@ namespace telviRo.Tests.MeldaRel
                     this.madeBesideProgram.Add(path);
             }
             this.madeBesideProgram.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templatecomplete.xsl"));
-            // The client's folder ships with its print folder.
+            // The client's folder ships with its print folder, which the code names print and Print
+            // (one folder on Windows; here two, and under MONO_IOMAP files opened in either may
+            // land in the other, so the tests open them as the program does).
             Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "print"));
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Print"));
 
             Directory.CreateDirectory(this.folder);
             this.DatabasePath = Path.Combine(this.folder, "telviRo.sdf");
-            this.Held = ServerData.Create();
-            this.Server = new MobileServerHost(ServerAddress(), this.Held);
 
             // telviRo's Communications wrapper listens from its start; meldaRel calls the handler
             // without checking for one.
@@ -115,7 +119,7 @@ namespace telviRo.Tests.MeldaRel
             Communications.CurrentServiceID = 0;
             Communications.CurrentUserID = 0;
             SetField("DBCreationProgress", 0D);
-            Registry.LocalMachine.DeleteSubKeyTree(this.registryRootExisted ? RegistryPath : RegistryRoot, false);
+            Registry.LocalMachine.DeleteSubKeyTree(RegistryRootExisted ? RegistryPath : RegistryRoot, false);
             foreach (string path in this.madeBesideProgram)
             {
                 if (Directory.Exists(path))
@@ -189,14 +193,16 @@ namespace telviRo.Tests.MeldaRel
         }
 
         /// <summary>
-        /// Adds a chart as telviRo's new chart does (base, unit, crew, dispatch time) and returns its
-        /// PRID.
+        /// Adds a chart as telviRo's new chart does (base, unit, crew, dispatch time, its own parent)
+        /// and returns its PRID.
         /// </summary>
         protected int NewChart()
         {
             this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (" + ServerData.ServiceId + ", 1, 2, " +
                 ServerData.UserId + ", '2024-05-01 10:00:00')");
-            return Convert.ToInt32(this.Query("SELECT max(PRID) FROM PR_MAIN").Rows[0][0]);
+            int prid = Convert.ToInt32(this.Query("SELECT max(PRID) FROM PR_MAIN").Rows[0][0]);
+            this.Execute("UPDATE PR_MAIN SET PARENT_PRID = PRID WHERE PRID = " + prid);
+            return prid;
         }
 
         private void OnConfigDownloadProgress(int status, string message)

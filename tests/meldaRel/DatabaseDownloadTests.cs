@@ -30,7 +30,7 @@ namespace telviRo.Tests.MeldaRel
 
             string programFolder = AppDomain.CurrentDomain.BaseDirectory;
             Assert.Contains("xsl:stylesheet", File.ReadAllText(Path.Combine(programFolder, "print", "pcroutput_mobile.xslt")));
-            Assert.True(File.Exists(Path.Combine(programFolder, "print", "complete.xsl")));
+            Assert.Equal("<XML>DO NOT DELETE</XML>", File.ReadAllText(Path.Combine(programFolder, "print", "complete.xsl")));
             Assert.Contains("cardiac", File.ReadAllText(Path.Combine(programFolder, "Template", "cardiac.xml")));
 
             Assert.Equal(100, this.Progress.Last());

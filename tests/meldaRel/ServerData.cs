@@ -98,7 +98,7 @@ namespace telviRo.Tests.MeldaRel
             xsl.Rows.Add(1, "pcroutput_mobile.xslt",
                 "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:output method='html'/>" +
                 "<xsl:template match='/PCR'><html><body><h1><xsl:value-of select='PR_PTMAIN/LNAME'/></h1>" +
-                "<xsl:for-each select='PR_FORMS_CUSTOM_PDF'><p class='form'><xsl:value-of select='IMAGEPATH'/></p></xsl:for-each>" +
+                "<xsl:for-each select='PR_FORMS_CUSTOM_PDF[IMAGEPATH]'><p class='form'><xsl:value-of select='IMAGEPATH'/></p></xsl:for-each>" +
                 "<p class='service'><xsl:value-of select='CONFIG/SERVICES/NAME'/></p></body></html></xsl:template></xsl:stylesheet>");
 
             DataTable templates = Populated(held, "TB_MDC_TEMPLATES", "Templates", "ID", typeof(int), "NAME", typeof(string), "CONTENTS", typeof(string));

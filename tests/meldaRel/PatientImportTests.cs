@@ -1,0 +1,57 @@
+using System;
+using System.Data;
+using System.Linq;
+using meldaRel;
+using Xunit;
+
+namespace telviRo.Tests.MeldaRel
+{
+    /// <summary>
+    /// Patient look-up on the mobile server and the import of a found patient into a local chart
+    /// (PatientImportHandler), as telviRo's patient search does it.
+    /// </summary>
+    public class PatientImportTests : CommunicationsTest
+    {
+        [Fact]
+        public void AFoundPatientIsImportedIntoTheChartWithAllergiesRelativesAndMembership()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            int prid = this.NewChart();
+
+            DataTable byName = Communications.LookupPatientName("rivera");
+            Assert.Equal(new[] { "Ana", "Luis" }, byName.Rows.Cast<DataRow>().Select(r => r["FNAME"].ToString()).OrderBy(n => n));
+            Assert.Equal("Smith", Communications.LookupPatientSSN("555-55-5555").Rows.Cast<DataRow>().Single()["LNAME"]);
+            DataSet info = Communications.GetPatientInfo(501);
+            Assert.Equal(2, info.Tables["PT_ALLERGIES"].Rows.Count);
+
+            Assert.True(Communications.ImportPatient(501, prid, this.DatabasePath));
+
+            DataRow patient = this.Query("SELECT * FROM PR_PTMAIN WHERE PRID = " + prid).Rows.Cast<DataRow>().Single();
+            Assert.Equal("Rivera", patient["LNAME"]);
+            Assert.Equal(501m, patient["PTID"]);
+            Assert.Equal(1, Convert.ToInt32(patient["PT_FROM_WEB"]));
+            DataTable allergies = this.Query("SELECT * FROM PT_ALLERGIES WHERE PRID = " + prid + " ORDER BY ALLERGY");
+            Assert.Equal(new[] { "Latex", "Penicillin" }, allergies.Rows.Cast<DataRow>().Select(r => r["ALLERGY"].ToString()));
+            Assert.Equal(2, allergies.Rows.Cast<DataRow>().Select(r => r["SQLPT_ALLERGIESID"]).Distinct().Count());
+            DataRow relative = this.Query("SELECT * FROM PR_PTRELATIVES WHERE PRID = " + prid).Rows.Cast<DataRow>().Single();
+            Assert.Equal(502m, relative["RELATED_PTID"]);
+            Assert.Equal("Luis", relative["FNAME"]);
+            DataRow chart = this.Query("SELECT PTID, SUBSCRIBER FROM PR_MAIN WHERE PRID = " + prid).Rows[0];
+            Assert.Equal(501m, chart["PTID"]);
+            Assert.Equal(1, Convert.ToInt32(chart["SUBSCRIBER"]));
+        }
+
+        [Fact]
+        public void APatientTheServerDoesNotHoldIsNotImported()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            int prid = this.NewChart();
+
+            Assert.Empty(Communications.LookupPatientName("Nobody").Rows);
+            Assert.False(Communications.ImportPatient(999, prid, this.DatabasePath));
+            Assert.Empty(this.Query("SELECT * FROM PR_PTMAIN").Rows);
+        }
+    }
+}

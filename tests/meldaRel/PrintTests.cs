@@ -1,0 +1,66 @@
+using System.Data.SqlServerCe;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using meldaRel;
+using Xunit;
+
+namespace telviRo.Tests.MeldaRel
+{
+    /// <summary>
+    /// A chart printed as telviRo's print preview asks for it: every part the service prints (the
+    /// print settings), a custom form's image split into pages by ComboBitmap, and the print design
+    /// the server sent applied to the chart's XML. (Signatures go through ImageTools, which is WPF:
+    /// the chart has none.)
+    /// </summary>
+    public class PrintTests : CommunicationsTest
+    {
+        [Fact]
+        public void TheChartPrintsThroughTheServersDesignWithItsFormSplitIntoPagesAtBlankRows()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            int prid = this.NewChart();
+            this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (" + prid + ", 0, 'Rivera', 'Ana')");
+            byte[] form;
+            using (var image = new Bitmap(300, 3600))
+            {
+                using (Graphics g = Graphics.FromImage(image))
+                {
+                    g.Clear(Color.Black);
+                    g.FillRectangle(Brushes.White, 0, 1500, 300, 1);
+                    g.FillRectangle(Brushes.White, 0, 2900, 300, 1);
+                }
+                using (var png = new MemoryStream())
+                {
+                    image.Save(png, ImageFormat.Png);
+                    form = png.ToArray();
+                }
+            }
+            using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
+            {
+                cn.Open();
+                using (var insert = new SqlCeCommand("INSERT INTO PR_FORMS_CUSTOM_PDF (PRID, FORM_ID, SEQ, IMAGEDATA) VALUES (@prid, 1, 1, @image)", cn))
+                {
+                    insert.Parameters.AddWithValue("@prid", prid);
+                    insert.Parameters.AddWithValue("@image", form);
+                    insert.ExecuteNonQuery();
+                }
+            }
+
+            string html = Communications.PrintChart((ulong)prid, this.DatabasePath);
+
+            Assert.Contains("<h1>Rivera</h1>", html);
+            Assert.Contains("<p class=\"service\">County EMS</p>", html);
+            string pages = html.Split(new[] { "<p class=\"form\">" }, System.StringSplitOptions.None)[1].Split('<')[0];
+            int[] heights = pages.Split(',').Select(path =>
+            {
+                using (var page = new Bitmap(path))
+                    return page.Height;
+            }).ToArray();
+            // Each page ends at the last blank row it holds: 0-1499, 1500-2899, then the rest.
+            Assert.Equal(new[] { 1500, 1400, 699 }, heights);
+        }
+    }
+}
