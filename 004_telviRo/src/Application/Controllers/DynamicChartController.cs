@@ -17,9 +17,7 @@ using System.Data.SqlTypes;
 using telviRo.Data.Repositories;
 using System.ServiceProcess;
 using telviRo.Application.Services.Interfaces;
-using MDTComm.Serialization;
 using telviRo.Application.Views;
-using emsComm;
 using log4net;
 
 namespace telviRo.Application.Controllers
@@ -74,6 +72,16 @@ namespace telviRo.Application.Controllers
         protected ChartDetails ChartDetails { get; set; }
 
         private T model;
+
+        private Dictionary<string, TableRow> tables = new Dictionary<string, TableRow>();
+
+        private readonly object TablesLockObject = new object();
+
+        private Dictionary<string, ObservableCollection<object>> lookups = new Dictionary<string, ObservableCollection<object>>();
+
+        private Dictionary<string, ObservableCollection<DynamicTableDefinition>> tableDictionary = new Dictionary<string, ObservableCollection<DynamicTableDefinition>>();
+
+        private Dictionary<string, string> pageGroupName = new Dictionary<string, string>();
 
         protected Dictionary<string, TableRow> Tables
         {
