@@ -50,14 +50,19 @@ namespace telviRo.Tests.MeldaRel
                 RegistryRootExisted = root != null;
 
             // Mono's WCF looks the configured contract (MobileServer.IMobileService) up in the types
-            // of every loaded assembly; the first look-up fails on telviRo.dll, whose WPF base types
-            // Mono lacks, and later ones pass it by.
-            try
+            // of every loaded assembly until it finds it, and keeps what it found; each assembly
+            // whose WPF base types Mono lacks (telviRo.dll among them) fails one look-up and is
+            // passed by in the next.
+            while (true)
             {
-                new MobileServiceClient("XMLBasedMobileComm").Abort();
-            }
-            catch (ReflectionTypeLoadException)
-            {
+                try
+                {
+                    new MobileServiceClient("XMLBasedMobileComm").Abort();
+                    break;
+                }
+                catch (ReflectionTypeLoadException)
+                {
+                }
             }
         }
 
