@@ -87,7 +87,8 @@ CREATE TABLE [SERVICES] (
     [RECUNIT_DEFAULT] numeric(18,0) NULL,
     [REFTYPE_DEFAULT] numeric(18,0) NULL,
     [SHOW_PG8_V3_PROCEDURES] numeric(18,0) NULL,
-    [SHOW_REPEAT_VITALS] numeric(18,0) NULL
+    [SHOW_REPEAT_VITALS] numeric(18,0) NULL,
+    [IS_CCT] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [SERVICES_MODULES] (
@@ -453,6 +454,50 @@ CREATE TABLE [TB_RPT_COLUMNS] (
     [CUSTOM_WHERE] nvarchar(500) NULL,
     [CODE_TABLE_DRIVER] nvarchar(100) NULL,
     [HIDDEN] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_REQUIRED_RULES] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL
+)
+GO
+CREATE TABLE [TB_REQUIRED_CRITERIA] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [RULE_ID] numeric(18,0) NULL,
+    [FIELD_ID] numeric(18,0) NULL,
+    [TABLE_NAME] nvarchar(100) NULL,
+    [COLUMN_NAME] nvarchar(100) NULL,
+    [COMP_OP] nvarchar(20) NULL,
+    [COMP_VALUE] nvarchar(255) NULL,
+    [DIFF_VALUE] nvarchar(50) NULL,
+    [CUSTOM_WHERE] nvarchar(500) NULL
+)
+GO
+CREATE TABLE [TB_REQUIRED_FIELDS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [CRITERIA_RULE_ID] nvarchar(255) NULL,
+    [FIELD_ID] numeric(18,0) NULL,
+    [TABLE_NAME] nvarchar(100) NULL,
+    [COLUMN_NAME] nvarchar(100) NULL,
+    [COMP_OP] nvarchar(20) NULL,
+    [COMP_VALUE] nvarchar(255) NULL,
+    [DIFF_VALUE] nvarchar(50) NULL,
+    [DATA_TYPE] nvarchar(10) NULL,
+    [CODE_TABLE] nvarchar(100) NULL,
+    [CUSTOM_WHERE] nvarchar(500) NULL,
+    [ON_FAIL] nvarchar(10) NULL,
+    [ALT_TEXT] nvarchar(255) NULL
+)
+GO
+CREATE TABLE [TB_REQUIRED_FIELDS_QUICK] (
+    [COLUMN_ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [TABLE_NAME] nvarchar(100) NULL,
+    [COLUMN_NAME] nvarchar(100) NULL
+)
+GO
+CREATE TABLE [TB_REQUIRED_ACTIONS] (
+    [ID] nvarchar(10) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [TB_XSL] (
@@ -843,6 +888,12 @@ CREATE TABLE [TB_FIPS] (
     [COUNTRY] numeric(18,0) NULL
 )
 GO
+CREATE TABLE [TB_GEOCODE] (
+    [ZIP] nvarchar(10) NULL,
+    [LATITUDE] nvarchar(50) NULL,
+    [LONGITUDE] nvarchar(50) NULL
+)
+GO
 CREATE TABLE [TB_STATE] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
@@ -1177,6 +1228,41 @@ GO
 CREATE TABLE [CMDFAC_EXAM_DEFAULTS] (
     [CMDFAC_ID] numeric(18,0) NULL,
     [EXAM_VALUE_ID] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [CMDFAC_STROKE_SCALE] (
+    [CMDFAC_ID] numeric(18,0) NULL,
+    [STROKE_SCALE_ID] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_STROKE_SCALE] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3_EVITALS29] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_NHTSA_THROMSCREEN] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_PREGNANT] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [NEMSIS3] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [TB_FLUIDS] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [UNIT] nvarchar(50) NULL,
+    [HIDDEN] numeric(18,0) NULL,
+    [CMDFAC_ID] numeric(18,0) NULL,
+    [INTAKE_OUTPUT] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_EFFORT] (
@@ -1677,11 +1763,12 @@ CREATE TABLE [TB_AIRWAYACTION] (
     [PROCEDURE_ID] numeric(18,0) NULL
 )
 GO
-CREATE TABLE [TB_ALERTTYPE] (
+CREATE TABLE [TB_HOSP_ALERT] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
-    [NEMSIS3] numeric(18,0) NULL
+    [NEMSIS3] numeric(18,0) NULL,
+    [POTENTIAL_REGISTRY] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_ALSASSESSMENT] (
@@ -2336,7 +2423,7 @@ CREATE TABLE [TB_PCSREASON] (
     [NEMSIS3] numeric(18,0) NULL
 )
 GO
-CREATE TABLE [TB_POTENTIALREG] (
+CREATE TABLE [TB_NHTSA_REGCAND] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
@@ -3584,8 +3671,9 @@ GO
 CREATE TABLE [TB_MDT_DATABASE_VIEWS] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
-    [HIDDEN] numeric(18,0) NULL,
-    [NEMSIS3] numeric(18,0) NULL
+    [VIEW_TEXT] ntext NULL,
+    [EXPORT_TYPE] int NULL,
+    [HIDDEN] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_NEMSIS3_REPORTTYPE] (
