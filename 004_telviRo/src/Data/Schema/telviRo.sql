@@ -2779,7 +2779,7 @@ CREATE TABLE [TB_PRGCS_ADULT] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [TYPE] nvarchar(1) NULL,
+    [AREA] nvarchar(1) NULL,
     [VALUE] numeric(18,0) NULL
 )
 GO
@@ -2788,7 +2788,7 @@ CREATE TABLE [TB_PRGCS_PEDI] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [TYPE] nvarchar(1) NULL,
+    [AREA] nvarchar(1) NULL,
     [VALUE] numeric(18,0) NULL
 )
 GO
