@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
+using telviRo.Application;
 using telviRo.Data.Gateways;
+using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
+using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
 using Xunit;
 
@@ -34,31 +37,16 @@ namespace telviRo.Tests.Data
             this.database.Create();
 
             DataContext.Current.Database = this.database;
+            DataStore.Current.Clear();
             DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
         }
 
         public void Dispose()
         {
+            DataStore.Current.Clear();
             this.database.CloseConnection();
             this.manager.Dispose();
             Directory.Delete(this.folder, true);
-        }
-
-        [Fact]
-        public void ChartMainRowIsSavedAndListed()
-        {
-            decimal prid = this.NewChart("Smith", "John", "D-1");
-
-            TableRow prMain = DataContext.Current.Query("PR_MAIN").SelectAllColumns().Where(new { Prid = prid }).AsRows().Single();
-            prMain["CC"] = "Chest pain";
-            Assert.Equal(TableRowState.Updated, prMain.RowState);
-            Assert.Equal(1, DataContext.Current.Query("PR_MAIN").Update(prMain).AsNonQuery());
-
-            Chart chart = new ChartGateway(this.database).GetCharts(true).Single();
-            Assert.Equal(prid, chart.ChartId);
-            Assert.Equal("Smith, John", chart.PatientName);
-            Assert.Equal("Chest pain", chart.Complaint);
-            Assert.Equal("D-1", chart.DispatchId);
         }
 
         [Fact]
@@ -101,51 +89,6 @@ namespace telviRo.Tests.Data
         }
 
         [Fact]
-        public void VitalsAndTheirProcedureAreLoggedAsOneActivity()
-        {
-            decimal prid = this.NewChart("Roe", "Ann", "D-3");
-            TableRow vitals = DataContext.Current.Query("PR_VITALS").SelectAllColumns().EmptyRow();
-            vitals["PRID"] = prid;
-            vitals["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
-            vitals["VS_HR"] = 88m;
-            vitals["VS_BPS"] = 120m;
-            vitals["GCS_E"] = 4m;
-            vitals["GCS_V"] = 5m;
-            vitals["GCS_M"] = 6m;
-            DataContext.Current.Query("PR_VITALS").Insert(vitals).AsNonQuery("EVENTID");
-
-            TableRow procedure = DataContext.Current.Query("PR_PROCEDURES").SelectAllColumns().EmptyRow();
-            procedure["PRID"] = prid;
-            procedure["EVENTID"] = vitals["EVENTID"];
-            procedure["PROCEDURE"] = "Airway";
-            procedure["FIELD3"] = "Suction";
-            DataContext.Current.Query("PR_PROCEDURES").Insert(procedure).AsNonQuery();
-
-            Activity activity = new ActivityLogGateway(this.database).GetAllActivities(prid).Single();
-            Assert.Equal((decimal)vitals["EVENTID"], activity.EventId);
-            Assert.Equal("88", activity.BasicVital.HeartRate.Split('.')[0]);
-            Assert.Equal(15m, activity.BasicVital.Score);
-            Assert.Equal("Airway", activity.Procedure.Name);
-            Assert.Equal("Suction", activity.Procedure.Field3Value);
-            Assert.Equal("Action:", activity.Procedure.Field3Label);
-        }
-
-        [Fact]
-        public void MedicationsGivenBeforeArrivalAreSavedAndRead()
-        {
-            decimal prid = this.NewChart("Poe", "Ed", "D-4");
-            var gateway = new PatientChartMedsIVGateway(this.database);
-
-            Assert.True(gateway.InsertMedsIVDetails(prid, new System.Collections.ObjectModel.ObservableCollection<object> { new Meds { Name = "Aspirin" }, new Meds { Name = "Nitro" } }));
-            Assert.True(gateway.InsertMedsIVDetails(prid, new System.Collections.ObjectModel.ObservableCollection<object> { new Meds { Name = "Oxygen" } }));
-
-            var meds = gateway.GetMedsIVDetails(prid).Cast<PatientChartMedsIV>().ToArray();
-            Assert.Equal(new[] { "Aspirin,Nitro", "Oxygen" }, meds.Select(m => m.Medication));
-            Assert.Equal(new[] { 1m, 2m }, meds.Select(m => m.MedSeq));
-            Assert.Equal(2m, gateway.GetMaxSeqMeds(prid));
-        }
-
-        [Fact]
         public void CrewOfAChartIsSavedAndRead()
         {
             decimal prid = this.NewChart("Loe", "Al", "D-5");
@@ -167,31 +110,31 @@ namespace telviRo.Tests.Data
         }
 
         [Fact]
-        public void DispatchIsFoundByItsChart()
+        public void StartReadsItsLookupsAndRulesFromTheLocalDatabase()
         {
-            this.NewChart("Moe", "Bo", "CAD-77");
-            var gateway = new DispatchGateway(this.database);
+            // As ApplicationController loads the lookups, the tables and the data validation
+            // rules at start, through the lookup gateway.
+            ILookupGateway gateway = new LookupGateway(this.database);
+            foreach (string lookup in gateway.LookupQueries.Keys)
+            {
+                Assert.NotNull(gateway.GetLookupFor(lookup));
+            }
+            foreach (string table in new[] { "TB_FIPS", "HOSPITAL", "EMS", "TB_PRCITY", "TB_COUNTY", "TB_PRADDRESS", "TB_PRPROTOCOL_BUTTON", "TB_GEOCODE", "TB_PRCATEGORY" })
+            {
+                Assert.NotNull(gateway.GetDataTable(table, new Dictionary<string, object>()));
+            }
+            Assert.Null(gateway.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { { "MODULE_ID", 35 }, { "DEFINE_TYPE", 'S' }, { "DEFINE_ID", 1m } }));
+            gateway.GetDataTable(StringDeclarations.GetTB_PRPROTOCOlTable);
+            gateway.GetDataTable(StringDeclarations.Gettb_rpt_columnsTable);
+            gateway.GetDataTable("select name, view_text from tb_mdt_database_views where hidden = 0");
 
-            Assert.True(gateway.GetDispatchDetailsFromPRMain("CAD-77"));
-            Assert.False(gateway.GetDispatchDetailsFromPRMain("CAD-78"));
-        }
-
-        [Fact]
-        public void UsersAndTheirAdminRightAreReadForLogin()
-        {
-            this.Execute("INSERT INTO USERS (USER_ID, USERNAME, FNAME, LNAME, PASSWORD) VALUES (5, 'medic', 'Pat', 'Lee', 'pw')");
-            this.Execute("INSERT INTO USERS (USER_ID, USERNAME, FNAME, LNAME, PASSWORD) VALUES (6, 'admin', 'Kim', 'Ray', 'pw2')");
-            this.Execute("INSERT INTO SEC_PRIV (PRIV_ID, PRIV_NAME) VALUES (9, 'MDTModTB_S')");
-            this.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (3, 9)");
-            this.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (3, 6)");
-            var gateway = new UserGateway(this.database);
-
-            User[] users = gateway.GetAllUsers();
-            Assert.Equal(new[] { "admin", "medic" }, users.Select(u => u.UserName));
-            Assert.Equal("pw", users[1].Password);
-            Assert.Equal(5m, users[1].UserId);
-            Assert.True(gateway.IsAdminUser(users[0]));
-            Assert.False(gateway.IsAdminUser(users[1]));
+            Assert.Equal(new[] { "ID", "NAME" }, Columns(gateway.GetDataTable(StringDeclarations.GetTB_REQUIRED_RULESTable)));
+            Assert.Superset(new HashSet<string> { "RULE_ID", "TABLE_NAME", "COLUMN_NAME", "COMP_OP", "COMP_VALUE", "FIELD_ID", "DIFF_VALUE", "CUSTOM_WHERE" },
+                new HashSet<string>(Columns(gateway.GetDataTable(StringDeclarations.Gettb_required_criteriaTable))));
+            Assert.Superset(new HashSet<string> { "CRITERIA_RULE_ID", "ON_FAIL", "TABLE_NAME", "COLUMN_NAME", "COMP_OP", "COMP_VALUE", "FIELD_ID", "DIFF_VALUE", "DATA_TYPE", "CODE_TABLE", "CUSTOM_WHERE", "ALT_TEXT" },
+                new HashSet<string>(Columns(gateway.GetDataTable(StringDeclarations.Gettb_required_fieldsTable))));
+            Assert.Superset(new HashSet<string> { "COLUMN_ID", "TABLE_NAME", "COLUMN_NAME" },
+                new HashSet<string>(Columns(gateway.GetDataTable(StringDeclarations.Gettb_required_fields_quickTable))));
         }
 
         [Fact]
@@ -270,6 +213,11 @@ namespace telviRo.Tests.Data
             prMain["PARENT_PRID"] = prMain["PRID"];
             DataContext.Current.Query("PR_MAIN").Update(prMain).AsNonQuery();
             return (decimal)prMain["PRID"];
+        }
+
+        private static string[] Columns(System.Data.DataTable table)
+        {
+            return table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName.ToUpperInvariant()).ToArray();
         }
 
         private void Execute(string sql)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Funq;
 using MDTComm;
+using telviRo.Application;
 using telviRo.Application.Services;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
@@ -47,6 +48,7 @@ namespace telviRo.Tests.Services
 
         public void Dispose()
         {
+            FenveVoContext.Current.CurrentUser = null;
             DataStore.Current.Clear();
             this.database.CloseConnection();
             this.manager.Dispose();
@@ -57,33 +59,51 @@ namespace telviRo.Tests.Services
         public void LoginTakesTheUsersPasswordAndRefusesAnother()
         {
             this.AddUser(5, "medic", "s3cret");
+            this.AddUser(6, "admin", "pw");
+            this.Execute("INSERT INTO SEC_PRIV (PRIV_ID, PRIV_NAME) VALUES (9, 'MDTModTB_S')");
+            this.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (3, 9)");
+            this.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (3, 6)");
 
-            User user = this.container.Resolve<IUserService>().GetAllUsers().Single(u => u.UserName == "medic");
+            User[] users = this.container.Resolve<IUserService>().GetAllUsers();
+            User user = users.Single(u => u.UserName == "medic");
             IAuthenticationService authentication = this.container.Resolve<IAuthenticationService>();
+            IAuthorizationService authorization = this.container.Resolve<IAuthorizationService>();
 
             Assert.True(authentication.Validate(user, "s3cret"));
             Assert.False(authentication.Validate(user, "secret"));
-            Assert.False(this.container.Resolve<IAuthorizationService>().IsAdmin(user));
+            Assert.False(authorization.IsAdmin(user));
+            Assert.True(authorization.IsAdmin(users.Single(u => u.UserName == "admin")));
         }
 
         [Fact]
-        public void NewChartIsSavedAndItsMainRowEdited()
+        public void NewChartIsSavedEditedAndListedForItsCrew()
         {
             decimal prid = this.NewChart("Doe", "D-3", 5m);
+            this.NewChart("Roe", "D-4", 6m);
             IChartService charts = this.container.Resolve<IChartService>();
+            IDispatchService dispatch = this.container.Resolve<IDispatchService>();
+
+            Assert.True(dispatch.GetDispatchDetailsFromPRMain("D-3"));
+            Assert.False(dispatch.GetDispatchDetailsFromPRMain("D-9"));
 
             TableRow prMain = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
             Assert.Equal("D-3", prMain["DISPID"]);
             prMain["CC"] = "Chest pain";
             Assert.True(charts.SaveTableRow(prMain, "PR_MAIN", "SQL_PR_MAIN_ID", null));
             Assert.False(charts.SaveTableRow(prMain, "PR_MAIN", " ", null));
-
-            Assert.Equal("Chest pain", charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } })["CC"]);
             Assert.Null(charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", 999m } })["PRID"]);
+
+            // The patient records list of a crew member without the right to read all charts.
+            FenveVoContext.Current.CurrentUser = new User { UserId = 5m };
+            Chart listed = charts.GetCharts.Single();
+            Assert.Equal(prid, listed.ChartId);
+            Assert.Equal("Doe, Al", listed.PatientName);
+            Assert.Equal("Chest pain", listed.Complaint);
+            Assert.Equal("D-3", listed.DispatchId);
         }
 
         [Fact]
-        public void VitalsAreSavedAsTheirOwnEvent()
+        public void VitalsAndTheirProcedureAreSavedAsOneLoggedEvent()
         {
             decimal prid = this.NewChart("Roe", "D-4", 5m);
             IVitalService vitals = this.container.Resolve<IVitalService>();
@@ -94,14 +114,33 @@ namespace telviRo.Tests.Services
             row["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
             row.AcceptChanges();
             row["VS_HR"] = 88m;
+            row["GCS_E"] = 4m;
+            row["GCS_V"] = 5m;
+            row["GCS_M"] = 6m;
             Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
             decimal eventId = Convert.ToDecimal(row["SQL_PR_VITALS_ID"]);
             row["EVENTID"] = eventId;
             Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID"));
 
-            TableRow saved = vitals.GetEditableVitals(eventId, prid);
-            Assert.Equal(88m, Convert.ToDecimal(saved["VS_HR"]));
+            // As a procedure view model saves its procedure on the vitals' event.
+            TableRow procedure = vitals.GetEditableProcedures(eventId, "Airway");
+            procedure["PRID"] = prid;
+            procedure["EVENTID"] = eventId;
+            procedure["DT"] = row["DT"];
+            procedure["PROCEDURE"] = "Airway";
+            procedure["FIELD3"] = "Suction";
+            Assert.True(vitals.SaveVitals(procedure, "PR_PROCEDURES", "SQL_PR_PROCEDURES_ID", "SQL_PR_PROCEDURES_ID"));
+
+            Assert.Equal(88m, Convert.ToDecimal(vitals.GetEditableVitals(eventId, prid)["VS_HR"]));
+            Assert.Equal(0m, vitals.GetISCCTVAlue(StringDeclarations.IS_CCTCheck));
             Assert.Null(vitals.GetEditableVitals(eventId, prid + 1)["EVENTID"]);
+            Activity activity = this.container.Resolve<IActivityLogService>().GetAllActivities(prid).Single();
+            Assert.Equal(eventId, activity.EventId);
+            Assert.Equal("88", activity.BasicVital.HeartRate.Split('.')[0]);
+            Assert.Equal(15m, activity.BasicVital.Score);
+            Assert.Equal("Airway", activity.Procedure.Name);
+            Assert.Equal("Suction", activity.Procedure.Field3Value);
+            Assert.Equal("Action:", activity.Procedure.Field3Label);
         }
 
         [Fact]
@@ -118,6 +157,8 @@ namespace telviRo.Tests.Services
 
             PatientChartMedsIV given = meds.GetMedsDataASDataView(prid).Single();
             Assert.Equal("Aspirin", given.Medication);
+            Assert.Equal(1m, meds.GetMaxSeqMeds(prid));
+            Assert.Equal(new[] { "Aspirin" }, meds.GetMedsIVDetails(prid).Cast<PatientChartMedsIV>().Select(m => m.Medication));
             Assert.True(meds.DeleteTableRowBySqlMedsId(prid, given.MedSeq));
             Assert.Empty(meds.GetMedsDataASDataView(prid));
         }
@@ -155,16 +196,21 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
-        public void FilteredLookupKeepsTheValuesOfTheCriteria()
+        public void AuthorizationsOfferTheMedicalConsultsOfTheChart()
         {
-            this.Execute("INSERT INTO TB_COUNTY (ID, NAME, STATE) VALUES (1, 'Coconino', 'AZ')");
-            this.Execute("INSERT INTO TB_COUNTY (ID, NAME, STATE) VALUES (2, 'Yavapai', 'AZ')");
-            this.Execute("INSERT INTO TB_COUNTY (ID, NAME, STATE) VALUES (3, 'Clark', 'NV')");
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            decimal other = this.NewChart("Roe", "D-4", 5m);
+            this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (" + prid + ", 11, 'Medical Consult', 'Dr. Hale')");
+            this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (" + prid + ", 12, 'Airway', 'Suction')");
+            this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (" + other + ", 13, 'Medical Consult', 'Dr. Moss')");
             ILookupService lookups = this.container.Resolve<ILookupService>();
 
-            Assert.Equal(new[] { "Coconino", "Yavapai" }, lookups.GetFilteredLookupFor("County", "AZ").Select(c => c.Display));
-            Assert.Equal(3, lookups.GetFilteredLookupFor("County").Count());
-            Assert.Empty(lookups.GetFilteredLookupFor("County", (object)null));
+            // As the procedure view models fill the authorization list of a procedure of the chart.
+            LookupValue consult = lookups.GetFilteredLookupFor("AUTHORIZATION", prid).Single();
+            Assert.Equal("Dr. Hale", consult.Display);
+            Assert.Equal(11m, Convert.ToDecimal(consult.Value));
+            Assert.Equal(2, lookups.GetFilteredLookupFor("AUTHORIZATION").Count());
+            Assert.Empty(lookups.GetFilteredLookupFor("AUTHORIZATION", (object)null));
         }
 
         /// <summary>
@@ -188,6 +234,7 @@ namespace telviRo.Tests.Services
             IDispatchService dispatch = this.container.Resolve<IDispatchService>();
             TableRow ptMain = dispatch.GetTableRow("PT_MAIN");
             ptMain["LNAME"] = lastName;
+            ptMain["FNAME"] = "Al";
             TableRow prMain = dispatch.PRMainDetails;
             prMain["DISPID"] = dispatchId;
             prMain["CREW1"] = crew1;
