@@ -38,8 +38,6 @@ namespace telviRo.Application.Services.Interfaces
         /// </summary>
         bool SaveTable(TableRow row, string tableName, string criteriaColumn, string columnToBeUpdatedWithIdentity);
 
-        void DeleteTable(DataTable dt, string tableName, string criteriaColumn);
-
         bool DeleteActivity(Activity activityDetails);
 
         bool IsShowRepeatVital();
@@ -56,8 +54,6 @@ namespace telviRo.Application.Services.Interfaces
         IEnumerable<LookupValue> GetSavedFormLookup(decimal? prid);
 
         IEnumerable<LookupValue> GetSavedPdfFormLookup(decimal? prid);
-
-        IEnumerable<LookupValue> GetEditedPdfFormLookup(decimal? prid);
 
         NonPdfSignature[] GetNonPdfSignatures(decimal? prid, decimal? formId, decimal? sequence);
 

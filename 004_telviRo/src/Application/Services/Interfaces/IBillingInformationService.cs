@@ -34,8 +34,6 @@ namespace telviRo.Application.Services.Interfaces
 
         void InsertPaymentDetails(decimal? prid, object primaryPaymentMethod);
 
-        void UpdatePaymentDetails(decimal? prid, object primaryPaymentMethod);
-
         bool DeleteBillingDetails(decimal billingId);
 
         bool DeleteRow(TableRow row);
@@ -47,8 +45,6 @@ namespace telviRo.Application.Services.Interfaces
         bool DeletePCSReason(TableRow row);
 
         bool InsertPCSReason(TableRow row);
-
-        TableRow GetEditablePatientRecordDetails(decimal? prid);
 
         /// <summary>
         /// Gets the payment method setting of the service.

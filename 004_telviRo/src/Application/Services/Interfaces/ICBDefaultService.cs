@@ -9,8 +9,6 @@ namespace telviRo.Application.Services.Interfaces
     /// </summary>
     public interface ICBDefaultService
     {
-        CBDefault[] GetCBDefaultRole();
-
         /// <summary>
         /// Gets the id of the page with the given display name.
         /// </summary>

@@ -12,8 +12,6 @@ namespace telviRo.Application.Services.Interfaces
     /// </summary>
     public interface ICCSCHPIService
     {
-        TableRow GetEditableMainDetails(decimal? prid);
-
         TableRow GetEditableInjuryLocationDetails(decimal? prid);
 
         TableRow GetEditableInstruction(decimal? prid);

@@ -78,8 +78,6 @@ namespace telviRo.Application.Services.Interfaces
 
         byte[] GetAttachmentContent(decimal id);
 
-        decimal DeleteEkgImportAttachment(decimal id, decimal deletedFlag, decimal userId, DateTime recordDate);
-
         bool DeleteRow(string tableName, string whereClause);
 
         decimal? GetAlsAssess(decimal responseCode);
@@ -89,8 +87,6 @@ namespace telviRo.Application.Services.Interfaces
         void CloseConnection();
 
         void OpenConnection();
-
-        ObservableCollection<LookupValue> GetPatientsBasedOnParentPridId(decimal parentPrid, decimal prid);
 
         IEnumerable<LookupValue> GetLookupFor(string lookupType);
 
@@ -103,8 +99,6 @@ namespace telviRo.Application.Services.Interfaces
         void UpdateParentPrId(int oldParentPrId, int newParentPrid);
 
         int GetPatientChartCount(decimal ptid);
-
-        decimal GetLightsValueOnUnitID(int unitId);
 
         DataTable GetSystemAndImpressionForCategory(decimal categoryID);
 
