@@ -1841,9 +1841,9 @@ namespace telviRo.Application.Controllers
             TableRow smcservice = this.lookupService.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { 
                                    { ColumnStringDeclarations.MODULE_ID, 35 },
                                    { ColumnStringDeclarations.DEFINE_TYPE,'S' },
-                                   { Constants.ColumnStringDeclarations.DEFINE_ID,this.communication.CurrentServiceId }
+                                   { ColumnStringDeclarations.DEFINE_ID,this.communication.CurrentServiceId }
                                   });
-            FenveVoContext.Current.IsVisibleRsq911Missioncode = smcservice != null && smcservice[Constants.ColumnStringDeclarations.DEFINE_ID].GetDecimal() > 0;
+            FenveVoContext.Current.IsVisibleRsq911Missioncode = smcservice != null && smcservice[ColumnStringDeclarations.DEFINE_ID].GetDecimal() > 0;
             List<DataRow> CriteriaRows = new List<DataRow>();
             List<DataRow> RequiredActionRows = new List<DataRow>();
 

@@ -719,6 +719,10 @@ namespace telviRo.Application.Controllers
                 this.TemplateClickCommand(o);
             });
 
+            // The full chart and template buttons switch the pages shown as a click on their tab does.
+            this.ViewModel.SelectFullChartCommand = new RelayCommand<object>((o) => { this.ViewModel.IsFullChart = true; this.TabClickCommand(o); });
+            this.ViewModel.SelectTemplateCommand = new RelayCommand<object>((o) => { this.ViewModel.IsFullChart = false; this.TabClickCommand(o); });
+
             this.ViewModel.ShowDataValidationSummary = new RelayCommand<object>((o) =>
             {
                 this.ShowFailedValidationRulesSummery();

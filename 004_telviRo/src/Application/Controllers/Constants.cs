@@ -145,7 +145,6 @@ namespace telviRo.Application.Controllers
             internal const string CITY = "CITY";
             internal const string COUNTRY = "COUNTRY";
             internal const string COUNTY = "COUNTY";
-            internal const string DEFINE_ID = "DEFINE_ID";
             internal const string GCS_E = "GCS_E";
             internal const string GCS_M = "GCS_M";
             internal const string GCS_V = "GCS_V";

@@ -17,7 +17,6 @@ namespace telviRo.Application.Controllers
     {
         private FollowupCommentViewModel model;
         private IMessageBoxService messageBoxService;
-        private ILookupService lookupService;
         private IFollowupService followupService;
         private TableRow followupCommentRow;
         private Dictionary<string, TableRow> Tables = new Dictionary<string, TableRow>();
@@ -26,7 +25,6 @@ namespace telviRo.Application.Controllers
         {
             this.model = model;
             this.messageBoxService = messageBoxService;
-            this.lookupService = lookupService;
             this.followupService = followupService;
             this.followupCommentRow = followupCommentRow;
         }

@@ -1271,13 +1271,13 @@ namespace telviRo.Application.Controllers
                 DataRow dataRow = null;
                 object returnValue = null;
 
-                if (dataTable != null && dataTable.Columns.Contains(ColumnStringDeclarations.PRID))
+                if (dataTable != null && dataTable.Columns.Contains(StringDeclarations.PRID))
                 {
-                    dataRow = dataTable.Select(ColumnStringDeclarations.PRID + " = " + chart.ChartId).FirstOrDefault();
+                    dataRow = dataTable.Select(StringDeclarations.PRID + " = " + chart.ChartId).FirstOrDefault();
                 }
-                else if (dataTable != null && dataTable.Columns.Contains(ColumnStringDeclarations.PTID))
+                else if (dataTable != null && dataTable.Columns.Contains(StringDeclarations.PTID))
                 {
-                    dataRow = dataTable.Select(ColumnStringDeclarations.PTID + " = " + chart.PTID).FirstOrDefault();
+                    dataRow = dataTable.Select(StringDeclarations.PTID + " = " + chart.PTID).FirstOrDefault();
                 }
 
                 if (dataRow != null)
@@ -1292,13 +1292,13 @@ namespace telviRo.Application.Controllers
                 DataTable dataTable = dataTables.FirstOrDefault(t => t.TableName.Equals(tableName, StringComparison.InvariantCultureIgnoreCase));
                 string filterExp = string.Empty;
 
-                if (dataTable != null && dataTable.Columns.Contains(ColumnStringDeclarations.PRID))
+                if (dataTable != null && dataTable.Columns.Contains(StringDeclarations.PRID))
                 {
-                    filterExp = ColumnStringDeclarations.PRID + " = " + chart.ChartId;
+                    filterExp = StringDeclarations.PRID + " = " + chart.ChartId;
                 }
-                else if (dataTable != null && dataTable.Columns.Contains(ColumnStringDeclarations.PTID))
+                else if (dataTable != null && dataTable.Columns.Contains(StringDeclarations.PTID))
                 {
-                    filterExp = ColumnStringDeclarations.PTID + " = " + chart.PTID;
+                    filterExp = StringDeclarations.PTID + " = " + chart.PTID;
                 }
 
                 return filterExp;

@@ -37,15 +37,9 @@ namespace telviRo.Application.Controllers
         private static readonly string[] InfusionOpeners = { "Medication", "Titrate" };
 
         private ChartDetails chartDetails;
-        private ILookupService lookupService;
         private ToolboxViewModel model;
         private IToolboxService toolboxService;
         private IMessageBoxService messageBoxService;
-        private Func<ChartDetails, VitalController> lazyLoadVitalController;
-        private IMessenger messenger;
-        private IMetadataProvider metadataProvider;
-        private IChartService chartService;
-        private IPatientInformationService patientInformationService;
 
         #endregion
 
@@ -57,15 +51,9 @@ namespace telviRo.Application.Controllers
         public ToolboxController(ChartDetails chartDetails, ILookupService lookupService, ToolboxViewModel model, IToolboxService toolboxService, IMessageBoxService messageBoxService, Func<ChartDetails, VitalController> lazyLoadVitalController, IMessenger messenger, IMetadataProvider metadataProvider, IChartService chartService, IPatientInformationService patientInformationService)
         {
             this.chartDetails = chartDetails;
-            this.lookupService = lookupService;
             this.model = model;
             this.toolboxService = toolboxService;
             this.messageBoxService = messageBoxService;
-            this.lazyLoadVitalController = lazyLoadVitalController;
-            this.messenger = messenger;
-            this.metadataProvider = metadataProvider;
-            this.chartService = chartService;
-            this.patientInformationService = patientInformationService;
             this.AttachModel();
         }
 
