@@ -342,7 +342,7 @@ namespace telviRo.Application.Controllers
                                                     while (y.GetType().GetProperty("Rule" + ruleNumber) != null)
                                                     {
                                                         string rule =
-                                                            y.GetType().GetProperty("Rule" + ruleNumber).GetValue(y, null).ToSafeString();
+                                                            y.GetType().GetProperty("Rule" + ruleNumber).GetValue(y, null).DBToSafeString();
 
                                                         if (!string.IsNullOrEmpty(rule))
                                                         {

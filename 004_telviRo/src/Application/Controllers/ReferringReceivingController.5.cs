@@ -268,18 +268,7 @@ namespace telviRo.Application.Controllers
         {
             decimal zipValue = zip.ToSafeString().Split('-')[0].Trim().GetDecimal();
             Lookups[lookupName].Clear();
-            if (zipValue == 0)
-            {
-                return;
-            }
-
-            tb_Fips.Select().Where(r =>
-                {
-                    string zipCodeAll = r[ColumnStringDeclarations.ZIP_CODE].ToSafeString().Replace("-", "");
-                    string zipCodeMax = zipCodeAll.Substring(0, zipCodeAll.Length - r[ColumnStringDeclarations.ZIP_CODE_RANGE].ToSafeString().Length) + r[ColumnStringDeclarations.ZIP_CODE_RANGE].ToSafeString();
-                    return zipValue >= zipCodeAll.GetDecimal() && zipValue <= (r[ColumnStringDeclarations.ZIP_CODE_RANGE].GetDecimal() > decimal.Zero
-                        && r[ColumnStringDeclarations.ZIP_CODE_RANGE].ToSafeString().Length > 0 ? zipCodeMax.GetDecimal() : zipCodeAll.GetDecimal());
-                }).OrderBy(t => t["NAME"]).ToArray().ForEach(r =>
+            tb_Fips.Select().Where(r => ReferringReceivingViewModel.IsZipInFipsRange(zipValue, r)).OrderBy(t => t["NAME"]).ToArray().ForEach(r =>
                 {
                     string display = string.Format("{0}, {1} {2}", r[ColumnStringDeclarations.NAME].ToSafeString(),
                         r[ColumnStringDeclarations.STATE_ABBR].ToSafeString(), r[ColumnStringDeclarations.ZIP_CODE].GetDecimal().ToFiveCharZip());

@@ -1292,7 +1292,7 @@ namespace telviRo.Application.ViewModels
         /// digits replaced by ZIP_CODE_RANGE (12300 with range 99 holds 12300 to 12399), or
         /// ZIP_CODE alone without a range.
         /// </summary>
-        private static bool IsZipInFipsRange(decimal zip, DataRow fipRow)
+        internal static bool IsZipInFipsRange(decimal zip, DataRow fipRow)
         {
             if (zip == 0)
             {
