@@ -231,7 +231,7 @@ namespace telviRo.Application.Controllers
         /// <summary>
         /// Gives the ink of a signature in the serialized format, or null for no strokes.
         /// </summary>
-        private static byte[] SignatureBytes(StrokeCollection signature)
+        internal static byte[] SignatureBytes(StrokeCollection signature)
         {
             if (signature == null || signature.Count == 0)
             {

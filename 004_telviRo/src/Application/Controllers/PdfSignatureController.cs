@@ -163,7 +163,7 @@ namespace telviRo.Application.Controllers
                 formRow[ColumnStringDeclarations.SEQ] = this.sequence;
                 formRow[ColumnStringDeclarations.DT] = DateTime.Now;
                 formRow[ColumnStringDeclarations.LOCKFORM] = isLocked ? 1 : 0;
-                formRow["image"] = SignatureBytes(this.model.PdfSignature);
+                formRow["image"] = NonPdfSignatureController.SignatureBytes(this.model.PdfSignature);
                 formRow["IMAGEDATA"] = this.model.FormImage;
                 if (isNewForm)
                 {
@@ -179,23 +179,6 @@ namespace telviRo.Application.Controllers
                 this.model.IsPdfEnabled = !isLocked;
                 this.model.IsSaveFormEnabled = !isLocked;
                 this.model.IsDeleteEnabled = true;
-            }
-        }
-
-        /// <summary>
-        /// Gives the ink of a signature in the serialized format, or null for no strokes.
-        /// </summary>
-        private static byte[] SignatureBytes(StrokeCollection signature)
-        {
-            if (signature == null || signature.Count == 0)
-            {
-                return null;
-            }
-
-            using (var stream = new MemoryStream())
-            {
-                signature.Save(stream);
-                return stream.ToArray();
             }
         }
 

@@ -37,15 +37,6 @@ namespace telviRo.Application.ViewModels
         private ICommand mouseDoubleClickAcnSeatLocationCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the AcnUsedViewModel class.
-        /// </summary>
-        public AcnUsedViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the phone callbacks.

@@ -18,15 +18,6 @@ namespace telviRo.Application.ViewModels
         private ICommand mouseDoubleClickCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the AssociatedPatientsViewModel class.
-        /// </summary>
-        public AssociatedPatientsViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the other patients of the dispatch (their name and chart id).

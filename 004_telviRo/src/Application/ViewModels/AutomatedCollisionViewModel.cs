@@ -16,15 +16,6 @@ namespace telviRo.Application.ViewModels
         private ICommand searchCommandModel;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the AutomatedCollisionViewModel class.
-        /// </summary>
-        public AutomatedCollisionViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the vehicle manufacturers chosen, joined with commas.

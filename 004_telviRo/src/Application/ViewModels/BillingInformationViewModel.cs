@@ -22,15 +22,6 @@ namespace telviRo.Application.ViewModels
         private ICommand nppHistoryCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the BillingInformationViewModel class.
-        /// </summary>
-        public BillingInformationViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the billing details of the chart.

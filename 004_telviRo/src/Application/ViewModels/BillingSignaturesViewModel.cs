@@ -21,15 +21,6 @@ namespace telviRo.Application.ViewModels
         private ICommand clearCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the BillingSignaturesViewModel class.
-        /// </summary>
-        public BillingSignaturesViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the authorization answers.

@@ -18,15 +18,6 @@ namespace telviRo.Application.ViewModels
         private ICommand findColorCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the BroselowToolViewModel class.
-        /// </summary>
-        public BroselowToolViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the patient length, in cm.

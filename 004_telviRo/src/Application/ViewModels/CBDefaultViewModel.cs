@@ -14,15 +14,6 @@ namespace telviRo.Application.ViewModels
         private string cbearroeimagepath;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the CBDefaultViewModel class.
-        /// </summary>
-        public CBDefaultViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the defaults of the page.

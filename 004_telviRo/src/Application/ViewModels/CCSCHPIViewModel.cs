@@ -32,15 +32,6 @@ namespace telviRo.Application.ViewModels
         private ICommand mouseDoubleClickOtherComplaintCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the CCSCHPIViewModel class.
-        /// </summary>
-        public CCSCHPIViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the other complaints.

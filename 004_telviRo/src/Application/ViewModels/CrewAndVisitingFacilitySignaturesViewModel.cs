@@ -21,15 +21,6 @@ namespace telviRo.Application.ViewModels
         private string sectionText;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the CrewAndVisitingFacilitySignaturesViewModel class.
-        /// </summary>
-        public CrewAndVisitingFacilitySignaturesViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets the signature tabs (crew, then receiving facility).

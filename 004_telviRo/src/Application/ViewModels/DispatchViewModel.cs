@@ -22,15 +22,6 @@ namespace telviRo.Application.ViewModels
         private ICommand createChartCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the DispatchViewModel class.
-        /// </summary>
-        public DispatchViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the state of the CAD link ("Online" or "Offline").

@@ -15,15 +15,6 @@ namespace telviRo.Application.ViewModels
         private ICommand defaultExtremitiesCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the ExtremitiesViewModel class.
-        /// </summary>
-        public ExtremitiesViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the assessments offered with pertinent negatives.

@@ -18,15 +18,6 @@ namespace telviRo.Application.ViewModels
         private ICommand useDoseCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the MedicalInfusionCalculatorViewModel class.
-        /// </summary>
-        public MedicalInfusionCalculatorViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the amount of drug in the bag, in mg.

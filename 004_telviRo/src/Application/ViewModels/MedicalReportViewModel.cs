@@ -7,13 +7,5 @@ namespace telviRo.Application.ViewModels
     /// </summary>
     public class MedicalReportViewModel : ViewModel
     {
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the MedicalReportViewModel class.
-        /// </summary>
-        public MedicalReportViewModel()
-        {
-        }
-        #endregion
     }
 }

@@ -21,15 +21,6 @@ namespace telviRo.Application.ViewModels
         private bool isVisible = true;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the PmhxXmlNode class.
-        /// </summary>
-        public PmhxXmlNode()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the name of the entry.

@@ -27,15 +27,6 @@ namespace telviRo.Application.ViewModels
         private ICommand openDocs;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the ProtocolControlViewModel class.
-        /// </summary>
-        public ProtocolControlViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the protocol categories.

@@ -14,15 +14,6 @@ namespace telviRo.Application.ViewModels
         private ObservableCollection<ProtocolViewModel> protocols = new ObservableCollection<ProtocolViewModel>();
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the ProtocolProcedureViewModel class.
-        /// </summary>
-        public ProtocolProcedureViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the process id of the procedure.

@@ -79,15 +79,6 @@ namespace telviRo.Application.ViewModels
         private LookupValue recOtherCityComboValue;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the ReferringReceivingViewModel class.
-        /// </summary>
-        public ReferringReceivingViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the command that makes the referring party a hospital.

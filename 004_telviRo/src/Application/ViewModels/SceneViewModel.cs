@@ -29,15 +29,6 @@ namespace telviRo.Application.ViewModels
         private ICommand mouseDoubleClickEmsCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the SceneViewModel class.
-        /// </summary>
-        public SceneViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the other EMS agencies at the scene.

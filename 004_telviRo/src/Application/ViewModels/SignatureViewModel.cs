@@ -21,15 +21,6 @@ namespace telviRo.Application.ViewModels
         private BillingSignaturesViewModel billingSignaturesViewModel = new BillingSignaturesViewModel();
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the SignatureViewModel class.
-        /// </summary>
-        public SignatureViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets whether the custom forms tab is shown.

@@ -15,15 +15,6 @@ namespace telviRo.Application.ViewModels
         private ICommand defaultSkinCommand;
         #endregion
 
-        #region Constructor
-        /// <summary>
-        /// Initializes a new instance of the SkinViewModel class.
-        /// </summary>
-        public SkinViewModel()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// Gets or sets the assessments offered with pertinent negatives.
