@@ -89,8 +89,11 @@ namespace telviRo.Tests.Services
             TableRow prMain = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
             Assert.Equal("D-3", prMain["DISPID"]);
             prMain["CC"] = "Chest pain";
-            Assert.True(charts.SaveTableRow(prMain, "PR_MAIN", "SQL_PR_MAIN_ID", null));
+            // As the times screen saves the arrival time.
+            prMain["DT_ARRIVE"] = new DateTime(2024, 5, 1, 10, 12, 0);
+            Assert.True(charts.SaveTableRow(prMain, "PR_MAIN", "SQL_PR_MAIN_ID", string.Empty));
             Assert.False(charts.SaveTableRow(prMain, "PR_MAIN", " ", null));
+            Assert.Equal(new DateTime(2024, 5, 1, 10, 12, 0), charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } })["DT_ARRIVE"]);
             Assert.Null(charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", 999m } })["PRID"]);
 
             // The patient records list of a crew member without the right to read all charts.
@@ -114,6 +117,7 @@ namespace telviRo.Tests.Services
             row["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
             row.AcceptChanges();
             row["VS_HR"] = 88m;
+            row["BP_METHOD"] = 2m;
             row["GCS_E"] = 4m;
             row["GCS_V"] = 5m;
             row["GCS_M"] = 6m;
@@ -131,7 +135,9 @@ namespace telviRo.Tests.Services
             procedure["FIELD3"] = "Suction";
             Assert.True(vitals.SaveVitals(procedure, "PR_PROCEDURES", "SQL_PR_PROCEDURES_ID", "SQL_PR_PROCEDURES_ID"));
 
-            Assert.Equal(88m, Convert.ToDecimal(vitals.GetEditableVitals(eventId, prid)["VS_HR"]));
+            TableRow saved = vitals.GetEditableVitals(eventId, prid);
+            Assert.Equal(88m, Convert.ToDecimal(saved["VS_HR"]));
+            Assert.Equal(2m, Convert.ToDecimal(saved["BP_METHOD"]));
             Assert.Equal(0m, vitals.GetISCCTVAlue(StringDeclarations.IS_CCTCheck));
             Assert.Null(vitals.GetEditableVitals(eventId, prid + 1)["EVENTID"]);
             Activity activity = this.container.Resolve<IActivityLogService>().GetAllActivities(prid).Single();

@@ -88,7 +88,22 @@ CREATE TABLE [SERVICES] (
     [REFTYPE_DEFAULT] numeric(18,0) NULL,
     [SHOW_PG8_V3_PROCEDURES] numeric(18,0) NULL,
     [SHOW_REPEAT_VITALS] numeric(18,0) NULL,
-    [IS_CCT] numeric(18,0) NULL
+    [IS_CCT] numeric(18,0) NULL,
+    [PR_PT_ID] numeric(18,0) NULL,
+    [PR_PTRUN_ID] numeric(18,0) NULL,
+    [PR_CREW_PS] numeric(18,0) NULL,
+    [PR_CREW_ROLE] numeric(18,0) NULL,
+    [PR_CREWROLES_VERSION] numeric(18,0) NULL,
+    [NEMSIS_FINAL] numeric(18,0) NULL,
+    [PR_DISPATCH_ID] numeric(18,0) NULL,
+    [PR_LOCAL_ID] numeric(18,0) NULL,
+    [STAFF_DEFAULT] numeric(18,0) NULL,
+    [PR_PT_ID_LABEL] nvarchar(50) NULL,
+    [PR_PTRUN_ID_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME1_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME2_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME4_LABEL] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [SERVICES_MODULES] (
@@ -171,7 +186,11 @@ CREATE TABLE [CMDFAC] (
     [PR_DT_REC] numeric(18,0) NULL,
     [PR_DT_STANDBY] numeric(18,0) NULL,
     [PR_DT_TRANS_SCENE] numeric(18,0) NULL,
-    [PR_DT_TXCARE] numeric(18,0) NULL
+    [PR_DT_TXCARE] numeric(18,0) NULL,
+    [CUSTOM_TIME1_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME2_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME4_LABEL] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [BASES] (
@@ -290,7 +309,45 @@ CREATE TABLE [PR_MAIN] (
     [TRIAGE_COLOR] numeric(18,0) NULL,
     [UNIT_STAFF] numeric(18,0) NULL,
     [VEHCGPS] numeric(18,0) NULL,
-    [VS_CUSTOMVITALS] numeric(18,0) NULL
+    [VS_CUSTOMVITALS] numeric(18,0) NULL,
+    [DT_ARRIVE] datetime NULL,
+    [DT_ARVREC] datetime NULL,
+    [DT_AVAILABLE] datetime NULL,
+    [DT_CANCEL] datetime NULL,
+    [DT_CUSTOM_TIME1] datetime NULL,
+    [DT_CUSTOM_TIME2] datetime NULL,
+    [DT_CUSTOM_TIME3] datetime NULL,
+    [DT_CUSTOM_TIME4] datetime NULL,
+    [DT_ENROUTE] datetime NULL,
+    [DT_FRESP] datetime NULL,
+    [DT_INQTRS] datetime NULL,
+    [DT_LVPT] datetime NULL,
+    [DT_LVREF] datetime NULL,
+    [DT_NOTIFY] datetime NULL,
+    [DT_REC] datetime NULL,
+    [DT_STANDBY] datetime NULL,
+    [DT_TXCARE] datetime NULL,
+    [CCDURUNITS] numeric(18,0) NULL,
+    [SECDURUNITS] numeric(18,0) NULL,
+    [CMN_CONSENT] numeric(18,0) NULL,
+    [HIPAA_CONSENT] numeric(18,0) NULL,
+    [DESTGRID] numeric(18,0) NULL,
+    [FIRST_ON_SCENE] numeric(18,0) NULL,
+    [REC_HOSP_DESIGNATION] numeric(18,0) NULL,
+    [REC_MD] numeric(18,0) NULL,
+    [REF_MD] numeric(18,0) NULL,
+    [SUBSCRIBER] numeric(18,0) NULL,
+    [IFR] numeric(18,0) NULL,
+    [IH] numeric(18,0) NULL,
+    [SCHED] numeric(18,0) NULL,
+    [FIRENUM] nvarchar(50) NULL,
+    [LAWNUM] nvarchar(50) NULL,
+    [LOCALID] nvarchar(50) NULL,
+    [TAIL_NUMBER] nvarchar(50) NULL,
+    [CUSTOM_TIME1_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME2_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
+    [CUSTOM_TIME4_LABEL] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PT_MAIN] (
@@ -328,7 +385,8 @@ CREATE TABLE [PT_MAIN] (
     [INTERNATIONAL] numeric(18,0) NULL,
     [PT_FROM_WEB] numeric(18,0) NULL,
     [UNK_ADDR] nvarchar(255) NULL,
-    [WEIGHT_TYPE] numeric(18,0) NULL
+    [WEIGHT_TYPE] numeric(18,0) NULL,
+    [RESIDENT] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_ADDRESS] (
@@ -361,7 +419,10 @@ CREATE TABLE [PR_PAYMENT] (
     [SQL_PR_PAYMENT_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [PRIMARY_PAYMETHOD] numeric(18,0) NULL,
-    [SQL_PRID] numeric(18,0) NULL
+    [SQL_PRID] numeric(18,0) NULL,
+    [AUTHORIZATION_PAYOR] numeric(18,0) NULL,
+    [PHYSICIAN_CERT_SIGNED_BY] numeric(18,0) NULL,
+    [X12_PAYER_TYPE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_PRCATEGORY] (
@@ -583,7 +644,17 @@ CREATE TABLE [PR_VITALS] (
     [VS_STROKESCALE] numeric(18,0) NULL,
     [VS_TEMP] numeric(18,0) NULL,
     [VS_TEMP_DEGREES] numeric(18,0) NULL,
-    [VS_THROM] numeric(18,0) NULL
+    [VS_THROM] numeric(18,0) NULL,
+    [ASSESSED_BY] numeric(18,0) NULL,
+    [BP_METHOD] numeric(18,0) NULL,
+    [HR_METHOD] numeric(18,0) NULL,
+    [VS_ECGTYPE] numeric(18,0) NULL,
+    [VS_LEVELCON] numeric(18,0) NULL,
+    [VS_PULSE_RHY] numeric(18,0) NULL,
+    [VS_RESP_EFFORT] numeric(18,0) NULL,
+    [VS_TEMP_METHOD] numeric(18,0) NULL,
+    [RHY_CODED] numeric(18,0) NULL,
+    [PAINSCALE_COMMENTS] nvarchar(4000) NULL
 )
 GO
 CREATE TABLE [TB_SEDATION_SCALE] (
@@ -648,7 +719,9 @@ CREATE TABLE [PR_PRIOR_MEDS] (
     [ROUTE_CODED] numeric(18,0) NULL,
     [PERFORMED_BY] numeric(18,0) NULL,
     [OUTCOME] numeric(18,0) NULL,
-    [DRIP] nvarchar(50) NULL
+    [DRIP] nvarchar(50) NULL,
+    [DOSEUNIT] numeric(18,0) NULL,
+    [ROUTE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_BLOOD_PRODUCTS] (
@@ -668,7 +741,16 @@ CREATE TABLE [PR_BLOOD_PRODUCTS] (
     [BLOOD_TYPE] numeric(18,0) NULL,
     [BLOOD_PRODUCT_COMMENTS] nvarchar(4000) NULL,
     [EVENTID] numeric(18,0) NULL,
-    [ACTION_SEQ] numeric(18,0) NULL
+    [ACTION_SEQ] numeric(18,0) NULL,
+    [CLINICAL_INDICATOR] numeric(18,0) NULL,
+    [SITE_ADMINISTERED_TEXT] numeric(18,0) NULL,
+    [TRANSFUSION_BY] numeric(18,0) NULL,
+    [TRANSFUSION_ORDER] numeric(18,0) NULL,
+    [TRANSFUSION_CONSENT_DATE] datetime NULL,
+    [TRANSFUSION_START_DATE] datetime NULL,
+    [TRANSFUSION_END_DATE] datetime NULL,
+    [BLOOD_ID] nvarchar(50) NULL,
+    [VOLUME_INFUSED] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [TB_IVSITE] (
@@ -727,7 +809,8 @@ CREATE TABLE [PR_MVI_ACN_CALLBACK] (
     [PRID] numeric(18,0) NULL,
     [ID] numeric(18,0) NULL,
     [PHONE_TYPE] numeric(18,0) NULL,
-    [PHONE_NUMBER] nvarchar(50) NULL
+    [PHONE_NUMBER] nvarchar(50) NULL,
+    [NEMSIS3] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_MVI_ACN_DELTAV] (
@@ -744,7 +827,7 @@ CREATE TABLE [PR_MVI_ACN_SEAT_GROUP] (
     [SEQ] numeric(18,0) NULL,
     [SEAT_LOCATION] numeric(18,0) NULL,
     [SEAT_OCCUPIED] nvarchar(1) NULL,
-    [SEATBELT_USED] nvarchar(1) NULL,
+    [SEATBELT_USE] nvarchar(1) NULL,
     [AIRBAG_DEPLOYED] nvarchar(1) NULL
 )
 GO
@@ -775,7 +858,7 @@ CREATE TABLE [PR_COMPLAINT] (
     [SEQ] numeric(18,0) NULL,
     [COMPLAINT] nvarchar(500) NULL,
     [DURATION] numeric(18,0) NULL,
-    [DURATION_UNIT] numeric(18,0) NULL
+    [DURUNIT] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_COMPLAINT_DUR_UNIT] (
@@ -837,7 +920,7 @@ CREATE TABLE [PT_IMMUNE] (
     [SQL_PT_IMMUNE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PTID] numeric(18,0) NULL,
     [IMMUNE_TYPE] numeric(18,0) NULL,
-    [IMMUNE_YEAR] numeric(18,0) NULL,
+    [YEAR] numeric(18,0) NULL,
     [STATUS] numeric(18,0) NULL,
     [OTHER_NAME] nvarchar(255) NULL,
     [ID] numeric(18,0) NULL
@@ -921,7 +1004,12 @@ CREATE TABLE [PR_HOSP_UPDATE] (
     [INJURY_CAUSE] numeric(18,0) NULL,
     [MODIFIED_DT] datetime NULL,
     [MODIFIED_USER_ID] numeric(18,0) NULL,
-    [USER_ID] numeric(18,0) NULL
+    [USER_ID] numeric(18,0) NULL,
+    [EMERDISPO] numeric(18,0) NULL,
+    [HOSPDISPO] numeric(18,0) NULL,
+    [HOSP_OUTCOME] numeric(18,0) NULL,
+    [NEURO_OUTCOME] numeric(18,0) NULL,
+    [TRAUMACODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_HOSP_UPDATE_REPORTS] (
@@ -1041,7 +1129,8 @@ CREATE TABLE [PR_HOSP_UPDATE_PROCEDURES] (
     [SQL_PR_HOSP_UPDATE_PROCEDURES_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [ID] numeric(18,0) NULL,
-    [TYPE] nvarchar(10) NULL
+    [TYPE] nvarchar(10) NULL,
+    [PROCTYPE] nvarchar(10) NULL
 )
 GO
 CREATE TABLE [PT_PMHX] (
@@ -1359,7 +1448,12 @@ GO
 CREATE TABLE [PR_FETAL_ASSESSMENT] (
     [SQL_PR_FETAL_ASSESSMENT_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [EVENTID] numeric(18,0) NULL
+    [EVENTID] numeric(18,0) NULL,
+    [ACCELERATIONS] numeric(18,0) NULL,
+    [DECELERATIONS] numeric(18,0) NULL,
+    [DTR] numeric(18,0) NULL,
+    [STRENGTH] numeric(18,0) NULL,
+    [VARIABILITY] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_IMMOB_ASSESSMENT] (
@@ -1379,7 +1473,14 @@ GO
 CREATE TABLE [PR_PROC_INTUBATION] (
     [SQL_PR_PROC_INTUBATION_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [EVENTID] numeric(18,0) NULL
+    [EVENTID] numeric(18,0) NULL,
+    [MALLAMPATI] numeric(18,0) NULL,
+    [SELLICK_MANUEVER] numeric(18,0) NULL,
+    [LARYNGOSCOPIC] numeric(18,0) NULL,
+    [STYLET] numeric(18,0) NULL,
+    [CUFF_FILL] numeric(18,0) NULL,
+    [LARYNGOSCOPIC_BLADE] numeric(18,0) NULL,
+    [CUFF_FILL_QUANTITY] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_REGISTRY_CANDIDATE] (
@@ -1401,7 +1502,24 @@ CREATE TABLE [PR_VENT] (
     [RATE] nvarchar(50) NULL,
     [TIDAL_VOLUME] nvarchar(50) NULL,
     [PEEP] nvarchar(50) NULL,
-    [FIO2] nvarchar(50) NULL
+    [FIO2] nvarchar(50) NULL,
+    [BREATH_TYPE] numeric(18,0) NULL,
+    [AUTO_PEEP] nvarchar(50) NULL,
+    [DELTAP] nvarchar(50) NULL,
+    [FLOW_RATE] nvarchar(50) NULL,
+    [HERTZ] nvarchar(50) NULL,
+    [IE_RATIO] nvarchar(50) NULL,
+    [INO] nvarchar(50) NULL,
+    [INSP_PRESSURE] nvarchar(50) NULL,
+    [ITIME] nvarchar(50) NULL,
+    [MEAN_AIRWAY_PRESSURE] nvarchar(50) NULL,
+    [MV] nvarchar(50) NULL,
+    [PIP] nvarchar(50) NULL,
+    [PLAT_PRESSURE] nvarchar(50) NULL,
+    [PRESSURE_SUPPORT] nvarchar(50) NULL,
+    [RESP_RATEM] nvarchar(50) NULL,
+    [SENSITIVITY] nvarchar(50) NULL,
+    [TV] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_WOUNDCARE_SITE] (
@@ -1650,7 +1768,55 @@ CREATE TABLE [PR_LABS] (
     [DT] datetime NULL,
     [HCO3] numeric(18,0) NULL,
     [PCO2] numeric(18,0) NULL,
-    [PH] numeric(18,0) NULL
+    [PH] numeric(18,0) NULL,
+    [ABG_ACCESS] numeric(18,0) NULL,
+    [ACCESS] nvarchar(50) NULL,
+    [ALB] nvarchar(50) NULL,
+    [ALCOHOL_BLOOD] nvarchar(50) NULL,
+    [ALCOHOL_BREATH] nvarchar(50) NULL,
+    [ALT] nvarchar(50) NULL,
+    [AMYLASE] nvarchar(50) NULL,
+    [APHI] nvarchar(50) NULL,
+    [AST] nvarchar(50) NULL,
+    [BE] nvarchar(50) NULL,
+    [BILI] nvarchar(50) NULL,
+    [BNP] nvarchar(50) NULL,
+    [BUN] nvarchar(50) NULL,
+    [CA] nvarchar(50) NULL,
+    [CL] nvarchar(50) NULL,
+    [CO2] nvarchar(50) NULL,
+    [CPK] nvarchar(50) NULL,
+    [CPK_MB] nvarchar(50) NULL,
+    [CR] nvarchar(50) NULL,
+    [DDIMER] nvarchar(50) NULL,
+    [GGT] nvarchar(50) NULL,
+    [GLU] nvarchar(50) NULL,
+    [HCG_SERUM] nvarchar(50) NULL,
+    [HCG_URINE] nvarchar(50) NULL,
+    [HCT] nvarchar(50) NULL,
+    [HGB] nvarchar(50) NULL,
+    [ICA] nvarchar(50) NULL,
+    [INR] nvarchar(50) NULL,
+    [K] nvarchar(50) NULL,
+    [LACTATE_ARTERIAL] nvarchar(50) NULL,
+    [LACTATE_VENOUS] nvarchar(50) NULL,
+    [LDH] nvarchar(50) NULL,
+    [LIPASE] nvarchar(50) NULL,
+    [MG] nvarchar(50) NULL,
+    [NA] nvarchar(50) NULL,
+    [NH4] nvarchar(50) NULL,
+    [OTHER] nvarchar(50) NULL,
+    [PLTS] nvarchar(50) NULL,
+    [PO2] nvarchar(50) NULL,
+    [PT] nvarchar(50) NULL,
+    [PTT] nvarchar(50) NULL,
+    [RBC] nvarchar(50) NULL,
+    [SAT] nvarchar(50) NULL,
+    [SVO2] nvarchar(50) NULL,
+    [TBILI] nvarchar(50) NULL,
+    [TROPONIN] nvarchar(50) NULL,
+    [WBC] nvarchar(50) NULL,
+    [WBC_DIFF] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [TB_MCD] (
@@ -3177,7 +3343,23 @@ CREATE TABLE [PR_FACTORS_TURF] (
 GO
 CREATE TABLE [PR_FLUIDS] (
     [SQL_PR_FLUIDS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [FL_OUT_BEFORE_BM] numeric(18,0) NULL,
+    [FL_OUT_DURING_BM] numeric(18,0) NULL,
+    [FL_IN_BEFORE_COLL] nvarchar(50) NULL,
+    [FL_IN_BEFORE_CRYS] nvarchar(50) NULL,
+    [FL_IN_BEFORE_FEEDINGS] nvarchar(50) NULL,
+    [FL_IN_BEFORE_OTHER] nvarchar(50) NULL,
+    [FL_IN_DURING_COLL] nvarchar(50) NULL,
+    [FL_IN_DURING_CRYS] nvarchar(50) NULL,
+    [FL_IN_DURING_FEEDINGS] nvarchar(50) NULL,
+    [FL_IN_DURING_OTHER] nvarchar(50) NULL,
+    [FL_OUT_BEFORE_EBL] nvarchar(50) NULL,
+    [FL_OUT_BEFORE_OTHER] nvarchar(50) NULL,
+    [FL_OUT_BEFORE_UO] nvarchar(50) NULL,
+    [FL_OUT_DURING_EBL] nvarchar(50) NULL,
+    [FL_OUT_DURING_OTHER] nvarchar(50) NULL,
+    [FL_OUT_DURING_UO] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_FLUIDS_V2] (
@@ -3225,7 +3407,45 @@ CREATE TABLE [PR_IABP] (
     [TASK] numeric(18,0) NULL,
     [AUGMENTATION] numeric(18,0) NULL,
     [TIMING] numeric(18,0) NULL,
-    [FREQUENCY] numeric(18,0) NULL
+    [FREQUENCY] numeric(18,0) NULL,
+    [ZEROED_PRE] numeric(18,0) NULL,
+    [ZEROED_POST] numeric(18,0) NULL,
+    [TRIGGER_PRE] numeric(18,0) NULL,
+    [TRIGGER_POST] numeric(18,0) NULL,
+    [FREQ_PRE] numeric(18,0) NULL,
+    [FREQ_POST] numeric(18,0) NULL,
+    [AUGMENT_PRE] numeric(18,0) NULL,
+    [AUGMENT_POST] numeric(18,0) NULL,
+    [SLOWGAS_PRE] numeric(18,0) NULL,
+    [SLOWGAS_POST] numeric(18,0) NULL,
+    [TIMING_PRE] numeric(18,0) NULL,
+    [TIMING_POST] numeric(18,0) NULL,
+    [FILL_PRE] numeric(18,0) NULL,
+    [FILL_POST] numeric(18,0) NULL,
+    [AUGALARM_PRE] numeric(18,0) NULL,
+    [AUGALARM_POST] numeric(18,0) NULL,
+    [BRACHPULSE_PRE] numeric(18,0) NULL,
+    [BRACHPULSE_POST] numeric(18,0) NULL,
+    [DISTALPULSE_PRE] numeric(18,0) NULL,
+    [DISTALPULSE_POST] numeric(18,0) NULL,
+    [RESTRAIN_PRE] numeric(18,0) NULL,
+    [RESTRAIN_POST] numeric(18,0) NULL,
+    [INS_PRE] numeric(18,0) NULL,
+    [INS_POST] numeric(18,0) NULL,
+    [TIME1_PRE] nvarchar(50) NULL,
+    [TIME1_POST] nvarchar(50) NULL,
+    [TIME2_PRE] nvarchar(50) NULL,
+    [TIME2_POST] nvarchar(50) NULL,
+    [TIME3_PRE] nvarchar(50) NULL,
+    [TIME3_POST] nvarchar(50) NULL,
+    [TIME4_PRE] nvarchar(50) NULL,
+    [TIME4_POST] nvarchar(50) NULL,
+    [TIME5_PRE] nvarchar(50) NULL,
+    [TIME5_POST] nvarchar(50) NULL,
+    [INFLATION_PRE] nvarchar(50) NULL,
+    [INFLATION_POST] nvarchar(50) NULL,
+    [DEFLATION_PRE] nvarchar(50) NULL,
+    [DEFLATION_POST] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_IMPRESSION] (
@@ -3273,7 +3493,14 @@ CREATE TABLE [PR_MVI] (
     [ACN_VEHICLE_MODEL] numeric(18,0) NULL,
     [POSITION] numeric(18,0) NULL,
     [SEATROW] numeric(18,0) NULL,
-    [SQL_PRID] numeric(18,0) NULL
+    [SQL_PRID] numeric(18,0) NULL,
+    [ACN_INJURY_PROBABILITY] numeric(18,0) NULL,
+    [ACN_MULTIPLE_IMPACT] numeric(18,0) NULL,
+    [ACN_PRINCIPAL_FORCE] numeric(18,0) NULL,
+    [ACN_ROLLOVER] numeric(18,0) NULL,
+    [ACN_VEHICLE_TYPE_ID] numeric(18,0) NULL,
+    [ACN_VEHICLE_YEAR] numeric(18,0) NULL,
+    [IS_ACN] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_MVI_AIRBAG] (
@@ -3335,7 +3562,11 @@ GO
 CREATE TABLE [PR_OBGYN] (
     [SQL_PR_OBGYN_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [PREGNANT] numeric(18,0) NULL
+    [PREGNANT] numeric(18,0) NULL,
+    [BLOODY_SHOW] numeric(18,0) NULL,
+    [MEMBRANE_INTACT] numeric(18,0) NULL,
+    [PRENATAL_CARE] numeric(18,0) NULL,
+    [GESTATION_DAYS] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_PAPERWORK] (
@@ -3371,7 +3602,8 @@ CREATE TABLE [PR_PROC_DECISION] (
     [SQL_PR_PROC_DECISION_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [EVENTID] numeric(18,0) NULL,
-    [ID] numeric(18,0) NULL
+    [ID] numeric(18,0) NULL,
+    [DECISION_DT] datetime NULL
 )
 GO
 CREATE TABLE [PR_PROC_DECISION_ABD] (
@@ -3395,7 +3627,10 @@ CREATE TABLE [PR_PT_EMPLOYER] (
     [SQL_PR_PT_EMPLOYER_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [COUNTRY] numeric(18,0) NULL,
-    [PTID] numeric(18,0) NULL
+    [PTID] numeric(18,0) NULL,
+    [INDUSTRY] numeric(18,0) NULL,
+    [OCCUPATION] numeric(18,0) NULL,
+    [STATE] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_PT_PMHX_OBTAINED_FROM] (
@@ -3420,7 +3655,7 @@ CREATE TABLE [PR_PTMOVED_VIA] (
 )
 GO
 CREATE TABLE [PR_PTRACE] (
-    [SQL_PR_PTRACE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [SQL_PR_PT_RACE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [RACE_ID] numeric(18,0) NULL
 )
@@ -3455,7 +3690,7 @@ CREATE TABLE [PR_RESUSCITATION] (
 )
 GO
 CREATE TABLE [PR_RSQ911] (
-    [SQL_PR_RSQ911_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [SQL_PR_RSQ_911_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL
 )
 GO
@@ -3484,7 +3719,10 @@ GO
 CREATE TABLE [PR_TUBES] (
     [SQL_PR_TUBES_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [PEG_CAPPED] numeric(18,0) NULL
+    [PEG_CAPPED] numeric(18,0) NULL,
+    [COLOSTOMY] numeric(18,0) NULL,
+    [ILEOSTOMY] numeric(18,0) NULL,
+    [VENTRICULOSTOMY_COLOR] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_VENT_CHANGE_RATIONALE] (
@@ -3548,7 +3786,12 @@ CREATE TABLE [PT_NEONATAL] (
     [BIRTHTIME] datetime NULL,
     [BIRTHWEIGHT] numeric(18,0) NULL,
     [BIRTHWEIGHT_UNIT] numeric(18,0) NULL,
-    [LABORTIME] datetime NULL
+    [LABORTIME] datetime NULL,
+    [DELIVERY_TYPE] numeric(18,0) NULL,
+    [FETAL_HR] numeric(18,0) NULL,
+    [GESTAGE] numeric(18,0) NULL,
+    [GESTAGE_DAYS] numeric(18,0) NULL,
+    [PARENT_BLOOD_TYPE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PT_SUMMARY] (
@@ -3616,7 +3859,23 @@ CREATE TABLE [TB_DATAPOINTS] (
     [DP_SWAN] numeric(18,0) NULL,
     [DP_TRAUMA_SCORE] numeric(18,0) NULL,
     [DP_TRIAGE] numeric(18,0) NULL,
-    [DP_VENT] numeric(18,0) NULL
+    [DP_VENT] numeric(18,0) NULL,
+    [DP_BP_METHOD] numeric(18,0) NULL,
+    [DP_CREW_PS] numeric(18,0) NULL,
+    [DP_FISHBONE_LAB] numeric(18,0) NULL,
+    [DP_FLUIDS_COLL] numeric(18,0) NULL,
+    [DP_FLUIDS_OTHER] numeric(18,0) NULL,
+    [DP_GCS] numeric(18,0) NULL,
+    [DP_GCS_QUAL] numeric(18,0) NULL,
+    [DP_LAST_ORAL_INTAKE] numeric(18,0) NULL,
+    [DP_MAP] numeric(18,0) NULL,
+    [DP_PAIN] numeric(18,0) NULL,
+    [DP_PAIN_QUALITY] numeric(18,0) NULL,
+    [DP_PAIN_QUALITY_REQ] numeric(18,0) NULL,
+    [DP_PR_DISP_DELAY] numeric(18,0) NULL,
+    [DP_PR_TURNAROUND_DELAY] numeric(18,0) NULL,
+    [DP_VS_GLU] numeric(18,0) NULL,
+    [DP_OXYGEN_SAT_LABEL] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [TB_EMD] (
