@@ -1557,7 +1557,15 @@ CREATE TABLE [PT_PROTOCOL_ACTION] (
     [PRID] numeric(18,0) NULL,
     [PTA] numeric(18,0) NULL,
     [ACTION_SEQ] numeric(18,0) NULL,
-    [PROCEDURE_PROTOCOL_ID] numeric(18,0) NULL
+    [PROCEDURE_PROTOCOL_ID] numeric(18,0) NULL,
+    [PROTOCOL_ID] numeric(18,0) NULL,
+    [PROTOCOL_CATEGORY_ID] numeric(18,0) NULL,
+    [BUTTON_ID] numeric(18,0) NULL,
+    [DATETIME] datetime NULL,
+    [DATETIME_RECURRING_CLOSED] datetime NULL,
+    [PROCESSID] nvarchar(50) NULL,
+    [PROCESS_STATUS] nvarchar(20) NULL,
+    [PROTOCOL_INDEX_IN_PROCESS] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_PRFORMS_CUSTOM] (
@@ -1744,13 +1752,21 @@ CREATE TABLE [TB_PRPROTOCOL] (
 )
 GO
 CREATE TABLE [TB_PRPROTOCOL_BUTTON] (
-    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [SQL_TB_PRPROTOCOL_BUTTON_ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [PROTOCOL_ID] numeric(18,0) NULL,
     [NAME] nvarchar(255) NULL,
     [BUTTON_TYPE] numeric(18,0) NULL,
-    [DECISION_PROTOCOL] numeric(18,0) NULL,
+    [DECISION_PROTOCOL_ID] numeric(18,0) NULL,
     [SORT_ORDER] int NULL,
-    [HIDDEN] numeric(18,0) NULL
+    [HIDDEN] numeric(18,0) NULL,
+    [PARENT_ID] numeric(18,0) NULL,
+    [PROCEDURE_ID] numeric(18,0) NULL,
+    [PROCEDURE_ACTION] nvarchar(255) NULL,
+    [COMMENTS] nvarchar(4000) NULL,
+    [COMMENTBUTTONQUESTION] nvarchar(255) NULL,
+    [TIME_TO_WARN] numeric(18,0) NULL,
+    [HEIGHT] numeric(18,0) NULL,
+    [WIDTH] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_DOCUMENTS] (
