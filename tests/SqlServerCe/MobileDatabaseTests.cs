@@ -2,8 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.IO;
-using System.Linq;
-using System.Reflection;
+using meldaRel;
 using Xunit;
 
 namespace telviRo.Tests.SqlServerCe
@@ -28,14 +27,14 @@ namespace telviRo.Tests.SqlServerCe
 
         private readonly string folder;
         private readonly string path;
-        private readonly MobileDatabase db;
+        private readonly mobileDatabase db;
 
         public MobileDatabaseTests()
         {
             this.folder = Path.Combine(Path.GetTempPath(), "sqlce-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(this.folder);
             this.path = Path.Combine(this.folder, "telviRo.sdf");
-            this.db = new MobileDatabase(this.path);
+            this.db = new mobileDatabase(this.path);
 
             // mobileDatabase.Create does this, then sets Windows file permissions (not on Mono).
             using (var engine = new SqlCeEngine(this.db.GetConnectionString()))
@@ -52,48 +51,6 @@ namespace telviRo.Tests.SqlServerCe
         public void Dispose()
         {
             Directory.Delete(this.folder, true);
-        }
-
-        /// <summary>
-        /// Calls meldaRel's internal mobileDatabase by reflection: the InternalsVisibleTo item of
-        /// meldaRel.csproj is not emitted while Directory.Build.props turns GenerateAssemblyInfo off.
-        /// </summary>
-        private sealed class MobileDatabase
-        {
-            private static readonly Type Type = typeof(meldaRel.PatientImportHandler).Assembly.GetType("meldaRel.mobileDatabase");
-            private readonly object instance;
-
-            public MobileDatabase(string path)
-            {
-                this.instance = Activator.CreateInstance(Type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { path }, null);
-            }
-
-            private object Call(string name, params object[] args)
-            {
-                MethodInfo method = Type.GetMethod(name, args.Select(a => a.GetType()).ToArray());
-                try
-                {
-                    return method.Invoke(this.instance, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    throw e.InnerException;
-                }
-            }
-
-            public string GetConnectionString() { return (string)this.Call("GetConnectionString"); }
-            public void OpenConnection() { this.Call("OpenConnection"); }
-            public void CloseConnection() { this.Call("CloseConnection"); }
-            public int ImportLocalDataFromTable(DataTable table) { return (int)this.Call("ImportLocalDataFromTable", table); }
-            public int GetServiceID() { return (int)this.Call("GetServiceID"); }
-            public DataRow[] Lookup(string table, string where) { return (DataRow[])this.Call("Lookup", table, where); }
-            public bool CheckPermission(int privID, int userID) { return (bool)this.Call("CheckPermission", privID, userID); }
-            public int GetChartCount() { return (int)this.Call("GetChartCount"); }
-            public bool ChartExists(ulong prid) { return (bool)this.Call("ChartExists", prid); }
-            public bool ColumnExists(string table, string column) { return (bool)this.Call("ColumnExists", table, column); }
-            public void CreateColumn(string table, string column, string type) { this.Call("CreateColumn", table, column, type); }
-            public DataColumnCollection GetColumnsFromLocalTable(string table) { return (DataColumnCollection)this.Call("GetColumnsFromLocalTable", table); }
-            public void SpecialCaseCorrectTable(DataSet tables) { this.Call("SpecialCaseCorrectTable", tables); }
         }
 
         private void Execute(string sql)
