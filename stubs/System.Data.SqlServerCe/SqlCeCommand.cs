@@ -79,7 +79,7 @@ namespace System.Data.SqlServerCe
                 }
                 catch (SqliteException e)
                 {
-                    throw SqlCeException.From(e, command.CommandText);
+                    throw SqlCeException.From(e);
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace System.Data.SqlServerCe
             catch (SqliteException e)
             {
                 command.Dispose();
-                throw SqlCeException.From(e, command.CommandText);
+                throw SqlCeException.From(e);
             }
         }
 
@@ -140,13 +140,12 @@ namespace System.Data.SqlServerCe
             }
             catch (SqliteException e)
             {
-                throw SqlCeException.From(e, this.CommandText);
+                throw SqlCeException.From(e);
             }
             if (sql == null) return null;
 
             SqliteCommand command = this.Connection.Inner.CreateCommand();
             command.CommandText = sql;
-            command.Transaction = this.Connection.Transaction;
             if (this.CommandTimeout > 0) command.CommandTimeout = this.CommandTimeout;
             foreach (SqlCeParameter parameter in this.parameters)
             {

@@ -73,8 +73,6 @@ namespace System.Data.SqlServerCe
 
         internal SqlCeCatalog Catalog { get; private set; }
 
-        internal SqliteTransaction Transaction { get; set; }
-
         #endregion
 
         #region Methods
@@ -106,7 +104,7 @@ namespace System.Data.SqlServerCe
             catch (SqliteException e)
             {
                 inner.Dispose();
-                throw SqlCeException.From(e, null);
+                throw SqlCeException.From(e);
             }
             catch
             {
@@ -121,7 +119,6 @@ namespace System.Data.SqlServerCe
         public override void Close()
         {
             if (this.state != ConnectionState.Open) return;
-            this.Transaction = null;
             this.Inner.Dispose();
             this.Inner = null;
             this.Catalog = null;
@@ -141,10 +138,7 @@ namespace System.Data.SqlServerCe
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
-            if (this.state != ConnectionState.Open)
-                throw new InvalidOperationException("BeginTransaction requires an open and available Connection.");
-            this.Transaction = this.Inner.BeginTransaction();
-            return this.Transaction;
+            throw new NotSupportedException("BeginTransaction: transactions are not part of this stand-in.");
         }
 
         public override void ChangeDatabase(string databaseName)

@@ -51,7 +51,7 @@ namespace System.Data.SqlServerCe
             }
             catch (SqliteException e)
             {
-                throw SqlCeException.From(e, this.command.CommandText);
+                throw SqlCeException.From(e);
             }
         }
 

@@ -38,7 +38,7 @@ namespace System.Data.SqlServerCe
             }
             catch (SqliteException e)
             {
-                throw SqlCeException.From(e, null);
+                throw SqlCeException.From(e);
             }
         }
 
@@ -56,7 +56,7 @@ namespace System.Data.SqlServerCe
                 }
                 catch (SqliteException e)
                 {
-                    throw SqlCeException.From(e, "VACUUM");
+                    throw SqlCeException.From(e);
                 }
             }
         }
