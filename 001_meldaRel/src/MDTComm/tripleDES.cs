@@ -35,12 +35,12 @@ namespace MDTComm
         /// Encrypts a text.
         /// </summary>
         /// <param name="toEncrypt">The text.</param>
-        /// <param name="useHashing">True to use the MD5 hash of the key rather than the key itself.</param>
+        /// <param name="useHashing">Unused: every caller passes false, and the key is used as it stands.</param>
         /// <returns>The encrypted bytes.</returns>
         public byte[] Encrypt(string toEncrypt, bool useHashing)
         {
             byte[] data = Encoding.UTF8.GetBytes(toEncrypt);
-            using (TripleDESCryptoServiceProvider tdes = this.CreateProvider(useHashing))
+            using (TripleDESCryptoServiceProvider tdes = this.CreateProvider())
             using (ICryptoTransform transform = tdes.CreateEncryptor())
             {
                 return transform.TransformFinalBlock(data, 0, data.Length);
@@ -48,32 +48,23 @@ namespace MDTComm
         }
 
         /// <summary>
-        /// Decrypts bytes encrypted by <see cref="Encrypt"/> without hashing the key.
+        /// Decrypts bytes encrypted by <see cref="Encrypt"/>.
         /// </summary>
         /// <param name="toDecrypt">The encrypted bytes.</param>
         /// <returns>The text.</returns>
         public string Decrypt(byte[] toDecrypt)
         {
-            using (TripleDESCryptoServiceProvider tdes = this.CreateProvider(false))
+            using (TripleDESCryptoServiceProvider tdes = this.CreateProvider())
             using (ICryptoTransform transform = tdes.CreateDecryptor())
             {
                 return Encoding.UTF8.GetString(transform.TransformFinalBlock(toDecrypt, 0, toDecrypt.Length));
             }
         }
 
-        private TripleDESCryptoServiceProvider CreateProvider(bool useHashing)
+        private TripleDESCryptoServiceProvider CreateProvider()
         {
-            byte[] keyBytes = Encoding.UTF8.GetBytes(this.key);
-            if (useHashing)
-            {
-                using (MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider())
-                {
-                    keyBytes = md5.ComputeHash(keyBytes);
-                }
-            }
-
             TripleDESCryptoServiceProvider tdes = new TripleDESCryptoServiceProvider();
-            tdes.Key = keyBytes;
+            tdes.Key = Encoding.UTF8.GetBytes(this.key);
             tdes.Mode = CipherMode.ECB;
             tdes.Padding = PaddingMode.PKCS7;
             return tdes;
