@@ -1,8 +1,6 @@
 // Stand-in for ABCpdf 10's Doc (a PDF document that HTML and text are rendered into). It keeps the
 // pages, the current page and rectangle; rendering and saving need a licence, and none is ever
 // installed (see XSettings), so they refuse.
-using System.Collections.Generic;
-
 namespace WebSupergoo.ABCpdf10
 {
     /// <summary>
@@ -10,8 +8,6 @@ namespace WebSupergoo.ABCpdf10
     /// </summary>
     public class Doc
     {
-        private readonly Dictionary<int, string> info = new Dictionary<int, string>();
-
         private int pageCount = 1;
 
         /// <summary>
@@ -75,11 +71,11 @@ namespace WebSupergoo.ABCpdf10
         public int Page { get; set; }
 
         /// <summary>
-        /// Sets an entry of the document's information.
+        /// Sets an entry of the document's information, which goes into the rendered document; with
+        /// nothing ever rendered, it is not kept.
         /// </summary>
         public void SetInfo(int id, string type, string info)
         {
-            this.info[id] = type + "=" + info;
         }
 
         /// <summary>
