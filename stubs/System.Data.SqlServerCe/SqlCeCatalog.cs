@@ -363,14 +363,11 @@ namespace System.Data.SqlServerCe
             this.Execute("DROP TABLE IF EXISTS temp.INFORMATION_SCHEMA_COLUMNS");
             this.Execute("DROP TABLE IF EXISTS temp.INFORMATION_SCHEMA_INDEXES");
             this.Execute("DROP TABLE IF EXISTS temp.INFORMATION_SCHEMA_KEY_COLUMN_USAGE");
-            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_TABLES (TABLE_CATALOG" + Text + ", TABLE_SCHEMA" + Text + ", TABLE_NAME" + Text + ", TABLE_TYPE" + Text + ")");
-            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_COLUMNS (TABLE_CATALOG" + Text + ", TABLE_SCHEMA" + Text + ", TABLE_NAME" + Text + ", COLUMN_NAME" + Text
-                + ", ORDINAL_POSITION int, COLUMN_HASDEFAULT bit, COLUMN_DEFAULT ntext, IS_NULLABLE" + Text + ", DATA_TYPE" + Text
-                + ", CHARACTER_MAXIMUM_LENGTH int, NUMERIC_PRECISION smallint, NUMERIC_SCALE smallint, AUTOINC_SEED bigint, AUTOINC_INCREMENT bigint, AUTOINC_NEXT bigint)");
-            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_INDEXES (TABLE_CATALOG" + Text + ", TABLE_SCHEMA" + Text + ", TABLE_NAME" + Text + ", INDEX_NAME" + Text
-                + ", PRIMARY_KEY bit, [UNIQUE] bit, ORDINAL_POSITION int, COLUMN_NAME" + Text + ")");
-            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_KEY_COLUMN_USAGE (CONSTRAINT_CATALOG" + Text + ", CONSTRAINT_SCHEMA" + Text + ", CONSTRAINT_NAME" + Text
-                + ", TABLE_CATALOG" + Text + ", TABLE_SCHEMA" + Text + ", TABLE_NAME" + Text + ", COLUMN_NAME" + Text + ", ORDINAL_POSITION int)");
+            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_TABLES (TABLE_SCHEMA" + Text + ", TABLE_NAME" + Text + ", TABLE_TYPE" + Text + ")");
+            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_COLUMNS (TABLE_NAME" + Text + ", COLUMN_NAME" + Text + ", ORDINAL_POSITION int, IS_NULLABLE" + Text
+                + ", DATA_TYPE" + Text + ", CHARACTER_MAXIMUM_LENGTH int, AUTOINC_NEXT bigint)");
+            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_INDEXES (TABLE_NAME" + Text + ", INDEX_NAME" + Text + ", PRIMARY_KEY bit, COLUMN_NAME" + Text + ")");
+            this.Execute("CREATE TEMP TABLE INFORMATION_SCHEMA_KEY_COLUMN_USAGE (CONSTRAINT_NAME" + Text + ", TABLE_NAME" + Text + ", COLUMN_NAME" + Text + ")");
 
             var sequences = new Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
             if (this.Scalar("SELECT name FROM sqlite_master WHERE name = 'sqlite_sequence'") != null)
@@ -382,7 +379,7 @@ namespace System.Data.SqlServerCe
             {
                 string table = (string)master[0];
                 string quoted = SqlCeSyntax.Quote(table);
-                this.Insert("INFORMATION_SCHEMA_TABLES", null, null, table, "TABLE");
+                this.Insert("INFORMATION_SCHEMA_TABLES", null, table, "TABLE");
 
                 bool autoincrement = ((string)master[1]).IndexOf("AUTOINCREMENT", StringComparison.OrdinalIgnoreCase) >= 0;
                 var key = new List<string>();
@@ -399,15 +396,13 @@ namespace System.Data.SqlServerCe
                         long seq;
                         next = (sequences.TryGetValue(table, out seq) ? seq : 0) + 1;
                     }
-                    int[] size = Sizes(type);
+                    int? length = Length(type);
                     string baseType = identity ? "int" : SqlCeSyntax.BaseType(type);
                     if (baseType == "integer") baseType = "int";
                     bool text = SqlCeSyntax.IsTextType(type) || baseType == "image" || baseType == "varbinary" || baseType == "binary";
-                    this.Insert("INFORMATION_SCHEMA_COLUMNS", null, null, table, name, Convert.ToInt64(column[0], CultureInfo.InvariantCulture) + 1,
-                        column[4] is DBNull ? 0L : 1L, column[4], primary || Convert.ToInt64(column[3], CultureInfo.InvariantCulture) != 0 ? "NO" : "YES", baseType,
-                        text ? (object)(size.Length > 0 ? size[0] : baseType == "ntext" ? 536870911 : baseType == "image" ? 1073741823 : 1) : DBNull.Value,
-                        !text && size.Length > 0 ? (object)size[0] : DBNull.Value, !text && size.Length > 1 ? (object)size[1] : DBNull.Value,
-                        identity ? (object)1L : DBNull.Value, identity ? (object)1L : DBNull.Value, next);
+                    this.Insert("INFORMATION_SCHEMA_COLUMNS", table, name, Convert.ToInt64(column[0], CultureInfo.InvariantCulture) + 1,
+                        primary || Convert.ToInt64(column[3], CultureInfo.InvariantCulture) != 0 ? "NO" : "YES", baseType,
+                        text ? (object)(length ?? (baseType == "ntext" ? 536870911 : baseType == "image" ? 1073741823 : 1)) : DBNull.Value, next);
                 }
 
                 string primaryName = "PK_" + table;
@@ -421,19 +416,18 @@ namespace System.Data.SqlServerCe
                         ? SqlCeSyntax.ConstraintColumns(definition, 0)
                         : new List<string> { definition[0].Name };
                     if (definition.Any(t => t.Is("PRIMARY"))) primaryName = constraint;
-                    for (int k = 0; k < columns.Count; k++)
-                        this.Insert("INFORMATION_SCHEMA_KEY_COLUMN_USAGE", null, null, constraint, null, null, table, columns[k], k + 1);
+                    foreach (string column in columns)
+                        this.Insert("INFORMATION_SCHEMA_KEY_COLUMN_USAGE", constraint, table, column);
                 }
 
-                for (int k = 0; k < key.Count; k++)
-                    this.Insert("INFORMATION_SCHEMA_INDEXES", null, null, table, primaryName, 1L, 1L, k + 1, key[k]);
+                foreach (string column in key)
+                    this.Insert("INFORMATION_SCHEMA_INDEXES", table, primaryName, 1L, column);
                 foreach (object[] index in this.Rows("PRAGMA index_list(" + quoted + ")"))
                 {
                     if ((string)index[3] == "pk") continue;
                     string indexName = (string)index[1];
                     foreach (object[] column in this.Rows("PRAGMA index_info(" + SqlCeSyntax.Quote(indexName) + ")"))
-                        this.Insert("INFORMATION_SCHEMA_INDEXES", null, null, table, indexName, 0L, Convert.ToInt64(index[2], CultureInfo.InvariantCulture),
-                            Convert.ToInt64(column[0], CultureInfo.InvariantCulture) + 1, column[2]);
+                        this.Insert("INFORMATION_SCHEMA_INDEXES", table, indexName, 0L, column[2]);
                 }
             }
             this.Execute("RELEASE sqlce_information_schema");
@@ -441,19 +435,15 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// The numbers in a type's brackets: nvarchar(50) gives 50, numeric(18,2) gives 18 and 2.
+        /// The length in a type's brackets: nvarchar(50) gives 50; null when it has none.
         /// </summary>
-        private static int[] Sizes(string type)
+        private static int? Length(string type)
         {
             int open = type.IndexOf('(');
-            if (open < 0) return new int[0];
-            var sizes = new List<int>();
-            foreach (string part in type.Substring(open + 1).TrimEnd(')', ' ').Split(','))
-            {
-                int size;
-                if (int.TryParse(part.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out size)) sizes.Add(size);
-            }
-            return sizes.ToArray();
+            int length;
+            if (open < 0 || !int.TryParse(type.Substring(open + 1).TrimEnd(')', ' ').Split(',')[0].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out length))
+                return null;
+            return length;
         }
 
         private void Insert(string table, params object[] values)

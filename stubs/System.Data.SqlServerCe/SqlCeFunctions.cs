@@ -6,7 +6,7 @@ using Mono.Data.Sqlite;
 namespace System.Data.SqlServerCe
 {
     /// <summary>
-    /// GETDATE, DATEADD, DATEDIFF, DATEPART, LEN, DATALENGTH, CHARINDEX, NEWID, and SQLCE_CONVERT
+    /// GETDATE, DATEADD, DATEDIFF, DATEPART, DATALENGTH, CHARINDEX, and SQLCE_CONVERT
     /// (what CAST and CONVERT are rewritten to).
     /// </summary>
     internal static class SqlCeFunctions
@@ -145,16 +145,6 @@ namespace System.Data.SqlServerCe
             }
         }
 
-        [SqliteFunction(Name = "LEN", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class Len : SqliteFunction
-        {
-            public override object Invoke(object[] args)
-            {
-                // Trailing spaces do not count, as in SQL Server.
-                return IsNull(args[0]) ? (object)DBNull.Value : (long)SqlCeTypes.ToText(args[0]).TrimEnd(' ').Length;
-            }
-        }
-
         [SqliteFunction(Name = "DATALENGTH", Arguments = 1, FuncType = FunctionType.Scalar)]
         private sealed class DataLength : SqliteFunction
         {
@@ -178,15 +168,6 @@ namespace System.Data.SqlServerCe
                 int start = args.Length > 2 && !IsNull(args[2]) ? Math.Max(1, Convert.ToInt32(args[2], CultureInfo.InvariantCulture)) : 1;
                 if (start > text.Length) return 0L;
                 return (long)text.IndexOf(find, start - 1, StringComparison.OrdinalIgnoreCase) + 1;
-            }
-        }
-
-        [SqliteFunction(Name = "NEWID", Arguments = 0, FuncType = FunctionType.Scalar)]
-        private sealed class NewId : SqliteFunction
-        {
-            public override object Invoke(object[] args)
-            {
-                return Guid.NewGuid().ToString("D");
             }
         }
 

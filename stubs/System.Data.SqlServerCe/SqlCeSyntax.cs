@@ -24,7 +24,7 @@ namespace System.Data.SqlServerCe
 
         private static readonly HashSet<string> DateParts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "dateadd", "datediff", "datepart", "datename"
+            "dateadd", "datediff", "datepart"
         };
 
         #region Token helpers
@@ -141,7 +141,7 @@ namespace System.Data.SqlServerCe
 
         /// <summary>
         /// Rewrites SQL Server Compact expressions and clauses into SQLite's: TOP, DELETE without
-        /// FROM, @@IDENTITY, CURRENT_TIMESTAMP, ISNULL, CAST/CONVERT, DATEADD/DATEDIFF/DATEPART
+        /// FROM, @@IDENTITY, ISNULL, CAST/CONVERT, DATEADD/DATEDIFF/DATEPART
         /// date parts, INFORMATION_SCHEMA views and + between strings.
         /// </summary>
         /// <param name="isText">Tells whether a column name (of the tables the statement names) holds text.</param>
@@ -160,10 +160,6 @@ namespace System.Data.SqlServerCe
                 if (string.Equals(t.Text, "@@IDENTITY", StringComparison.OrdinalIgnoreCase))
                 {
                     tokens[i] = new SqlCeToken(SqlCeTokenKind.Word, "last_insert_rowid()");
-                }
-                else if (t.Is("CURRENT_TIMESTAMP"))
-                {
-                    t.Text = "GETDATE()";
                 }
                 else if (t.Is("ISNULL") && call)
                 {

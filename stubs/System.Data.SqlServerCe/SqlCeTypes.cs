@@ -339,7 +339,6 @@ namespace System.Data.SqlServerCe
                 switch (tokens[from].Text.ToUpperInvariant())
                 {
                     case "COUNT":
-                    case "LEN":
                     case "DATALENGTH":
                     case "CHARINDEX":
                     case "DATEDIFF":
@@ -356,8 +355,6 @@ namespace System.Data.SqlServerCe
                     case "REPLACE":
                     case "NCHAR":
                         return typeof(string);
-                    case "NEWID":
-                        return typeof(Guid);
                     case "CONVERT":
                         return FromSqlType(SqlCeSyntax.Render(SqlCeSyntax.Split(tokens, open + 1, to - 1, ",")[0]));
                     case "CAST":
