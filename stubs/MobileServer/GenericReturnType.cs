@@ -1,6 +1,5 @@
 // Stand-in for the mobile server: the reply most of its operations give (status, message, data).
 using System.Runtime.Serialization;
-using System.Xml.Linq;
 
 namespace MobileServerStandIn
 {
@@ -12,9 +11,6 @@ namespace MobileServerStandIn
     {
         [DataMember]
         public string ReturnData { get; set; }
-
-        [DataMember]
-        public XElement ReturnDataXML { get; set; }
 
         [DataMember]
         public int StatusCode { get; set; }
