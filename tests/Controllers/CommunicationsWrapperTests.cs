@@ -9,7 +9,7 @@ using Communications = telviRo.Wrappers.Communications;
 namespace telviRo.Tests.Controllers
 {
     /// <summary>
-    /// telviRo's Communications wrapper as the login, support and chart controllers call it,
+    /// telviRo's Communications wrapper as the login and chart controllers call it,
     /// over meldaRel and the mobile server stand-in.
     /// </summary>
     public class CommunicationsWrapperTests : CommunicationsTest
@@ -24,23 +24,6 @@ namespace telviRo.Tests.Controllers
             DataTable services = communication.VerifyUserAccount(ServerData.UserName, ServerData.Password);
             Assert.Equal((decimal)ServerData.ServiceId, services.Rows[0]["SERVICE_ID"]);
             Assert.Equal(ServerData.UserId, communication.CurrentUserId);
-        }
-
-        [Fact]
-        public void ASupportTicketGetsTheServersNumberAndCarriesBothLogs()
-        {
-            this.RegisterDevice();
-            var details = new DataTable("Details");
-            details.Columns.Add("requestor_id", typeof(int));
-            details.Columns.Add("question", typeof(string));
-            details.Rows.Add(ServerData.UserId, "The monitor import stops.");
-
-            int ticket = Communications.GetInstanceOfEmsCommunication.SubmitSupportTicket(details, new byte[] { 1 }, new byte[] { 2, 3 });
-
-            Assert.Equal(1, ticket);
-            Assert.Single(this.Received.Tables["TICKETS"].Rows.Cast<DataRow>());
-            Assert.Equal(new[] { "applicationErrorLog.txt", "commErrorLog.txt" },
-                this.Received.Tables["TICKET_DOCUMENTS"].Rows.Cast<DataRow>().Select(r => (string)r[1]).ToArray());
         }
 
         [Fact]
