@@ -9,7 +9,8 @@ namespace telviRo.Presentation.UserControls
     /// List box for choosing several lookup values. <see cref="MultipleSelectItems"/> holds the
     /// stored choices: they are copied into the selection each time the list loads, and after that
     /// every change of the selection replaces them with a new list of the selected items, which a
-    /// two-way binding hands to the view model.
+    /// two-way binding hands to the view model (a lookup column's property, or a view model's
+    /// IEnumerable&lt;object&gt; of the chosen rows).
     /// </summary>
     public class MultipleSelectionListBoxNormal : ListBox
     {
@@ -57,7 +58,7 @@ namespace telviRo.Presentation.UserControls
             // does not yet show them.
             if (this.IsLoaded && !this.isCopying)
             {
-                this.MultipleSelectItems = new ArrayList(this.SelectedItems);
+                this.MultipleSelectItems = this.SelectedItems.Cast<object>().ToList();
             }
         }
     }
