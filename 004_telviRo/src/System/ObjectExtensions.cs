@@ -29,6 +29,20 @@ namespace System
             return value.ToString();
         }
 
+        /// <summary>
+        /// The text of a value read from the database: empty for null and DBNull.
+        /// </summary>
+        /// <param name="value">value of this instance.</param>
+        /// <returns>The <see cref="string"/>.</returns>
+        public static string DBToSafeString(this object value)
+        {
+            if (value == null || value == DBNull.Value)
+            {
+                return string.Empty;
+            }
+            return value.ToString();
+        }
+
         #region To5CharZIP
         /// <summary>
         /// Gets the safe string.
