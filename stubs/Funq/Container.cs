@@ -1,5 +1,5 @@
 // Stand-in for the Funq dependency-injection container (no registry serves it). Written from what
-// the registrars, the Bootstrapper and the controllers call: factories with up to six arguments,
+// the registrars, the Bootstrapper and the controllers call: factories with none to three or six arguments,
 // fixed and named instances, Resolve, ResolveNamed and LazyResolve, and the reuse scopes.
 using System;
 using System.Collections.Generic;
@@ -64,16 +64,6 @@ namespace Funq
             this.Add(typeof(Func<Container, TArg1, TArg2, TArg3, TService>), null, new ServiceEntry(factory, this.DefaultReuse));
         }
 
-        public void Register<TService, TArg1, TArg2, TArg3, TArg4>(Func<Container, TArg1, TArg2, TArg3, TArg4, TService> factory)
-        {
-            this.Add(typeof(Func<Container, TArg1, TArg2, TArg3, TArg4, TService>), null, new ServiceEntry(factory, this.DefaultReuse));
-        }
-
-        public void Register<TService, TArg1, TArg2, TArg3, TArg4, TArg5>(Func<Container, TArg1, TArg2, TArg3, TArg4, TArg5, TService> factory)
-        {
-            this.Add(typeof(Func<Container, TArg1, TArg2, TArg3, TArg4, TArg5, TService>), null, new ServiceEntry(factory, this.DefaultReuse));
-        }
-
         public void Register<TService, TArg1, TArg2, TArg3, TArg4, TArg5, TArg6>(Func<Container, TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TService> factory)
         {
             this.Add(typeof(Func<Container, TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TService>), null, new ServiceEntry(factory, this.DefaultReuse));
@@ -116,18 +106,6 @@ namespace Funq
                 .GetInstance(f => ((Func<Container, TArg1, TArg2, TArg3, TService>)f)(this, arg1, arg2, arg3));
         }
 
-        public TService Resolve<TService, TArg1, TArg2, TArg3, TArg4>(TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4)
-        {
-            return (TService)this.Find(typeof(Func<Container, TArg1, TArg2, TArg3, TArg4, TService>), typeof(TService), null)
-                .GetInstance(f => ((Func<Container, TArg1, TArg2, TArg3, TArg4, TService>)f)(this, arg1, arg2, arg3, arg4));
-        }
-
-        public TService Resolve<TService, TArg1, TArg2, TArg3, TArg4, TArg5>(TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5)
-        {
-            return (TService)this.Find(typeof(Func<Container, TArg1, TArg2, TArg3, TArg4, TArg5, TService>), typeof(TService), null)
-                .GetInstance(f => ((Func<Container, TArg1, TArg2, TArg3, TArg4, TArg5, TService>)f)(this, arg1, arg2, arg3, arg4, arg5));
-        }
-
         public TService Resolve<TService, TArg1, TArg2, TArg3, TArg4, TArg5, TArg6>(TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5, TArg6 arg6)
         {
             return (TService)this.Find(typeof(Func<Container, TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TService>), typeof(TService), null)
@@ -160,16 +138,6 @@ namespace Funq
         public Func<TArg1, TArg2, TArg3, TService> LazyResolve<TService, TArg1, TArg2, TArg3>()
         {
             return (arg1, arg2, arg3) => this.Resolve<TService, TArg1, TArg2, TArg3>(arg1, arg2, arg3);
-        }
-
-        public Func<TArg1, TArg2, TArg3, TArg4, TService> LazyResolve<TService, TArg1, TArg2, TArg3, TArg4>()
-        {
-            return (arg1, arg2, arg3, arg4) => this.Resolve<TService, TArg1, TArg2, TArg3, TArg4>(arg1, arg2, arg3, arg4);
-        }
-
-        public Func<TArg1, TArg2, TArg3, TArg4, TArg5, TService> LazyResolve<TService, TArg1, TArg2, TArg3, TArg4, TArg5>()
-        {
-            return (arg1, arg2, arg3, arg4, arg5) => this.Resolve<TService, TArg1, TArg2, TArg3, TArg4, TArg5>(arg1, arg2, arg3, arg4, arg5);
         }
 
         public Func<TArg1, TArg2, TArg3, TArg4, TArg5, TArg6, TService> LazyResolve<TService, TArg1, TArg2, TArg3, TArg4, TArg5, TArg6>()

@@ -7,9 +7,6 @@ namespace Funq
     /// </summary>
     public enum ReuseScope
     {
-        /// <summary>One instance for the container and its children (no child containers are made here).</summary>
-        Hierarchy,
-
         /// <summary>One instance for the container.</summary>
         Container,
 
