@@ -198,15 +198,15 @@ namespace telviRo.Tests.MeldaRel
         }
 
         /// <summary>
-        /// Adds a chart as telviRo's new chart does (base, unit, crew, dispatch time, its own parent)
-        /// and returns its PRID.
+        /// Adds a chart as telviRo's new chart does (base, unit, crew, dispatch time; its PRID and its
+        /// own parent from the row's identity) and returns its PRID.
         /// </summary>
         protected int NewChart()
         {
             this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (" + ServerData.ServiceId + ", 1, 2, " +
                 ServerData.UserId + ", '2024-05-01 10:00:00')");
-            int prid = Convert.ToInt32(this.Query("SELECT max(PRID) FROM PR_MAIN").Rows[0][0]);
-            this.Execute("UPDATE PR_MAIN SET PARENT_PRID = PRID WHERE PRID = " + prid);
+            int prid = Convert.ToInt32(this.Query("SELECT max(SQL_PR_MAIN_ID) FROM PR_MAIN").Rows[0][0]);
+            this.Execute("UPDATE PR_MAIN SET PRID = SQL_PR_MAIN_ID, PARENT_PRID = SQL_PR_MAIN_ID WHERE SQL_PR_MAIN_ID = " + prid);
             return prid;
         }
 

@@ -31,9 +31,9 @@ namespace telviRo.Tests.MeldaRel
             Assert.Equal("Rivera", patient["LNAME"]);
             Assert.Equal(501m, patient["PTID"]);
             Assert.Equal(1, Convert.ToInt32(patient["PT_FROM_WEB"]));
-            DataTable allergies = this.Query("SELECT * FROM PT_ALLERGIES WHERE PRID = " + prid + " ORDER BY ALLERGY");
-            Assert.Equal(new[] { "Latex", "Penicillin" }, allergies.Rows.Cast<DataRow>().Select(r => r["ALLERGY"].ToString()));
-            Assert.Equal(2, allergies.Rows.Cast<DataRow>().Select(r => r["SQLPT_ALLERGIESID"]).Distinct().Count());
+            DataTable allergies = this.Query("SELECT * FROM PT_ALLERGIES WHERE PRID = " + prid + " ORDER BY ALLERGY_NAME");
+            Assert.Equal(new[] { "Latex", "Penicillin" }, allergies.Rows.Cast<DataRow>().Select(r => r["ALLERGY_NAME"].ToString()));
+            Assert.Equal(2, allergies.Rows.Cast<DataRow>().Select(r => r["SQL_PT_ALLERGIES_ID"]).Distinct().Count());
             DataRow relative = this.Query("SELECT * FROM PR_PTRELATIVES WHERE PRID = " + prid).Rows.Cast<DataRow>().Single();
             Assert.Equal(502m, relative["RELATED_PTID"]);
             Assert.Equal("Luis", relative["FNAME"]);

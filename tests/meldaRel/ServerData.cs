@@ -1,13 +1,14 @@
 using System;
 using System.Data;
+using System.IO;
 using MDTComm;
 
 namespace telviRo.Tests.MeldaRel
 {
     /// <summary>
     /// What the mobile server stand-in holds for the tests: one service with one user, the local
-    /// database's schema as SQL Server Compact DDL, the configuration tables a new device downloads,
-    /// and the patients, dispatches and census tracts the lookups find.
+    /// database's schema (the client's own script, as telviRo.exe ships it), the configuration
+    /// tables a new device downloads, and the patients, dispatches and census tracts the lookups find.
     /// </summary>
     internal static class ServerData
     {
@@ -16,48 +17,8 @@ namespace telviRo.Tests.MeldaRel
         public const string UserName = "medic";
         public const string Password = "s3cret!";
 
-        private static readonly string[] Schema =
-        {
-            "CREATE TABLE [SERVICES] ([SERVICE_ID] numeric(18,0) NOT NULL, [CMDFAC_ID] numeric(18,0) NULL, [REGION_ID] numeric(18,0) NULL, [NAME] nvarchar(50) NULL, " +
-                "[PRINT_EXAM_DRAWINGS] int NULL, [PRINT_BURN_ANNOTATIONS] int NULL, [TS_MODIFIED] datetime NULL, CONSTRAINT [PK_SERVICES] PRIMARY KEY ([SERVICE_ID]))",
-            "CREATE TABLE [USERS] ([USER_ID] numeric(18,0) NOT NULL, [USERNAME] nvarchar(50) NULL, [PASSWORD] nvarchar(100) NULL, [FNAME] nvarchar(50) NULL, [LNAME] nvarchar(50) NULL, " +
-                "[TS_MODIFIED] datetime NULL, CONSTRAINT [PK_USERS] PRIMARY KEY ([USER_ID]))",
-            "CREATE TABLE [SERVICE_USER] ([SERVICE_ID] numeric(18,0) NOT NULL, [USER_ID] numeric(18,0) NOT NULL)",
-            "CREATE TABLE [TB_XSL] ([ID] int NOT NULL, [NAME] nvarchar(100) NULL, [CONTENTS] ntext NULL, CONSTRAINT [PK_TB_XSL] PRIMARY KEY ([ID]))",
-            "CREATE TABLE [TB_MDC_TEMPLATES] ([ID] int NOT NULL, [NAME] nvarchar(100) NULL, [CONTENTS] ntext NULL, CONSTRAINT [PK_TB_MDC_TEMPLATES] PRIMARY KEY ([ID]))",
-            "CREATE TABLE [TB_FIPS] ([NAME] nvarchar(50) NULL, [STATE_ABBR] nvarchar(2) NULL, [CO_NAME] nvarchar(50) NULL, [FIPS_CO] nvarchar(3) NULL, [ZIP_CODE] nvarchar(5) NULL, [ZIP_CODE_RANGE] nvarchar(5) NULL)",
-            "CREATE TABLE [TB_RPT_COLUMNS] ([ID] int NOT NULL, [TABLE_NAME] nvarchar(50) NULL, [COLUMN_NAME] nvarchar(50) NULL, [DATA_TYPE] nvarchar(1) NULL, [CODE_TABLE] nvarchar(50) NULL, " +
-                "[CUSTOM_WHERE] nvarchar(100) NULL, [DATA_IN_PARENT] int NULL, [CODE_TABLE_DRIVER] nvarchar(50) NULL, [PRINT_FLAG] int NULL)",
-            "CREATE TABLE [TB_MDT_DATABASE_VIEWS] ([NAME] nvarchar(50) NULL, [VIEW_TEXT] ntext NULL, [EXPORT_TYPE] int NULL)",
-            "CREATE TABLE [TB_DATAPOINTS] ([CMDFAC_ID] numeric(18,0) NULL, [NAME] nvarchar(50) NULL)",
-            "CREATE TABLE [SERVICES_LOGO] ([SERVICE_ID] numeric(18,0) NULL, [LOGO] image NULL)",
-            "CREATE TABLE [HOSPITAL_NAME_HISTORY] ([HOSP_ID] numeric(18,0) NULL, [NAME] nvarchar(50) NULL)",
-            "CREATE TABLE [PR_MAIN] ([PRID] int IDENTITY (1,1) NOT NULL, [PTID] numeric(18,0) NULL, [PARENT_PRID] numeric(18,0) NULL, [SERVICE_ID] numeric(18,0) NULL, " +
-                "[CMDFAC_ID] numeric(18,0) NULL, [REGION_ID] numeric(18,0) NULL, [BASE_ID] numeric(18,0) NULL, [UNIT_ID] numeric(18,0) NULL, [CREW1] numeric(18,0) NULL, " +
-                "[CREW2] numeric(18,0) NULL, [CREW3] numeric(18,0) NULL, [CREW4] numeric(18,0) NULL, [DT_DISP] datetime NULL, [CREATED_WHEN] datetime NULL, " +
-                "[CREATED_BY] numeric(18,0) NULL, [EVTEZA_PRID] numeric(18,0) NULL, [SUBSCRIBER] int NULL, [PARTIAL_CHART] int NULL, CONSTRAINT [PK_PR_MAIN] PRIMARY KEY ([PRID]))",
-            "CREATE TABLE [PR_PTMAIN] ([PRID] numeric(18,0) NOT NULL, [PTID] numeric(18,0) NULL, [LNAME] nvarchar(50) NULL, [FNAME] nvarchar(50) NULL, [DOB] datetime NULL, [SSN] nvarchar(11) NULL, [PT_FROM_WEB] int NULL)",
-            "CREATE TABLE [PR_PTRELATIVES] ([SQLPR_PTRELATIVESID] int IDENTITY (1,1) NOT NULL, [PRID] numeric(18,0) NULL, [PTID] numeric(18,0) NULL, [RELATED_PTID] numeric(18,0) NULL, " +
-                "[LNAME] nvarchar(50) NULL, [FNAME] nvarchar(50) NULL, [PT_FROM_WEB] int NULL)",
-            "CREATE TABLE [PT_MAIN] ([PTID] numeric(18,0) NOT NULL, [LNAME] nvarchar(50) NULL, [FNAME] nvarchar(50) NULL, [DOB] datetime NULL, [SSN] nvarchar(11) NULL, [PT_FROM_WEB] int NULL, CONSTRAINT [PK_PT_MAIN] PRIMARY KEY ([PTID]))",
-            "CREATE TABLE [PT_RELATIVES] ([PTID] numeric(18,0) NULL, [RELATED_PTID] numeric(18,0) NULL, [PT_FROM_WEB] int NULL)",
-            "CREATE TABLE [PT_BILLING] ([PRID] numeric(18,0) NULL, [PTID] numeric(18,0) NULL, [INSURER] nvarchar(50) NULL, [PT_FROM_WEB] int NULL)",
-            "CREATE TABLE [PT_ALLERGIES] ([SQLPT_ALLERGIESID] int IDENTITY (1,1) NOT NULL, [PRID] numeric(18,0) NULL, [PTID] numeric(18,0) NULL, [ALLERGY] nvarchar(50) NULL, [PT_FROM_WEB] int NULL)",
-            "CREATE TABLE [PR_BLOB] ([ID] int NULL, [PRID] numeric(18,0) NULL, [NAME] nvarchar(100) NULL, [CONTENTS] image NULL, [FILE_SIZE] int NULL, [DEFINE_LEVEL] nvarchar(1) NULL, " +
-                "[DELETED] int NULL, [CAT_ID] int NULL, [UPLOADED_BY] numeric(18,0) NULL, [UPLOADED_DT] datetime NULL, [ISEKGIMPORT] int NULL, [DELETED_DT] datetime NULL, [DELETED_BY] numeric(18,0) NULL)",
-            "CREATE TABLE [PR_BURNS_ANNOTATION] ([PRID] numeric(18,0) NULL, [TYPE] int NULL, [CONTENTS] image NULL, [IMAGEDATA] image NULL)",
-            "CREATE TABLE [PR_EXAM_DRAWING] ([PRID] numeric(18,0) NULL, [DRAWING] image NULL, [IMAGEDATA_TOP] image NULL, [IMAGEDATA_BOTTOM] image NULL, [IMAGEDATA_FRONT] image NULL, " +
-                "[IMAGEDATA_BACK] image NULL, [IMAGEDATA_LEFTSIDE] image NULL, [IMAGEDATA_RIGHTSIDE] image NULL, [IMAGEDATA_FRONTLEFTANGLE] image NULL, [IMAGEDATA_FRONTRIGHTANGLE] image NULL, " +
-                "[IMAGEDATA_BACKLEFTANGLE] image NULL, [IMAGEDATA_BACKRIGHTANGLE] image NULL)",
-            "CREATE TABLE [PR_FORMS_CUSTOM_PDF] ([PRID] numeric(18,0) NULL, [FORM_ID] int NULL, [LOCKFORM] int NULL, [DT] datetime NULL, [SEQ] int NULL, [IMAGE] image NULL, [IMAGEDATA] image NULL)",
-            "CREATE TABLE [PR_FORMS_SIGNATURE] ([PRID] numeric(18,0) NULL, [FORM_ID] int NULL, [SIGNATURE_ID] int NULL, [LOCKFORM] int NULL, [SEQ] int NULL, [DT] datetime NULL, [SIGNATURE] image NULL, [IMAGEDATA] image NULL)",
-            "CREATE TABLE [PR_INKNOTES] ([PRID] numeric(18,0) NULL, [INKNOTES] image NULL, [IMAGEDATA] image NULL)",
-            "CREATE TABLE [PR_FORM_STANDARD_SIG] ([ID] int NULL, [PRID] numeric(18,0) NULL, [TYPE] int NULL, [TITLE] nvarchar(50) NULL, [ADDRESS] nvarchar(100) NULL, [NAME] nvarchar(50) NULL, " +
-                "[DT] datetime NULL, [SIGNATURE] image NULL, [MARK] int NULL, [PHONE] nvarchar(20) NULL, [CREW] numeric(18,0) NULL, [LOCKFORM] int NULL)",
-        };
-
         /// <summary>
-        /// Builds what the server holds. The schema goes as numbered scripts, the tables as the
+        /// Builds what the server holds. The schema goes as one numbered script, the tables as the
         /// download list names them.
         /// </summary>
         public static DataSet Create()
@@ -67,10 +28,10 @@ namespace telviRo.Tests.MeldaRel
             DataTable schema = held.Tables.Add("MOBILE_SCHEMA");
             schema.Columns.Add("ID", typeof(int));
             schema.Columns.Add("DDL", typeof(string));
-            // The first script holds two statements, as the server joins them: "\r\nGO" between.
-            schema.Rows.Add(1, Schema[0] + "\r\nGO\r\n" + Schema[1]);
-            for (int i = 2; i < Schema.Length; i++)
-                schema.Rows.Add(i, Schema[i]);
+            // The client's own schema script, as telviRo.exe ships it, is the one script: its
+            // statements are joined by "\r\nGO" lines, which meldaRel splits them on.
+            using (var script = new StreamReader(typeof(telviRo.Framework.Data.SqlCE.Database).Assembly.GetManifestResourceStream("telviRo.Data.Schema.telviRo.sql")))
+                schema.Rows.Add(1, script.ReadToEnd());
 
             DataTable constraints = held.Tables.Add("MOBILE_CONSTRAINTS");
             constraints.Columns.Add("DDL", typeof(string));
@@ -129,7 +90,7 @@ namespace telviRo.Tests.MeldaRel
 
             DataTable allergies = held.Tables.Add("PT_ALLERGIES");
             allergies.Columns.Add("PTID", typeof(decimal));
-            allergies.Columns.Add("ALLERGY", typeof(string));
+            allergies.Columns.Add("ALLERGY_NAME", typeof(string));
             allergies.Rows.Add(501, "Penicillin");
             allergies.Rows.Add(501, "Latex");
             allergies.Rows.Add(503, "Sulfa");

@@ -103,7 +103,14 @@ CREATE TABLE [SERVICES] (
     [CUSTOM_TIME1_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME2_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
-    [CUSTOM_TIME4_LABEL] nvarchar(50) NULL
+    [CUSTOM_TIME4_LABEL] nvarchar(50) NULL,
+    [PRINT_EXAM_DRAWINGS] numeric(18,0) NULL,
+    [PRINT_BURN_ANNOTATIONS] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [SERVICES_LOGO] (
+    [SERVICE_ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [LOGO] image NULL
 )
 GO
 CREATE TABLE [SERVICES_MODULES] (
@@ -123,6 +130,11 @@ CREATE TABLE [USERS] (
     [LOGGED_IN] numeric(18,0) NULL,
     [EMAIL] nvarchar(255) NULL,
     [FOLLOWUP_EMAIL] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [SERVICE_USER] (
+    [SERVICE_ID] numeric(18,0) NOT NULL,
+    [USER_ID] numeric(18,0) NOT NULL
 )
 GO
 CREATE TABLE [SEC_PRIV] (
@@ -389,6 +401,46 @@ CREATE TABLE [PT_MAIN] (
     [RESIDENT] numeric(18,0) NULL
 )
 GO
+CREATE TABLE [PR_PTMAIN] (
+    [SQL_PR_PTMAIN_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PRID] numeric(18,0) NULL,
+    [PTID] numeric(18,0) NULL,
+    [LNAME] nvarchar(100) NULL,
+    [FNAME] nvarchar(100) NULL,
+    [MNAME] nvarchar(100) NULL,
+    [DOB] datetime NULL,
+    [AGE] numeric(18,0) NULL,
+    [SSN] nvarchar(20) NULL,
+    [ADDR1] nvarchar(255) NULL,
+    [ADDR2] nvarchar(255) NULL,
+    [CITY] nvarchar(100) NULL,
+    [STATE] nvarchar(50) NULL,
+    [ZIP] nvarchar(20) NULL,
+    [COUNTY] numeric(18,0) NULL,
+    [COUNTRY] numeric(18,0) NULL,
+    [IMMUNE_STATUS] numeric(18,0) NULL,
+    [IMMUNE_INCOMPLETE_REASON] nvarchar(255) NULL,
+    [SUFFIX] nvarchar(20) NULL,
+    [AGE_TYPE] nvarchar(20) NULL,
+    [SEX] nvarchar(20) NULL,
+    [PHONE] nvarchar(50) NULL,
+    [WEIGHT] nvarchar(20) NULL,
+    [RACE] nvarchar(50) NULL,
+    [ANON] numeric(18,0) NULL,
+    [BLOOD_TYPE] numeric(18,0) NULL,
+    [CENSUS_TRACT] numeric(18,0) NULL,
+    [CITIZENSHIP] numeric(18,0) NULL,
+    [DL] numeric(18,0) NULL,
+    [DL_STATE] numeric(18,0) NULL,
+    [DNR] numeric(18,0) NULL,
+    [HEIGHT_TYPE] numeric(18,0) NULL,
+    [INTERNATIONAL] numeric(18,0) NULL,
+    [PT_FROM_WEB] numeric(18,0) NULL,
+    [UNK_ADDR] nvarchar(255) NULL,
+    [WEIGHT_TYPE] numeric(18,0) NULL,
+    [RESIDENT] numeric(18,0) NULL
+)
+GO
 CREATE TABLE [PR_ADDRESS] (
     [SQL_PR_ADDRESS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
@@ -413,6 +465,11 @@ CREATE TABLE [HOSPITAL] (
     [ZIP] nvarchar(20) NULL,
     [COUNTY] numeric(18,0) NULL,
     [HIDDEN] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [HOSPITAL_NAME_HISTORY] (
+    [HOSP_ID] numeric(18,0) NULL,
+    [NAME] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [PR_PAYMENT] (
@@ -514,7 +571,9 @@ CREATE TABLE [TB_RPT_COLUMNS] (
     [CODE_TABLE] nvarchar(100) NULL,
     [CUSTOM_WHERE] nvarchar(500) NULL,
     [CODE_TABLE_DRIVER] nvarchar(100) NULL,
-    [HIDDEN] numeric(18,0) NULL
+    [HIDDEN] numeric(18,0) NULL,
+    [DATA_IN_PARENT] numeric(18,0) NULL,
+    [PRINT_FLAG] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_REQUIRED_RULES] (
@@ -563,6 +622,12 @@ CREATE TABLE [TB_REQUIRED_ACTIONS] (
 GO
 CREATE TABLE [TB_XSL] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [CONTENTS] ntext NULL
+)
+GO
+CREATE TABLE [TB_MDC_TEMPLATES] (
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [CONTENTS] ntext NULL
 )
@@ -968,7 +1033,13 @@ CREATE TABLE [TB_FIPS] (
     [COUNTY_FIPS] nvarchar(10) NULL,
     [CITY] nvarchar(100) NULL,
     [ZIP] nvarchar(10) NULL,
-    [COUNTRY] numeric(18,0) NULL
+    [COUNTRY] numeric(18,0) NULL,
+    [NAME] nvarchar(100) NULL,
+    [STATE_ABBR] nvarchar(10) NULL,
+    [CO_NAME] nvarchar(100) NULL,
+    [FIPS_CO] nvarchar(10) NULL,
+    [ZIP_CODE] nvarchar(10) NULL,
+    [ZIP_CODE_RANGE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_GEOCODE] (
@@ -1162,7 +1233,8 @@ CREATE TABLE [PT_ALLERGIES] (
     [SQL_PT_ALLERGIES_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [CODED] numeric(18,0) NULL,
-    [ALLERGY_NAME] nvarchar(255) NULL
+    [ALLERGY_NAME] nvarchar(255) NULL,
+    [PTID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_PMHX] (
@@ -1263,7 +1335,17 @@ GO
 CREATE TABLE [PR_EXAM_DRAWING] (
     [SQL_PR_EXAM_DRAWING_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [DRAWING] image NULL
+    [DRAWING] image NULL,
+    [IMAGEDATA_TOP] image NULL,
+    [IMAGEDATA_BOTTOM] image NULL,
+    [IMAGEDATA_FRONT] image NULL,
+    [IMAGEDATA_BACK] image NULL,
+    [IMAGEDATA_LEFTSIDE] image NULL,
+    [IMAGEDATA_RIGHTSIDE] image NULL,
+    [IMAGEDATA_FRONTLEFTANGLE] image NULL,
+    [IMAGEDATA_FRONTRIGHTANGLE] image NULL,
+    [IMAGEDATA_BACKLEFTANGLE] image NULL,
+    [IMAGEDATA_BACKRIGHTANGLE] image NULL
 )
 GO
 CREATE TABLE [PR_BURNS] (
@@ -1291,7 +1373,9 @@ GO
 CREATE TABLE [PR_BURNS_ANNOTATION] (
     [SQL_PR_BURNS_ANNOTATION_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [TYPE] numeric(18,0) NULL
+    [TYPE] numeric(18,0) NULL,
+    [CONTENTS] image NULL,
+    [IMAGEDATA] image NULL
 )
 GO
 CREATE TABLE [PR_EXAM_BURNS] (
@@ -1613,7 +1697,9 @@ CREATE TABLE [PR_FORMS_SIGNATURE] (
     [SIGNATURE_ID] numeric(18,0) NULL,
     [SIGNATURE] image NULL,
     [DT] datetime NULL,
-    [LOCK] numeric(18,0) NULL
+    [LOCK] numeric(18,0) NULL,
+    [LOCKFORM] numeric(18,0) NULL,
+    [IMAGEDATA] image NULL
 )
 GO
 CREATE TABLE [PR_FORMS_CUSTOM_PDF] (
@@ -1624,7 +1710,8 @@ CREATE TABLE [PR_FORMS_CUSTOM_PDF] (
     [IMAGE] image NULL,
     [IMAGEDATA] image NULL,
     [DT] datetime NULL,
-    [LOCK] numeric(18,0) NULL
+    [LOCK] numeric(18,0) NULL,
+    [LOCKFORM] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_NEGATIVE] (
@@ -1886,6 +1973,19 @@ CREATE TABLE [PT_RELATIVES] (
     [PT_RELATIVES_ID] numeric(18,0) NULL
 )
 GO
+CREATE TABLE [PR_PTRELATIVES] (
+    [SQL_PR_PTRELATIVES_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PRID] numeric(18,0) NULL,
+    [PTID] numeric(18,0) NULL,
+    [RELATED_PTID] numeric(18,0) NULL,
+    [RELATED_TYPE] numeric(18,0) NULL,
+    [NOK] numeric(18,0) NULL,
+    [SAME_RESIDENCE] numeric(18,0) NULL,
+    [LNAME] nvarchar(100) NULL,
+    [FNAME] nvarchar(100) NULL,
+    [PT_FROM_WEB] numeric(18,0) NULL
+)
+GO
 CREATE TABLE [PT_NEO_APGAR] (
     [SQL_PT_NEO_APGAR_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PTID] numeric(18,0) NULL,
@@ -1920,7 +2020,11 @@ CREATE TABLE [PR_BLOB] (
     [DELETED] numeric(18,0) NULL,
     [UPLOADED_BY] numeric(18,0) NULL,
     [UPLOADED_DT] datetime NULL,
-    [PTID] numeric(18,0) NULL
+    [PTID] numeric(18,0) NULL,
+    [DEFINE_LEVEL] nvarchar(1) NULL,
+    [ISEKGIMPORT] numeric(18,0) NULL,
+    [DELETED_DT] datetime NULL,
+    [DELETED_BY] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_ACCELERATIONS] (
@@ -3940,7 +4044,9 @@ CREATE TABLE [PR_CBE] (
 GO
 CREATE TABLE [PR_INKNOTES] (
     [SQL_PR_INKNOTES_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [INKNOTES] image NULL,
+    [IMAGEDATA] image NULL
 )
 GO
 CREATE TABLE [TB_MDT_DATABASE_VIEWS] (
