@@ -1697,7 +1697,6 @@ CREATE TABLE [PR_FORMS_SIGNATURE] (
     [SIGNATURE_ID] numeric(18,0) NULL,
     [SIGNATURE] image NULL,
     [DT] datetime NULL,
-    [LOCK] numeric(18,0) NULL,
     [LOCKFORM] numeric(18,0) NULL,
     [IMAGEDATA] image NULL
 )
@@ -1710,7 +1709,6 @@ CREATE TABLE [PR_FORMS_CUSTOM_PDF] (
     [IMAGE] image NULL,
     [IMAGEDATA] image NULL,
     [DT] datetime NULL,
-    [LOCK] numeric(18,0) NULL,
     [LOCKFORM] numeric(18,0) NULL
 )
 GO
