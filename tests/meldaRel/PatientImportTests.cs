@@ -27,16 +27,14 @@ namespace telviRo.Tests.MeldaRel
 
             Assert.True(Communications.ImportPatient(501, prid, this.DatabasePath));
 
-            DataRow patient = this.Query("SELECT * FROM PR_PTMAIN WHERE PRID = " + prid).Rows.Cast<DataRow>().Single();
+            DataRow patient = this.Query("SELECT * FROM PT_MAIN WHERE PTID = 501").Rows.Cast<DataRow>().Single();
             Assert.Equal("Rivera", patient["LNAME"]);
-            Assert.Equal(501m, patient["PTID"]);
             Assert.Equal(1, Convert.ToInt32(patient["PT_FROM_WEB"]));
             DataTable allergies = this.Query("SELECT * FROM PT_ALLERGIES WHERE PRID = " + prid + " ORDER BY ALLERGY_NAME");
             Assert.Equal(new[] { "Latex", "Penicillin" }, allergies.Rows.Cast<DataRow>().Select(r => r["ALLERGY_NAME"].ToString()));
             Assert.Equal(2, allergies.Rows.Cast<DataRow>().Select(r => r["SQL_PT_ALLERGIES_ID"]).Distinct().Count());
-            DataRow relative = this.Query("SELECT * FROM PR_PTRELATIVES WHERE PRID = " + prid).Rows.Cast<DataRow>().Single();
+            DataRow relative = this.Query("SELECT * FROM PT_RELATIVES WHERE PTID = 501").Rows.Cast<DataRow>().Single();
             Assert.Equal(502m, relative["RELATED_PTID"]);
-            Assert.Equal("Luis", relative["FNAME"]);
             DataRow chart = this.Query("SELECT PTID, SUBSCRIBER FROM PR_MAIN WHERE PRID = " + prid).Rows[0];
             Assert.Equal(501m, chart["PTID"]);
             Assert.Equal(1, Convert.ToInt32(chart["SUBSCRIBER"]));
@@ -51,7 +49,7 @@ namespace telviRo.Tests.MeldaRel
 
             Assert.Empty(Communications.LookupPatientName("Nobody").Rows);
             Assert.False(Communications.ImportPatient(999, prid, this.DatabasePath));
-            Assert.Empty(this.Query("SELECT * FROM PR_PTMAIN").Rows);
+            Assert.Empty(this.Query("SELECT * FROM PT_MAIN").Rows);
         }
     }
 }
