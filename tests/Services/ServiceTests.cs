@@ -219,6 +219,184 @@ namespace telviRo.Tests.Services
             Assert.Empty(lookups.GetFilteredLookupFor("AUTHORIZATION", (object)null));
         }
 
+        [Fact]
+        public void ChartFromACadCallKeepsItsTextColumnsAndPatientDetailsOpenByPrid()
+        {
+            decimal first = this.NewChart("Doe", "D-3", 5m);
+            IDispatchService dispatch = this.container.Resolve<IDispatchService>();
+            IPatientInformationService patients = this.container.Resolve<IPatientInformationService>();
+            TableRow lone = dispatch.GetTableRow("PT_MAIN");
+            lone["LNAME"] = "Moe";
+            Assert.True(patients.SavePatientDetails(lone, "SQL_PT_MAIN_ID", "PT_MAIN", "PTID"));
+
+            // As ChartController and DispatchController fill a new chart from a CAD call.
+            TableRow ptMain = dispatch.GetTableRow("PT_MAIN");
+            ptMain["LNAME"] = "Roe";
+            ptMain["WEIGHT_TYPE"] = "k";
+            ptMain["HEIGHT_TYPE"] = "in";
+            TableRow prMain = dispatch.PRMainDetails;
+            prMain["DISPID"] = "24-0117";
+            prMain["LOCKLEVEL_LEVEL"] = "S";
+            prMain["VEHCGPS"] = "39.78,-89.65";
+            prMain["SCENEGPS"] = "39.80,-89.64";
+            prMain["DESTGPS"] = ",";
+            prMain["REF_ZIP"] = "02134";
+            prMain["SCENEGRID"] = "Grid 4B";
+            TableRow prAddressRef = dispatch.GetTableRow("PR_ADDRESS");
+            prAddressRef["REFREC"] = 1;
+            prAddressRef["REF_ZIP"] = "02134";
+            Assert.True(dispatch.SaveChart(prMain, prAddressRef, dispatch.GetTableRow("PR_ADDRESS"), ptMain));
+            var facilities = new System.Data.DataTable();
+            facilities.Columns.Add("RECOMMENDED_HOSP_ID", typeof(string));
+            facilities.Rows.Add("41");
+            dispatch.SaveRecommendedFacilities(prMain, facilities);
+
+            decimal prid = Convert.ToDecimal(prMain["PRID"]);
+            TableRow saved = this.container.Resolve<IChartService>().GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
+            Assert.Equal(new object[] { "S", "39.78,-89.65", "39.80,-89.64", ",", "02134", "Grid 4B" },
+                new[] { "LOCKLEVEL_LEVEL", "VEHCGPS", "SCENEGPS", "DESTGPS", "REF_ZIP", "SCENEGRID" }.Select(c => saved[c]));
+            Assert.Equal("k", patients.GetEditablePatientDetails(Convert.ToDecimal(saved["PTID"]))["WEIGHT_TYPE"]);
+            Assert.Equal(41m, Convert.ToDecimal(this.database.CreateCommand("SELECT HOSP_ID FROM PR_RECOMMENDED_FACILITY WHERE PRID = @PRID").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsScalar<object>()));
+
+            // Patient details of this second chart, whose PTID differs from its PRID, open its own
+            // run record, and saving them updates it.
+            Assert.NotEqual(prid, Convert.ToDecimal(saved["PTID"]));
+            TableRow details = patients.GetEditablePatientDetailsPRMain(prid);
+            Assert.Equal(prid, Convert.ToDecimal(details["PRID"]));
+            details["CC"] = "Fall";
+            Assert.True(patients.SavePatientDetails(details, "SQL_PR_MAIN_ID", "PR_MAIN", "PRID"));
+            Assert.Equal(2, this.database.CreateCommand("SELECT COUNT(*) FROM PR_MAIN").AsScalar<int>());
+            Assert.Equal("Fall", patients.GetEditablePatientDetailsPRMain(prid)["CC"]);
+            Assert.Equal(first, Convert.ToDecimal(patients.GetEditablePatientDetailsPRMain(first)["PRID"]));
+        }
+
+        [Fact]
+        public void VitalsKeepMapPalpatedPressureApgarComplicationsAndPainScales()
+        {
+            decimal prid = this.NewChart("Roe", "D-4", 5m);
+            IVitalService vitals = this.container.Resolve<IVitalService>();
+
+            // As VitalController saves a palpated pressure with its MAP and the newborn scores.
+            TableRow row = vitals.GetEditableVitals(0);
+            row["PRID"] = prid;
+            row["EVENTID"] = 7m;
+            row["VS_BPS"] = 90m;
+            row["VS_BPD"] = "P";
+            row["MAP"] = 63.3m;
+            row["VS_TEMP"] = 37.2m;
+            row["VS_TEMP_DEGREES"] = 'C';
+            row["PULSE"] = 2m;
+            row["APPEARANCE"] = 1m;
+            Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
+            TableRow saved = vitals.GetEditableVitals(7m, prid);
+            Assert.Equal(new object[] { "P", 63.3m, 37.2m, "C", 2m, 1m, null },
+                new[] { "VS_BPD", "MAP", "VS_TEMP", "VS_TEMP_DEGREES", "PULSE", "APPEARANCE", "ACTIVITY" }.Select(c => saved[c]));
+
+            // As a procedure view model keeps its complications under the medical field "p".
+            TableRow complication = vitals.GetEditableComplications(7m, prid, "p");
+            complication["PRID"] = prid;
+            complication["EVENTID"] = 7m;
+            complication["MEDFIELD"] = "p";
+            complication["COMPLICATION"] = "3";
+            Assert.True(vitals.InsertComplications(complication));
+            System.Data.DataRow stored = vitals.GetComplications(7m, prid).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal("p", stored["MEDFIELD"]);
+            Assert.Equal(3m, stored["COMPLICATION"]);
+
+            // The facility's pain scales, as VitalController and PainScaleController read them.
+            this.database.CreateCommand("INSERT INTO CMDFAC_PAIN (CMDFAC_ID, PAINSCALE) VALUES (@CMDFAC, @SCALE)")
+                .AddParameter("@CMDFAC", System.Data.SqlDbType.Decimal, 70m)
+                .AddParameter("@SCALE", System.Data.SqlDbType.Decimal, 2m)
+                .AsNonQuery();
+            Assert.Equal(2m, vitals.GetDataTable("CMDFAC_PAIN", new Dictionary<string, object>()).Rows[0]["PAINSCALE"]);
+        }
+
+        [Fact]
+        public void ConsentStandardCustomAndBillingSignaturesSaveAndReadBack()
+        {
+            decimal prid = this.NewChart("Roe", "D-4", 5m);
+            IActivityLogService forms = this.container.Resolve<IActivityLogService>();
+            IChartService charts = this.container.Resolve<IChartService>();
+            var ink = new byte[] { 0, 7, 1, 255 };
+            var criteria = new Dictionary<string, object> { { "PRID", prid } };
+
+            // As StandardSignatureController saves the consent form and a signature of it.
+            TableRow form = charts.GetTableRow("PR_FORM_STANDARD", criteria);
+            form["PRID"] = prid;
+            form["HEADER_TEXT"] = "Consent to treat";
+            form["SECTION_TEXT"] = "I agree to be treated and transported.";
+            form["ACK_TEXT"] = "Privacy notice received";
+            form["UNABLE_TO_SIGN"] = "Unconscious";
+            Assert.True(forms.SaveTable(form, "PR_FORM_STANDARD", "SQL_PR_FORM_STANDARD_ID", string.Empty));
+            TableRow signature = charts.GetTableRow("PR_FORM_STANDARD_SIG", criteria);
+            signature["PRID"] = prid;
+            signature["SIGNATURE"] = ink;
+            signature["SECTION_TEST"] = "I agree to be treated and transported.";
+            signature["TITLE"] = "Charge nurse";
+            signature["MARK"] = "1";
+            Assert.True(forms.SaveTable(signature, "PR_FORM_STANDARD_SIG", "SQL_PR_FORM_STANDARD_SIG_ID", "SQL_PR_FORM_STANDARD_SIG_ID"));
+            Assert.Equal("Unconscious", charts.GetTableRow("PR_FORM_STANDARD", criteria)["UNABLE_TO_SIGN"]);
+            TableRow signed = charts.GetTableRow("PR_FORM_STANDARD_SIG", criteria);
+            Assert.Equal(ink, signed["SIGNATURE"]);
+            Assert.Equal("Charge nurse", signed["TITLE"]);
+
+            // As NonPdfSignatureController shows a custom form's text and saves it locked.
+            this.database.CreateCommand("INSERT INTO TB_PRFORMS_CUSTOM (ID, NAME, TEXT) VALUES (@ID, @NAME, @TEXT)")
+                .AddParameter("@ID", System.Data.SqlDbType.Decimal, 4m)
+                .AddParameter("@NAME", System.Data.SqlDbType.NVarChar, "Refusal")
+                .AddParameter("@TEXT", System.Data.SqlDbType.NText, "I refuse transport.")
+                .AsNonQuery();
+            Assert.Equal("I refuse transport.", forms.GetFormText(4m)["TEXT"]);
+            TableRow custom = forms.GetEditableForms(null);
+            custom["PRID"] = prid;
+            custom["FORM_ID"] = 4m;
+            custom["LOCKFORM"] = 1;
+            custom["TEXT"] = "I refuse transport.";
+            Assert.True(forms.SaveTable(custom, "PR_FORMS_CUSTOM", "SQL_PR_FORMS_CUSTOM_ID", "SQL_PR_FORMS_CUSTOM_ID"));
+            Assert.Equal(new object[] { 1m, "I refuse transport." }, new[] { "LOCKFORM", "TEXT" }.Select(c => forms.GetEditableForms(prid)[c]));
+
+            // As BillingSignaturesController saves the billing authorization.
+            TableRow billing = charts.GetTableRow("PR_SIGNATURES_BILLING", criteria);
+            billing["SIGNATURE_AUTH"] = 2m;
+            billing["SIGNATURE_SOURCE"] = null;
+            billing["UNABLE_TO_SIGN"] = "Patient sedated";
+            billing["PRID"] = prid;
+            Assert.True(charts.SaveTableRow(billing, billing.TableName, billing.IdentityColumn, string.Empty));
+            TableRow billed = charts.GetTableRow("PR_SIGNATURES_BILLING", criteria);
+            Assert.Equal(2m, billed["SIGNATURE_AUTH"]);
+            Assert.Equal("Patient sedated", billed["UNABLE_TO_SIGN"]);
+        }
+
+        [Fact]
+        public void InsuranceAndFollowupCommentsAreListedAsSaved()
+        {
+            decimal prid = this.NewChart("Roe", "D-4", 5m);
+            this.Execute("INSERT INTO TB_BILLPAYORS (ID, NAME) VALUES (9, 'Medicare')");
+            IBillingInformationService billing = this.container.Resolve<IBillingInformationService>();
+
+            // As PatientBillingDetailsController saves a typed company and a coded payor.
+            foreach (object[] insurer in new[] { new object[] { "Acme Health", null, 1m }, new object[] { null, 9m, 2m } })
+            {
+                TableRow row = billing.GetEditableBillingDetails(null);
+                row["PRID"] = prid;
+                row["COMPANY"] = insurer[0];
+                row["COMPANY_CODED"] = insurer[1];
+                row["PRIORITY"] = insurer[2];
+                Assert.True(billing.SavePatientDetails(row, "SQL_PT_BILLING_ID", "PT_BILLING", "SQL_PT_BILLING_ID"));
+            }
+            Assert.Equal(new[] { "Acme Health", "Medicare" }, billing.GetBillingInformation(prid).Select(b => b.Company));
+
+            // As FollowupCommentController saves a new comment.
+            IFollowupService followup = this.container.Resolve<IFollowupService>();
+            TableRow comment = followup.GetTableRow("PR_PT_FOLLOWUP", new Dictionary<string, dynamic> { { "PRID", prid }, { "SEQ", followup.GetMaxCommentSeq(prid) + 1 } });
+            comment["PRID"] = prid;
+            comment["SEQ"] = 1m;
+            comment["COMMENT"] = "Admitted to ICU";
+            comment["DT"] = new DateTime(2024, 5, 2, 9, 0, 0);
+            Assert.True(followup.SaveExtRptDetails(comment, "SQL_PR_PT_FOLLOWUP_ID", "PR_PT_FOLLOWUP", "SQL_PR_PT_FOLLOWUP_ID"));
+            Assert.Equal("Admitted to ICU", followup.GetFollowupCommentDataView(prid).Single().Comment);
+        }
+
         /// <summary>
         /// A user as the mobile server delivers it, its password encrypted as AuthenticationService
         /// compares it.

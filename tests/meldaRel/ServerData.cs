@@ -55,6 +55,11 @@ namespace telviRo.Tests.MeldaRel
             serviceUser.Rows.Add(ServiceId, UserId);
             serviceUser.Rows.Add(8, 32);
 
+            // meldaRel keeps each table's key and name columns in TB_TB under its abbreviation.
+            DataTable tables = Populated(held, "TB_TB", "Tables", "ID", typeof(decimal), "NAME", typeof(string), "ABBR", typeof(string),
+                "PK_FIELD", typeof(string), "NAME_FIELD", typeof(string));
+            tables.Rows.Add(1, "Hospitals", "HOSPITAL", "HOSP_ID", "NAME");
+
             DataTable xsl = Populated(held, "TB_XSL", "Print designs", "ID", typeof(int), "NAME", typeof(string), "CONTENTS", typeof(string));
             xsl.Rows.Add(1, "pcroutput_mobile.xslt",
                 "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:output method='html'/>" +

@@ -381,7 +381,7 @@ namespace telviRo.Application.Services
         /// <summary>
         /// Returns prmain details of specified patient.
         /// </summary>
-        /// <param name="patientId">PTID for which the detail is to be fetched.</param>
+        /// <param name="patientId">PRID of the chart whose detail is to be fetched.</param>
         /// <returns>Resulting PR Main Detail.</returns>
         public TableRow GetEditablePatientDetailsPRMain(decimal? patientId)
         {
@@ -390,7 +390,6 @@ namespace telviRo.Application.Services
             if (patientId.HasValue)
             {
                 // Column names here mix literal strings and ColumnStringDeclarations constants.
-                // The filter is by PTID, not PRID.
                 patientDetails = DataContext.Current
                                             .Query("pr_main")
                                             .Select(new string[] { 
@@ -411,7 +410,7 @@ namespace telviRo.Application.Services
                                                 ColumnStringDeclarations.CC,
                                                 ColumnStringDeclarations.PARTIAL_CHART
                                             })
-                                            .Where(new { PTID = patientId.Value })
+                                            .Where(new { PRID = patientId.Value })
                                             .AsRows()
                                             .FirstOrDefault();
             }

@@ -283,14 +283,14 @@ CREATE TABLE [PR_MAIN] (
     [INSTRUCTIONS] numeric(18,0) NULL,
     [ALS_ASSESSMENT] numeric(18,0) NULL,
     [CCDURATION] numeric(18,0) NULL,
-    [DESTGPS] numeric(18,0) NULL,
+    [DESTGPS] nvarchar(50) NULL,
     [DEST_BASIS] numeric(18,0) NULL,
     [DISPCOMP] numeric(18,0) NULL,
     [EMD_CARD] numeric(18,0) NULL,
     [EXPOSURE_VERSION] numeric(18,0) NULL,
     [GRID_LOOKUP] numeric(18,0) NULL,
     [LOCKLEVEL] numeric(18,0) NULL,
-    [LOCKLEVEL_LEVEL] numeric(18,0) NULL,
+    [LOCKLEVEL_LEVEL] nvarchar(10) NULL,
     [LPM_ATREC] numeric(18,0) NULL,
     [LPM_ATREF] numeric(18,0) NULL,
     [LPM_END] numeric(18,0) NULL,
@@ -309,18 +309,18 @@ CREATE TABLE [PR_MAIN] (
     [REC_UNIT] numeric(18,0) NULL,
     [REF_COUNTY] numeric(18,0) NULL,
     [REF_MODE] numeric(18,0) NULL,
-    [REF_ZIP] numeric(18,0) NULL,
-    [SCENEGPS] numeric(18,0) NULL,
-    [SCENEGRID] numeric(18,0) NULL,
+    [REF_ZIP] nvarchar(20) NULL,
+    [SCENEGPS] nvarchar(50) NULL,
+    [SCENEGRID] nvarchar(255) NULL,
     [SECDURATION] numeric(18,0) NULL,
     [SHIFT_ID] numeric(18,0) NULL,
     [SOURCE] numeric(18,0) NULL,
-    [SPEC_EQUIP] numeric(18,0) NULL,
+    [SPEC_EQUIP] nvarchar(255) NULL,
     [SQL_PRID] numeric(18,0) NULL,
     [TRIAGE_CODE] numeric(18,0) NULL,
     [TRIAGE_COLOR] numeric(18,0) NULL,
     [UNIT_STAFF] numeric(18,0) NULL,
-    [VEHCGPS] numeric(18,0) NULL,
+    [VEHCGPS] nvarchar(50) NULL,
     [VS_CUSTOMVITALS] numeric(18,0) NULL,
     [DT_ARRIVE] datetime NULL,
     [DT_ARVREC] datetime NULL,
@@ -343,7 +343,7 @@ CREATE TABLE [PR_MAIN] (
     [SECDURUNITS] numeric(18,0) NULL,
     [CMN_CONSENT] numeric(18,0) NULL,
     [HIPAA_CONSENT] numeric(18,0) NULL,
-    [DESTGRID] numeric(18,0) NULL,
+    [DESTGRID] nvarchar(255) NULL,
     [FIRST_ON_SCENE] numeric(18,0) NULL,
     [REC_HOSP_DESIGNATION] numeric(18,0) NULL,
     [REC_MD] numeric(18,0) NULL,
@@ -359,7 +359,9 @@ CREATE TABLE [PR_MAIN] (
     [CUSTOM_TIME1_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME2_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
-    [CUSTOM_TIME4_LABEL] nvarchar(50) NULL
+    [CUSTOM_TIME4_LABEL] nvarchar(50) NULL,
+    [REF_RN] numeric(18,0) NULL,
+    [REC_RN] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PT_MAIN] (
@@ -393,11 +395,11 @@ CREATE TABLE [PT_MAIN] (
     [DL] numeric(18,0) NULL,
     [DL_STATE] numeric(18,0) NULL,
     [DNR] numeric(18,0) NULL,
-    [HEIGHT_TYPE] numeric(18,0) NULL,
+    [HEIGHT_TYPE] nvarchar(10) NULL,
     [INTERNATIONAL] numeric(18,0) NULL,
     [PT_FROM_WEB] numeric(18,0) NULL,
     [UNK_ADDR] nvarchar(255) NULL,
-    [WEIGHT_TYPE] numeric(18,0) NULL,
+    [WEIGHT_TYPE] nvarchar(10) NULL,
     [RESIDENT] numeric(18,0) NULL
 )
 GO
@@ -433,11 +435,11 @@ CREATE TABLE [PR_PTMAIN] (
     [DL] numeric(18,0) NULL,
     [DL_STATE] numeric(18,0) NULL,
     [DNR] numeric(18,0) NULL,
-    [HEIGHT_TYPE] numeric(18,0) NULL,
+    [HEIGHT_TYPE] nvarchar(10) NULL,
     [INTERNATIONAL] numeric(18,0) NULL,
     [PT_FROM_WEB] numeric(18,0) NULL,
     [UNK_ADDR] nvarchar(255) NULL,
-    [WEIGHT_TYPE] numeric(18,0) NULL,
+    [WEIGHT_TYPE] nvarchar(10) NULL,
     [RESIDENT] numeric(18,0) NULL
 )
 GO
@@ -453,7 +455,7 @@ CREATE TABLE [PR_ADDRESS] (
     [COUNTY] numeric(18,0) NULL,
     [COUNTRY] numeric(18,0) NULL,
     [NAME] nvarchar(255) NULL,
-    [REF_ZIP] numeric(18,0) NULL
+    [REF_ZIP] nvarchar(20) NULL
 )
 GO
 CREATE TABLE [HOSPITAL] (
@@ -692,7 +694,7 @@ CREATE TABLE [PR_VITALS] (
     [DT] datetime NULL,
     [VS_HR] numeric(18,4) NULL,
     [VS_BPS] numeric(18,4) NULL,
-    [VS_BPD] numeric(18,4) NULL,
+    [VS_BPD] nvarchar(20) NULL,
     [VS_SAO2] numeric(18,4) NULL,
     [VS_RESP] numeric(18,4) NULL,
     [VS_EFFORT] numeric(18,0) NULL,
@@ -704,11 +706,11 @@ CREATE TABLE [PR_VITALS] (
     [VS_CO2ET] nvarchar(20) NULL,
     [VS_MAP] numeric(18,4) NULL,
     [APGAR] nvarchar(20) NULL,
-    [VS_ACTION] numeric(18,0) NULL,
+    [VS_ACTION] nvarchar(100) NULL,
     [VS_SAO2_ROOM] numeric(18,0) NULL,
     [VS_STROKESCALE] numeric(18,0) NULL,
-    [VS_TEMP] numeric(18,0) NULL,
-    [VS_TEMP_DEGREES] numeric(18,0) NULL,
+    [VS_TEMP] numeric(18,4) NULL,
+    [VS_TEMP_DEGREES] nvarchar(10) NULL,
     [VS_THROM] numeric(18,0) NULL,
     [ASSESSED_BY] numeric(18,0) NULL,
     [BP_METHOD] numeric(18,0) NULL,
@@ -719,7 +721,12 @@ CREATE TABLE [PR_VITALS] (
     [VS_RESP_EFFORT] numeric(18,0) NULL,
     [VS_TEMP_METHOD] numeric(18,0) NULL,
     [RHY_CODED] numeric(18,0) NULL,
-    [PAINSCALE_COMMENTS] nvarchar(4000) NULL
+    [PAINSCALE_COMMENTS] nvarchar(4000) NULL,
+    [MAP] numeric(18,4) NULL,
+    [APGARTOTAL] numeric(18,0) NULL,
+    [ISEKGIMPORT] numeric(18,0) NULL,
+    [VS_SPCO] numeric(18,4) NULL,
+    [VS_SPMET] numeric(18,4) NULL
 )
 GO
 CREATE TABLE [TB_SEDATION_SCALE] (
@@ -1105,7 +1112,7 @@ CREATE TABLE [PR_PT_FOLLOWUP] (
     [SEQ] numeric(18,0) NULL,
     [DT] datetime NULL,
     [USER_ID] numeric(18,0) NULL,
-    [COMMENTS] nvarchar(4000) NULL,
+    [COMMENT] nvarchar(4000) NULL,
     [TYPE] nvarchar(10) NULL,
     [COMMENT_DT] datetime NULL,
     [HOSP_UNIT_ID] numeric(18,0) NULL,
@@ -1257,7 +1264,7 @@ CREATE TABLE [PT_BILLING] (
     [PTID] numeric(18,0) NULL,
     [ACTIVE] numeric(18,0) NULL,
     [PRIORITY] numeric(18,0) NULL,
-    [COMPANY] numeric(18,0) NULL,
+    [COMPANY] nvarchar(255) NULL,
     [COMPANY_NAME] nvarchar(255) NULL,
     [GROUP_NUMBER] nvarchar(50) NULL,
     [GROUP_NAME] nvarchar(255) NULL,
@@ -1408,6 +1415,17 @@ CREATE TABLE [CMDFAC_STROKE_SCALE] (
     [STROKE_SCALE_ID] numeric(18,0) NULL
 )
 GO
+CREATE TABLE [CMDFAC_PAIN] (
+    [CMDFAC_ID] numeric(18,0) NULL,
+    [PAINSCALE] numeric(18,0) NULL
+)
+GO
+CREATE TABLE [SERVICE_MDT_CONFIG] (
+    [SERVICE_ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [EKG_IMPORT] numeric(18,0) NULL,
+    [EKG_ATTACH_CAT] numeric(18,0) NULL
+)
+GO
 CREATE TABLE [TB_STROKE_SCALE] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
@@ -1525,8 +1543,8 @@ CREATE TABLE [PR_PROC_COMPLICATIONS] (
     [PRID] numeric(18,0) NULL,
     [EVENTID] numeric(18,0) NULL,
     [COMPLICATION] numeric(18,0) NULL,
-    [MEDFIELD] numeric(18,0) NULL,
-    [MEDICATIONS] numeric(18,0) NULL
+    [MEDFIELD] nvarchar(10) NULL,
+    [MEDICATIONS] nvarchar(10) NULL
 )
 GO
 CREATE TABLE [PR_FETAL_ASSESSMENT] (
@@ -1624,7 +1642,7 @@ CREATE TABLE [PR_SAFETYBRIEF] (
     [SQL_PR_SAFETYBRIEF_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [EVENTID] numeric(18,0) NULL,
-    [WEIGHT_TYPE] numeric(18,0) NULL
+    [WEIGHT_TYPE] nvarchar(10) NULL
 )
 GO
 CREATE TABLE [PR_CRITICAL_CARE] (
@@ -1657,7 +1675,8 @@ CREATE TABLE [TB_PRFORMS_CUSTOM] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [BLANKFORM] numeric(18,0) NULL
+    [BLANKFORM] numeric(18,0) NULL,
+    [TEXT] ntext NULL
 )
 GO
 CREATE TABLE [TB_PRFORM_CUSTOM_PDF] (
@@ -1674,11 +1693,11 @@ CREATE TABLE [TB_PRFORM_STANDARD] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [ACK_TEXT] numeric(18,0) NULL,
-    [HEADER_TEXT] numeric(18,0) NULL,
-    [SECTION_III_TEXT] numeric(18,0) NULL,
-    [SECTION_II_TEXT] numeric(18,0) NULL,
-    [SECTION_I_TEXT] numeric(18,0) NULL
+    [ACK_TEXT] ntext NULL,
+    [HEADER_TEXT] ntext NULL,
+    [SECTION_III_TEXT] ntext NULL,
+    [SECTION_II_TEXT] ntext NULL,
+    [SECTION_I_TEXT] ntext NULL
 )
 GO
 CREATE TABLE [PR_FORMS_CUSTOM] (
@@ -1686,7 +1705,9 @@ CREATE TABLE [PR_FORMS_CUSTOM] (
     [PRID] numeric(18,0) NULL,
     [FORM_ID] numeric(18,0) NULL,
     [SEQ] numeric(18,0) NULL,
-    [DT] datetime NULL
+    [DT] datetime NULL,
+    [LOCKFORM] numeric(18,0) NULL,
+    [TEXT] ntext NULL
 )
 GO
 CREATE TABLE [PR_FORMS_SIGNATURE] (
@@ -1818,7 +1839,12 @@ CREATE TABLE [PR_INJURY_SYSTEM] (
     [PRID] numeric(18,0) NULL,
     [CODE] numeric(18,0) NULL,
     [RANK] numeric(18,0) NULL,
-    [SELECTED_SYS_TEXT] numeric(18,0) NULL
+    [SELECTED_SYS_TEXT] nvarchar(255) NULL
+)
+GO
+CREATE TABLE [PR_INJURY_SITE] (
+    [SQL_PR_INJURY_SITE_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PRID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_INJURY] (
@@ -2666,7 +2692,7 @@ CREATE TABLE [TB_OPERATIONTIMEOUT] (
 )
 GO
 CREATE TABLE [TB_OPERATIONWEIGHTTYPE] (
-    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [ID] nvarchar(10) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL
@@ -2960,7 +2986,7 @@ CREATE TABLE [TB_WOUNDCARESITE] (
 )
 GO
 CREATE TABLE [TB_WEIGHTTYPE] (
-    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [ID] nvarchar(10) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL
@@ -3217,13 +3243,14 @@ GO
 CREATE TABLE [PR_ASSESS_SELECT] (
     [SQL_PR_ASSESS_SELECT_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [OLDVALUEMENTAL] numeric(18,0) NULL,
-    [OLDVALUENEUROLOGICAL] numeric(18,0) NULL,
-    [TYPE] numeric(18,0) NULL,
-    [VALUEMENTAL] numeric(18,0) NULL,
-    [VALUENEUROLOGICAL] numeric(18,0) NULL,
+    [OLDVALUEMENTAL] nvarchar(4000) NULL,
+    [OLDVALUENEUROLOGICAL] nvarchar(4000) NULL,
+    [TYPE] nvarchar(50) NULL,
+    [VALUEMENTAL] nvarchar(4000) NULL,
+    [VALUENEUROLOGICAL] nvarchar(4000) NULL,
     [CODE] numeric(18,0) NULL,
-    [ASSESS_TYPE] nvarchar(50) NULL
+    [ASSESS_TYPE] nvarchar(50) NULL,
+    [VALUE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_ASSESS_SELECT_NEGATIVE] (
@@ -3357,7 +3384,7 @@ GO
 CREATE TABLE [PR_DRUGALC_INDICATORS] (
     [SQL_PR_DRUGALC_INDICATORS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [SELECTED_IND_TEXT] numeric(18,0) NULL,
+    [SELECTED_IND_TEXT] nvarchar(255) NULL,
     [CODE] numeric(18,0) NULL
 )
 GO
@@ -3491,12 +3518,12 @@ CREATE TABLE [PR_FORM_STANDARD] (
     [SQL_PR_FORM_STANDARD_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [ACK] numeric(18,0) NULL,
-    [ACK_TEXT] numeric(18,0) NULL,
+    [ACK_TEXT] ntext NULL,
     [AUTHORIZED_REP] numeric(18,0) NULL,
-    [HEADER_TEXT] numeric(18,0) NULL,
+    [HEADER_TEXT] ntext NULL,
     [SECTION] numeric(18,0) NULL,
-    [SECTION_TEXT] numeric(18,0) NULL,
-    [UNABLE_TO_SIGN] numeric(18,0) NULL
+    [SECTION_TEXT] ntext NULL,
+    [UNABLE_TO_SIGN] nvarchar(4000) NULL
 )
 GO
 CREATE TABLE [PR_FORM_STANDARD_SIG] (
@@ -3510,9 +3537,9 @@ CREATE TABLE [PR_FORM_STANDARD_SIG] (
     [MARK] numeric(18,0) NULL,
     [NAME] nvarchar(255) NULL,
     [PHONE] nvarchar(255) NULL,
-    [SECTION_TEST] numeric(18,0) NULL,
-    [SIGNATURE] numeric(18,0) NULL,
-    [TITLE] numeric(18,0) NULL,
+    [SECTION_TEST] ntext NULL,
+    [SIGNATURE] image NULL,
+    [TITLE] nvarchar(255) NULL,
     [TYPE] numeric(18,0) NULL
 )
 GO
@@ -3566,11 +3593,16 @@ CREATE TABLE [PR_IABP] (
     [DEFLATION_POST] nvarchar(50) NULL
 )
 GO
+CREATE TABLE [PR_PM] (
+    [SQL_PR_PM_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PRID] numeric(18,0) NULL
+)
+GO
 CREATE TABLE [PR_IMPRESSION] (
     [SQL_PR_IMPRESSION_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [CODE] numeric(18,0) NULL,
-    [SELECTED_IMP_TEXT] numeric(18,0) NULL
+    [SELECTED_IMP_TEXT] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [PR_INJURY_CAUSE] (
@@ -3606,9 +3638,9 @@ GO
 CREATE TABLE [PR_MVI] (
     [SQL_PR_MVI_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [ACN_VEHICLE_MAKE] numeric(18,0) NULL,
-    [ACN_VEHICLE_MFG] numeric(18,0) NULL,
-    [ACN_VEHICLE_MODEL] numeric(18,0) NULL,
+    [ACN_VEHICLE_MAKE] nvarchar(255) NULL,
+    [ACN_VEHICLE_MFG] nvarchar(255) NULL,
+    [ACN_VEHICLE_MODEL] nvarchar(255) NULL,
     [POSITION] numeric(18,0) NULL,
     [SEATROW] numeric(18,0) NULL,
     [SQL_PRID] numeric(18,0) NULL,
@@ -3780,7 +3812,8 @@ CREATE TABLE [PR_PTRACE] (
 GO
 CREATE TABLE [PR_RECOMMENDED_FACILITY] (
     [SQL_PR_RECOMMENDED_FACILITY_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [HOSP_ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_REFREC] (
@@ -3814,13 +3847,16 @@ CREATE TABLE [PR_RSQ911] (
 GO
 CREATE TABLE [PR_SIGNATURES_BILLING] (
     [SQL_PR_SIGNATURES_BILLING_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [SIGNATURE_AUTH] numeric(18,0) NULL,
+    [SIGNATURE_SOURCE] numeric(18,0) NULL,
+    [UNABLE_TO_SIGN] nvarchar(4000) NULL
 )
 GO
 CREATE TABLE [PR_TEMPLATE_APPLIED] (
     [SQL_PR_TEMPLATE_APPLIED_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [TEMPLATE_APPLIED] numeric(18,0) NULL
+    [TEMPLATE_APPLIED] nvarchar(4000) NULL
 )
 GO
 CREATE TABLE [PR_TRANSPORT_ASSESS] (
@@ -3903,7 +3939,7 @@ CREATE TABLE [PT_NEONATAL] (
     [PTID] numeric(18,0) NULL,
     [BIRTHTIME] datetime NULL,
     [BIRTHWEIGHT] numeric(18,0) NULL,
-    [BIRTHWEIGHT_UNIT] numeric(18,0) NULL,
+    [BIRTHWEIGHT_UNIT] nvarchar(10) NULL,
     [LABORTIME] datetime NULL,
     [DELIVERY_TYPE] numeric(18,0) NULL,
     [FETAL_HR] numeric(18,0) NULL,
@@ -4030,7 +4066,9 @@ CREATE TABLE [TB_TB] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [ABBR] numeric(18,0) NULL
+    [ABBR] nvarchar(100) NULL,
+    [PK_FIELD] nvarchar(100) NULL,
+    [NAME_FIELD] nvarchar(100) NULL
 )
 GO
 CREATE TABLE [PR_CBE] (
