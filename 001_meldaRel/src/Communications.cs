@@ -899,10 +899,12 @@ namespace meldaRel
 
                 mobileServer.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 //handle exception
                 mobileServer.Abort();
+                if (ex is ComConfigurationException)
+                    throw;
             }
 
             MobileRegistryKey(true);
@@ -3689,6 +3691,10 @@ namespace meldaRel
 
             if (!Directory.Exists(DirToCreate))
                 Directory.CreateDirectory(DirToCreate);
+
+            //and the print directory, which the code names both print and Print
+            Directory.CreateDirectory(Path.Combine(baseFolder, "print"));
+            Directory.CreateDirectory(Path.Combine(baseFolder, "Print"));
         }
         private static void SetDirectoryPermissions(string dbpath = "")
         {

@@ -84,11 +84,6 @@ namespace telviRo.Tests.MeldaRel
                     this.madeBesideProgram.Add(path);
             }
             this.madeBesideProgram.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templatecomplete.xsl"));
-            // The client's folder ships with its print folder, which the code names print and Print
-            // (one folder on Windows; here two, and under MONO_IOMAP files opened in either may
-            // land in the other, so the tests open them as the program does).
-            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "print"));
-            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Print"));
 
             Directory.CreateDirectory(this.folder);
             this.DatabasePath = Path.Combine(this.folder, "telviRo.sdf");

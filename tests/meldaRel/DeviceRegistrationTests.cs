@@ -10,7 +10,7 @@ namespace telviRo.Tests.MeldaRel
 {
     /// <summary>
     /// Device registration as telviRo's setup does it (sign-in, service, RegisterDevice), and the
-    /// mobile server's refusal of a device it has not registered.
+    /// refusals of a wrong password, of an unregistered device and of a registration.
     /// </summary>
     public class DeviceRegistrationTests : CommunicationsTest
     {
@@ -38,7 +38,7 @@ namespace telviRo.Tests.MeldaRel
         }
 
         [Fact]
-        public void AWrongPasswordAndAnUnregisteredDeviceAreRefused()
+        public void AWrongPasswordAnUnregisteredDeviceAndARegistrationForAnotherServiceAreRefused()
         {
             Assert.Throws<ComCommunicationsException>(() => Communications.VerifyUserAccount(ServerData.UserName, "wrong"));
 
@@ -47,12 +47,14 @@ namespace telviRo.Tests.MeldaRel
             var local = Assert.Throws<ComConfigurationException>(() => Communications.LookupPatientName("Rivera"));
             Assert.Equal("Device is not registered.", local.Message);
 
-            // The user may not use service 8: the server registers nothing, and refuses the device.
+            // The user may not use service 8: the server refuses the registration, the refusal
+            // reaches the caller (ServiceSettingController shows it) and the client keeps no device.
             Communications.CurrentServiceID = 8;
-            Communications.RegisterDevice("Medic 8");
+            var refused = Assert.Throws<ComConfigurationException>(() => Communications.RegisterDevice("Medic 8"));
+            Assert.Equal("User 31 may not register devices for service 8.", refused.Message);
             Assert.Empty(this.Received.Tables["DEVICES"].Rows);
-            var refused = Assert.Throws<ComCommunicationsException>(() => this.DownloadDatabase());
-            Assert.Equal("Device is not registered.", refused.Message);
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\evteZa\\telviRo\\3.0"))
+                Assert.Null(key?.GetValue("DeviceCommonName"));
         }
     }
 }
