@@ -8,7 +8,8 @@
 //                                                     as the local database has it (SERVICES,
 //                                                     USERS, SERVICE_USER, SEC_ROLE, ...), with a
 //                                                     TS_MODIFIED column where it takes part in the
-//                                                     configuration updates
+//                                                     configuration updates (which send the changed
+//                                                     rows; USERS and TB_MEDS_CMDFAC go whole)
 //   USERS (USER_ID, USERNAME, PASSWORD)               PASSWORD as the client keeps it (base64 of
 //                                                     the encrypted password)
 //   SERVICES (SERVICE_ID, ...), SERVICE_USER (SERVICE_ID, USER_ID)  who may use which service
@@ -45,6 +46,12 @@ namespace MobileServerStandIn
         private const string NotRegistered = "Device is not registered.";
 
         private const string TimestampFormat = "MM.dd.yyyy.HH.mm.ss.fff";
+
+        /// <summary>
+        /// The tables a configuration update sends whole: the client deletes the rows they do not
+        /// list (USERS its users, TB_MEDS_CMDFAC its TB_MEDS).
+        /// </summary>
+        private static readonly string[] FullLists = { "USERS", "TB_MEDS_CMDFAC" };
 
         private readonly object sync = new object();
 
@@ -262,7 +269,7 @@ namespace MobileServerStandIn
                     DataTable changed = table.Clone();
                     foreach (DataRow row in table.Rows)
                     {
-                        if (!Convert.IsDBNull(row["TS_MODIFIED"]) && Convert.ToDateTime(row["TS_MODIFIED"]) > since)
+                        if (FullLists.Contains(table.TableName) || (!Convert.IsDBNull(row["TS_MODIFIED"]) && Convert.ToDateTime(row["TS_MODIFIED"]) > since))
                             changed.ImportRow(row);
                     }
 
@@ -628,7 +635,8 @@ namespace MobileServerStandIn
 
         /// <summary>
         /// The patient's rows of every held PT_ table, and as PT_MAIN_RELATIVES the PT_MAIN rows of
-        /// the relatives its PT_RELATIVES rows name.
+        /// the relatives its PT_RELATIVES rows name, when there are any (the client imports every
+        /// other table it is sent into the local table of that name, and has no PT_MAIN_RELATIVES).
         /// </summary>
         private GenericReturnType Patient(int ptid, string deviceID)
         {
@@ -658,7 +666,8 @@ namespace MobileServerStandIn
                         foreach (DataRow row in this.Rows("PT_MAIN").Where(r => r["PTID"].ToString() == link["RELATED_PTID"].ToString()))
                             relatives.ImportRow(row);
                     }
-                    patient.Tables.Add(relatives);
+                    if (relatives.Rows.Count > 0)
+                        patient.Tables.Add(relatives);
                 }
 
                 return Reply(ToXml(patient, true));

@@ -10,7 +10,7 @@ namespace telviRo.Tests.MeldaRel
     /// <summary>
     /// The first download of a device's local database: the schema, the configuration tables the
     /// server lists (users and services among them), tb_fips from obsaNix, the print designs and
-    /// templates beside the program, and the final DDL.
+    /// templates beside the program, and the final DDL; then a configuration update.
     /// </summary>
     public class DatabaseDownloadTests : CommunicationsTest
     {
@@ -38,6 +38,21 @@ namespace telviRo.Tests.MeldaRel
             DataRow info = this.Query("SELECT * FROM MOBILEDB_INFO").Rows[0];
             Assert.Equal("false", info["NextTable"]);
             Assert.Equal(Convert.ToInt32(this.Held.Tables["MOBILE_SCHEMA"].Rows.Cast<DataRow>().Last()["ID"]), Convert.ToInt32(info["NextScript"]));
+        }
+
+        [Fact]
+        public void AConfigurationUpdateOfOneUserLeavesTheOtherUsers()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            DataRow medic = this.Held.Tables["USERS"].Rows[0];
+            medic["LNAME"] = "Medic-Smith";
+            medic["TS_MODIFIED"] = DateTime.Now.AddMinutes(1);
+
+            Assert.True(Communications.StartConfigurationUpdates(this.DatabasePath));
+
+            Assert.Equal(new[] { "driver Driver", "medic Medic-Smith" },
+                this.Query("SELECT USERNAME, LNAME FROM USERS ORDER BY USERNAME").Rows.Cast<DataRow>().Select(r => r["USERNAME"] + " " + r["LNAME"]));
         }
     }
 }

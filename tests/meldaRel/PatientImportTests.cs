@@ -41,6 +41,21 @@ namespace telviRo.Tests.MeldaRel
         }
 
         [Fact]
+        public void APatientWithoutRelativesIsImported()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            int prid = this.NewChart();
+
+            Assert.True(Communications.ImportPatient(503, prid, this.DatabasePath));
+
+            Assert.Equal("Smith", Assert.Single(this.Query("SELECT LNAME FROM PT_MAIN").Rows.Cast<DataRow>())["LNAME"]);
+            Assert.Equal("Sulfa", Assert.Single(this.Query("SELECT ALLERGY_NAME FROM PT_ALLERGIES").Rows.Cast<DataRow>())["ALLERGY_NAME"]);
+            Assert.Empty(this.Query("SELECT * FROM PT_RELATIVES").Rows);
+            Assert.Equal(503m, this.Query("SELECT PTID FROM PR_MAIN").Rows[0]["PTID"]);
+        }
+
+        [Fact]
         public void APatientTheServerDoesNotHoldIsNotImported()
         {
             this.RegisterDevice();
