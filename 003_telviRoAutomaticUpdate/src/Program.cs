@@ -83,7 +83,9 @@ namespace telviRo.AutomaticUpdate
         [STAThread]
         static void Main(string[] args)
         {
-            strings = args;
+            // telviRo passes the locations unquoted, so a location with a space comes split in
+            // several arguments: they are joined again into strings[1].
+            strings = args.Length > 2 ? new[] { args[0], string.Join(" ", args.Skip(1)) } : args;
             try
             {
                 TotalFileSize = GetUpdateFiles(strings[1]).Sum(file => GetFileSize(file));

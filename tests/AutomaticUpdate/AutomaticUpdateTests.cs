@@ -1,4 +1,5 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -6,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Microsoft.CSharp;
 using Xunit;
 using UpdateProgram = telviRo.AutomaticUpdate.Program;
 
@@ -110,24 +112,58 @@ namespace telviRo.Tests.AutomaticUpdate
         [Fact]
         public void AMissingUpdateFileLeavesTheClientFolderWholeAndIsLogged()
         {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "telviRo.AutomaticUpdate.exe");
-            File.Copy(exe, Path.Combine(client, Path.GetFileName(exe)));
-            bool mono = Type.GetType("Mono.Runtime") != null;
             // Process id 0 is not waited for: the missing file stops the updater before that.
-            string arguments = "0 \"" + location + ";" + Path.Combine(location, "meldaRel.dll") + "\"";
-            var start = new ProcessStartInfo(mono ? "mono" : Path.Combine(client, Path.GetFileName(exe)))
-            {
-                Arguments = mono ? "\"" + Path.Combine(client, Path.GetFileName(exe)) + "\" " + arguments : arguments,
-                WorkingDirectory = Path.GetTempPath(),
-                UseShellExecute = false
-            };
-            using (Process p = Process.Start(start)) { Assert.True(p.WaitForExit(60000)); }
+            this.RunUpdater("0 \"" + location + ";" + Path.Combine(location, "meldaRel.dll") + "\"");
 
             Assert.Equal("old exe", File.ReadAllText(Path.Combine(client, "telviRo.exe")));
             Assert.Equal("old dll", File.ReadAllText(Path.Combine(client, "meldaRel.dll")));
             Assert.False(Directory.Exists(Path.Combine(client, "Updates")));
             Assert.False(Directory.Exists(Path.Combine(client, "UpdateBackup")));
             Assert.Contains("meldaRel.dll", File.ReadAllText(Path.Combine(client, "ApplicationErrorLog.txt")));
+        }
+
+        [Fact]
+        public void AnUpdateFromAFolderWithASpaceInItsNameInstallsAndRestartsTheClient()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(root, "Update Files")).FullName;
+            // The new client marks its start in the folder it is started in.
+            using (var compiler = new CSharpCodeProvider())
+            {
+                Assert.Empty(compiler.CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(folder, "telviRo.exe") },
+                    "class Client { static void Main() { System.IO.File.WriteAllText(\"started.txt\", \"\"); } }").Errors);
+            }
+            File.WriteAllText(Path.Combine(folder, "meldaRel.dll"), "new dll");
+
+            // As ApplicationController.UpdateMobileClient starts it: the client's id (here one
+            // that has closed), a space and the locations, unquoted.
+            this.RunUpdater("0 " + folder);
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "telviRo.exe")), File.ReadAllBytes(Path.Combine(client, "telviRo.exe")));
+            Assert.Equal("new dll", File.ReadAllText(Path.Combine(client, "meldaRel.dll")));
+            Assert.False(Directory.Exists(Path.Combine(client, "UpdateBackup")));
+            for (int waited = 0; !File.Exists(Path.Combine(client, "started.txt")) && waited < 30000; waited += 100)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(Path.Combine(client, "started.txt")));
+        }
+
+        /// <summary>
+        /// Runs the updater from the client's folder with the arguments, and waits for it to end.
+        /// </summary>
+        private void RunUpdater(string arguments)
+        {
+            // The updater and the libraries its window's resources are read with, as its build holds them.
+            foreach (string file in new[] { "telviRo.AutomaticUpdate.exe", "System.Resources.Extensions.dll", "System.Memory.dll", "System.Buffers.dll",
+                "System.Numerics.Vectors.dll", "System.Runtime.CompilerServices.Unsafe.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(client, file));
+            string exe = Path.Combine(client, "telviRo.AutomaticUpdate.exe");
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            var start = new ProcessStartInfo(mono ? "mono" : exe)
+            {
+                Arguments = mono ? "\"" + exe + "\" " + arguments : arguments,
+                WorkingDirectory = Path.GetTempPath(),
+                UseShellExecute = false
+            };
+            using (Process p = Process.Start(start)) { Assert.True(p.WaitForExit(60000)); }
         }
     }
 }
