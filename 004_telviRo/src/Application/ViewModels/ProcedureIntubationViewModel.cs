@@ -42,7 +42,8 @@ namespace telviRo.Application.ViewModels
              {LookupStringDeclarations.LARYGNGOSCOPBLADE, LookupStringDeclarations.LARYGNGOSCOPBLADE},
              {LookupStringDeclarations.INTUBATIONMETHOD, LookupStringDeclarations.INTUBATIONMETHOD},
              {LookupStringDeclarations.INDICATION, LookupStringDeclarations.INDICATION},
-             {LookupStringDeclarations.INTUBATIONPROCODE, LookupStringDeclarations.INTUBATIONPROCODE}
+             {LookupStringDeclarations.INTUBATIONPROCODE, LookupStringDeclarations.INTUBATIONPROCODE},
+             {LookupStringDeclarations.REASONFAIL, LookupStringDeclarations.REASONFAIL}
         };
 
         public ProcedureIntubationViewModel(ILookupService lookupService, IVitalService vitalService, ChartDetails chartDetails)
