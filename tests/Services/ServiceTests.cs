@@ -12,6 +12,7 @@ using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
+using telviRo.Framework.Dynamic.Models;
 using Xunit;
 
 namespace telviRo.Tests.Services
@@ -147,6 +148,32 @@ namespace telviRo.Tests.Services
             Assert.Equal("Airway", activity.Procedure.Name);
             Assert.Equal("Suction", activity.Procedure.Field3Value);
             Assert.Equal("Action:", activity.Procedure.Field3Label);
+        }
+
+        [Fact]
+        public void ApgarPartsAndTheirTotalStandOnTheVitalsRowAndThePartsAreSaved()
+        {
+            decimal prid = this.NewChart("Moe", "D-6", 5m);
+            IVitalService vitals = this.container.Resolve<IVitalService>();
+            TableRow row = vitals.GetEditableVitals(0);
+            row["PRID"] = prid;
+            row["EVENTID"] = 7m;
+            var tables = new DynamicModel();
+            tables.AddTableProperty("PR_VITALS", row);
+            DynamicModel vitalsModel = tables.GetValue<DynamicModel>("PR_VITALS");
+
+            // As the APGAR boxes of the advanced vitals set the parts, and VitalController the total.
+            foreach (string part in new[] { "PULSE", "RESPIRATION", "ACTIVITY", "IRRITABILITY", "APPEARANCE" })
+            {
+                vitalsModel.SetValue(part, 2m);
+            }
+
+            vitalsModel.SetValue("APGARTOTAL", (decimal?)10m);
+            Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
+
+            TableRow saved = vitals.GetEditableVitals(7m, prid);
+            Assert.Equal("2,2,2,2,2", saved["APGAR"]);
+            Assert.Equal(2m, saved["IRRITABILITY"]);
         }
 
         [Fact]

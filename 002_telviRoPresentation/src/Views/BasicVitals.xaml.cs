@@ -13,11 +13,6 @@ namespace telviRo.Presentation.Views
     /// </summary>
     public partial class BasicVitals : UserControl
     {
-        /// <summary>
-        /// Class handlers cannot be removed and fire for every TextBox in the application, so this
-        /// static flag allows one registration per process.
-        /// </summary>
-        private static bool isGotFocusRegistered = false;
         #region Constructors
 
         /// <summary>
@@ -26,11 +21,9 @@ namespace telviRo.Presentation.Views
         public BasicVitals()
         {
             this.InitializeComponent();
-            if (!isGotFocusRegistered)
-            {
-                EventManager.RegisterClassHandler(typeof(TextBox), UIElement.GotFocusEvent, new RoutedEventHandler(TextBox_GotFocus));
-                isGotFocusRegistered = true;
-            }
+            // Each view listens to the text boxes it holds: a class handler, registered once,
+            // stayed with the first view, whose pad is gone once it unloads.
+            this.AddHandler(UIElement.GotFocusEvent, new RoutedEventHandler(TextBox_GotFocus));
         }
 
         private void TextBoxTextChanged(object sender, TextChangedEventArgs e)
@@ -52,11 +45,12 @@ namespace telviRo.Presentation.Views
         }
         private void TextBox_GotFocus(object sender, RoutedEventArgs e)
         {
+            var textBox = e.OriginalSource as TextBox;
             // numericalPad is null once the view has unloaded.
-            if (numericalPad != null)
+            if (numericalPad != null && textBox != null)
             {
                 // The P key is offered only in textBoxP or in a box holding exactly P.
-                if (sender == textBoxP || (sender as TextBox).Text == "P")
+                if (textBox == textBoxP || textBox.Text == "P")
                     numericalPad.EnablePCharacter = true;
                 else
                     numericalPad.EnablePCharacter = false;
