@@ -37,7 +37,7 @@ namespace telviRo.Presentation.Services
         }
 
         /// <summary>
-        /// Opens the keyboard below the window's lower left corner, unless it is open already.
+        /// Opens the keyboard over the lower half of the window, unless it is open already.
         /// </summary>
         public static void Show(Window window)
         {
@@ -47,7 +47,11 @@ namespace telviRo.Presentation.Services
                 return;
             }
 
-            var keyboard = new VirtualKeyboard(window.Left, window.Top + window.ActualHeight) { Owner = window };
+            // Left and Top of a maximised window are those of its restored size, so the place is
+            // taken from where the window stands on the screen, in device-independent units.
+            Point place = window.PointToScreen(new Point(0, window.ActualHeight / 2));
+            place = PresentationSource.FromVisual(window).CompositionTarget.TransformFromDevice.Transform(place);
+            var keyboard = new VirtualKeyboard(place.X, place.Y) { Owner = window };
             keyboard.Closed += (sender, e) => target.KeyboardVisibleStatus = false;
             target.KeyboardVisibleStatus = true;
             keyboard.Show();
