@@ -1,5 +1,8 @@
+using System;
+using System.ComponentModel;
 using System.Windows;
 
+using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
 
 namespace telviRo.Application.Views
@@ -10,9 +13,15 @@ namespace telviRo.Application.Views
     /// </summary>
     public partial class DocumentViewerView : Window, IDocumentViewerView
     {
+        /// <summary>
+        /// The path of the document the browser shows.
+        /// </summary>
+        private string shownFileName;
+
         public DocumentViewerView()
         {
             this.InitializeComponent();
+            this.DataContextChanged += this.OnDataContextChanged;
         }
 
         /// <summary>
@@ -24,5 +33,36 @@ namespace telviRo.Application.Views
         /// Cleared by the chart when it maximises the window for a new chart.
         /// </summary>
         public bool IsWindowSizeChanged { get; set; }
+
+        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var oldModel = e.OldValue as INotifyPropertyChanged;
+            if (oldModel != null)
+            {
+                oldModel.PropertyChanged -= this.OnModelPropertyChanged;
+            }
+
+            var newModel = e.NewValue as INotifyPropertyChanged;
+            if (newModel != null)
+            {
+                newModel.PropertyChanged += this.OnModelPropertyChanged;
+            }
+        }
+
+        /// <summary>
+        /// WebBrowser.Source takes no binding, so the document the view model names (FileName, set
+        /// whenever the open command is queried) is handed to the browser here, once per document.
+        /// </summary>
+        private void OnModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var model = sender as DocumentViewModel;
+            if (e.PropertyName != "FileName" || model == null || string.IsNullOrEmpty(model.FileName) || model.FileName == this.shownFileName)
+            {
+                return;
+            }
+
+            this.shownFileName = model.FileName;
+            this.browser.Navigate(new Uri(model.FileName));
+        }
     }
 }
