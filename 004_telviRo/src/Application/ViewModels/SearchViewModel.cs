@@ -17,15 +17,10 @@ namespace telviRo.Application.ViewModels
         private ObservableCollection<object> lookupToSave;
         private IEnumerable<object> selectedLookupItemsToSave;
         private string filterLookupValue = string.Empty;
-        private bool isAddButtonEnabled;
-        private bool isAddButtonVisible;
         private ICommand searchCommand;
         private ICommand clearCommand;
         private ICommand selectCommand;
         private ICommand deselectCommand;
-        private ICommand addCommand;
-        private ICommand upCommand;
-        private ICommand downCommand;
         private ICommand saveCommand;
         private ICommand cancelCommand;
         #endregion
@@ -108,32 +103,6 @@ namespace telviRo.Application.ViewModels
         }
 
         /// <summary>
-        /// Gets or sets whether Add (a value that is not in the lookup) is enabled.
-        /// </summary>
-        public bool IsAddButtonEnabled
-        {
-            get { return this.isAddButtonEnabled; }
-            set
-            {
-                this.isAddButtonEnabled = value;
-                this.RaisePropertyChanged("IsAddButtonEnabled");
-            }
-        }
-
-        /// <summary>
-        /// Gets or sets whether Add is shown.
-        /// </summary>
-        public bool IsAddButtonVisible
-        {
-            get { return this.isAddButtonVisible; }
-            set
-            {
-                this.isAddButtonVisible = value;
-                this.RaisePropertyChanged("IsAddButtonVisible");
-            }
-        }
-
-        /// <summary>
         /// Gets or sets the search command.
         /// </summary>
         public ICommand SearchCommand
@@ -167,33 +136,6 @@ namespace telviRo.Application.ViewModels
         {
             get { return this.deselectCommand; }
             set { this.deselectCommand = value; }
-        }
-
-        /// <summary>
-        /// Gets or sets the command that chooses the text searched as a new value.
-        /// </summary>
-        public ICommand AddCommand
-        {
-            get { return this.addCommand; }
-            set { this.addCommand = value; }
-        }
-
-        /// <summary>
-        /// Gets or sets the command that moves a chosen value up.
-        /// </summary>
-        public ICommand UpCommand
-        {
-            get { return this.upCommand; }
-            set { this.upCommand = value; }
-        }
-
-        /// <summary>
-        /// Gets or sets the command that moves a chosen value down.
-        /// </summary>
-        public ICommand DownCommand
-        {
-            get { return this.downCommand; }
-            set { this.downCommand = value; }
         }
 
         /// <summary>
