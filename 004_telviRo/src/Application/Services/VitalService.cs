@@ -95,7 +95,6 @@ namespace telviRo.Application.Services
             row.Add(ColumnStringDeclarations.SKELETAL, (decimal?)null);
             row.Add(ColumnStringDeclarations.OPEN_WOUNDS, (decimal?)null);
             row.Add(ColumnStringDeclarations.PTS_SCORE, (decimal?)null);
-            row.Add(ColumnStringDeclarations.APGARTOTAL, (decimal?)null);
             row.Add(PropertyStringDeclarations.HIGHLIGHT_PAIN, false);
 
             // Splits the stored APGAR text into the five score columns. SetAPGARValue joins them
