@@ -36,6 +36,15 @@ namespace telviRo.Application.ViewModels
         /// Gets the PertinentTable
         /// </summary>
         public DataTable PertinentTable { get { return pertinentTable; } }
+
+        /// <summary>
+        /// Gets the model of each entry's PR_NEGATIVE row (its NAME and CODE), in the order of
+        /// PertinentTable, for the view to list and choose a code for.
+        /// </summary>
+        public IEnumerable<object> PertinentNegatives
+        {
+            get { return pertinentTable.Rows.Cast<DataRow>().Select(r => Tables.GetValue<object>(TableStringDeclarations.PR_NEGATIVE + "_" + r["ID"].ToSafeString())).ToArray(); }
+        }
         #endregion
 
         #region Initialize ViewModel
