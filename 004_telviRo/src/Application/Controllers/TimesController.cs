@@ -306,6 +306,10 @@ namespace telviRo.Application.Controllers
             AddWeakEventListener(prmain, OnChangedPrmain);
 
             _model.CloseCommand = new RelayCommand<TimesViewModel>(CloseApplication);
+            // Save writes the row as every edit does, then closes; Cancel closes, since each edit
+            // is already saved.
+            _model.SaveCommand = new RelayCommand<TimesViewModel>(m => { SaveTableRowThread(TableStringDeclarations.PR_MAIN); CloseApplication(m); });
+            _model.CancelCommand = new RelayCommand<TimesViewModel>(CloseApplication);
             // Saves the row immediately, which also writes the custom labels set above. The save
             // goes through the same single-save guard as later edits.
             SaveTableRowThread(prmain);
