@@ -170,6 +170,47 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
+        public void BodyDiagramFindingsAreOfferedForTheirBodyPartSavedAndReadBack()
+        {
+            decimal prid = this.NewChart("Poe", "D-6", 5m);
+            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID) VALUES (31, 'Laceration', 1)");
+            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID, EXAM_AREA) VALUES (32, 'Rash', 1, 'S')");
+            ISecondarySurveyService surveys = this.container.Resolve<ISecondarySurveyService>();
+            var assessedOn = new DateTime(2024, 5, 1, 10, 20, 0);
+
+            // The findings SecondarySurveyController offers for a body part (the skin's left out).
+            FilteredLookupValue laceration = this.container.Resolve<ILookupService>().GetFilteredLookupFor("BODYASSESSMENT").Single();
+            Assert.Equal(1, Convert.ToInt32(laceration.Criteria));
+
+            // As SaveBodyAssessmentDetails saves the finding picked for the head and its note.
+            TableRow exam = surveys.GetEditableBodyAssessments(null);
+            exam["PRID"] = prid;
+            exam["EXAM_VALUE_ID"] = laceration.Value;
+            exam["LOCATION_ID"] = Convert.ToInt32(laceration.Criteria);
+            exam["ASSESS_DT"] = assessedOn;
+            Assert.True(surveys.SaveAssessment(exam, "PR_EXAM", "SQL_PR_EXAM_ID", string.Empty));
+            TableRow note = surveys.GetEditableBodyFindings(null);
+            note["PRID"] = prid;
+            note["EXAM_LOCATION_ID"] = 1;
+            note["COMMENTS"] = "Scalp";
+            note["ASSESS_DT"] = assessedOn;
+            Assert.True(surveys.SaveAssessment(note, "PR_EXAM_FINDINGS", "SQL_PR_EXAM_FINDINGS_ID", string.Empty));
+
+            // As PerformSpecificAction reads them back when the survey opens again, and the next
+            // save first clears what the head held.
+            FilteredLookupValue saved = surveys.GetBodyAssessments(prid).Single();
+            Assert.Equal("Laceration", saved.Display);
+            Assert.Equal(1, Convert.ToInt32(saved.Criteria));
+            AssessmentFindings findings = surveys.GetBodyFindings(prid).Single();
+            Assert.Equal("Scalp", findings.Findings);
+            Assert.Equal(1, Convert.ToInt32(findings.LocationId));
+            surveys.DeleteBodyAssessments(prid, 1m);
+            surveys.DeleteBodyFindings(prid, 1m);
+            Assert.Empty(surveys.GetBodyAssessments(prid));
+            Assert.Empty(surveys.GetBodyFindings(prid));
+        }
+
+        [Fact]
         public void SupportTicketIsTakenOnlyOnceTheServiceIsSetUp()
         {
             this.AddUser(5, "medic", "pw");

@@ -160,7 +160,7 @@ namespace telviRo.Application.Controllers
                 this.Lookups[LookupStringDeclarations.PRENATALCARE] = new ObservableCollection<object>(this.lookupService.GetLookupFor(LookupStringDeclarations.PRENATALCARE));
 
                 // Gestation days offers a blank entry followed by 1 to 6.
-                this.Lookups.Add("DAYS", new ObservableCollection<object> { new LookupValue { Display = string.Empty, Value = null } });
+                this.Lookups["DAYS"] = new ObservableCollection<object> { new LookupValue { Display = string.Empty, Value = null } };
                 if (this.Lookups["DAYS"].Count() == 1)
                 {
                     this.Lookups["DAYS"].AddRange(new ObservableCollection<object>() { new LookupValue { Display = "1", Value = 1 }, new LookupValue { Display = "2", Value = 2 }, new LookupValue { Display = "3", Value = 3 }, new LookupValue { Display = "4", Value = 4 }, new LookupValue { Display = "5", Value = 5 }, new LookupValue { Display = "6", Value = 6 } });

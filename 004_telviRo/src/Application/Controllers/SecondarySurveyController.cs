@@ -256,6 +256,9 @@ namespace telviRo.Application.Controllers
 
                 var burn = this.Tables[TableStringDeclarations.PR_BURNS];
                 var burnAssessment = new BurnsAssessment();
+                var burnViewModel = this.ViewModels[SecondarySurveyVM.BurnAssessment.ToString()] as SecondarySurveyBurnAssessmentViewModel;
+                burnViewModel.Assessment = burnAssessment;
+                burnViewModel.BurnAssessmentTypeChanged = (isTBSA) => { this.Model.View.OnBurnAssessmentTypeChanged(isTBSA); };
                 burnAssessment.IsTotalBody = burn["IS_TBSA"].SafeConvert<bool>();
                 burnAssessment.IsRuleOf9 = !burnAssessment.IsTotalBody;
                 burnAssessment.BurnType = this.GetLookupValue(LookupStringDeclarations.BURNTYPE, TableStringDeclarations.PR_BURNS, "TYPE");
@@ -310,9 +313,6 @@ namespace telviRo.Application.Controllers
                     this.Model.RuleOf9Annotations[HumanBodyView.Back] = SecondarySurveyController.GetDeserializedAnnotations(burnViewModelBack["CONTENTS"] as byte[]);
                 }
 
-                var burnViewModel = this.ViewModels[SecondarySurveyVM.BurnAssessment.ToString()] as SecondarySurveyBurnAssessmentViewModel;
-                burnViewModel.Assessment = burnAssessment;
-                burnViewModel.BurnAssessmentTypeChanged = (isTBSA) => { this.Model.View.OnBurnAssessmentTypeChanged(isTBSA); };
                 int patientWeight = 0;
                 int.TryParse(this.Tables[TableStringDeclarations.PT_MAIN]["WEIGHT"].ToSafeString(), out patientWeight);
                 burnViewModel.PatientWeight = patientWeight;

@@ -12,6 +12,7 @@ using System.Windows.Media.Imaging;
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Adorners;
 using telviRo.Application.Views.Interfaces;
+using telviRo.Domain;
 using telviRo.Presentation.UserControls;
 
 using MediaColor = System.Windows.Media.Color;
@@ -81,17 +82,16 @@ namespace telviRo.Application.Views
         }
 
         /// <summary>
-        /// Shows the burn regions of the TBSA chart or of the rule of nines.
+        /// Shows the burn regions of the TBSA chart or of the rule of nines. Told before the window
+        /// has loaded, it keeps the kind for Window_Loaded, which builds the regions.
         /// </summary>
         public void OnBurnAssessmentTypeChanged(bool isTBSA)
         {
             this.isTBSA = isTBSA;
-            if (!this.isBurnBuilt)
+            if (this.isBurnBuilt)
             {
-                this.BuildBurnRegions();
+                this.ShowCurrentView();
             }
-
-            this.ShowCurrentView();
         }
 
         /// <summary>
@@ -122,6 +122,57 @@ namespace telviRo.Application.Views
             model.ResetHumanBody = this.ResetHumanBody;
             model.SaveAssessmentImage = this.SaveAssessmentImage;
             this.BuildBody();
+            this.BuildBurnRegions();
+            this.ShowCurrentView();
+        }
+
+        /// <summary>
+        /// A finding picked in the body assessment panel is added to the findings of the body part
+        /// assessed, or taken off when it is picked again (with a pertinent negative service, as
+        /// present or, from the list tagged NotPresent, as not present), and the survey is told; a
+        /// body part picked in a panel's list is opened for assessment.
+        /// </summary>
+        private void Panel_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var list = e.OriginalSource as ListBox;
+            object picked = list != null && e.AddedItems.Count > 0 ? e.AddedItems[0] : null;
+            var finding = picked as FilteredLookupValue;
+            var bodyPart = picked as IAdorner;
+            var assessment = list == null ? null : list.DataContext as SecondarySurveyAssessmentViewModel;
+            var information = list == null ? null : list.DataContext as SecondarySurveyInformationViewModel;
+            if (finding != null && assessment != null && assessment.CurrentAssessment != null && assessment.OnBodyAssessmentSelection != null)
+            {
+                bool notPresent = "NotPresent".Equals(list.Tag);
+                var chosen = assessment.CurrentAssessment.Assessment;
+                bool isTakenOff = chosen.Contains(finding) && (!assessment.IsPRNEGATIVEApplied || (finding.NotPresent > 0) == notPresent);
+                chosen.Remove(finding);
+                if (!isTakenOff)
+                {
+                    chosen.Add(finding);
+                }
+
+                if (assessment.IsPRNEGATIVEApplied)
+                {
+                    finding.Present = isTakenOff ? (int?)null : notPresent ? 0 : 1;
+                    finding.NotPresent = isTakenOff ? (int?)null : notPresent ? 1 : 0;
+                }
+
+                assessment.OnBodyAssessmentSelection(finding);
+            }
+            else if (bodyPart != null && assessment != null && assessment.OnBodyPartAnnotationSelection != null)
+            {
+                assessment.OnBodyPartAnnotationSelection(bodyPart);
+            }
+            else if (bodyPart != null && information != null && information.OnBodyPartAnnotationSelection != null)
+            {
+                information.OnBodyPartAnnotationSelection(bodyPart);
+            }
+            else
+            {
+                return;
+            }
+
+            list.SelectedItem = null;
         }
 
         #region Building
