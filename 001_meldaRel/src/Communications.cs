@@ -15,6 +15,7 @@ using System.Data.SqlServerCe;
 using System.Diagnostics;
 using System.Threading;
 using System.ServiceModel;
+using System.Drawing;
 using System.Configuration;
 using Microsoft.Win32;
 using System.Security.AccessControl;
@@ -23,6 +24,7 @@ using System.Net;
 
 using meldaRel.MobileServer;
 using MDTComm;
+using obsaNix;
 
 namespace meldaRel
 {

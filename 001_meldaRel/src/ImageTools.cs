@@ -4,6 +4,7 @@ using System.Windows.Media.Imaging;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;
+using System.Drawing;
 using Brushes = System.Windows.Media.Brushes;
 
 //============================================================

@@ -1,3 +1,4 @@
+using CEM;
 
 namespace meldaRel
 {

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlServerCe;
 using System.Configuration;
 using System.IO;
+using System.Threading;
 
 namespace meldaRel
 {

@@ -1,4 +1,9 @@
 namespace meldaRel.MobileServer {
+    using System.Data;
+    using System.Diagnostics;
+    using System;
+    using System.ServiceModel;
+    using System.ServiceModel.Channels;
     
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

@@ -1,4 +1,6 @@
 namespace meldaRel.MobileServer {
+    using System.Runtime.Serialization;
+    using System;
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -97,6 +99,8 @@ namespace meldaRel.MobileServer {
 
 
 namespace meldaRel.MobileServer {
+    using System.Data;
+    using System.ServiceModel;
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]

@@ -3,6 +3,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using telviRo.Application.ViewModels;
 using System.Windows;
+using Microsoft.Win32;
+using telviRo.Application;
+using System.Windows.Controls.Primitives;
 
 namespace telviRo.Presentation.UserControls
 {

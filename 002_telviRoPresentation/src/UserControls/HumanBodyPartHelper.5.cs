@@ -3,6 +3,7 @@ using telviRo.Application.Views.Adorners;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 
 namespace telviRo.Presentation.UserControls
 {

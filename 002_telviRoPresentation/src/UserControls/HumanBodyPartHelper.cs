@@ -5,6 +5,9 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Effects;
 
 namespace telviRo.Presentation.UserControls
 {

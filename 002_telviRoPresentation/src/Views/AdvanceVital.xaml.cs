@@ -1,8 +1,11 @@
 #region Using directives
 using System.Windows;
 using System.Windows.Controls;
+using log4net;
+using telviRo.Presentation.UserControls;
 
 
+using System.Windows.Controls.Primitives;
 
 #endregion
 namespace telviRo.Presentation.Views

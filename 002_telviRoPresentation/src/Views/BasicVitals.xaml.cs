@@ -1,9 +1,11 @@
 #region Using directives
 
+using telviRo.Presentation.UserControls;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using log4net;
 #endregion
 
 namespace telviRo.Presentation.Views

@@ -1,6 +1,12 @@
 #region Using directives
 
+using log4net;
+using System.Windows;
+using telviRo.Presentation.UserControls;
+using Funq;
 using System.Windows.Controls;
+using System.Windows.Xps.Packaging;
+using System.Windows.Xps;
 
 #endregion
 

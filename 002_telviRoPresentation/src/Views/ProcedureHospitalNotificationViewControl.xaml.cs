@@ -1,5 +1,9 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using System.Printing;
 
+using log4net;
 
 namespace telviRo.Presentation.Views
 {

@@ -1,5 +1,9 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using log4net;
 
+using System.Printing;
 
 namespace telviRo.Presentation.Views
 {

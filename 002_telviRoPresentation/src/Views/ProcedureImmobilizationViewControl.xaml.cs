@@ -1,7 +1,11 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using log4net;
 
+using System.Printing;
 using telviRo.Presentation.UserControls;
 
 namespace telviRo.Presentation.Views

@@ -1,5 +1,10 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using log4net;
 
+using System.Printing;
+using telviRo.Presentation.UserControls;
 
 namespace telviRo.Presentation.Views
 {

@@ -1,7 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media.Animation;
+using log4net;
 
+using System.Printing;
 
 namespace telviRo.Presentation.Views
 {

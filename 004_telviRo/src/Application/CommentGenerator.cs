@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Text;
+using telviRo.Data;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 

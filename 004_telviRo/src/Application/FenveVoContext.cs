@@ -13,6 +13,7 @@ using System.IO;
 using System.Globalization;
 using telviRo.Application.ViewModels;
 using telviRo.Framework.Data.Metadata;
+using telviRo.Framework.Services;
 
 namespace telviRo.Application
 {

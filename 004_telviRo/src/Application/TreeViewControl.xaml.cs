@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using telviRo.Application;
 using telviRo.Domain;
 using System.Xml;
 using telviRo.Application.ViewModels;

@@ -1,3 +1,6 @@
+using telviRo.Application;
+using telviRo.Data;
+using telviRo.Framework;
 namespace telviRo.Domain
 {
     public class FilteredLookupValue : LookupValue

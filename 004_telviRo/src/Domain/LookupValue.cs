@@ -1,3 +1,5 @@
+using telviRo.Application;
+using telviRo.Data;
 using telviRo.Framework;
 namespace telviRo.Domain
 {

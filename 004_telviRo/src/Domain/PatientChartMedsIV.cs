@@ -1,4 +1,10 @@
+using telviRo.Application;
+using telviRo.Data.Repositories;
+using telviRo.Framework;
 using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
 namespace telviRo.Domain
 {
     /// <summary>

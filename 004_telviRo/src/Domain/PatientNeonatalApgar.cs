@@ -1,4 +1,9 @@
+using telviRo.Application;
 using telviRo.Data.Repositories;
+using telviRo.Framework;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
 namespace telviRo.Domain
 {
     /// <summary>

@@ -4,6 +4,9 @@ using System.Text;
 using System.Threading;
 using telviRo.Application;
 using telviRo.Framework;
+using log4net;
+using log4net.Config;
+using MDTComm;
 
 namespace telviRo.Framework
 {

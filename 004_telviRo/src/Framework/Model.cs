@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using telviRo.Properties;
 
 namespace telviRo.Framework {

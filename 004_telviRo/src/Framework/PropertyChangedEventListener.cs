@@ -1,4 +1,5 @@
 using System;
+using System.Runtime;
 using System.Windows;
 using System.ComponentModel;
 

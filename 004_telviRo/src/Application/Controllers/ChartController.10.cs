@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
+using meldaRel;
 
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;

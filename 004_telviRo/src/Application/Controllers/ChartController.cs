@@ -15,6 +15,7 @@ using telviRo.Framework.Data.SqlCE;
 using telviRo.Framework.Dynamic;
 using telviRo.Framework.Messaging;
 using telviRo.Framework.Services.Interfaces;
+using telviRo.Presentation;
 using telviRo.Wrappers;
 using telviRo.Framework.Dynamic.Views;
 using telviRo.Framework.Services;

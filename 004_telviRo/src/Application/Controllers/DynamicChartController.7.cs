@@ -1,13 +1,32 @@
+using telviRo.Application.Data;
 using telviRo.Application.ViewModels;
+using telviRo.Communication.Common;
 using telviRo.Framework;
+using telviRo.Framework.Dynamic.EntityModels;
 using telviRo.Framework.Dynamic.Views;
+using telviRo.Framework.Fragments;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows;
+using telviRo.Framework.Models;
 using telviRo.Framework.Dynamic;
+using telviRo.Package.Access;
+using telviRo.Framework.Enums;
+using telviRo.EventLogger;
+using telviRo.Package.Signatures;
+using telviRo.EventLogger.Communication;
+using telviRo.Framework.Configuration;
+using telviRo.Package.Util;
 using log4net;
+using telviRo.Application.Model.Edit.Events;
+using TelviRo.Framework.Controllers;
+using telviRo.Package.LogEntry;
+using telviRo.Package.LogEntry.Framework;
+using telviRo.Package.LogEntry.Framework.Enums;
+using telviRo.Framework.Dynamic.Builders;
+using meldaRel.Component.Medical.Drug;
 
 namespace telviRo.Application.Controllers
 {

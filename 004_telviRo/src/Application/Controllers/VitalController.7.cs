@@ -3,6 +3,7 @@ using System;
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Framework.Data;
+using System.Data;
 using System.Collections.Generic;
 using telviRo.Data.Repositories;
 using System.Linq;

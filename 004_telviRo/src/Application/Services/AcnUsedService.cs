@@ -1,5 +1,6 @@
 namespace telviRo.Application.Services
 {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
     using telviRo.Application.Services.Interfaces;
@@ -7,6 +8,7 @@ namespace telviRo.Application.Services
     using telviRo.Data.Repositories;
     using telviRo.Domain;
     using System.Collections.ObjectModel;
+    using System.Data;
 
     /// <summary>
     /// To Save and Get Data Related to ACN Used

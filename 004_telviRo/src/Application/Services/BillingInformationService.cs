@@ -1,5 +1,7 @@
 namespace telviRo.Application.Services
 {
+    using System;
+    using System.Collections;
     using System.Collections.Generic;
     using System.Data;
 

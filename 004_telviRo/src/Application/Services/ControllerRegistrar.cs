@@ -10,6 +10,7 @@ using telviRo.Application.Services.Interfaces;
 using telviRo.Application.Views.Adorners;
 using telviRo.Domain;
 using System.Collections.ObjectModel;
+using telviRo.Application.Services;
 using telviRo.Data.Repositories;
 using System.Data;
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using telviRo.Domain;
 using telviRo.Application.Services.Interfaces;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Data.SqlServerCe;
 using System.Data;
 using telviRo.Data.Repositories;
 using telviRo.Application.Services.Interfaces;

@@ -7,6 +7,7 @@ using telviRo.Data.Gateways.Interfaces;
 using System.Collections.ObjectModel;
 using telviRo.Data.Repositories;
 using System.Data;
+using System.Collections;
 
 
 namespace telviRo.Application.Services

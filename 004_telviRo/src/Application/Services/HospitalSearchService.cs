@@ -1,4 +1,7 @@
+using telviRo.Domain;
+using telviRo.Data.Gateways.Interfaces;
 using telviRo.Application.Services.Interfaces;
+using telviRo.Data.Repositories;
 
 namespace telviRo.Application.Services
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
+using System.Windows;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;

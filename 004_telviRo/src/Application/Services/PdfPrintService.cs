@@ -1,6 +1,9 @@
 using System;
+using System.Windows;
 using System.Printing;
 using WebSupergoo.ABCpdf10;
+using telviRo.Domain;
+using System.IO;
 using telviRo.Framework;
 
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using telviRo.Domain;
@@ -5,6 +6,7 @@ using telviRo.Data.Gateways.Interfaces;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using System.Data;
+using System.Windows;
 
 namespace telviRo.Application.Services
 {

@@ -1,6 +1,8 @@
 using Funq;
+using telviRo.Data.Repositories;
 using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;
+using telviRo.Framework.Services;
 using telviRo.Framework.Services.Interfaces;
 
 namespace telviRo.Application.Services

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using telviRo.Data.Gateways.Interfaces;
+using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Application.Services.Interfaces;
 

@@ -1,4 +1,5 @@
 using System.Windows.Input;
+using telviRo.Domain;
 using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels

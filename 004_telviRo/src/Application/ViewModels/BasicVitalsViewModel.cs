@@ -1,3 +1,4 @@
+using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,5 +1,7 @@
 namespace telviRo.Application.ViewModels
 {
+   using System.Linq;
+   using telviRo.Framework;
 
    /// <summary>
    /// Indicates the BlockState of Lookup Field in Chart Defaults

@@ -13,6 +13,8 @@ using telviRo.Data.Repositories;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Application.Controllers;
 using telviRo.Application.Views.Interfaces;
+using System.Windows.Forms;
+using System.Collections;
 using System.Windows;
 using telviRo.Wrappers;
 using System.Windows.Threading;

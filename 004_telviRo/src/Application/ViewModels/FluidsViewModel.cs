@@ -1,5 +1,6 @@
 using telviRo.Domain;
 using System.Collections.Generic;
+using System.Windows;
 using System.Windows.Input;
 
 namespace telviRo.Application.ViewModels

@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 using System.Data;
 using System.Windows.Input;
 using telviRo.Framework;

@@ -1,10 +1,13 @@
+using telviRo.Application.Services.Interfaces;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Services.Interfaces;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
+using System.Windows;
 
 namespace telviRo.Application.ViewModels {
     /// <summary>

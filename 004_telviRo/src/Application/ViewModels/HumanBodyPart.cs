@@ -1,5 +1,6 @@
 namespace telviRo.Application.ViewModels
 {
+   using System;
 
    /// <summary>
    /// Human Body Part.

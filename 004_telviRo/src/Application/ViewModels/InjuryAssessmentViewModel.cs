@@ -1,7 +1,10 @@
+using System;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using telviRo.Framework;
+using telviRo.Framework.Services;
 using telviRo.Domain;
+using System.Windows;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Dynamic;
 using telviRo.Domain;
 using telviRo.Framework.Dynamic.Models;
 

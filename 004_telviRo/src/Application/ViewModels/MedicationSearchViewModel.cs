@@ -1,5 +1,7 @@
 using telviRo.Framework;
+using telviRo.Framework.Services;
 using System.Collections.ObjectModel;
+using System.Linq;
 using telviRo.Domain;
 using System.Windows.Input;
 using telviRo.Application.Views.Interfaces;

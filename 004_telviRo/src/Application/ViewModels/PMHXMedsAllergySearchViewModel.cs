@@ -1,7 +1,11 @@
 using System;
 using telviRo.Framework;
+using telviRo.Framework.Services;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using telviRo.Domain;
 using System.Windows.Input;
 using telviRo.Application.Views.Interfaces;
 

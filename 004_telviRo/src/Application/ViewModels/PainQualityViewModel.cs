@@ -1,4 +1,5 @@
 using telviRo.Application.Views.Interfaces;
+using telviRo.Domain;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using telviRo.Application.Views.Interfaces;
+using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,5 +1,6 @@
 using System.Data;
 using System.Windows.Input;
+using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,4 +1,5 @@
 using telviRo.Application.Views.Interfaces;
+using telviRo.Framework;
 using System.Windows.Input;
 
 namespace telviRo.Application.ViewModels

@@ -1,5 +1,6 @@
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
+using telviRo.Framework;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 

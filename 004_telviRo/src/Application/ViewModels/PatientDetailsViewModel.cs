@@ -1,4 +1,5 @@
 using System;
+using telviRo.Framework;
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using System;
+using telviRo.Framework;
 using telviRo.Domain;
 using System.Collections.ObjectModel;
 using Input = System.Windows.Input;

@@ -1,3 +1,4 @@
+using telviRo.Domain;
 using telviRo.Framework;
 using System;
 using System.Windows.Ink;

@@ -10,6 +10,7 @@ namespace telviRo.Application.ViewModels
     using telviRo.Application.Services.Interfaces;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
+    using telviRo.Framework.Dynamic.Models;
 
     /// <summary>
     /// Represents the contract for the Pt CardiacViewModel.

@@ -8,6 +8,7 @@ using telviRo.Application.Controllers;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Domain;
 using telviRo.Framework;
+using telviRo.Framework.Dynamic.Models;
 using telviRo.Data.Repositories;
 
 namespace telviRo.Application.ViewModels

@@ -6,6 +6,7 @@ using System.Linq;
 
 using telviRo.Application.Services.Interfaces;
 using telviRo.Domain;
+using telviRo.Framework.Dynamic.Models;
 
 namespace telviRo.Application.ViewModels
 {

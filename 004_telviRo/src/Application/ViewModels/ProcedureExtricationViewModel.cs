@@ -1,6 +1,7 @@
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
+using telviRo.Framework.Dynamic.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Domain;
+using telviRo.Framework.Dynamic.Models;
 using telviRo.Data.Repositories;
 
 namespace telviRo.Application.ViewModels

@@ -8,6 +8,7 @@ using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
+using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Application.Controllers;
 

@@ -9,6 +9,7 @@ namespace telviRo.Application.ViewModels
     using System.Data;
     using System.Linq;
     using System.Text;
+    using telviRo.Framework.Dynamic.Models;
 
     /// <summary>
     /// Pertinent negative procedure VM

@@ -3,6 +3,7 @@ namespace telviRo.Application.ViewModels
     using telviRo.Application.Services.Interfaces;
     using telviRo.Data.Repositories;
     using telviRo.Domain;
+    using telviRo.Framework;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -3,6 +3,7 @@ using System;
 using System.Data;
 using System.Linq;
 using telviRo.Domain;
+using telviRo.Framework;
 using telviRo.Application.Services.Interfaces;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using telviRo.Data.Repositories;
 using telviRo.Application.Services.Interfaces;
+using telviRo.Framework.Dynamic.Models;
 using telviRo.Domain;
 using System.Linq;
 using System;

@@ -1,4 +1,5 @@
 using telviRo.Domain;
+using telviRo.Framework;
 
 namespace telviRo.Application.ViewModels
 {

@@ -1,5 +1,7 @@
 namespace telviRo.Application.ViewModels
 {
+   using System;
+   using telviRo.Application.Views.Adorners;
 
    /// <summary>
    ///   Type of secondary Survey

@@ -1,7 +1,9 @@
 using telviRo.Application.Views.Interfaces;
 using telviRo.Domain;
+using telviRo.Framework;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Windows.Input;
 
 namespace telviRo.Application.ViewModels

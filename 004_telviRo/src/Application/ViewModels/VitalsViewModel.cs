@@ -4,6 +4,7 @@ namespace telviRo.Application.ViewModels
 
 
     using telviRo.Application.Views.Interfaces;
+    using telviRo.Domain;   
     #endregion
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Domain;

@@ -2,6 +2,7 @@ using telviRo.Data.Gateways.Interfaces;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

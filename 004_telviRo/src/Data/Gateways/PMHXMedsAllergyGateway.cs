@@ -5,6 +5,7 @@ using System.Data;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Domain;
 using telviRo.Framework.Data.SqlCE;
+using System.Data.SqlServerCe;
 using telviRo.Framework;
 
 

@@ -7,6 +7,7 @@ using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;
 using System.Data;
 using System.Collections.ObjectModel;
+using System.Data.SqlServerCe;
 
 namespace telviRo.Data.Gateways
 {

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Domain;
+using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;
 
 namespace telviRo.Data.Gateways

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using telviRo.Application;
 using telviRo.Application.Services.Interfaces;

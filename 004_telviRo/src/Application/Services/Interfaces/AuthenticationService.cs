@@ -1,6 +1,8 @@
 using System;
 using telviRo.Domain;
+using telviRo.Data.Repositories;
 using MDTComm;
+using telviRo.Data.Gateways.Interfaces;
 
 namespace telviRo.Application.Services.Interfaces
 {

@@ -1,4 +1,5 @@
 using telviRo.Domain;
+using telviRo.Framework.Cache;
 using telviRo.Data.Gateways.Interfaces;
 
 namespace telviRo.Application.Services.Interfaces

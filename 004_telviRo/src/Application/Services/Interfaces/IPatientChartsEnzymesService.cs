@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using telviRo.Domain;
 using telviRo.Data.Repositories;
 namespace telviRo.Application.Services.Interfaces
 {

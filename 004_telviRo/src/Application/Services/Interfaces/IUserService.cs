@@ -1,6 +1,7 @@
 namespace telviRo.Application.Services.Interfaces
 {
    using System.Data;
+   using System.Windows;
    using telviRo.Domain;
 
    /// <summary>

@@ -2,8 +2,12 @@ namespace telviRo.Application.Views.Adorners
 {
     using System;
     using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
     using System.Windows.Documents;
     using System.Windows.Media;
+    using system = System;
+    using System.Windows.Ink;
 
     using telviRo.Application.ViewModels;
 

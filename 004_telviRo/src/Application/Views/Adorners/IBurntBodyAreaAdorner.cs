@@ -1,5 +1,6 @@
 namespace telviRo.Application.Views.Adorners
 {
+   using System.Windows;
 
    /// <summary>
    /// Interface which all the body adorners should inherit to maintain standard

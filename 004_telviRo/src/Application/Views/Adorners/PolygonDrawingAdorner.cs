@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Media;
 using System.Windows;
+using System.Windows.Controls;
 
 using telviRo.Application.ViewModels;
 

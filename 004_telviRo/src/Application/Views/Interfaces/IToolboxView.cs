@@ -1,5 +1,6 @@
 namespace telviRo.Application.Views.Interfaces
 {
+   using System.Windows;
    using telviRo.Framework;
 
    /// <summary>

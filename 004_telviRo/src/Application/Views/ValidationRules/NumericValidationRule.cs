@@ -1,7 +1,10 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
+using System.Windows;
+using telviRo.Application;
 
 namespace telviRo.Application.Views.ValidationRules
 {

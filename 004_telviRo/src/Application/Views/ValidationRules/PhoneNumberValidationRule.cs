@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Controls;
 using System.Text.RegularExpressions;
+using System.Windows;
+using telviRo.Application;
 
 namespace telviRo.Application.Views.ValidationRules
 {

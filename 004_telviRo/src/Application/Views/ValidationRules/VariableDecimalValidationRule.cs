@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Text;
 using System.Windows.Controls;
 using System.Text.RegularExpressions;

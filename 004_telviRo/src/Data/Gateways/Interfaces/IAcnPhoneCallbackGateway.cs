@@ -1,4 +1,5 @@
 using System.Data;
+using telviRo.Data.Repositories;
 using telviRo.Domain;
 using System.Collections.ObjectModel;
 

@@ -1,3 +1,4 @@
+using telviRo.Data.Repositories;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

@@ -1,6 +1,8 @@
 namespace telviRo.Data.Gateways.Interfaces
 {
+   using System;
    using System.Collections.Generic;
+   using System.Windows;
    using telviRo.Data.Repositories;
    using telviRo.Domain;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using telviRo.Data.Repositories;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using telviRo.Data.Repositories;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

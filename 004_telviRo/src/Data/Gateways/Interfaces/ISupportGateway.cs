@@ -1,3 +1,4 @@
+using System.Data.SqlServerCe;
 using telviRo.Domain;
 
 namespace telviRo.Data.Gateways.Interfaces

@@ -1,6 +1,8 @@
 namespace telviRo.Framework.Data.SqlCE
 {
+    using System;
     using System.Collections.Generic;
+    using System.Data;
     using System.Linq;
     using telviRo.Framework.Data.Metadata;
 

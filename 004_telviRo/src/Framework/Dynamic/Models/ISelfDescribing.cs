@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using telviRo.Framework.Dynamic.Models;
 
 namespace telviRo.Framework.Dynamic.Models
 {

@@ -1,3 +1,5 @@
+using System;
+
 namespace telviRo.Framework.Dynamic.Views
 {
     public enum ControlType

@@ -1,5 +1,6 @@
 #region References
 
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using telviRo.Validations;

@@ -2,6 +2,7 @@ namespace Microsoft.Office.Interop.Word {
     using System;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
+    using System.Runtime.InteropServices.ComTypes;
     using System.Reflection;
 
 
