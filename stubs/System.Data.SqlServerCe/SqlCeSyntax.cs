@@ -19,12 +19,7 @@ namespace System.Data.SqlServerCe
 
         private static readonly HashSet<string> TextFunctions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "upper", "lower", "substring", "substr", "ltrim", "rtrim", "replace", "trim", "nchar", "char"
-        };
-
-        private static readonly HashSet<string> DateParts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-        {
-            "dateadd", "datediff", "datepart"
+            "upper", "substring"
         };
 
         #region Token helpers
@@ -141,8 +136,7 @@ namespace System.Data.SqlServerCe
 
         /// <summary>
         /// Rewrites SQL Server Compact expressions and clauses into SQLite's: TOP, DELETE without
-        /// FROM, @@IDENTITY, ISNULL, CAST/CONVERT, DATEADD/DATEDIFF/DATEPART
-        /// date parts, INFORMATION_SCHEMA views and + between strings.
+        /// FROM, @@IDENTITY, ISNULL, CAST/CONVERT, INFORMATION_SCHEMA views and + between strings.
         /// </summary>
         /// <param name="isText">Tells whether a column name (of the tables the statement names) holds text.</param>
         /// <param name="parameterValue">The value bound to a parameter name, or null.</param>
@@ -164,12 +158,6 @@ namespace System.Data.SqlServerCe
                 else if (t.Is("ISNULL") && call)
                 {
                     t.Text = "IFNULL";
-                }
-                else if (t.Kind == SqlCeTokenKind.Word && DateParts.Contains(t.Text) && call)
-                {
-                    int part = Next(tokens, next);
-                    if (part > 0 && tokens[part].Kind == SqlCeTokenKind.Word)
-                        tokens[part] = new SqlCeToken(SqlCeTokenKind.String, "'" + tokens[part].Text.ToLowerInvariant() + "'");
                 }
                 else if ((t.Is("CAST") || t.Is("CONVERT")) && call)
                 {

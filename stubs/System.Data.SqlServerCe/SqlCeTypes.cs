@@ -341,19 +341,11 @@ namespace System.Data.SqlServerCe
                     case "COUNT":
                     case "DATALENGTH":
                     case "CHARINDEX":
-                    case "DATEDIFF":
-                    case "DATEPART":
                         return typeof(int);
                     case "GETDATE":
-                    case "DATEADD":
                         return typeof(DateTime);
                     case "UPPER":
-                    case "LOWER":
                     case "SUBSTRING":
-                    case "LTRIM":
-                    case "RTRIM":
-                    case "REPLACE":
-                    case "NCHAR":
                         return typeof(string);
                     case "CONVERT":
                         return FromSqlType(SqlCeSyntax.Render(SqlCeSyntax.Split(tokens, open + 1, to - 1, ",")[0]));
