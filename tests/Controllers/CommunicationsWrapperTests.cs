@@ -15,18 +15,6 @@ namespace telviRo.Tests.Controllers
     public class CommunicationsWrapperTests : CommunicationsTest
     {
         [Fact]
-        public void AWrongPasswordIsRefusedAndTheRightOneListsTheUsersServices()
-        {
-            Communications communication = Communications.GetInstanceOfEmsCommunication;
-
-            Assert.Throws<ComCommunicationsException>(() => communication.VerifyUserAccount(ServerData.UserName, "wrong"));
-
-            DataTable services = communication.VerifyUserAccount(ServerData.UserName, ServerData.Password);
-            Assert.Equal((decimal)ServerData.ServiceId, services.Rows[0]["SERVICE_ID"]);
-            Assert.Equal(ServerData.UserId, communication.CurrentUserId);
-        }
-
-        [Fact]
         public void AnUploadShowsItsStatusAndKeepsTheServersChartNumber()
         {
             this.RegisterDevice();

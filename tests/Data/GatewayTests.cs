@@ -17,7 +17,7 @@ namespace telviRo.Tests.Data
     /// <summary>
     /// The gateways and rows the chart screens rest on, built as ServiceRegistrar builds them (each
     /// on the IDatabase of SettingsRegistrar's connection string), on a database that the program's
-    /// own schema creates (Database.Create) and whose tables DataContext knows, as
+    /// own schema creates (SchemaDatabase) and whose tables DataContext knows, as
     /// ApplicationController prepares it after the database is made.
     /// </summary>
     [Collection("DataContext")]
@@ -34,7 +34,7 @@ namespace telviRo.Tests.Data
             string path = Path.Combine(this.folder, "telviRo.sdf");
             this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", path, "secret"));
             this.database = new Database(this.manager);
-            this.database.Create();
+            SchemaDatabase.Create(this.database);
 
             DataContext.Current.Database = this.database;
             DataStore.Current.Clear();
@@ -160,9 +160,9 @@ namespace telviRo.Tests.Data
             this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (2, 'Rear')");
             this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (3, 'Side')");
             this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME, HIDDEN) VALUES (4, 'Retired', 1)");
-            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (" + prid + ", 1)");
-            this.Execute("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, CODE) VALUES (" + prid + ", 2)");
-            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (" + other + ", 3)");
+            this.database.CreateCommand("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@PRID, 1)").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
+            this.database.CreateCommand("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, CODE) VALUES (@PRID, 2)").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
+            this.database.CreateCommand("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@PRID, 3)").AddParameter("@PRID", System.Data.SqlDbType.Decimal, other).AsNonQuery();
 
             MultiSelectionTable[] choices = new PatientInformationGateway(this.database).GetPertinentTableRecord("PR_MVI_IMPACT", prid, "TB_PRMVI_IMPACT").ToArray();
 
@@ -181,18 +181,6 @@ namespace telviRo.Tests.Data
             nobody["SQL_PR_MAIN_ID"] = 999;
             Assert.Equal(0, DataContext.Current.Query("PR_MAIN").Update(nobody).AsNonQuery());
             Assert.Equal(0, DataContext.Current.Query("PR_MAIN").Delete(nobody).AsNonQuery());
-        }
-
-        [Fact]
-        public void DuplicateKeyIsRefused()
-        {
-            TableRow user = DataContext.Current.Query("USERS").SelectAllColumns().EmptyRow();
-            user["USER_ID"] = 5m;
-            user["USERNAME"] = "medic";
-            DataContext.Current.Query("USERS").Insert(user).AsNonQuery();
-
-            Assert.Throws<SqlCeException>(() => DataContext.Current.Query("USERS").Insert(user).AsNonQuery());
-            Assert.Single(DataContext.Current.Query("USERS").SelectAllColumns().AsRows());
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace telviRo.Tests.Framework
             Directory.CreateDirectory(this.folder);
             this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
             this.database = new Database(this.manager);
-            this.database.Create();
+            SchemaDatabase.Create(this.database);
 
             DataContext.Current.Database = this.database;
             DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);

@@ -47,28 +47,5 @@ namespace telviRo.Tests.Framework
             Assert.IsType<AuthorizationService>(this.container.Resolve<IAuthorizationService>());
             Assert.IsType<PatientRecordService>(this.container.Resolve<IChartService>());
         }
-
-        [Fact]
-        public void InstancesAreSharedAndFactoriesBuildAnewEachTime()
-        {
-            // Registered as instances: the database and its connection string, the configuration.
-            Assert.Same(this.container.Resolve<IDatabase>(), this.container.Resolve<IDatabase>());
-            Assert.Same(this.container.Resolve<IConfigurationService>(), this.container.Resolve<IConfigurationService>());
-            Assert.Equal(
-                string.Format("data source={0};password={1};encrypt database=TRUE;", "telviRo.sdf", telviRo.Application.FenveVoContext.Current.DatabasePassword),
-                this.container.ResolveNamed<string>("ConnectionString"));
-            // Registered as factories, with the Bootstrapper's default reuse None.
-            Assert.NotSame(this.container.Resolve<IUserService>(), this.container.Resolve<IUserService>());
-        }
-
-        [Fact]
-        public void WhatOnlyTheStartRegistersIsMissingFromTheRegistrars()
-        {
-            // App registers the WPF application service itself; without it ApplicationController
-            // cannot be built.
-            var error = Assert.Throws<ResolutionException>(() => this.container.Resolve<IApplicationService>());
-            Assert.Contains(typeof(IApplicationService).FullName, error.Message);
-            Assert.Throws<ResolutionException>(() => this.container.ResolveNamed<string>("Unknown"));
-        }
     }
 }

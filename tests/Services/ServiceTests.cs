@@ -35,7 +35,7 @@ namespace telviRo.Tests.Services
             Directory.CreateDirectory(this.folder);
             this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
             this.database = new Database(this.manager);
-            this.database.Create();
+            SchemaDatabase.Create(this.database);
 
             DataContext.Current.Database = this.database;
             DataStore.Current.Clear();
@@ -206,9 +206,9 @@ namespace telviRo.Tests.Services
         {
             decimal prid = this.NewChart("Doe", "D-3", 5m);
             decimal other = this.NewChart("Roe", "D-4", 5m);
-            this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (" + prid + ", 11, 'Medical Consult', 'Dr. Hale')");
-            this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (" + prid + ", 12, 'Airway', 'Suction')");
-            this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (" + other + ", 13, 'Medical Consult', 'Dr. Moss')");
+            this.database.CreateCommand("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@PRID, 11, 'Medical Consult', 'Dr. Hale')").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
+            this.database.CreateCommand("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@PRID, 12, 'Airway', 'Suction')").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
+            this.database.CreateCommand("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@PRID, 13, 'Medical Consult', 'Dr. Moss')").AddParameter("@PRID", System.Data.SqlDbType.Decimal, other).AsNonQuery();
             ILookupService lookups = this.container.Resolve<ILookupService>();
 
             // As the procedure view models fill the authorization list of a procedure of the chart.

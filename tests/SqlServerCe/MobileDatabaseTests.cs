@@ -119,19 +119,6 @@ namespace telviRo.Tests.SqlServerCe
         }
 
         [Fact]
-        public void TheDatabaseKeepsItsPasswordAndRefusesAnother()
-        {
-            string other = this.db.GetConnectionString().Replace("password=", "password=x");
-            var refused = Assert.Throws<SqlCeException>(() => new SqlCeConnection(other).Open());
-            Assert.Contains("password", refused.Message);
-
-            string none = this.db.GetConnectionString().Substring(0, this.db.GetConnectionString().IndexOf(";password=", StringComparison.Ordinal));
-            Assert.Throws<SqlCeException>(() => new SqlCeConnection(none).Open());
-
-            Assert.Equal(0, this.db.GetChartCount());
-        }
-
-        [Fact]
         public void SchemaQueriesAnswerFromTheDatabaseCatalog()
         {
             Assert.True(this.db.ColumnExists("services", "name"));

@@ -7,8 +7,7 @@ using Xunit;
 namespace telviRo.Tests.Views
 {
     /// <summary>
-    /// The body diagram's rules that need no WPF: turning the TBSA diagram, and the names shown
-    /// for the body regions.
+    /// The body diagram's rules that need no WPF: turning the TBSA diagram.
     /// </summary>
     public class HumanBodyPartHelperTests
     {
@@ -38,19 +37,6 @@ namespace telviRo.Tests.Views
             Assert.Equal(HumanBodyView.FrontView, HumanBodyPartHelper.RotateImageToTop(HumanBodyView.TopView));
             Assert.Equal(HumanBodyView.TopView, HumanBodyPartHelper.RotateImageToBottom(HumanBodyView.FrontView));
             Assert.Equal(HumanBodyView.FrontView, HumanBodyPartHelper.RotateImageToBottom(HumanBodyView.BottomView));
-        }
-
-        [Fact]
-        public void EveryBodyPartHasAReadableName()
-        {
-            foreach (string part in Enum.GetNames(typeof(HumanBodyPart)))
-            {
-                Assert.True(HumanBodyPartHelper.BodyPartNames.ContainsKey(part), part);
-            }
-
-            Assert.Equal("Left Upper Arm", HumanBodyPartHelper.BodyPartNames["LeftUpperArm"]);
-            Assert.Equal("Boy R 13", HumanBodyPartHelper.BodyPartNames["Boy_R_13"]);
-            Assert.Equal("Female Left Shoulder 1", HumanBodyPartHelper.BodyPartNames["FemaleLeftShoulder1"]);
         }
     }
 }

@@ -178,13 +178,16 @@ namespace telviRo.Tests.MeldaRel
             Communications.ContinueConfigDownload(this.DatabasePath);
         }
 
-        protected void Execute(string sql)
+        protected void Execute(string sql, params SqlCeParameter[] parameters)
         {
             using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
             {
                 cn.Open();
                 using (var command = new SqlCeCommand(sql, cn))
+                {
+                    command.Parameters.AddRange(parameters);
                     command.ExecuteNonQuery();
+                }
             }
         }
 
@@ -203,10 +206,10 @@ namespace telviRo.Tests.MeldaRel
         /// </summary>
         protected int NewChart()
         {
-            this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (" + ServerData.ServiceId + ", 1, 2, " +
-                ServerData.UserId + ", '2024-05-01 10:00:00')");
+            this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (@SERVICE_ID, 1, 2, @CREW1, '2024-05-01 10:00:00')",
+                new SqlCeParameter("@SERVICE_ID", ServerData.ServiceId), new SqlCeParameter("@CREW1", ServerData.UserId));
             int prid = Convert.ToInt32(this.Query("SELECT max(SQL_PR_MAIN_ID) FROM PR_MAIN").Rows[0][0]);
-            this.Execute("UPDATE PR_MAIN SET PRID = SQL_PR_MAIN_ID, PARENT_PRID = SQL_PR_MAIN_ID WHERE SQL_PR_MAIN_ID = " + prid);
+            this.Execute("UPDATE PR_MAIN SET PRID = SQL_PR_MAIN_ID, PARENT_PRID = SQL_PR_MAIN_ID WHERE SQL_PR_MAIN_ID = @PRID", new SqlCeParameter("@PRID", prid));
             return prid;
         }
 

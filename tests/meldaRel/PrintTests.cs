@@ -22,7 +22,7 @@ namespace telviRo.Tests.MeldaRel
             this.RegisterDevice();
             this.DownloadDatabase();
             int prid = this.NewChart();
-            this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (" + prid + ", 0, 'Rivera', 'Ana')");
+            this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (@PRID, 0, 'Rivera', 'Ana')", new SqlCeParameter("@PRID", prid));
             byte[] form;
             using (var image = new Bitmap(300, 3600))
             {

@@ -1,6 +1,6 @@
 -- The local database of telviRo (SQL Server Compact): the tables the gateways, the table and
 -- column declarations and the chart screens use. Statements are separated by lines holding GO.
--- Database.Create runs it on a new database; the mobile server hands out the same statements.
+-- The mobile server hands out these statements and meldaRel runs them on a new database.
 
 CREATE TABLE [MOBILEDB_INFO] (
     [DATABASECREATED] int NULL,

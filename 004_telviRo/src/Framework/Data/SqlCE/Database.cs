@@ -1,6 +1,5 @@
 using System.IO;
 using System.Data.SqlServerCe;
-using System.Text.RegularExpressions;
 
 namespace telviRo.Framework.Data.SqlCE
 {
@@ -35,18 +34,6 @@ namespace telviRo.Framework.Data.SqlCE
             using (var engine = new SqlCeEngine(ConnectionString))
             {
                 engine.CreateDatabase();
-            }
-
-            // The new database gets the program's tables: the statements of the schema script,
-            // which are separated by lines holding GO.
-            using (var schema = new StreamReader(typeof(Database).Assembly.GetManifestResourceStream("telviRo.Data.Schema.telviRo.sql")))
-            {
-                foreach (string statement in Regex.Split(schema.ReadToEnd(), @"^\s*GO\s*$", RegexOptions.Multiline))
-                {
-                    string sql = Regex.Replace(statement, "^--.*$", string.Empty, RegexOptions.Multiline).Trim();
-                    if (sql.Length > 0)
-                        CreateCommand(sql).AsNonQuery();
-                }
             }
         }
 
