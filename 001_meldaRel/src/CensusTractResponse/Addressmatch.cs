@@ -1,13 +1,9 @@
 namespace CensusTractResponse
 {
     /// <summary>
-    /// One address the lookup matched, with the areas it lies in.
+    /// One address the lookup matched. Nothing reads the reply, so it keeps no members.
     /// </summary>
     public class Addressmatch
     {
-        public string matchedAddress { get; set; }
-        public Coordinates coordinates { get; set; }
-        public Tigerline tigerLine { get; set; }
-        public Geographies geographies { get; set; }
     }
 }

@@ -1,12 +1,9 @@
 namespace CensusTractResponse
 {
     /// <summary>
-    /// The request as the lookup understood it.
+    /// The request as the lookup understood it. Nothing reads the reply, so it keeps no members.
     /// </summary>
     public class Input
     {
-        public Benchmark benchmark { get; set; }
-        public Vintage vintage { get; set; }
-        public Standardaddress address { get; set; }
     }
 }

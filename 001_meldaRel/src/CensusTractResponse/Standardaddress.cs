@@ -1,13 +1,9 @@
 namespace CensusTractResponse
 {
     /// <summary>
-    /// An address split into its parts.
+    /// An address split into its parts. Nothing reads the reply, so it keeps no members.
     /// </summary>
     public class Standardaddress
     {
-        public string street { get; set; }
-        public string city { get; set; }
-        public string state { get; set; }
-        public string zip { get; set; }
     }
 }

@@ -350,10 +350,11 @@ namespace telviRo.Presentation.UserControls
 
         #region Create Sub Parts AdultFemale
         /// <summary>
-        /// Builds the same regions in the same order as the other methods, fitted to the female
-        /// picture: the anterior cells lie over the female hip region (163.2, 214, 90 by 70), the
-        /// ears share the female ear band (184.2, 80.5, 45 by 15), and the posterior columns and
-        /// rows lie over the female back thorax (162.2, 120.11, 96 by 195).
+        /// Builds the same regions in the same order as the other methods, placed over the female
+        /// diagram's main parts (the picture is a blank placeholder): the anterior cells lie over
+        /// the female hip region (163.2, 214, 90 by 70), the ears share the female ear band (184.2,
+        /// 80.5, 45 by 15), and the posterior columns and rows lie over the female back thorax
+        /// (162.2, 120.11, 96 by 195).
         /// </summary>
         private static void CreateSubBodyPartsForFemale(Image humanBody, List<Adorner> subBodyPartAdorners)
         {

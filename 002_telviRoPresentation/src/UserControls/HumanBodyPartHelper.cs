@@ -18,8 +18,7 @@ namespace telviRo.Presentation.UserControls
 
         /// <summary>
         /// Names every body part for display, from its enum name ("LeftUpperArm" reads "Left Upper
-        /// Arm", "Boy_R_13" reads "Boy R 13"), and points each body diagram at its picture (the
-        /// adult male diagram is found under Male and under Man).
+        /// Arm", "Boy_R_13" reads "Boy R 13"), and points each body diagram at its picture.
         /// </summary>
         static HumanBodyPartHelper()
         {
@@ -34,8 +33,6 @@ namespace telviRo.Presentation.UserControls
             {
                 bodyImagePath[type] = "/telviRo;component/Images/HumanBody/" + type + ".png";
             }
-
-            bodyImagePath["Man"] = bodyImagePath["Male"];
         }
 
         /// <summary>

@@ -70,11 +70,5 @@ namespace telviRo.Framework.Dynamic.Views
         /// Whether the condition held when the rule was last checked.
         /// </summary>
         public bool Result { get; set; }
-
-        /// <summary>
-        /// Query that adds to the choices of the multi-selection list the rule is for; empty when
-        /// there is none.
-        /// </summary>
-        public string MultiSelectScriptForAddon { get; set; } = string.Empty;
     }
 }
