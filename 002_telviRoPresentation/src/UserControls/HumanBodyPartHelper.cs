@@ -5,6 +5,9 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Effects;
 
 namespace telviRo.Presentation.UserControls
 {
@@ -15,8 +18,7 @@ namespace telviRo.Presentation.UserControls
 
         /// <summary>
         /// Names every body part for display, from its enum name ("LeftUpperArm" reads "Left Upper
-        /// Arm", "Boy_R_13" reads "Boy R 13"), and points each body diagram at its picture (the
-        /// adult male diagram is found under Male and under Man).
+        /// Arm", "Boy_R_13" reads "Boy R 13"), and points each body diagram at its picture.
         /// </summary>
         static HumanBodyPartHelper()
         {
@@ -31,8 +33,6 @@ namespace telviRo.Presentation.UserControls
             {
                 bodyImagePath[type] = "/telviRo;component/Images/HumanBody/" + type + ".png";
             }
-
-            bodyImagePath["Man"] = bodyImagePath["Male"];
         }
 
         /// <summary>
