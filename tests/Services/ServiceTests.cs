@@ -127,6 +127,13 @@ namespace telviRo.Tests.Services
             row["EVENTID"] = eventId;
             Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID"));
 
+            // The vitals window offers the procedures by the names it opens their forms by; a
+            // procedure hidden by staff is left out when the chart hides fields by staff.
+            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (31, 'Airway', 0)");
+            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (32, 'Critical Care', 1)");
+            Assert.Equal(new object[] { "Airway", "Critical Care" }, vitals.GetProcedures(prid, false).Select(p => p.Value));
+            Assert.Equal("Airway", vitals.GetProcedures(prid, true).Single().Value);
+
             // As a procedure view model saves its procedure on the vitals' event.
             TableRow procedure = vitals.GetEditableProcedures(eventId, "Airway");
             procedure["PRID"] = prid;

@@ -251,6 +251,8 @@ namespace telviRo.Application.Controllers
                 this.model.CancelCommand = new RelayCommand<PatientDetailsViewModel>(this.CancelCommand);
                 this.model.TransferAddressCommand = new RelayCommand<PatientDetailsViewModel>(this.TransferAddressCommand, this.CanTransferAddressCommand);
                 this.model.ToggleCityDropDownVisibleCommand = new RelayCommand<PatientDetailsViewModel>(this.ToggleCityDropdownCommand);
+                // The city chosen in the ZIP popup, when a ZIP holds several, sets the city, state and county.
+                this.model.ZipButtonCommand = new RelayCommand<PatientDetailsViewModel>(m => this.model.UpdateZipCityFromPopupSelection());
 
                 if (!this.patientsDetails.IsPatient)
                 {

@@ -552,6 +552,8 @@ namespace telviRo.Application.Controllers
             // directly because assigning the same selection may not raise a change.
             model.SelectedAction = chartModel.LastQuickSelection;
             OnChangedAction(null, null);
+            // The chart's activity log, reloaded after vitals are entered from this window.
+            model.ActivityLogView = chartModel.ActivityLogView;
             // Blocks until the window closes. The selection made meanwhile is then stored back on
             // the chart model for next time.
             model.ShowDialog(parentWindow);
