@@ -90,11 +90,14 @@ namespace telviRo.Tests.Services
             TableRow prMain = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
             Assert.Equal("D-3", prMain["DISPID"]);
             prMain["CC"] = "Chest pain";
-            // As the times screen saves the arrival time.
-            prMain["DT_ARRIVE"] = new DateTime(2024, 5, 1, 10, 12, 0);
+            // As the times screen saves the arrival, at-patient, transport-to-scene and at-landing times.
+            string[] times = { "DT_ARRIVE", "DT_ATPT", "DT_TRANS_SCENE", "DT_DESCENT" };
+            foreach (string time in times)
+                prMain[time] = new DateTime(2024, 5, 1, 10, 12, 0);
             Assert.True(charts.SaveTableRow(prMain, "PR_MAIN", "SQL_PR_MAIN_ID", string.Empty));
             Assert.False(charts.SaveTableRow(prMain, "PR_MAIN", " ", null));
-            Assert.Equal(new DateTime(2024, 5, 1, 10, 12, 0), charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } })["DT_ARRIVE"]);
+            TableRow timed = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
+            Assert.All(times, time => Assert.Equal(new DateTime(2024, 5, 1, 10, 12, 0), timed[time]));
             Assert.Null(charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", 999m } })["PRID"]);
 
             // The patient records list of a crew member without the right to read all charts.
@@ -118,6 +121,7 @@ namespace telviRo.Tests.Services
             row["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
             row.AcceptChanges();
             row["VS_HR"] = 88m;
+            row["VS_ETCO2"] = "35";
             row["BP_METHOD"] = 2m;
             row["GCS_E"] = 4m;
             row["GCS_V"] = 5m;
@@ -145,6 +149,7 @@ namespace telviRo.Tests.Services
             Assert.Equal(eventId, activity.EventId);
             Assert.Equal("88", activity.BasicVital.HeartRate.Split('.')[0]);
             Assert.Equal(15m, activity.BasicVital.Score);
+            Assert.Equal("35", activity.AdvancedVital.CO2ET);
             Assert.Equal("Airway", activity.Procedure.Name);
             Assert.Equal("Suction", activity.Procedure.Field3Value);
             Assert.Equal("Action:", activity.Procedure.Field3Label);
@@ -235,6 +240,63 @@ namespace telviRo.Tests.Services
             surveys.DeleteBodyFindings(prid, 1m);
             Assert.Empty(surveys.GetBodyAssessments(prid));
             Assert.Empty(surveys.GetBodyFindings(prid));
+
+            // As SecondarySurveyController saves the burn panel (TBSA, electrical, the CO typed),
+            // the front annotations and a first-degree half of the head's front.
+            TableRow burn = surveys.GetEditableBurnAssessment(prid);
+            burn["PRID"] = prid;
+            burn["IS_TBSA"] = true;
+            burn["TYPE"] = "E";
+            burn["CO"] = "12 ppm";
+            burn["HEAD_ANTERIOR"] = 4.5;
+            Assert.True(surveys.SaveAssessment(burn, "PR_BURNS", "SQL_PR_BURNS_ID", string.Empty));
+            Assert.Equal(new object[] { 1m, "E", "12 ppm", 4.5m }, new[] { "IS_TBSA", "TYPE", "CO", "HEAD_ANTERIOR" }.Select(c => surveys.GetEditableBurnAssessment(prid)[c]));
+            TableRow front = surveys.GetEditableRuleOf9Annotations(null);
+            front["PRID"] = prid;
+            front["TYPE"] = "A";
+            front["CONTENTS"] = new byte[] { 1, 2 };
+            Assert.True(surveys.SaveBodyAnnotations(front, "PR_BURNS_ANNOTATION", "SQL_PR_BURNS_ANNOTATION_ID", string.Empty));
+            Assert.Equal(new byte[] { 1, 2 }, surveys.GetTableRow("PR_BURNS_ANNOTATION", new Dictionary<string, object> { { "PRID", prid }, { "TYPE", "A" } })["CONTENTS"]);
+            TableRow area = surveys.GetEditableBurnExaminationDetails(null);
+            area["PRID"] = prid;
+            area["NEMSIS_EXAM_AREA"] = 1m;
+            area["BURN_TYPE"] = 1;
+            area["TYPE"] = "A";
+            area["BURN_PERCENTAGE"] = 4.5;
+            Assert.True(surveys.SaveAssessment(area, "PR_EXAM_BURNS", "SQL_PR_EXAM_BURNS_ID", string.Empty));
+            Assert.Equal(new object[] { 1m, "A", 4.5m }, new[] { "BURN_TYPE", "TYPE", "BURN_PERCENTAGE" }.Select(c => surveys.GetEditableBurnExaminationDetails(prid)[c]));
+
+            // As DrainsTubesController saves the suction and hematuria picked for the chart.
+            var byChart = new Dictionary<string, object> { { "PRID", prid } };
+            TableRow tubes = surveys.GetTableRow("PR_TUBES", byChart);
+            tubes["PRID"] = prid;
+            string[] picked = { "NG_SUCTION", "OG_SUCTION", "CHEST_SUCTION_L", "CHEST_SUCTION_R", "HEMATURIA" };
+            foreach (string column in picked)
+                tubes[column] = 2m;
+            Assert.True(surveys.SaveTableRow(tubes, "PR_TUBES", "SQL_PR_TUBES_ID", string.Empty));
+            Assert.All(picked, column => Assert.Equal(2m, surveys.GetTableRow("PR_TUBES", byChart)[column]));
+        }
+
+        [Fact]
+        public void LabListShowsTheAccessOfEachLabAndItsBloodGasAsTyped()
+        {
+            decimal prid = this.NewChart("Poe", "D-7", 5m);
+            this.database.CreateCommand("INSERT INTO TB_LABS_ABG_ACCESS (ID, NAME) VALUES (@ID, @NAME)")
+                .AddParameter("@ID", System.Data.SqlDbType.Decimal, 2m)
+                .AddParameter("@NAME", System.Data.SqlDbType.NVarChar, "Radial")
+                .AsNonQuery();
+            IStandardLayoutService labs = this.container.Resolve<IStandardLayoutService>();
+
+            // As the lab form saves a blood gas, and the labs list (PatientChartLabsController) shows it.
+            TableRow lab = labs.GetTableRow("PR_LABS", new Dictionary<string, object> { { "PRID", prid } });
+            lab["PRID"] = prid;
+            lab["PTA"] = 1m;
+            lab["ABG_ACCESS"] = 2m;
+            lab["PH"] = "7.35";
+            lab["HCO3"] = "23.944";
+            Assert.True(labs.SaveTableRow(lab));
+            var list = new telviRo.Application.Controllers.PatientChartLabsController(new ChartDetails { PRID = prid }, null, null, null, labs);
+            Assert.Equal(new object[] { "Radial", "7.35", "23.944" }, new[] { "ACCESS", "PH", "HCO3" }.Select(c => list.CollectionLabs[0][c]));
         }
 
         [Fact]
@@ -302,6 +364,7 @@ namespace telviRo.Tests.Services
             ptMain["LNAME"] = "Roe";
             ptMain["WEIGHT_TYPE"] = "k";
             ptMain["HEIGHT_TYPE"] = "in";
+            ptMain["CENSUS_TRACT"] = "0012.03";
             TableRow prMain = dispatch.PRMainDetails;
             prMain["DISPID"] = "24-0117";
             prMain["LOCKLEVEL_LEVEL"] = "S";
@@ -310,6 +373,10 @@ namespace telviRo.Tests.Services
             prMain["DESTGPS"] = ",";
             prMain["REF_ZIP"] = "02134";
             prMain["SCENEGRID"] = "Grid 4B";
+            // A CAD feed without EMD_CODE and REQUESTOR_NAME gives "" for both.
+            prMain["EMD_CARD"] = "";
+            prMain["REF_MD"] = "";
+            prMain["DT_INJURY"] = new DateTime(2024, 5, 1, 9, 50, 0);
             TableRow prAddressRef = dispatch.GetTableRow("PR_ADDRESS");
             prAddressRef["REFREC"] = 1;
             prAddressRef["REF_ZIP"] = "02134";
@@ -321,10 +388,30 @@ namespace telviRo.Tests.Services
 
             decimal prid = Convert.ToDecimal(prMain["PRID"]);
             TableRow saved = this.container.Resolve<IChartService>().GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
-            Assert.Equal(new object[] { "S", "39.78,-89.65", "39.80,-89.64", ",", "02134", "Grid 4B" },
-                new[] { "LOCKLEVEL_LEVEL", "VEHCGPS", "SCENEGPS", "DESTGPS", "REF_ZIP", "SCENEGRID" }.Select(c => saved[c]));
-            Assert.Equal("k", patients.GetEditablePatientDetails(Convert.ToDecimal(saved["PTID"]))["WEIGHT_TYPE"]);
+            Assert.Equal(new object[] { "S", "39.78,-89.65", "39.80,-89.64", ",", "02134", "Grid 4B", "", new DateTime(2024, 5, 1, 9, 50, 0) },
+                new[] { "LOCKLEVEL_LEVEL", "VEHCGPS", "SCENEGPS", "DESTGPS", "REF_ZIP", "SCENEGRID", "EMD_CARD", "DT_INJURY" }.Select(c => saved[c]));
+            Assert.Equal(new object[] { "k", "0012.03" }, new[] { "WEIGHT_TYPE", "CENSUS_TRACT" }.Select(c => patients.GetEditablePatientDetails(Convert.ToDecimal(saved["PTID"]))[c]));
             Assert.Equal(41m, Convert.ToDecimal(this.database.CreateCommand("SELECT HOSP_ID FROM PR_RECOMMENDED_FACILITY WHERE PRID = @PRID").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsScalar<object>()));
+
+            // As ReferringReceivingController saves the referring address, the grids and the MCD.
+            IReferringReceivingService referring = this.container.Resolve<IReferringReceivingService>();
+            var byChart = new Dictionary<string, object> { { "PRID", prid } };
+            TableRow address = referring.GetTableRow("PR_ADDRESS", new Dictionary<string, object> { { "PRID", prid }, { "REFREC", 1 } });
+            object[] typed = { 7m, "Apt 2", "MM 41", "Elm St", "0012.03" };
+            string[] addressColumns = { "COMMON_ID", "APT_SUITE_ROOM", "MILE_POST_MAJOR_ROADWAY", "CROSS_STREET", "CENSUS_TRACT" };
+            for (int i = 0; i < typed.Length; i++)
+                address[addressColumns[i]] = typed[i];
+            Assert.True(referring.SaveTableRow(address, "PR_ADDRESS", "SQL_PR_ADDRESS_ID", null));
+            saved["SCENEUSNG"] = "18SUJ23371065";
+            Assert.True(referring.SaveTableRow(saved, "PR_MAIN", "SQL_PR_MAIN_ID", null));
+            TableRow mcd = referring.GetTableRow("PR_REFREC", byChart);
+            mcd["PRID"] = prid;
+            mcd["REFREC"] = 1;
+            mcd["LOCATION_CODE"] = 5m;
+            Assert.True(referring.SaveTableRow(mcd, "PR_REFREC", "SQL_PR_REFREC_ID", null));
+            Assert.Equal(typed, addressColumns.Select(c => referring.GetTableRow("PR_ADDRESS", new Dictionary<string, object> { { "PRID", prid }, { "REFREC", 1 } })[c]));
+            Assert.Equal("18SUJ23371065", referring.GetTableRow("PR_MAIN", byChart)["SCENEUSNG"]);
+            Assert.Equal(1m, referring.GetTableRow("PR_REFREC", byChart)["REFREC"]);
 
             // Patient details of this second chart, whose PTID differs from its PRID, open its own
             // run record, and saving them updates it.
@@ -355,10 +442,13 @@ namespace telviRo.Tests.Services
             row["VS_TEMP_DEGREES"] = 'C';
             row["PULSE"] = 2m;
             row["APPEARANCE"] = 1m;
+            row["VS_GLU"] = 5.5m;
+            row["VS_TRAUMA_SCORE"] = 7.8408m;
+            row["PROTOCOL"] = string.Empty;
             Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
             TableRow saved = vitals.GetEditableVitals(7m, prid);
-            Assert.Equal(new object[] { "P", 63.3m, 37.2m, "C", 2m, 1m, null },
-                new[] { "VS_BPD", "MAP", "VS_TEMP", "VS_TEMP_DEGREES", "PULSE", "APPEARANCE", "ACTIVITY" }.Select(c => saved[c]));
+            Assert.Equal(new object[] { "P", 63.3m, 37.2m, "C", 2m, 1m, null, 5.5m, 7.8408m, "" },
+                new[] { "VS_BPD", "MAP", "VS_TEMP", "VS_TEMP_DEGREES", "PULSE", "APPEARANCE", "ACTIVITY", "VS_GLU", "VS_TRAUMA_SCORE", "PROTOCOL" }.Select(c => saved[c]));
 
             // As a procedure view model keeps its complications under the medical field "p".
             TableRow complication = vitals.GetEditableComplications(7m, prid, "p");
@@ -370,6 +460,8 @@ namespace telviRo.Tests.Services
             System.Data.DataRow stored = vitals.GetComplications(7m, prid).Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal("p", stored["MEDFIELD"]);
             Assert.Equal(3m, stored["COMPLICATION"]);
+            Assert.Equal(3m, vitals.GetEditableComplications(7m, prid, "p")["COMPLICATION"]);
+            Assert.Null(vitals.GetEditableComplications(7m, prid, "m")["COMPLICATION"]);
 
             // The facility's pain scales, as VitalController and PainScaleController read them.
             this.database.CreateCommand("INSERT INTO CMDFAC_PAIN (CMDFAC_ID, PAINSCALE) VALUES (@CMDFAC, @SCALE)")
@@ -377,6 +469,18 @@ namespace telviRo.Tests.Services
                 .AddParameter("@SCALE", System.Data.SqlDbType.Decimal, 2m)
                 .AsNonQuery();
             Assert.Equal(2m, vitals.GetDataTable("CMDFAC_PAIN", new Dictionary<string, object>()).Rows[0]["PAINSCALE"]);
+
+            // The facility's settings as the procedure view models and PainQualityController read them.
+            this.database.CreateCommand("INSERT INTO TB_DATAPOINTS (ID, DP_HIDE_FIELDS_BY_STAFF) VALUES (@ID, @HIDE)")
+                .AddParameter("@ID", System.Data.SqlDbType.Decimal, 1m)
+                .AddParameter("@HIDE", System.Data.SqlDbType.Int, 1)
+                .AsNonQuery();
+            Assert.Equal(1, (int)vitals.DataPoints["DP_HIDE_FIELDS_BY_STAFF"]);
+            this.database.CreateCommand("INSERT INTO CMDFAC_PAIN_QUALITY_LABELS (LABEL1, LABEL7) VALUES (@FIRST, @LAST)")
+                .AddParameter("@FIRST", System.Data.SqlDbType.NVarChar, "Location")
+                .AddParameter("@LAST", System.Data.SqlDbType.NVarChar, "Radiation")
+                .AsNonQuery();
+            Assert.Equal(new object[] { "Location", null, "Radiation" }, new[] { "LABEL1", "LABEL2", "LABEL7" }.Select(c => vitals.GetPainQualityLabels()[c]));
         }
 
         [Fact]

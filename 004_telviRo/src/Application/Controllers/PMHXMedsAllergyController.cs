@@ -329,7 +329,7 @@ namespace telviRo.Application.Controllers
                     // save of the same data.
                     prmain.IsStopRaiseChange = true;
                     prmain["EMERG_INFO_FORM"] = emrgInfo;
-                    prmain["LAST_ORAL_INTAKE"] = this.pmhxMedsAllergyViewModel.LastOralIntake;
+                    prmain["LASTORALINTAKE"] = this.pmhxMedsAllergyViewModel.LastOralIntake;
                     prmain.IsStopRaiseChange = false;
                 }
             }

@@ -919,7 +919,7 @@ namespace telviRo.Application.Services
                         {
                             EventId = eventId.Value,
                             Prid = prid.Value,
-                            Medications = medField
+                            MedField = medField
                         })
                         .AsRows()
                         .FirstOrDefault();

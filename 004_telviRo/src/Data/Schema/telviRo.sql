@@ -286,7 +286,7 @@ CREATE TABLE [PR_MAIN] (
     [DESTGPS] nvarchar(50) NULL,
     [DEST_BASIS] numeric(18,0) NULL,
     [DISPCOMP] numeric(18,0) NULL,
-    [EMD_CARD] numeric(18,0) NULL,
+    [EMD_CARD] nvarchar(50) NULL,
     [EXPOSURE_VERSION] numeric(18,0) NULL,
     [GRID_LOOKUP] numeric(18,0) NULL,
     [LOCKLEVEL] numeric(18,0) NULL,
@@ -347,7 +347,7 @@ CREATE TABLE [PR_MAIN] (
     [FIRST_ON_SCENE] numeric(18,0) NULL,
     [REC_HOSP_DESIGNATION] numeric(18,0) NULL,
     [REC_MD] numeric(18,0) NULL,
-    [REF_MD] numeric(18,0) NULL,
+    [REF_MD] nvarchar(255) NULL,
     [SUBSCRIBER] numeric(18,0) NULL,
     [IFR] numeric(18,0) NULL,
     [IH] numeric(18,0) NULL,
@@ -361,7 +361,14 @@ CREATE TABLE [PR_MAIN] (
     [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME4_LABEL] nvarchar(50) NULL,
     [REF_RN] numeric(18,0) NULL,
-    [REC_RN] numeric(18,0) NULL
+    [REC_RN] numeric(18,0) NULL,
+    [DT_INJURY] datetime NULL,
+    [DT_ATPT] datetime NULL,
+    [DT_TRANS_SCENE] datetime NULL,
+    [DT_DESCENT] datetime NULL,
+    [SCENEUSNG] nvarchar(50) NULL,
+    [DESTUSNG] nvarchar(50) NULL,
+    [VEHCUSNG] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PT_MAIN] (
@@ -390,7 +397,7 @@ CREATE TABLE [PT_MAIN] (
     [RACE] nvarchar(50) NULL,
     [ANON] numeric(18,0) NULL,
     [BLOOD_TYPE] numeric(18,0) NULL,
-    [CENSUS_TRACT] numeric(18,0) NULL,
+    [CENSUS_TRACT] nvarchar(50) NULL,
     [CITIZENSHIP] numeric(18,0) NULL,
     [DL] numeric(18,0) NULL,
     [DL_STATE] numeric(18,0) NULL,
@@ -430,7 +437,7 @@ CREATE TABLE [PR_PTMAIN] (
     [RACE] nvarchar(50) NULL,
     [ANON] numeric(18,0) NULL,
     [BLOOD_TYPE] numeric(18,0) NULL,
-    [CENSUS_TRACT] numeric(18,0) NULL,
+    [CENSUS_TRACT] nvarchar(50) NULL,
     [CITIZENSHIP] numeric(18,0) NULL,
     [DL] numeric(18,0) NULL,
     [DL_STATE] numeric(18,0) NULL,
@@ -455,7 +462,12 @@ CREATE TABLE [PR_ADDRESS] (
     [COUNTY] numeric(18,0) NULL,
     [COUNTRY] numeric(18,0) NULL,
     [NAME] nvarchar(255) NULL,
-    [REF_ZIP] nvarchar(20) NULL
+    [REF_ZIP] nvarchar(20) NULL,
+    [COMMON_ID] numeric(18,0) NULL,
+    [APT_SUITE_ROOM] nvarchar(255) NULL,
+    [MILE_POST_MAJOR_ROADWAY] nvarchar(255) NULL,
+    [CROSS_STREET] nvarchar(255) NULL,
+    [CENSUS_TRACT] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [HOSPITAL] (
@@ -703,7 +715,7 @@ CREATE TABLE [PR_VITALS] (
     [GCS_M] numeric(18,0) NULL,
     [PAIN] numeric(18,0) NULL,
     [VS_COMMENT] nvarchar(4000) NULL,
-    [VS_CO2ET] nvarchar(20) NULL,
+    [VS_ETCO2] nvarchar(20) NULL,
     [VS_MAP] numeric(18,4) NULL,
     [APGAR] nvarchar(20) NULL,
     [VS_ACTION] nvarchar(100) NULL,
@@ -726,7 +738,11 @@ CREATE TABLE [PR_VITALS] (
     [APGARTOTAL] numeric(18,0) NULL,
     [ISEKGIMPORT] numeric(18,0) NULL,
     [VS_SPCO] numeric(18,4) NULL,
-    [VS_SPMET] numeric(18,4) NULL
+    [VS_SPMET] numeric(18,4) NULL,
+    [VS_GLU] numeric(18,4) NULL,
+    [VS_TRAUMA_SCORE] numeric(18,4) NULL,
+    [VS_PEDTRAUMA_SCORE] numeric(18,0) NULL,
+    [PROTOCOL] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [TB_SEDATION_SCALE] (
@@ -1358,29 +1374,30 @@ GO
 CREATE TABLE [PR_BURNS] (
     [SQL_PR_BURNS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [ARMS_ANTERIOR] numeric(18,0) NULL,
-    [ARMS_POSTERIOR] numeric(18,0) NULL,
+    [ARMS_ANTERIOR] numeric(18,4) NULL,
+    [ARMS_POSTERIOR] numeric(18,4) NULL,
     [CARBON] numeric(18,0) NULL,
-    [CO] numeric(18,0) NULL,
-    [FIRST_DEGREE] numeric(18,0) NULL,
-    [HEAD_ANTERIOR] numeric(18,0) NULL,
-    [HEAD_POSTERIOR] numeric(18,0) NULL,
-    [LEGS_ANTERIOR] numeric(18,0) NULL,
-    [LEGS_POSTERIOR] numeric(18,0) NULL,
+    [CO] nvarchar(50) NULL,
+    [FIRST_DEGREE] numeric(18,4) NULL,
+    [HEAD_ANTERIOR] numeric(18,4) NULL,
+    [HEAD_POSTERIOR] numeric(18,4) NULL,
+    [LEGS_ANTERIOR] numeric(18,4) NULL,
+    [LEGS_POSTERIOR] numeric(18,4) NULL,
     [NASAL] numeric(18,0) NULL,
     [POOR_VENT] numeric(18,0) NULL,
-    [SECOND_DEGREE] numeric(18,0) NULL,
-    [TBSA] numeric(18,0) NULL,
-    [THIRD_DEGREE] numeric(18,0) NULL,
-    [TRUNK_ANTERIOR] numeric(18,0) NULL,
-    [TRUNK_POSTERIOR] numeric(18,0) NULL,
-    [TYPE] numeric(18,0) NULL
+    [SECOND_DEGREE] numeric(18,4) NULL,
+    [TBSA] numeric(18,4) NULL,
+    [THIRD_DEGREE] numeric(18,4) NULL,
+    [TRUNK_ANTERIOR] numeric(18,4) NULL,
+    [TRUNK_POSTERIOR] numeric(18,4) NULL,
+    [TYPE] nvarchar(10) NULL,
+    [IS_TBSA] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_BURNS_ANNOTATION] (
     [SQL_PR_BURNS_ANNOTATION_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [TYPE] numeric(18,0) NULL,
+    [TYPE] nvarchar(10) NULL,
     [CONTENTS] image NULL,
     [IMAGEDATA] image NULL
 )
@@ -1388,7 +1405,10 @@ GO
 CREATE TABLE [PR_EXAM_BURNS] (
     [SQL_PR_EXAM_BURNS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [NEMSIS_EXAM_AREA] numeric(18,0) NULL
+    [NEMSIS_EXAM_AREA] numeric(18,0) NULL,
+    [BURN_TYPE] numeric(18,0) NULL,
+    [TYPE] nvarchar(10) NULL,
+    [BURN_PERCENTAGE] numeric(18,4) NULL
 )
 GO
 CREATE TABLE [PR_INJURY_ASSESSMENT] (
@@ -1543,8 +1563,7 @@ CREATE TABLE [PR_PROC_COMPLICATIONS] (
     [PRID] numeric(18,0) NULL,
     [EVENTID] numeric(18,0) NULL,
     [COMPLICATION] numeric(18,0) NULL,
-    [MEDFIELD] nvarchar(10) NULL,
-    [MEDICATIONS] nvarchar(10) NULL
+    [MEDFIELD] nvarchar(10) NULL
 )
 GO
 CREATE TABLE [PR_FETAL_ASSESSMENT] (
@@ -1893,11 +1912,10 @@ CREATE TABLE [PR_LABS] (
     [SEQ] numeric(18,0) NULL,
     [PTA] numeric(18,0) NULL,
     [DT] datetime NULL,
-    [HCO3] numeric(18,0) NULL,
-    [PCO2] numeric(18,0) NULL,
-    [PH] numeric(18,0) NULL,
+    [HCO3] nvarchar(50) NULL,
+    [PCO2] nvarchar(50) NULL,
+    [PH] nvarchar(50) NULL,
     [ABG_ACCESS] numeric(18,0) NULL,
-    [ACCESS] nvarchar(50) NULL,
     [ALB] nvarchar(50) NULL,
     [ALCOHOL_BLOOD] nvarchar(50) NULL,
     [ALCOHOL_BREATH] nvarchar(50) NULL,
@@ -3205,7 +3223,14 @@ CREATE TABLE [TB_CARDIAC_ENERGY] (
 GO
 CREATE TABLE [CMDFAC_PAIN_QUALITY_LABELS] (
     [SQL_CMDFAC_PAIN_QUALITY_LABELS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [LABEL1] nvarchar(255) NULL,
+    [LABEL2] nvarchar(255) NULL,
+    [LABEL3] nvarchar(255) NULL,
+    [LABEL4] nvarchar(255) NULL,
+    [LABEL5] nvarchar(255) NULL,
+    [LABEL6] nvarchar(255) NULL,
+    [LABEL7] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [EMS] (
@@ -3820,7 +3845,8 @@ CREATE TABLE [PR_REFREC] (
     [SQL_PR_REFREC_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [LOCATION_CODE] numeric(18,0) NULL,
-    [LOCATION_TYPE] numeric(18,0) NULL
+    [LOCATION_TYPE] numeric(18,0) NULL,
+    [REFREC] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_RESP_ASSESS] (
@@ -3876,7 +3902,12 @@ CREATE TABLE [PR_TUBES] (
     [PEG_CAPPED] numeric(18,0) NULL,
     [COLOSTOMY] numeric(18,0) NULL,
     [ILEOSTOMY] numeric(18,0) NULL,
-    [VENTRICULOSTOMY_COLOR] numeric(18,0) NULL
+    [VENTRICULOSTOMY_COLOR] numeric(18,0) NULL,
+    [NG_SUCTION] numeric(18,0) NULL,
+    [OG_SUCTION] numeric(18,0) NULL,
+    [CHEST_SUCTION_L] numeric(18,0) NULL,
+    [CHEST_SUCTION_R] numeric(18,0) NULL,
+    [HEMATURIA] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_VENT_CHANGE_RATIONALE] (
@@ -3995,7 +4026,7 @@ CREATE TABLE [TB_DATAPOINTS] (
     [DP_COMPDURATION] numeric(18,0) NULL,
     [DP_CUSTOMVITALS] numeric(18,0) NULL,
     [DP_DISASTER] numeric(18,0) NULL,
-    [DP_HIDE_FIELDS_BY_STAFF] numeric(18,0) NULL,
+    [DP_HIDE_FIELDS_BY_STAFF] int NULL,
     [DP_IFR] numeric(18,0) NULL,
     [DP_INVASIVE_AIR_INDICATIONS] numeric(18,0) NULL,
     [DP_MAXALT] numeric(18,0) NULL,
