@@ -163,7 +163,7 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
-        public void ApgarPartsAndTheirTotalStandOnTheVitalsRowAndThePartsAreSaved()
+        public void ApgarPartsAndTheirTotalStandOnTheVitalsRowAndTheNewbornsScoreJoinsThem()
         {
             decimal prid = this.NewChart("Moe", "D-6", 5m);
             IVitalService vitals = this.container.Resolve<IVitalService>();
@@ -186,6 +186,18 @@ namespace telviRo.Tests.Services
             TableRow saved = vitals.GetEditableVitals(7m, prid);
             Assert.Equal("2,2,2,2,2", saved["APGAR"]);
             Assert.Equal(2m, saved["IRRITABILITY"]);
+
+            // As the neonatal APGAR popup saves a new score and opens it again from the list.
+            IPatientInformationService patients = this.container.Resolve<IPatientInformationService>();
+            TableRow score = patients.GetEditableNeonatalApgarDetails(null);
+            score["PTID"] = 4m;
+            score["PULSE"] = 2m;
+            score["APPEARANCE"] = 1m;
+            Assert.True(patients.SavePatientDetails(score, "PT_NEO_ROWID", "PT_NEO_APGAR", "PT_NEO_ROWID"));
+            PatientNeonatalApgar listed = patients.GetNeonatalApgarInformation(4m).Single();
+            Assert.Equal("2,,,,1", listed.Apgar);
+            TableRow reopened = patients.GetEditableNeonatalApgarDetails(listed.NeonatalApgarRowId);
+            Assert.Equal(new object[] { 2m, null, 1m }, new[] { "PULSE", "RESPIRATION", "APPEARANCE" }.Select(c => reopened[c]));
         }
 
         [Fact]
@@ -282,6 +294,19 @@ namespace telviRo.Tests.Services
                 tubes[column] = 2m;
             Assert.True(surveys.SaveTableRow(tubes, "PR_TUBES", "SQL_PR_TUBES_ID", string.Empty));
             Assert.All(picked, column => Assert.Equal(2m, surveys.GetTableRow("PR_TUBES", byChart)[column]));
+
+            // As FluidsController saves the amount and unit typed for an intake before arrival.
+            IFluidsService fluids = this.container.Resolve<IFluidsService>();
+            var intake = new Dictionary<string, object> { { "PRID", prid }, { "ID", 3m }, { "BEFORE_DURING", 1 } };
+            TableRow fluid = fluids.GetTableRow("PR_FLUIDS_V2", intake);
+            fluid["PRID"] = prid;
+            fluid["ID"] = 3m;
+            fluid["INTAKE_OUTPUT"] = 1;
+            fluid["BEFORE_DURING"] = 1;
+            fluid["AMOUNT"] = "250";
+            fluid["UNITS"] = "mL";
+            Assert.True(fluids.SaveFluids(fluid, "PR_FLUIDS_V2", "SQL_PR_FLUIDS_V2_ID", null));
+            Assert.Equal(new object[] { 1m, "250", "mL" }, new[] { "INTAKE_OUTPUT", "AMOUNT", "UNITS" }.Select(c => fluids.GetTableRow("PR_FLUIDS_V2", intake)[c]));
         }
 
         [Fact]
@@ -574,6 +599,15 @@ namespace telviRo.Tests.Services
             comment["DT"] = new DateTime(2024, 5, 2, 9, 0, 0);
             Assert.True(followup.SaveExtRptDetails(comment, "SQL_PR_PT_FOLLOWUP_ID", "PR_PT_FOLLOWUP", "SQL_PR_PT_FOLLOWUP_ID"));
             Assert.Equal("Admitted to ICU", followup.GetFollowupCommentDataView(prid).Single().Comment);
+
+            // The service's names for the dispatch and local IDs, as FollowupController labels them.
+            this.database.CreateCommand("INSERT INTO SERVICES (SERVICE_ID, PR_DISPATCH_ID_LABEL, PR_LOCAL_ID_LABEL) VALUES (@ID, @DISPATCH, @LOCAL)")
+                .AddParameter("@ID", System.Data.SqlDbType.Decimal, 12m)
+                .AddParameter("@DISPATCH", System.Data.SqlDbType.NVarChar, "CAD #")
+                .AddParameter("@LOCAL", System.Data.SqlDbType.NVarChar, "Run #")
+                .AsNonQuery();
+            TableRow service = followup.GetTableRow("SERVICES", new Dictionary<string, dynamic>());
+            Assert.Equal(new object[] { "CAD #", "Run #" }, new[] { "PR_DISPATCH_ID_LABEL", "PR_LOCAL_ID_LABEL" }.Select(c => service[c]));
         }
 
         /// <summary>

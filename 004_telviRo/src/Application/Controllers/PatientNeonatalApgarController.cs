@@ -95,7 +95,10 @@ namespace telviRo.Application.Controllers
 
         private void SaveCommand()
         {
-            // The service joins the five scores back into APGAR before it saves.
+            // The service joins the five scores back into APGAR before it saves; the total the
+            // neonatal list shows is their sum, an unset score counting 0 as in VitalController.
+            TableRow apgar = Tables[TableStringDeclarations.PT_NEO_APGAR];
+            apgar["APGAR_TOTAL"] = new[] { ColumnStringDeclarations.PULSE, ColumnStringDeclarations.RESPIRATION, ColumnStringDeclarations.ACTIVITY, ColumnStringDeclarations.IRRITABILITY, ColumnStringDeclarations.APPEARANCE }.Sum(c => apgar[c].SafeConvert<decimal>());
             patientInformationService.SavePatientDetails(Tables[TableStringDeclarations.PT_NEO_APGAR], "PT_NEO_ROWID", TableStringDeclarations.PT_NEO_APGAR, "PT_NEO_ROWID");
             this.model.Close();
         }

@@ -100,6 +100,8 @@ CREATE TABLE [SERVICES] (
     [STAFF_DEFAULT] numeric(18,0) NULL,
     [PR_PT_ID_LABEL] nvarchar(50) NULL,
     [PR_PTRUN_ID_LABEL] nvarchar(50) NULL,
+    [PR_DISPATCH_ID_LABEL] nvarchar(50) NULL,
+    [PR_LOCAL_ID_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME1_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME2_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
@@ -3536,6 +3538,9 @@ CREATE TABLE [PR_FLUIDS_V2] (
     [SQL_PR_FLUIDS_V2_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [BEFORE_DURING] numeric(18,0) NULL,
+    [INTAKE_OUTPUT] numeric(18,0) NULL,
+    [AMOUNT] nvarchar(50) NULL,
+    [UNITS] nvarchar(50) NULL,
     [ID] numeric(18,0) NULL
 )
 GO
