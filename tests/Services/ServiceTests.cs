@@ -163,30 +163,8 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
-        public void ApgarPartsAndTheirTotalStandOnTheVitalsRowAndTheNewbornsScoreJoinsThem()
+        public void NewbornsApgarScoreIsSavedJoinedAndReopenedWithItsParts()
         {
-            decimal prid = this.NewChart("Moe", "D-6", 5m);
-            IVitalService vitals = this.container.Resolve<IVitalService>();
-            TableRow row = vitals.GetEditableVitals(0);
-            row["PRID"] = prid;
-            row["EVENTID"] = 7m;
-            var tables = new DynamicModel();
-            tables.AddTableProperty("PR_VITALS", row);
-            DynamicModel vitalsModel = tables.GetValue<DynamicModel>("PR_VITALS");
-
-            // As the APGAR boxes of the advanced vitals set the parts, and VitalController the total.
-            foreach (string part in new[] { "PULSE", "RESPIRATION", "ACTIVITY", "IRRITABILITY", "APPEARANCE" })
-            {
-                vitalsModel.SetValue(part, 2m);
-            }
-
-            vitalsModel.SetValue("APGARTOTAL", (decimal?)10m);
-            Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
-
-            TableRow saved = vitals.GetEditableVitals(7m, prid);
-            Assert.Equal("2,2,2,2,2", saved["APGAR"]);
-            Assert.Equal(2m, saved["IRRITABILITY"]);
-
             // As the neonatal APGAR popup saves a new score and opens it again from the list.
             IPatientInformationService patients = this.container.Resolve<IPatientInformationService>();
             TableRow score = patients.GetEditableNeonatalApgarDetails(null);
@@ -477,10 +455,14 @@ namespace telviRo.Tests.Services
             row["VS_GLU"] = 5.5m;
             row["VS_TRAUMA_SCORE"] = 7.8408m;
             row["PROTOCOL"] = string.Empty;
+            // As VitalController sets the APGAR total through the advanced vitals' model.
+            var tables = new DynamicModel();
+            tables.AddTableProperty("PR_VITALS", row);
+            tables.GetValue<DynamicModel>("PR_VITALS").SetValue("APGARTOTAL", (decimal?)3m);
             Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
             TableRow saved = vitals.GetEditableVitals(7m, prid);
-            Assert.Equal(new object[] { "P", 63.3m, 37.2m, "C", 2m, 1m, null, 5.5m, 7.8408m, "" },
-                new[] { "VS_BPD", "MAP", "VS_TEMP", "VS_TEMP_DEGREES", "PULSE", "APPEARANCE", "ACTIVITY", "VS_GLU", "VS_TRAUMA_SCORE", "PROTOCOL" }.Select(c => saved[c]));
+            Assert.Equal(new object[] { "P", 63.3m, 37.2m, "C", 2m, 1m, null, 5.5m, 7.8408m, "", "2,,,,1", 3m },
+                new[] { "VS_BPD", "MAP", "VS_TEMP", "VS_TEMP_DEGREES", "PULSE", "APPEARANCE", "ACTIVITY", "VS_GLU", "VS_TRAUMA_SCORE", "PROTOCOL", "APGAR", "APGARTOTAL" }.Select(c => saved[c]));
 
             // As a procedure view model keeps its complications under the medical field "p".
             TableRow complication = vitals.GetEditableComplications(7m, prid, "p");

@@ -61,7 +61,7 @@ namespace telviRo.Tests.MeldaRel
             Assert.DoesNotContain("<CONTENTS>", (string)image["TABLE_XML"]);
 
             Assert.Equal(Convert.ToInt32(chart["WEB_PRID"]), announced);
-            Assert.Equal(Convert.ToDecimal(chart["WEB_PRID"]), this.Query("SELECT EVTEZA_PRID FROM PR_MAIN WHERE PRID = " + prid).Rows[0][0]);
+            Assert.Equal(Convert.ToDecimal(chart["WEB_PRID"]), this.Query("SELECT EVTEZA_PRID FROM PR_MAIN WHERE PRID = @PRID", new SqlCeParameter("@PRID", prid)).Rows[0][0]);
         }
     }
 }

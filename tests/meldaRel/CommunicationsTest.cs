@@ -186,12 +186,15 @@ namespace telviRo.Tests.MeldaRel
             }
         }
 
-        protected DataTable Query(string sql)
+        protected DataTable Query(string sql, params SqlCeParameter[] parameters)
         {
             var table = new DataTable();
             using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
             using (var adapter = new SqlCeDataAdapter(sql, cn))
+            {
+                adapter.SelectCommand.Parameters.AddRange(parameters);
                 adapter.Fill(table);
+            }
             return table;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
 using meldaRel;
@@ -21,7 +22,7 @@ namespace telviRo.Tests.MeldaRel
             this.DownloadDatabase();
 
             Assert.Equal(new[] { "driver", "medic" }, this.Query("SELECT USERNAME FROM USERS ORDER BY USERNAME").Rows.Cast<DataRow>().Select(r => r[0]));
-            Assert.Equal(this.Held.Tables["USERS"].Rows[0]["PASSWORD"], this.Query("SELECT PASSWORD FROM USERS WHERE USER_ID = " + ServerData.UserId).Rows[0][0]);
+            Assert.Equal(this.Held.Tables["USERS"].Rows[0]["PASSWORD"], this.Query("SELECT PASSWORD FROM USERS WHERE USER_ID = @USER_ID", new SqlCeParameter("@USER_ID", ServerData.UserId)).Rows[0][0]);
             Assert.Equal(2, this.Query("SELECT * FROM SERVICES").Rows.Count);
             Assert.Equal(2, this.Query("SELECT * FROM SERVICE_USER").Rows.Count);
             Assert.Equal(5, this.Query("SELECT * FROM TB_FIPS").Rows.Count);

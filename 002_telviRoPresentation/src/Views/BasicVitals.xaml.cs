@@ -23,8 +23,7 @@ namespace telviRo.Presentation.Views
         public BasicVitals()
         {
             this.InitializeComponent();
-            // Each view listens to the text boxes it holds: a class handler, registered once,
-            // stayed with the first view, whose pad is gone once it unloads.
+            // Each view listens to the text boxes it holds.
             this.AddHandler(UIElement.GotFocusEvent, new RoutedEventHandler(TextBox_GotFocus));
         }
 
