@@ -1,0 +1,3 @@
+// The tests run one class at a time: Mono's runtime has crashed the test host when several
+// classes loaded their types on parallel threads.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
