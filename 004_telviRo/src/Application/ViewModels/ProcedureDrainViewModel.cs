@@ -42,6 +42,7 @@ namespace telviRo.Application.ViewModels
             {LookupStringDeclarations.FOLEYCOLOR,LookupStringDeclarations.FOLEYCOLOR},
             {LookupStringDeclarations.SUCTIONCHESTTUBE,LookupStringDeclarations.SUCTIONCHESTTUBE},
             {LookupStringDeclarations.CSFCOLOR,LookupStringDeclarations.CSFCOLOR},
+            {LookupStringDeclarations.DRAINSIZEUNITS,LookupStringDeclarations.DRAINSIZEUNITS},
             {LookupStringDeclarations.DRAINPROCODE,LookupStringDeclarations.DRAINPROCODE}
         };
         /// <summary>
@@ -386,6 +387,8 @@ namespace telviRo.Application.ViewModels
              // write LOOKUPVALUE. Only the one that fits the tube type is visible at a time.
              AddPropertyForComboBox(Tables, TableStringDeclarations.PR_PROCEDURES, "DRAINSUCTIONVALUE", LookupStringDeclarations.SUCTION, ColumnStringDeclarations.LOOKUPVALUE);
             AddPropertyForComboBox(Tables, TableStringDeclarations.PR_PROCEDURES, "DRAINSIDEVALUE", LookupStringDeclarations.DRAINSIDE, ColumnStringDeclarations.FIELD4);
+            // The size units are stored in FIELD5, where the drain comment reads them.
+            AddPropertyForComboBox(Tables, TableStringDeclarations.PR_PROCEDURES, "DRAINSIZEUNITSVALUE", LookupStringDeclarations.DRAINSIZEUNITS, ColumnStringDeclarations.FIELD5);
             AddPropertyForComboBox(Tables, TableStringDeclarations.PR_PROCEDURES, "FOLEYCOLORVALUE", LookupStringDeclarations.FOLEYCOLOR, ColumnStringDeclarations.LOOKUPVALUE);
             AddPropertyForComboBox(Tables, TableStringDeclarations.PR_PROCEDURES, "SUCTIONCHESTVALUE", LookupStringDeclarations.SUCTIONCHESTTUBE, ColumnStringDeclarations.LOOKUPVALUE);
             AddPropertyForComboBox(Tables, TableStringDeclarations.PR_PROCEDURES, "VENTRICULOSTOMYVALUE", LookupStringDeclarations.CSFCOLOR, ColumnStringDeclarations.LOOKUPVALUE);
