@@ -4,6 +4,7 @@ using System.Windows.Controls;
 
 using telviRo.Application.ViewModels;
 using telviRo.Application.Views.Interfaces;
+using telviRo.Domain;
 
 namespace telviRo.Application.Views
 {
@@ -30,14 +31,16 @@ namespace telviRo.Application.Views
         public bool IsWindowSizeChanged { get; set; }
 
         /// <summary>
-        /// Builds a radio button for each relationship in the collection.
+        /// Builds a radio button for each relationship in the collection; each shows and hands on
+        /// the relationship's name, by which the chart looks up its TB_PT_RELATIVES row.
         /// </summary>
         public void AttachRadioButton(IEnumerable<object> collection)
         {
             this.relationshipPanel.Children.Clear();
             foreach (var relationship in collection)
             {
-                var radioButton = new RadioButton { Content = relationship, Tag = relationship, GroupName = "Relationship", Margin = new Thickness(2) };
+                string name = ((LookupValue)relationship).Display;
+                var radioButton = new RadioButton { Content = name, Tag = name, GroupName = "Relationship", Margin = new Thickness(2) };
                 radioButton.Checked += this.RadioButton_Checked;
                 this.relationshipPanel.Children.Add(radioButton);
             }
