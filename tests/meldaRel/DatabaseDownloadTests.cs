@@ -29,6 +29,7 @@ namespace telviRo.Tests.MeldaRel
             DataRow hospitals = this.Query("SELECT * FROM TB_TB").Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { "HOSPITAL", "HOSP_ID", "NAME" }, new[] { "ABBR", "PK_FIELD", "NAME_FIELD" }.Select(c => hospitals[c]));
             Assert.Equal("Sangamon", this.Query("SELECT CO_NAME FROM TB_FIPS WHERE ZIP_CODE = '62701'").Rows[0][0]);
+            Assert.Equal(1m, this.Query("SELECT DP_EXTENDED_INTUBATION FROM TB_DATAPOINTS").Rows[0][0]);
             Assert.Single(this.Query("SELECT * FROM INFORMATION_SCHEMA.INDEXES WHERE INDEX_NAME = 'IX_USERS_USERNAME'").Rows);
 
             string programFolder = AppDomain.CurrentDomain.BaseDirectory;

@@ -74,7 +74,12 @@ namespace telviRo.Tests.MeldaRel
                 populate.Rows.Add(empty, empty);
             held.Tables.Add("TB_RPT_COLUMNS").Columns.Add("ID", typeof(int));
             held.Tables.Add("TB_MDT_DATABASE_VIEWS").Columns.Add("NAME", typeof(string));
-            held.Tables.Add("TB_DATAPOINTS").Columns.Add("CMDFAC_ID", typeof(decimal));
+            // The service's data points, with the one that shows intubation's extended inputs.
+            DataTable dataPoints = held.Tables.Add("TB_DATAPOINTS");
+            dataPoints.Columns.Add("ID", typeof(decimal));
+            dataPoints.Columns.Add("CMDFAC_ID", typeof(decimal));
+            dataPoints.Columns.Add("DP_EXTENDED_INTUBATION", typeof(decimal));
+            dataPoints.Rows.Add(1, 70, 1);
             held.Tables.Add("SERVICES_LOGO").Columns.Add("SERVICE_ID", typeof(decimal));
             held.Tables.Add("HOSPITAL_NAME_HISTORY").Columns.Add("HOSP_ID", typeof(decimal));
 

@@ -4065,7 +4065,25 @@ CREATE TABLE [TB_DATAPOINTS] (
     [DP_PR_DISP_DELAY] numeric(18,0) NULL,
     [DP_PR_TURNAROUND_DELAY] numeric(18,0) NULL,
     [DP_VS_GLU] numeric(18,0) NULL,
-    [DP_OXYGEN_SAT_LABEL] nvarchar(50) NULL
+    [DP_OXYGEN_SAT_LABEL] nvarchar(50) NULL,
+    [DP_EXTENDED_INTUBATION] numeric(18,0) NULL,
+    [DP_LAB_BE] numeric(18,0) NULL,
+    [DP_LAB_SAT] numeric(18,0) NULL,
+    [DP_LAB_TROP] numeric(18,0) NULL,
+    [DP_MOTOR_COMMENTS] numeric(18,0) NULL,
+    [DP_MOTOR_PICKLIST] numeric(18,0) NULL,
+    [DP_PUPIL_COMMENTS] numeric(18,0) NULL,
+    [DP_PUPIL_PICKLIST] numeric(18,0) NULL,
+    [DP_PUPIL_SIZELIST] numeric(18,0) NULL,
+    [DP_SEDATION] numeric(18,0) NULL,
+    [DP_SENSORY_COMMENTS] numeric(18,0) NULL,
+    [DP_SENSORY_PICKLIST] numeric(18,0) NULL,
+    [DP_VS_LEVELCON] numeric(18,0) NULL,
+    [DP_VS_PG8TEMP] numeric(18,0) NULL,
+    [DP_VS_SPCO] numeric(18,0) NULL,
+    [DP_VS_SPMET] numeric(18,0) NULL,
+    [DP_VS_STROKESCALE] numeric(18,0) NULL,
+    [DP_VS_THROM] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_EMD] (

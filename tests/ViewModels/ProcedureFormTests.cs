@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.IO;
+using telviRo.Application;
+using telviRo.Application.Services;
+using telviRo.Application.Services.Interfaces;
+using telviRo.Application.ViewModels;
+using telviRo.Data.Repositories;
+using telviRo.Domain;
+using telviRo.Framework;
+using telviRo.Framework.Cache;
+using telviRo.Framework.Data.SqlCE;
+using Xunit;
+
+namespace telviRo.Tests.ViewModels
+{
+    /// <summary>
+    /// Procedure forms of the vitals window, built as VitalController builds them, on services
+    /// resolved from the container the start fills and a database the program's own schema creates.
+    /// (The forms that listen to their rows, drain and cardiac among them, cannot be built under
+    /// Mono: its PropertyChangedEventManager.AddListener is not implemented.)
+    /// </summary>
+    [Collection("DataContext")]
+    public class ProcedureFormTests : IDisposable
+    {
+        private readonly string folder;
+        private readonly ConnectionManager manager;
+        private readonly Database database;
+        private readonly ILookupService lookups;
+        private readonly IVitalService vitals;
+
+        public ProcedureFormTests()
+        {
+            this.folder = Path.Combine(Path.GetTempPath(), "forms-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(this.folder);
+            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
+            this.database = new Database(this.manager);
+            SchemaDatabase.Create(this.database);
+            DataContext.Current.Database = this.database;
+            DataStore.Current.Clear();
+            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
+
+            var container = new Bootstrapper().Container;
+            new ServiceRegistrar().RegisterDependencies(container);
+            container.Register<IDatabase>(this.database);
+            this.lookups = container.Resolve<ILookupService>();
+            this.vitals = container.Resolve<IVitalService>();
+        }
+
+        public void Dispose()
+        {
+            CommentGenerator.Lookups = null;
+            DataStore.Current.Clear();
+            this.database.CloseConnection();
+            this.manager.Dispose();
+            Directory.Delete(this.folder, true);
+        }
+
+        [Fact]
+        public void OperationsFormShowsTheServicesActionsAndKeepsTheOneChecked()
+        {
+            this.database.CreateCommand("INSERT INTO TB_DATAPOINTS (ID, DP_HIDE_FIELDS_BY_STAFF) VALUES (@ID, @HIDE)")
+                .AddParameter("@ID", SqlDbType.Decimal, 1m)
+                .AddParameter("@HIDE", SqlDbType.Int, 1)
+                .AsNonQuery();
+            this.database.CreateCommand("INSERT INTO PR_MAIN (PRID) VALUES (@PRID)")
+                .AddParameter("@PRID", SqlDbType.Decimal, 5m)
+                .AsNonQuery();
+            this.database.CreateCommand("INSERT INTO TB_OPERATION_ACTION (ID, NAME) VALUES (@ID, @NAME)")
+                .AddParameter("@ID", SqlDbType.Decimal, 1m)
+                .AddParameter("@NAME", SqlDbType.NVarChar, "HearingPrecautions")
+                .AsNonQuery();
+            // As VitalController saves the event's vitals before its procedure.
+            TableRow vitalsRow = this.vitals.GetEditableVitals(0);
+            vitalsRow["PRID"] = 5m;
+            vitalsRow["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
+            this.vitals.SaveVitals(vitalsRow, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID");
+            vitalsRow["EVENTID"] = vitalsRow["SQL_PR_VITALS_ID"];
+            var details = new ChartDetails { PRID = 5m };
+
+            // The chart's action list shows the box of the action it names (by the column the form
+            // stores it in); the crew checks it and saves.
+            var operations = new ProcedureOperationViewModel(this.lookups, this.vitals, details);
+            Assert.True(operations.IsHearingPrecautionsVisible);
+            Assert.False(operations.IsSafetyRestraintsVisible);
+            operations.Properties["IsHearingPrecautionsChecked"] = true;
+            CommentGenerator.Lookups = new Dictionary<string, ObservableCollection<object>>(operations.LookupsRequired);
+            operations.SaveProcedure(vitalsRow);
+
+            details.SelectedEventId = Convert.ToDecimal(vitalsRow["EVENTID"]);
+            details.SelectedProcedure = "Operations";
+            var reopened = new ProcedureOperationViewModel(this.lookups, this.vitals, details);
+            Assert.True((bool)reopened.Properties["IsHearingPrecautionsChecked"]);
+            Assert.True(reopened.IsHearingPrecautionsVisible);
+        }
+    }
+}
