@@ -223,7 +223,7 @@ namespace telviRo.Application.Controllers
                 
                 // The exam record is re-read and returned even when the table has no grid box data
                 // and nothing was saved.
-                return ChartService.GetExamHeartTonePertinentTableRecord(TableStringDeclarations.PR_EXAM, ChartDetails.PRID, 6, table.Lookup);
+                return ChartService.GetExamHeartTonePertinentTableRecord(TableStringDeclarations.PR_EXAM, ChartDetails.PRID, identityColumnValue: 6, lookupType: table.Lookup);
             }
         }
 

@@ -513,10 +513,10 @@ namespace telviRo.Application.Controllers
           if (l.Key == "TB_NHTSA_DRUGUSE" || l.Key == "TB_PRMVI_IMPACT" || l.Key == "TB_PRMENTAL_ASSESS" || l.Key == "TB_PRNEURO_ASSESS" || l.Key == "TB_NEMSIS3_EXAM_VALUES")
           {
             if (isPertinentApplied)
-              viewModel.Lookups.AddLookupsProperty(l.Key, new ObservableCollection<object>((IEnumerable<MultiSelectionTable>) lookupService.GetPertinentTableFromQuery(l.Value.Query)));
+              viewModel.Lookups.AddLookupsProperty(l.Key, new ObservableCollection<MultiSelectionTable>((IEnumerable<MultiSelectionTable>) lookupService.GetPertinentTableFromQuery(l.Value.Query)));
           }
           else
-            viewModel.Lookups.AddLookupsProperty(l.Key, new ObservableCollection<object>((IEnumerable<MultiSelectionTable>) lookupService.GetTableFromQuery(l.Value.Query)));
+            viewModel.Lookups.AddLookupsProperty(l.Key, new ObservableCollection<MultiSelectionTable>((IEnumerable<MultiSelectionTable>) lookupService.GetTableFromQuery(l.Value.Query)));
         }));
         lookupDefinitions.ForEach<KeyValuePair<string, LookupDefinition>>((Action<KeyValuePair<string, LookupDefinition>>) (l =>
         {

@@ -51,7 +51,7 @@ namespace telviRo.Application.Controllers
                 { model.Tables.AddTableProperty(t.Key, t.Value); });
 
             Lookups.ForEach(t =>
-                { model.Lookups.AddLookupsProperty(t.Key, t.Value); });
+                { model.Lookups.AddLookupsProperty((IDynamicModel) model.Lookups, t.Key, t.Value); });
 
             AddComboBoxProperty(model);
 

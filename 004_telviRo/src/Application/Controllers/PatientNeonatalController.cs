@@ -1105,7 +1105,7 @@ namespace telviRo.Application.Controllers
                   // bound to the combo box property both refresh.
                   table.RaisePropertyChangedEvent(lookupForProperty);
               },
-              type: typeof(LookupValue));
+              propertyType: typeof(LookupValue));
         }
 
         /// <summary>
@@ -1148,7 +1148,7 @@ namespace telviRo.Application.Controllers
                     // empty string, which the save treats as "remove all".
                     this.tables[tableName][lookupForProperty] = s != null ? (s as IEnumerable).Cast<LookupValue>().Select(l => l.Value).Where(v => v != null).Select(v => v.ToString()).Join(StringDeclarations.StringDelimiter) : string.Empty;
                 },
-                type: typeof(IEnumerable));
+                propertyType: typeof(IEnumerable));
         }
 
         /// <summary>

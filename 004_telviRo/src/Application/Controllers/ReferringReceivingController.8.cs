@@ -92,7 +92,7 @@ namespace telviRo.Application.Controllers {
             table
                 .Property(
                     name: propertyName,
-                    type: typeof(IEnumerable),
+                    propertyType: typeof(IEnumerable),
                     getter: () => {
                         var data = this.Tables[tableName].Value<object>(lookupForProperty).ToSafeString();
                         if(string.IsNullOrEmpty(data)) {

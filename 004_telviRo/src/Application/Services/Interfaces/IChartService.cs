@@ -42,7 +42,7 @@ namespace telviRo.Application.Services.Interfaces
 
         IEnumerable<MultiSelectionTable> GetNeuroMentalPertinentTableRecord(string tableName, decimal? prid, string lookupName, string criteria);
 
-        IEnumerable<MultiSelectionTable> GetExamHeartTonePertinentTableRecord(string tableName, decimal? prid, int bodyPart, string lookupName);
+        IEnumerable<MultiSelectionTable> GetExamHeartTonePertinentTableRecord(string tableName, decimal? prid, int identityColumnValue, string lookupType);
 
         /// <summary>
         /// The first matching row, or an empty row shaped like the table; never null.

@@ -58,12 +58,12 @@ namespace telviRo.Framework.Dynamic.Models
         /// Adds a property whose value comes from getter and is written through setter; a null
         /// setter makes it read-only.
         /// </summary>
-        public void Property(string name, Type type, Func<object> getter, Action<object> setter)
+        public void Property(string name, Type propertyType, Func<object> getter, Action<object> setter)
         {
             var definition = new PropertyDefinition(this)
             {
                 Name = name,
-                PropertyType = type,
+                PropertyType = propertyType,
                 Getter = model => getter(),
                 Setter = setter == null ? (Action<object, object>)null : (model, value) => setter(value)
             };
@@ -138,6 +138,23 @@ namespace telviRo.Framework.Dynamic.Models
         {
             var current = lookup;
             this.Property(name, typeof(ObservableCollection<object>), () => current, value => current = (ObservableCollection<object>)value);
+        }
+
+        /// <summary>
+        /// Adds the lookup property with the items copied into an object list, as other lookups
+        /// are read (e.g. a list of MultiSelectionTable rows).
+        /// </summary>
+        public void AddLookupsProperty(string name, IEnumerable<object> lookup)
+        {
+            this.AddLookupsProperty(name, new ObservableCollection<object>(lookup));
+        }
+
+        /// <summary>
+        /// Adds the lookup property to the given model.
+        /// </summary>
+        public void AddLookupsProperty(IDynamicModel model, string name, ObservableCollection<object> lookup)
+        {
+            model.AddLookupsProperty(name, lookup);
         }
 
         private IPropertyDefinition Find(string name)

@@ -23,7 +23,7 @@ namespace telviRo.Framework.Dynamic.Models
         /// <summary>
         /// Adds a property whose value comes from getter and is written through setter.
         /// </summary>
-        void Property(string name, Type type, Func<object> getter, Action<object> setter);
+        void Property(string name, Type propertyType, Func<object> getter, Action<object> setter);
 
         /// <summary>
         /// Adds a property, named after the lookup, whose value is the lookup list.
