@@ -51,7 +51,9 @@ namespace telviRo.AutomaticUpdate
         public static long currentSizeExtracted;
 
         /// <summary>
-        /// Names of the client files replaced or added, in the order they were installed.
+        /// Names of the client files replaced or added, in the order they were installed. The
+        /// install, the rollback and the deletion of the backups lock it, as the window calls them
+        /// from threads of its own.
         /// </summary>
         private static readonly List<string> installedFiles = new List<string>();
 
@@ -111,50 +113,57 @@ namespace telviRo.AutomaticUpdate
         /// <param name="directory">Folder to download to.</param>
         public static void DownloadUpdates(string locations, string directory)
         {
-            try
+            // Held until the install has finished, and after a failure until the updater has shut
+            // down: DeleteBackupFiles waits for it, so the window, whose progress can round to 100
+            // before the last file is installed, deletes no backups and starts no client before the
+            // install has finished, nor after a failure.
+            lock (installedFiles)
             {
-                Directory.CreateDirectory(directory);
-                List<string> downloadedFiles = new List<string>();
-                foreach (Uri file in GetUpdateFiles(locations))
+                try
                 {
-                    string fileName = Path.GetFileName(file.LocalPath);
-                    using (WebResponse response = WebRequest.Create(file).GetResponse())
-                    using (Stream input = response.GetResponseStream())
-                    using (FileStream output = File.Create(Path.Combine(directory, fileName)))
+                    Directory.CreateDirectory(directory);
+                    List<string> downloadedFiles = new List<string>();
+                    foreach (Uri file in GetUpdateFiles(locations))
                     {
-                        byte[] buffer = new byte[81920];
-                        int read;
-                        while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                        string fileName = Path.GetFileName(file.LocalPath);
+                        using (WebResponse response = WebRequest.Create(file).GetResponse())
+                        using (Stream input = response.GetResponseStream())
+                        using (FileStream output = File.Create(Path.Combine(directory, fileName)))
                         {
-                            output.Write(buffer, 0, read);
-                            currentSizeDownloaded += read;
+                            byte[] buffer = new byte[81920];
+                            int read;
+                            while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                            {
+                                output.Write(buffer, 0, read);
+                                currentSizeDownloaded += read;
+                            }
                         }
+                        downloadedFiles.Add(fileName);
                     }
-                    downloadedFiles.Add(fileName);
-                }
 
-                Directory.CreateDirectory(BackupDirectory);
-                foreach (string fileName in downloadedFiles)
-                {
-                    string downloadedFile = Path.Combine(directory, fileName);
-                    string clientFile = Path.Combine(ClientDirectory, fileName);
-                    long size = new FileInfo(downloadedFile).Length;
-                    if (File.Exists(clientFile))
+                    Directory.CreateDirectory(BackupDirectory);
+                    foreach (string fileName in downloadedFiles)
                     {
-                        File.Move(clientFile, Path.Combine(BackupDirectory, fileName));
+                        string downloadedFile = Path.Combine(directory, fileName);
+                        string clientFile = Path.Combine(ClientDirectory, fileName);
+                        long size = new FileInfo(downloadedFile).Length;
+                        if (File.Exists(clientFile))
+                        {
+                            File.Move(clientFile, Path.Combine(BackupDirectory, fileName));
+                        }
+                        installedFiles.Add(fileName);
+                        File.Move(downloadedFile, clientFile);
+                        currentSizeExtracted += size;
                     }
-                    installedFiles.Add(fileName);
-                    File.Move(downloadedFile, clientFile);
-                    currentSizeExtracted += size;
+                    Directory.Delete(directory, true);
                 }
-                Directory.Delete(directory, true);
-            }
-            catch (Exception exception)
-            {
-                LogApplicationError(exception);
-                DeleteDownloadedFiles();
-                Rollback();
-                Shutdown();
+                catch (Exception exception)
+                {
+                    LogApplicationError(exception);
+                    DeleteDownloadedFiles();
+                    Rollback();
+                    Shutdown();
+                }
             }
         }
 
@@ -163,20 +172,23 @@ namespace telviRo.AutomaticUpdate
         /// </summary>
         public static void Rollback()
         {
-            foreach (string fileName in installedFiles)
+            lock (installedFiles)
             {
-                string clientFile = Path.Combine(ClientDirectory, fileName);
-                string backupFile = Path.Combine(BackupDirectory, fileName);
-                if (File.Exists(clientFile))
+                foreach (string fileName in installedFiles)
                 {
-                    File.Delete(clientFile);
+                    string clientFile = Path.Combine(ClientDirectory, fileName);
+                    string backupFile = Path.Combine(BackupDirectory, fileName);
+                    if (File.Exists(clientFile))
+                    {
+                        File.Delete(clientFile);
+                    }
+                    if (File.Exists(backupFile))
+                    {
+                        File.Move(backupFile, clientFile);
+                    }
                 }
-                if (File.Exists(backupFile))
-                {
-                    File.Move(backupFile, clientFile);
-                }
+                DeleteBackupFiles();
             }
-            DeleteBackupFiles();
         }
 
         /// <summary>
@@ -184,11 +196,16 @@ namespace telviRo.AutomaticUpdate
         /// </summary>
         public static void DeleteBackupFiles()
         {
-            if (Directory.Exists(BackupDirectory))
+            lock (installedFiles)
             {
-                Directory.Delete(BackupDirectory, true);
+                // Forgotten first: should the deletion fail part way, a rollback must not remove
+                // installed files whose backups are gone.
+                installedFiles.Clear();
+                if (Directory.Exists(BackupDirectory))
+                {
+                    Directory.Delete(BackupDirectory, true);
+                }
             }
-            installedFiles.Clear();
         }
 
         /// <summary>

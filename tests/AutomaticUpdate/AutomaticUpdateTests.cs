@@ -3,6 +3,7 @@ using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -49,28 +50,8 @@ namespace telviRo.Tests.AutomaticUpdate
                 { "/meldaRel.dll", Encoding.ASCII.GetBytes("new dll") },
                 { "/added.txt", Encoding.ASCII.GetBytes("added") }
             };
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string prefix = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-            free.Stop();
-            HttpListener server = new HttpListener();
-            server.Prefixes.Add(prefix);
-            server.Start();
-            Task.Run(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext context = server.GetContext();
-                        byte[] body = files[context.Request.Url.AbsolutePath];
-                        context.Response.ContentLength64 = body.Length;
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception) { }
-            });
+            string prefix;
+            HttpListener server = Serve(files, out prefix);
             try
             {
                 UpdateProgram.DownloadUpdates(location + ";" + prefix + "meldaRel.dll;" + prefix + "added.txt", UpdateProgram.UpdateDirectory);
@@ -126,12 +107,7 @@ namespace telviRo.Tests.AutomaticUpdate
         public void AnUpdateFromAFolderWithASpaceInItsNameInstallsAndRestartsTheClient()
         {
             string folder = Directory.CreateDirectory(Path.Combine(root, "Update Files")).FullName;
-            // The new client marks its start in the folder it is started in.
-            using (var compiler = new CSharpCodeProvider())
-            {
-                Assert.Empty(compiler.CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(folder, "telviRo.exe") },
-                    "class Client { static void Main() { System.IO.File.WriteAllText(\"started.txt\", \"\"); } }").Errors);
-            }
+            CompileClient(Path.Combine(folder, "telviRo.exe"));
             File.WriteAllText(Path.Combine(folder, "meldaRel.dll"), "new dll");
 
             // As ApplicationController.UpdateMobileClient starts it: the client's id (here one
@@ -144,6 +120,78 @@ namespace telviRo.Tests.AutomaticUpdate
             for (int waited = 0; !File.Exists(Path.Combine(client, "started.txt")) && waited < 30000; waited += 100)
                 System.Threading.Thread.Sleep(100);
             Assert.True(File.Exists(Path.Combine(client, "started.txt")));
+        }
+
+        [Fact]
+        public void AFailedInstallLeavesTheClientFolderAsItWasAndDoesNotStartTheClient()
+        {
+            // Both clients mark their start; the new one is large enough that the window's progress
+            // rounds to 100 when the install fails on the repeated meldaRel.dll, the last file.
+            CompileClient(Path.Combine(client, "telviRo.exe"));
+            byte[] oldClient = File.ReadAllBytes(Path.Combine(client, "telviRo.exe"));
+            CompileClient(Path.Combine(location, "telviRo.exe"));
+            File.WriteAllText(Path.Combine(location, "meldaRel.dll"), "new dll");
+            File.WriteAllText(Path.Combine(location, "added.txt"), "added");
+            // A deep folder an interrupted update left in Updates: deleting it after the failure takes
+            // the updater a while, in which the window goes on to the end of its progress.
+            Directory.CreateDirectory(UpdateProgram.UpdateDirectory + string.Concat(Enumerable.Repeat("/a", 500)));
+            string prefix;
+            HttpListener server = Serve(new Dictionary<string, byte[]> { { "/meldaRel.dll", Encoding.ASCII.GetBytes("http dll") } }, out prefix);
+            try
+            {
+                this.RunUpdater("0 " + location + ";" + prefix + "meldaRel.dll");
+            }
+            finally { server.Close(); }
+            // A client started by the updater marks its start within this time.
+            System.Threading.Thread.Sleep(1000);
+
+            Assert.Equal(oldClient, File.ReadAllBytes(Path.Combine(client, "telviRo.exe")));
+            Assert.Equal("old dll", File.ReadAllText(Path.Combine(client, "meldaRel.dll")));
+            Assert.False(File.Exists(Path.Combine(client, "added.txt")));
+            Assert.False(Directory.Exists(Path.Combine(client, "UpdateBackup")));
+            Assert.False(File.Exists(Path.Combine(client, "started.txt")));
+        }
+
+        /// <summary>
+        /// Makes a client at the path that marks its start in the folder it is started in.
+        /// </summary>
+        private static void CompileClient(string path)
+        {
+            using (var compiler = new CSharpCodeProvider())
+            {
+                Assert.Empty(compiler.CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = path },
+                    "class Client { static void Main() { System.IO.File.WriteAllText(\"started.txt\", \"\"); } }").Errors);
+            }
+        }
+
+        /// <summary>
+        /// Serves the files by their paths on a free port of 127.0.0.1 until the server is closed.
+        /// </summary>
+        private static HttpListener Serve(Dictionary<string, byte[]> files, out string prefix)
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            prefix = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add(prefix);
+            server.Start();
+            Task.Run(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = server.GetContext();
+                        byte[] body = files[context.Request.Url.AbsolutePath];
+                        context.Response.ContentLength64 = body.Length;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            });
+            return server;
         }
 
         /// <summary>
