@@ -353,11 +353,10 @@ namespace telviRo.Application {
             }
         }
 
-        internal static string CENSUS_TRACT {
-            get {
-                return ResourceManager.GetString("CENSUS_TRACT", resourceCulture);
-            }
-        }
+        /// <summary>
+        ///   A constant, as the referring/receiving controller switches on it; the resource holds the same name.
+        /// </summary>
+        internal const string CENSUS_TRACT = "CENSUS_TRACT";
 
         internal static string CHILDBIRTHACTION {
             get {

@@ -163,14 +163,6 @@ namespace telviRo.Application.Controllers
         }
 
         /// <summary>
-        /// Names of the lookups.
-        /// </summary>
-        internal static class LookupStringDeclarations
-        {
-            internal const string CENSUS_TRACT = "CENSUS_TRACT";
-        }
-
-        /// <summary>
         /// Kinds of the patient signature tabs, as their SignatureId.
         /// </summary>
         internal static class SignatureTypes

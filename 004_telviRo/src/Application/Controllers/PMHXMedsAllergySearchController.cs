@@ -8,6 +8,7 @@ using telviRo.Framework;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Application.ViewModels;
 using System.Windows.Data;
+using telviRo.Framework.Extensions;
 using System.Windows.Forms;
 
 namespace telviRo.Application.Controllers

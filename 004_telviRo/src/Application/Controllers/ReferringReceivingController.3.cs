@@ -8,6 +8,7 @@ using telviRo.Application.ViewModels;
 using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Dynamic.Models;
+using telviRo.Framework.Extensions;
 using telviRo.Framework.Messaging;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
@@ -62,7 +63,7 @@ namespace telviRo.Application.Controllers
             {
                 if (IsmcdVisible)
                 {
-                    FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_COUNTY].GetDecimal());
+                    FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_COUNTY));
 
                     // After the MCD list is rebuilt for the new county, a selected code that is
                     // not in the new list is cleared, so no stale code stays saved.
@@ -95,8 +96,8 @@ namespace telviRo.Application.Controllers
                 {
                     // COUNTRY is read as an int, and 1 is the only value that gets
                     // ZIP-to-county/city/state filling.
-                    int country = (Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTRY].SafeConvert<int>());
-                    string zipCode = Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ZIP].ToSafeString();
+                    int country = (Tables[TableStringDeclarations.PR_ADDRESSREF].SafeConvert<int>(ColumnStringDeclarations.COUNTRY));
+                    string zipCode = Tables[TableStringDeclarations.PR_MAIN].ToSafeString(ColumnStringDeclarations.REF_ZIP);
                     // A blank ZIP is accepted as it is; no validation, filling or save of
                     // PR_ADDRESSREF follows.
                     if (string.IsNullOrWhiteSpace(zipCode))
@@ -117,7 +118,7 @@ namespace telviRo.Application.Controllers
                             // REF_ZIP is rewritten in upper case with PR_MAIN change events
                             // suppressed, so this handler does not run again for its own write.
                             Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
-                            Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ZIP] = Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ZIP].ToSafeString().ToUpper();
+                            Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ZIP] = Tables[TableStringDeclarations.PR_MAIN].ToSafeString(ColumnStringDeclarations.REF_ZIP).ToUpper();
                             // This line sets the flag to true again rather than false, so PR_MAIN
                             // stays suppressed while the rest of this branch runs.
                             Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
@@ -140,7 +141,7 @@ namespace telviRo.Application.Controllers
             }
             // A change of location is flagged when the referring ID changes for referring type 2,
             // or when LOCATION changes while EMS referring is shown.
-            if (((e.PropertyName.ToUpper() == ColumnStringDeclarations.REF_ID && Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_TYPE].GetDecimal() == 2) || (e.PropertyName.ToUpper() == ColumnStringDeclarations.LOCATION && model.IsEMSReferringVisible)))
+            if (((e.PropertyName.ToUpper() == ColumnStringDeclarations.REF_ID && Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_TYPE) == 2) || (e.PropertyName.ToUpper() == ColumnStringDeclarations.LOCATION && model.IsEMSReferringVisible)))
             {
                 IsChangedLocation = true;
             }
@@ -182,12 +183,12 @@ namespace telviRo.Application.Controllers
                 // The EMS row is matched by a prefix of its ID, not by equality, and the first
                 // match wins. When REF_ID is empty, every ID matches, which is why the check below
                 // also requires a non-empty REF_ID.
-                var dr = allEMS.Select().Where(r => r[ColumnStringDeclarations.ID].ToSafeString().StartsWith(Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ID].ToSafeString())).FirstOrDefault();
+                var dr = allEMS.Select().Where(r => r[ColumnStringDeclarations.ID].ToSafeString().StartsWith(Tables[TableStringDeclarations.PR_MAIN].ToSafeString(ColumnStringDeclarations.REF_ID))).FirstOrDefault();
                 // The county lookup is cleared before it is refilled, so an unknown or blank
                 // agency leaves no counties from an earlier state.
                 Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Clear();
                 {
-                    if (dr != null && !string.IsNullOrEmpty(Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ID].ToSafeString()))
+                    if (dr != null && !string.IsNullOrEmpty(Tables[TableStringDeclarations.PR_MAIN].ToSafeString(ColumnStringDeclarations.REF_ID)))
                     {
                         model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).SetValue(PropertyStringDeclarations.STATEOTHERVALUE, Lookups[LookupStringDeclarations.ALLSTATE].Cast<LookupValue>().Where(l => l.Value.Compare(dr[ColumnStringDeclarations.STATE])).FirstOrDefault());
                         // The county lookup must be filled for the new state before the county
@@ -210,7 +211,7 @@ namespace telviRo.Application.Controllers
                     // when no agency matched.
                     FillLookupZip(Convert.ToString(Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ZIP]), LookupStringDeclarations.ALLMULTICITYFROMTB_FIPS);
                     if (model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_REFREC).GetValue<bool>(ColumnStringDeclarations.ISMCDVISIBLE))
-                        FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_COUNTY].GetDecimal());
+                        FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_COUNTY));
                     new Thread(new ParameterizedThreadStart(SaveTableRowThread)).Start(TableStringDeclarations.PR_ADDRESSREF);
                 }
                 // Listeners are restored in the reverse order of removal. If anything above
@@ -227,13 +228,13 @@ namespace telviRo.Application.Controllers
         {
             // Both country flags are read before branching; the "other city" branches act only on
             // US addresses.
-            var isUS_Ref = (Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTRY].SafeConvert<int>()) == 1;
-            var isUS_Rec = (Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.COUNTRY].SafeConvert<int>()) == 1;
+            var isUS_Ref = (Tables[TableStringDeclarations.PR_ADDRESSREF].SafeConvert<int>(ColumnStringDeclarations.COUNTRY)) == 1;
+            var isUS_Rec = (Tables[TableStringDeclarations.PR_ADDRESSREC].SafeConvert<int>(ColumnStringDeclarations.COUNTRY)) == 1;
             var ismcdVisible = model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_REFREC).GetValue<bool>(ColumnStringDeclarations.ISMCDVISIBLE);
 
             // Only one branch runs, matched by the property name and the referring or receiving
             // type.
-            if (Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_TYPE].GetDecimal() == 0 && e.PropertyName.Equals("CityZipRefLookupValue"))
+            if (Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_TYPE) == 0 && e.PropertyName.Equals("CityZipRefLookupValue"))
             {
                 Tables[TableStringDeclarations.PR_ADDRESSREF].IsStopRaiseChange = true;
 
@@ -247,13 +248,13 @@ namespace telviRo.Application.Controllers
                 new Thread(new ParameterizedThreadStart(SaveTableRowThread)).Start(TableStringDeclarations.PR_MAIN);
                 if (ismcdVisible)
                 {
-                    FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_COUNTY].GetDecimal());
+                    FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_COUNTY));
                 }
                 // After a ZIP popup pick the free-text "other city" box is hidden; after a
                 // city-combo pick below, it is shown.
                 model.IsReferringOtherCityVisible = false;
             }
-            else if (Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REC_TYPE].GetDecimal() == 0 && e.PropertyName.Equals("CityZipReceivingLookupValue"))
+            else if (Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REC_TYPE) == 0 && e.PropertyName.Equals("CityZipReceivingLookupValue"))
             {
                 Tables[TableStringDeclarations.PR_ADDRESSREC].IsStopRaiseChange = true;
                 model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(ColumnStringDeclarations.CITY, (model.CityZipReceivingLookupValue != null) ? model.CityZipReceivingLookupValue.Value.ToSafeString() : String.Empty);
@@ -268,14 +269,14 @@ namespace telviRo.Application.Controllers
                 SetStateCountyZipBasedOnCityRefEMS("CITYWITHCOUNTY", model.ReferringEmsCityValue, true);
                 if (ismcdVisible)
                 {
-                    FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_COUNTY].GetDecimal());
+                    FillMCDLookup(Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.STATE]), Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_COUNTY));
                 }
             }
             else if (model.IsEMSReceivingVisible && e.PropertyName.Equals("ReceivingEmsCityValue"))
             {
                 SetStateCountyZipBasedOnCityRecEMS("CITYWITHCOUNTY", model.ReceivingEmsCityValue, true);
             }
-            else if ((Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_TYPE].GetDecimal() == 0 || Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_TYPE].GetDecimal() == 1) && e.PropertyName.Equals("RefOtherCityComboValue") && model.RefOtherCityComboValue != null && isUS_Ref)
+            else if ((Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_TYPE) == 0 || Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REF_TYPE) == 1) && e.PropertyName.Equals("RefOtherCityComboValue") && model.RefOtherCityComboValue != null && isUS_Ref)
             {
                 Tables[TableStringDeclarations.PR_ADDRESSREF].IsStopRaiseChange = true;
                 model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).SetValue(ColumnStringDeclarations.CITY, (model.RefOtherCityComboValue != null) ? model.RefOtherCityComboValue.Value.ToSafeString() : String.Empty);
@@ -285,7 +286,7 @@ namespace telviRo.Application.Controllers
                 new Thread(new ParameterizedThreadStart(SaveTableRowThread)).Start(TableStringDeclarations.PR_MAIN);
                 model.IsReferringOtherCityVisible = true;
             }
-            else if ((Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REC_TYPE].GetDecimal() == 0 || Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REC_TYPE].GetDecimal() == 1) && e.PropertyName.Equals("RecOtherCityComboValue") && model.RecOtherCityComboValue != null && isUS_Rec)
+            else if ((Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REC_TYPE) == 0 || Tables[TableStringDeclarations.PR_MAIN].GetDecimal(ColumnStringDeclarations.REC_TYPE) == 1) && e.PropertyName.Equals("RecOtherCityComboValue") && model.RecOtherCityComboValue != null && isUS_Rec)
             {
 
                 Tables[TableStringDeclarations.PR_ADDRESSREC].IsStopRaiseChange = true;

@@ -43,38 +43,38 @@ namespace telviRo.Application.Controllers
 
                 if ((dr != null) && !string.IsNullOrEmpty(Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REC_ID].ToSafeString()))
                 {
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(PropertyStringDeclarations.STATEOTHERVALUE, (from l in Lookups[LookupStringDeclarations.ALLSTATE].Cast<LookupValue>()
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.STATEOTHERVALUE, (from l in Lookups[LookupStringDeclarations.ALLSTATE].Cast<LookupValue>()
                                                                                                                                    where l.Value.Compare(dr[ColumnStringDeclarations.STATE])
                                                                                                                                    select l).FirstOrDefault());
 
                     // Counties are filled from the state just set, into COUNTYWITHSTATEOTHERREC,
                     // yet the county value is then matched in COUNTYWITHSTATE.
                     this.FillCountyLookupFromState(this.Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.STATE], LookupStringDeclarations.COUNTYWITHSTATEOTHERREC, TableStringDeclarations.PR_ADDRESSREC);
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, (from l in Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Cast<LookupValue>()
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, (from l in Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Cast<LookupValue>()
                                                                                                                                           where l.Value.Compare(dr[ColumnStringDeclarations.COUNTY])
                                                                                                                                           select l).FirstOrDefault());
 
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue<String>(ColumnStringDeclarations.ZIP, dr[ColumnStringDeclarations.ZIP].ToFiveCharZip());
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue<String>(ColumnStringDeclarations.ZIP, dr[ColumnStringDeclarations.ZIP].ToFiveCharZip());
                 }
                 else
                 {
                     // Chooses the lookup entry whose value compares equal to null, or null if
                     // there is none.
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(PropertyStringDeclarations.STATEOTHERVALUE, (from l in Lookups[LookupStringDeclarations.ALLSTATE].Cast<LookupValue>()
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.STATEOTHERVALUE, (from l in Lookups[LookupStringDeclarations.ALLSTATE].Cast<LookupValue>()
                                                                                                                                    where l.Value.Compare(null)
                                                                                                                                    select l).FirstOrDefault());
 
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, (from l in Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Cast<LookupValue>()
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, (from l in Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Cast<LookupValue>()
                                                                                                                                           where l.Value.Compare(null)
                                                                                                                                           select l).FirstOrDefault());
 
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue<String>(ColumnStringDeclarations.ZIP, null);
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue<String>(ColumnStringDeclarations.ZIP, null);
                 }
 
                 // The ZIP city lookup is refilled from the ZIP just stored. Empty after the else
                 // branch.
                 this.FillLookupZip(Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.ZIP].ToSafeString(), LookupStringDeclarations.ALLMULTICITYFROMTB_FIPS);
-                if (model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_REFREC).GetValue<Boolean>(ColumnStringDeclarations.ISMCDVISIBLE))
+                if (model.Tables[TableStringDeclarations.PR_REFREC].GetValue<Boolean>(ColumnStringDeclarations.ISMCDVISIBLE))
                     this.FillMCDLookup(Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.STATE].ToSafeString(), Tables[TableStringDeclarations.PR_ADDRESSREC][PropertyStringDeclarations.REC_COUNTYOTHERVALUE].GetDecimal());
 
                 // Saves PR_ADDRESSREC on a new thread, so the save may still be running when the
@@ -136,7 +136,7 @@ namespace telviRo.Application.Controllers
                 this.IsChangedLocation = true;
             }
 
-            var isMCDVisible = this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_REFREC).GetValue<bool>(ColumnStringDeclarations.ISMCDVISIBLE);
+            var isMCDVisible = this.model.Tables[TableStringDeclarations.PR_REFREC].GetValue<bool>(ColumnStringDeclarations.ISMCDVISIBLE);
             switch (e.PropertyName)
             {
                 // A new state makes county, ZIP, MCD and the stored location row possibly stale.
@@ -154,12 +154,12 @@ namespace telviRo.Application.Controllers
                         if (selCounty != null)
                         {
                             var lookupValCounty = Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Cast<LookupValue>().Where(l => l.Value != null && l.Value.Equals(selCounty[ColumnStringDeclarations.ID])).FirstOrDefault();
-                            this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue("REF_COUNTYOTHERVALUE", lookupValCounty);
+                            this.model.Tables[TableStringDeclarations.PR_MAIN].SetValue("REF_COUNTYOTHERVALUE", lookupValCounty);
                             Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTY] = selCounty[ColumnStringDeclarations.ID];
                         }
                         // A ZIP_CODE that GetDecimal reads as 501 becomes "00501" through
                         // ToFiveCharZip.
-                        this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue<string>("REF_ZIP", refZip[ColumnStringDeclarations.ZIP_CODE].GetDecimal().ToFiveCharZip());
+                        this.model.Tables[TableStringDeclarations.PR_MAIN].SetValue<string>("REF_ZIP", refZip[ColumnStringDeclarations.ZIP_CODE].GetDecimal().ToFiveCharZip());
                     }
 
                     var countyValue = Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTY].ToSafeString();
@@ -168,7 +168,7 @@ namespace telviRo.Application.Controllers
                     if (!string.IsNullOrEmpty(countyValue) && (Lookups[LookupStringDeclarations.COUNTYWITHSTATE] as ObservableCollection<object>).Where(o => (o as LookupValue).Value.ToSafeString() == countyValue).Count() == 0)
                     {
                         Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTY] = null;
-                        this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue<LookupValue>("REF_COUNTYOTHERVALUE", null);
+                        this.model.Tables[TableStringDeclarations.PR_MAIN].SetValue<LookupValue>("REF_COUNTYOTHERVALUE", null);
                     }
 
                     if (isMCDVisible)
@@ -204,11 +204,11 @@ namespace telviRo.Application.Controllers
 
                     // Throws if OTHERLOCATIONREFVALUE holds no LookupValue, because .Value is read
                     // without a null check.
-                    decimal commom_id = model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).GetValue<LookupValue>(PropertyStringDeclarations.OTHERLOCATIONREFVALUE).Value.GetDecimal();
+                    decimal commom_id = model.Tables[TableStringDeclarations.PR_ADDRESSREF].GetValue<LookupValue>(PropertyStringDeclarations.OTHERLOCATIONREFVALUE).Value.GetDecimal();
                     DataRow dr = tb_praddress.Select().Where(r => r[ColumnStringDeclarations.ID].GetDecimal() == commom_id).FirstOrDefault();
                     if (dr != null)
                     {
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue("REF_IDOTHERVALUE", (from l in Lookups[LookupStringDeclarations.OTHERREFERRINGNAME].Cast<LookupValue>() where l.Value.Equals(dr["REFCOMMON_ID"].GetDecimal()) select l).FirstOrDefault());
+                        model.Tables[TableStringDeclarations.PR_MAIN].SetValue("REF_IDOTHERVALUE", (from l in Lookups[LookupStringDeclarations.OTHERREFERRINGNAME].Cast<LookupValue>() where l.Value.Equals(dr["REFCOMMON_ID"].GetDecimal()) select l).FirstOrDefault());
 
                         // PR_ADDRESSREF stops raising changes while its fields are copied from the
                         // chosen address row. It is allowed to raise them again only after city,
@@ -220,7 +220,7 @@ namespace telviRo.Application.Controllers
                         Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.ADDR2] = dr[ColumnStringDeclarations.ADDR2].ToSafeString();
                         Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.ZIP] = dr[ColumnStringDeclarations.ZIP].ToFiveCharZip();
                         var selState = (from l in Lookups[LookupStringDeclarations.ALLSTATE].Cast<LookupValue>() where l.Value != null && l.Value.Equals(dr[ColumnStringDeclarations.STATE]) select l).FirstOrDefault();
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).SetValue("STATEOTHERVALUE", selState);
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREF].SetValue("STATEOTHERVALUE", selState);
                         // The county lookup must be refilled from the new state before the county
                         // is matched against COUNTYWITHSTATE. Otherwise the match would search the
                         // old state's counties.
@@ -228,22 +228,22 @@ namespace telviRo.Application.Controllers
 
                         Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
                         var selCounty = (from l in Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Cast<LookupValue>() where l.Value != null && l.Value.Equals(dr[ColumnStringDeclarations.COUNTY]) select l).FirstOrDefault();
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue("REF_COUNTYOTHERVALUE", selCounty);
+                        model.Tables[TableStringDeclarations.PR_MAIN].SetValue("REF_COUNTYOTHERVALUE", selCounty);
                         Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTY] = dr[ColumnStringDeclarations.COUNTY];
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue("REF_ZIP", dr[ColumnStringDeclarations.ZIP].ToFiveCharZip());
+                        model.Tables[TableStringDeclarations.PR_MAIN].SetValue("REF_ZIP", dr[ColumnStringDeclarations.ZIP].ToFiveCharZip());
                         this.FillLookupZip(dr[ColumnStringDeclarations.ZIP].ToSafeString(), LookupStringDeclarations.ALLMULTICITYFROMTB_FIPS);
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).SetValue("CITY", dr[ColumnStringDeclarations.CITY].ToSafeString());
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREF].SetValue("CITY", dr[ColumnStringDeclarations.CITY].ToSafeString());
                         model.IsReferringOtherCityVisible = model.SetRefCityComboSelectedItemIfExist(Lookups["CITYWITHCOUNTY"]);
                         Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = false;
                         Tables[TableStringDeclarations.PR_ADDRESSREF].IsStopRaiseChange = false;
                         // Clears CENSUS_TRACT after raising is enabled again, so the change is
                         // announced for the newly chosen address.
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).SetValue<string>("CENSUS_TRACT", null);
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREF].SetValue<string>("CENSUS_TRACT", null);
 
                     }
                     else
                     {
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue<LookupValue>("REF_IDOTHERVALUE", null);
+                        model.Tables[TableStringDeclarations.PR_MAIN].SetValue<LookupValue>("REF_IDOTHERVALUE", null);
                         Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ID] = null;
                         Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.NAME] = null;
                         Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.ADDR1] = null;
@@ -268,13 +268,13 @@ namespace telviRo.Application.Controllers
                     }
                     // Raises change for every PR_ADDRESSREF property while the handler is still
                     // detached. Bound views refresh without a save for each field.
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).Properties.ForEach(p => { p.Model.RaisePropertyChangedEvent(p.Name); });
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREF].Properties.ForEach(p => { p.Model.RaisePropertyChangedEvent(p.Name); });
                     new Thread(new ParameterizedThreadStart(this.SaveTableRowThread)).Start(TableStringDeclarations.PR_ADDRESSREF);
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).RaisePropertyChangedEvent(ColumnStringDeclarations.REF_ZIP);
+                    this.model.Tables[TableStringDeclarations.PR_MAIN].RaisePropertyChangedEvent(ColumnStringDeclarations.REF_ZIP);
 
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).RaisePropertyChangedEvent(PropertyStringDeclarations.REF_COUNTYOTHERVALUE);
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).RaisePropertyChangedEvent(ColumnStringDeclarations.REF_COUNTY);
-                    this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).RaisePropertyChangedEvent(ColumnStringDeclarations.REF_ID);
+                    this.model.Tables[TableStringDeclarations.PR_MAIN].RaisePropertyChangedEvent(PropertyStringDeclarations.REF_COUNTYOTHERVALUE);
+                    this.model.Tables[TableStringDeclarations.PR_MAIN].RaisePropertyChangedEvent(ColumnStringDeclarations.REF_COUNTY);
+                    this.model.Tables[TableStringDeclarations.PR_MAIN].RaisePropertyChangedEvent(ColumnStringDeclarations.REF_ID);
                     // PR_ADDRESSREF and PR_MAIN are saved on separate threads, so either may
                     // finish first.
                     new Thread(new ParameterizedThreadStart(this.SaveTableRowThread)).Start(TableStringDeclarations.PR_MAIN);
@@ -332,7 +332,7 @@ namespace telviRo.Application.Controllers
                         Tables[TableStringDeclarations.PR_ADDRESSREF].IsStopRaiseChange = true;
                         Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTRY] = string.IsNullOrEmpty(Tables[TableStringDeclarations.SERVICES][ColumnStringDeclarations.COUNTRY].ToSafeString()) ? 1 : Tables[TableStringDeclarations.SERVICES][ColumnStringDeclarations.COUNTRY];
                         Tables[TableStringDeclarations.PR_ADDRESSREF].IsStopRaiseChange = false;
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).RaisePropertyChangedEvent("REF_COUNTRYOTHERVALUE");
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREF].RaisePropertyChangedEvent("REF_COUNTRYOTHERVALUE");
                     }
 
                     new Thread(new ParameterizedThreadStart(this.SaveTableRowThread)).Start(TableStringDeclarations.PR_ADDRESSREF);

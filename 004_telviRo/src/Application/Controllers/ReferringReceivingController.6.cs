@@ -43,7 +43,7 @@ namespace telviRo.Application.Controllers
                     // The selected saved location is read as a decimal ID and matched against the
                     // ID column of the saved-address table. If nothing matches, the address fields
                     // are cleared instead.
-                    var commom_id = model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).GetValue<LookupValue>(PropertyStringDeclarations.OTHERLOCATIONRECVALUE).Value.GetDecimal();
+                    var commom_id = model.Tables[TableStringDeclarations.PR_ADDRESSREC].GetValue<LookupValue>(PropertyStringDeclarations.OTHERLOCATIONRECVALUE).Value.GetDecimal();
                     var dr = tb_praddress.Select().FirstOrDefault(r => r[ColumnStringDeclarations.ID].GetDecimal() == commom_id);
                     if (dr != null)
                     {
@@ -57,11 +57,11 @@ namespace telviRo.Application.Controllers
                         // Country 1 is the only country for which county entry is enabled.
                         if (Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.COUNTRY].SafeConvert<int>() == 1)
                         {
-                            model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue(ColumnStringDeclarations.ISRECCOUNTYENABLE, true);
+                            model.Tables[TableStringDeclarations.PR_MAIN].SetValue(ColumnStringDeclarations.ISRECCOUNTYENABLE, true);
                         }
                         else
                         {
-                            model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue(ColumnStringDeclarations.ISRECCOUNTYENABLE, false);
+                            model.Tables[TableStringDeclarations.PR_MAIN].SetValue(ColumnStringDeclarations.ISRECCOUNTYENABLE, false);
                         }
                         Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.CITY] = dr[ColumnStringDeclarations.CITY].ToSafeString();
 
@@ -69,7 +69,7 @@ namespace telviRo.Application.Controllers
                         {
                             return l.Value != null && l.Value.Equals(dr[ColumnStringDeclarations.STATE]);
                         });
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(PropertyStringDeclarations.STATEOTHERVALUE, stateLookup);
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.STATEOTHERVALUE, stateLookup);
                         // The county lookup must be rebuilt for the new state before the saved
                         // county can be matched against it.
                         FillCountyLookupFromState(Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.STATE], LookupStringDeclarations.COUNTYWITHSTATEOTHERREC, TableStringDeclarations.PR_ADDRESSREC);
@@ -77,16 +77,16 @@ namespace telviRo.Application.Controllers
                         {
                             return l.Value != null && l.Value.Equals(dr[ColumnStringDeclarations.COUNTY]);
                         });
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, countyLookup);
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, countyLookup);
                         // The stored ZIP is cut down to five characters. The full value is still
                         // used to build the city list from the FIPS table.
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(ColumnStringDeclarations.ZIP, dr[ColumnStringDeclarations.ZIP].ToFiveCharZip());
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(ColumnStringDeclarations.ZIP, dr[ColumnStringDeclarations.ZIP].ToFiveCharZip());
                         FillLookupZip(dr[ColumnStringDeclarations.ZIP].ToSafeString(), LookupStringDeclarations.ALLMULTICITYFROMTB_FIPSREC);
                         model.IsReceivingOtherCityVisible = model.SetRecCityComboSelectedItemIfExist(Lookups["CITYWITHCOUNTYOTHERREC"]);
                         Tables[TableStringDeclarations.PR_ADDRESSREC].IsStopRaiseChange = false;
                         // This is set after events resume, so clearing the census tract raises a
                         // change. That change saves the row through the census tract branch.
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue("CENSUS_TRACT", null);
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue("CENSUS_TRACT", null);
                     }
                     else
                     {
@@ -102,7 +102,7 @@ namespace telviRo.Application.Controllers
                     GetGps(dr, false);
                     // Raises every property of the row so that the view catches up with the values
                     // written while events were held back.
-                    model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).Properties.ForEach(p => { p.Model.RaisePropertyChangedEvent(p.Name); });
+                    model.Tables[TableStringDeclarations.PR_ADDRESSREC].Properties.ForEach(p => { p.Model.RaisePropertyChangedEvent(p.Name); });
                     new Thread(SaveTableRowThread).Start(TableStringDeclarations.PR_ADDRESSREC);
                     AddWeakEventListener(Tables[TableStringDeclarations.PR_MAIN], OnPRMAINChanged);
                     AddWeakEventListener(Tables[TableStringDeclarations.PR_ADDRESSREC], OnPR_ADDRESSRECChanged);
@@ -126,11 +126,11 @@ namespace telviRo.Application.Controllers
                             {
                                 return l.Value != null && l.Value.Equals(drCounty[ColumnStringDeclarations.ID]);
                             });
-                            model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, cityCountyLookup);
+                            model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, cityCountyLookup);
                         }
                         // The FIPS ZIP is read as a number and padded back to five characters. For
                         // example, 2134 becomes 02134.
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(ColumnStringDeclarations.ZIP, ((Object)drstate[ColumnStringDeclarations.ZIP_CODE].GetDecimal()).ToFiveCharZip());
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(ColumnStringDeclarations.ZIP, ((Object)drstate[ColumnStringDeclarations.ZIP_CODE].GetDecimal()).ToFiveCharZip());
                         Tables[TableStringDeclarations.PR_ADDRESSREC].IsStopRaiseChange = false;
                     }
                     new Thread(SaveTableRowThread).Start(TableStringDeclarations.PR_ADDRESSREC);
@@ -147,7 +147,7 @@ namespace telviRo.Application.Controllers
                         Tables[TableStringDeclarations.PR_ADDRESSREC].IsStopRaiseChange = true;
                         Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.COUNTRY] = string.IsNullOrEmpty(Tables[TableStringDeclarations.SERVICES][ColumnStringDeclarations.COUNTRY].ToSafeString()) ? 1 : Tables[TableStringDeclarations.SERVICES][ColumnStringDeclarations.COUNTRY];
                         Tables[TableStringDeclarations.PR_ADDRESSREC].IsStopRaiseChange = false;
-                        model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).RaisePropertyChangedEvent(PropertyStringDeclarations.REC_COUNTRYOTHERVALUE);
+                        model.Tables[TableStringDeclarations.PR_ADDRESSREC].RaisePropertyChangedEvent(PropertyStringDeclarations.REC_COUNTRYOTHERVALUE);
                     }
                     new Thread(SaveTableRowThread).Start(TableStringDeclarations.PR_ADDRESSREC);
                     EnableDisableCountyZipState(false, false);
@@ -194,7 +194,7 @@ namespace telviRo.Application.Controllers
                 case Constants.ColumnStringDeclarations.ADDR2:
                     new Thread(SaveTableRowThread).Start(TableStringDeclarations.PR_ADDRESSREC);
                     break;
-                case Constants.LookupStringDeclarations.CENSUS_TRACT:
+                case LookupStringDeclarations.CENSUS_TRACT:
                     new Thread(SaveTableRowThread).Start(TableStringDeclarations.PR_ADDRESSREC);
                     break;
             }
@@ -252,13 +252,13 @@ namespace telviRo.Application.Controllers
 
                 censusTracts = Communications.GetCensusTract(addr1, addr2, city, state, zip);
 
-                this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).SetValue(LookupStringDeclarations.CENSUS_TRACT, censusTracts);
+                this.model.Tables[TableStringDeclarations.PR_ADDRESSREF].SetValue(LookupStringDeclarations.CENSUS_TRACT, censusTracts);
             }
             catch (Exception ex)
             {
                 Cursor.Current = Cursors.Default;
                 messageBoxService.ShowOk(StringDeclarations.Information, ex.Message, CustomDialogIcon.Information);
-                this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREF).SetValue(LookupStringDeclarations.CENSUS_TRACT, null);
+                this.model.Tables[TableStringDeclarations.PR_ADDRESSREF].SetValue(LookupStringDeclarations.CENSUS_TRACT, null);
             }
         }
         /// <summary>
@@ -277,13 +277,13 @@ namespace telviRo.Application.Controllers
 
                 censusTracts = Communications.GetCensusTract(addr1, addr2, city, state, zip);
 
-                this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(LookupStringDeclarations.CENSUS_TRACT, censusTracts);
+                this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(LookupStringDeclarations.CENSUS_TRACT, censusTracts);
             }
             catch (Exception ex)
             {
                 Cursor.Current = Cursors.Default;
                 messageBoxService.ShowOk(StringDeclarations.Information, ex.Message, CustomDialogIcon.Information);
-                this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_ADDRESSREC).SetValue(LookupStringDeclarations.CENSUS_TRACT, null);
+                this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(LookupStringDeclarations.CENSUS_TRACT, null);
             }
         }
         /// <summary>
@@ -358,7 +358,7 @@ namespace telviRo.Application.Controllers
                 string targetstate = string.Empty;
                 string target = string.Empty;
                 var DataRow = model.UpdateHospitalDetailsSubMethod(tableName, columnName, Tables, allHospitals, Lookups, ref targetstate, ref target);
-                var mcd = model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_REFREC).GetValue<bool>(ColumnStringDeclarations.ISMCDVISIBLE);
+                var mcd = model.Tables[TableStringDeclarations.PR_REFREC].GetValue<bool>(ColumnStringDeclarations.ISMCDVISIBLE);
                 // Only the referring side refreshes the MCD list, uses referring GPS and copies
                 // the hospital ZIP into the main row's REF_ZIP. That ZIP is cut to five
                 // characters, or set to null when no hospital row is found.
@@ -380,7 +380,7 @@ namespace telviRo.Application.Controllers
                     GetGps(DataRow, false);
                 }
 
-                model.Tables.GetValue<DynamicModel>(tableName).Properties.ForEach(p => { p.Model.RaisePropertyChangedEvent(p.Name); });
+                model.Tables[tableName].Properties.ForEach(p => { p.Model.RaisePropertyChangedEvent(p.Name); });
                 AddWeakEventListener(Tables[tableName], OnHOSPITALREFERRINGChanged);
             }
         }

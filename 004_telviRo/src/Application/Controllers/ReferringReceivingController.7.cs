@@ -12,6 +12,7 @@ using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Data;
 using telviRo.Framework;
+using telviRo.Framework.Extensions;
 using telviRo.Framework.Services.Interfaces;
 using telviRo.Framework.Dynamic.Models;
 #endregion

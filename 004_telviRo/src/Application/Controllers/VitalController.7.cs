@@ -5,7 +5,7 @@ using telviRo.Application.Views.Interfaces;
 using telviRo.Framework.Data;
 using System.Data;
 using System.Collections.Generic;
-using telviRo.Data.Repositories;
+using DataRowState = telviRo.Data.Repositories.TableRowState;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -119,7 +119,7 @@ namespace telviRo.Application.Controllers
                 vitalService.SaveVitals(Tables[TableStringDeclarations.PR_VITALS], TableStringDeclarations.PR_VITALS, ColumnStringDeclarations.SQL_PR_VITALS_ID);
                 // Rows whose RowState is Unchanged are skipped. Only scales the user touched are
                 // written or deleted.
-                if (Tables[TableStringDeclarations.PR_PAIN_QUALITY].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAIN_QUALITY].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAIN_QUALITY][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAIN_QUALITY], TableStringDeclarations.PR_PAIN_QUALITY, "SQL_PR_PAIN_QUALITY_ID", "SQL_PR_PAIN_QUALITY_ID");
@@ -129,7 +129,7 @@ namespace telviRo.Application.Controllers
                 // cleared but the row already has a stored id, the stored row is deleted.
                 // Otherwise the row is saved. All scale rows are stored in the shared PR_PAINSCALE
                 // table, whichever local table they come from.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_CRYING].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_CRYING].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_CRYING][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_CRYING][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -145,7 +145,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_CRYING], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_REQO2].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_REQO2].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_REQO2][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_REQO2][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -158,7 +158,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_REQO2], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_INCVITALS].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_INCVITALS].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_INCVITALS][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_INCVITALS][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -171,7 +171,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_INCVITALS], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_EXPRESSION].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_EXPRESSION].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_EXPRESSION][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_EXPRESSION][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -184,7 +184,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_EXPRESSION], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_SLEEPLESS].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_SLEEPLESS].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_SLEEPLESS][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_SLEEPLESS][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -197,7 +197,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_SLEEPLESS], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -211,7 +211,7 @@ namespace telviRo.Application.Controllers
                 }
                 // Same delete-or-save rule. Here PRID is set before EVENTID, which changes
                 // nothing, because both are set before the check.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_FACEFLACC].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_FACEFLACC].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_FACEFLACC][ColumnStringDeclarations.PRID] = chartDetails.PRID;
                     Tables[TableStringDeclarations.PR_PAINSCALE_FACEFLACC][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
@@ -225,7 +225,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_FACEFLACC], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_LEGS].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_LEGS].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_LEGS][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_LEGS][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -239,7 +239,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_LEGS], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_ACTIVITY].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_ACTIVITY].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_ACTIVITY][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_ACTIVITY][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -253,7 +253,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_ACTIVITY], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_CRYFLACC].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_CRYFLACC].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_CRYFLACC][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_CRYFLACC][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -267,7 +267,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_CRYFLACC], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_CONSOLABILITY].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_CONSOLABILITY].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_CONSOLABILITY][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_CONSOLABILITY][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -282,7 +282,7 @@ namespace telviRo.Application.Controllers
                 }
                 // Same delete-or-save rule. This table is separate from PR_PAINSCALE_PAINWONGBAKER
                 // and is checked on its own.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER2].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER2].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER2][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER2][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -295,7 +295,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_PAINWONGBAKER2], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_GESTAGE].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_GESTAGE].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_GESTAGE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_GESTAGE][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -309,7 +309,7 @@ namespace telviRo.Application.Controllers
                 }
                 // Same delete-or-save rule. This table is separate from PR_PAINSCALE_BEHAVIORSTATE
                 // below.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_BEHVSTATE].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_BEHVSTATE].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_BEHVSTATE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_BEHVSTATE][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -323,7 +323,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_BEHVSTATE], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_HEARTRATEM].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_HEARTRATEM].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_HEARTRATEM][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_HEARTRATEM][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -337,7 +337,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_HEARTRATEM], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_OXYGENSAT].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_OXYGENSAT].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_OXYGENSAT][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_OXYGENSAT][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -351,7 +351,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_OXYGENSAT], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_BROWBULGE].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_BROWBULGE].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_BROWBULGE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_BROWBULGE][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -366,7 +366,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_BROWBULGE], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_EYESQUEEZE].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_EYESQUEEZE].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_EYESQUEEZE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_EYESQUEEZE][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -380,7 +380,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_EYESQUEEZE], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_NASOLABIAL].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_NASOLABIAL].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_NASOLABIAL][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_NASOLABIAL][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -394,7 +394,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_NASOLABIAL], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_FACEADULT].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_FACEADULT].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_FACEADULT][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_FACEADULT][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -408,7 +408,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_FACEADULT], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_ACTMOVE].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_ACTMOVE].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_ACTMOVE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_ACTMOVE][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -422,7 +422,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_ACTMOVE], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_GUARDING].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_GUARDING].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_GUARDING][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_GUARDING][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -436,7 +436,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_GUARDING], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_PHYSIOLOGY].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_PHYSIOLOGY].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_PHYSIOLOGY][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_PHYSIOLOGY][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -450,7 +450,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_PHYSIOLOGY], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_RESPIRATORY].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_RESPIRATORY].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_RESPIRATORY][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_RESPIRATORY][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -464,7 +464,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_RESPIRATORY], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_CRYINGIRRT].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_CRYINGIRRT].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_CRYINGIRRT][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_CRYINGIRRT][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -478,7 +478,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_CRYINGIRRT], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_BEHAVIORSTATE].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_BEHAVIORSTATE].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_BEHAVIORSTATE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_BEHAVIORSTATE][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -492,7 +492,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_BEHAVIORSTATE], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_VITALSIGNS].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_VITALSIGNS].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_VITALSIGNS][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_VITALSIGNS][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -506,7 +506,7 @@ namespace telviRo.Application.Controllers
                         vitalService.SaveVitals(Tables[TableStringDeclarations.PR_PAINSCALE_VITALSIGNS], TableStringDeclarations.PR_PAINSCALE, "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID");
                 }
                 // Same delete-or-save rule, for this scale row.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_FACIALEXPR].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_FACIALEXPR].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_FACIALEXPR][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_FACIALEXPR][ColumnStringDeclarations.PRID] = chartDetails.PRID;
@@ -521,7 +521,7 @@ namespace telviRo.Application.Controllers
                 }
                 // Same delete-or-save rule. This is the last pain scale before the linked
                 // procedure.
-                if (Tables[TableStringDeclarations.PR_PAINSCALE_EXTREMITIESTONE].RowState != TableRowState.Unchanged)
+                if (Tables[TableStringDeclarations.PR_PAINSCALE_EXTREMITIESTONE].RowState != DataRowState.Unchanged)
                 {
                     Tables[TableStringDeclarations.PR_PAINSCALE_EXTREMITIESTONE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
                     Tables[TableStringDeclarations.PR_PAINSCALE_EXTREMITIESTONE][ColumnStringDeclarations.PRID] = chartDetails.PRID;

@@ -11,7 +11,7 @@ namespace telviRo.Application.ViewModels
     public abstract class BaseViewModel : ViewModel
     {
         #region Data members
-        private DynamicModel tables = new DynamicModel();
+        private TableModelList tables = new TableModelList();
         private DynamicModel lookups = new DynamicModel();
         private DynamicModel properties = new DynamicModel();
         private DynamicModel commands = new DynamicModel();
@@ -22,7 +22,7 @@ namespace telviRo.Application.ViewModels
         /// <summary>
         /// One property per table, holding a model of the row's columns.
         /// </summary>
-        public DynamicModel Tables
+        public TableModelList Tables
         {
             get { return this.tables; }
             set { this.tables = value; RaisePropertyChanged("Tables"); }

@@ -16,6 +16,7 @@ using telviRo.Application.Views.Interfaces;
 using System.Windows.Forms;
 using System.Collections;
 using System.Windows;
+using telviRo.Framework.Extensions;
 using telviRo.Wrappers;
 using System.Windows.Threading;
 using System.Threading;
