@@ -140,9 +140,9 @@ namespace telviRo.Tests.Data
         [Fact]
         public void LookupsComeFromTheirCodeTables()
         {
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME) VALUES (1, 'Male')");
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME) VALUES (2, 'Female')");
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME, HIDDEN) VALUES (3, 'Retired', 1)");
+            this.Execute("INSERT INTO TB_GENDER (ID, NAME) VALUES (@p0, @p1)", 1m, "Male");
+            this.Execute("INSERT INTO TB_GENDER (ID, NAME) VALUES (@p0, @p1)", 2m, "Female");
+            this.Execute("INSERT INTO TB_GENDER (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 3m, "Retired", 1m);
             var gateway = new LookupGateway(this.database);
 
             LookupValue[] genders = gateway.GetLookupFor("GENDER").ToArray();
@@ -156,13 +156,13 @@ namespace telviRo.Tests.Data
         {
             decimal prid = this.NewChart("Hoe", "Cy", "D-6");
             decimal other = this.NewChart("Joe", "Di", "D-7");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (1, 'Front')");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (2, 'Rear')");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (3, 'Side')");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME, HIDDEN) VALUES (4, 'Retired', 1)");
-            this.database.CreateCommand("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@PRID, 1)").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
-            this.database.CreateCommand("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, CODE) VALUES (@PRID, 2)").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
-            this.database.CreateCommand("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@PRID, 3)").AddParameter("@PRID", System.Data.SqlDbType.Decimal, other).AsNonQuery();
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 1m, "Front");
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 2m, "Rear");
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 3m, "Side");
+            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 4m, "Retired", 1m);
+            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@p0, @p1)", prid, 1m);
+            this.Execute("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, CODE) VALUES (@p0, @p1)", prid, 2m);
+            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@p0, @p1)", other, 3m);
 
             MultiSelectionTable[] choices = new PatientInformationGateway(this.database).GetPertinentTableRecord("PR_MVI_IMPACT", prid, "TB_PRMVI_IMPACT").ToArray();
 
@@ -208,9 +208,16 @@ namespace telviRo.Tests.Data
             return table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName.ToUpperInvariant()).ToArray();
         }
 
-        private void Execute(string sql)
+        /// <summary>
+        /// Runs the SQL with its values as the parameters @p0, @p1, ... (text as nvarchar, the rest
+        /// as numeric, as the code tables' columns hold them).
+        /// </summary>
+        private void Execute(string sql, params object[] values)
         {
-            this.database.CreateCommand(sql).AsNonQuery();
+            ICommand command = this.database.CreateCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+                command.AddParameter("@p" + i, values[i] is string ? System.Data.SqlDbType.NVarChar : System.Data.SqlDbType.Decimal, values[i]);
+            command.AsNonQuery();
         }
     }
 }

@@ -61,9 +61,9 @@ namespace telviRo.Tests.Services
         {
             this.AddUser(5, "medic", "s3cret");
             this.AddUser(6, "admin", "pw");
-            this.Execute("INSERT INTO SEC_PRIV (PRIV_ID, PRIV_NAME) VALUES (9, 'MDTModTB_S')");
-            this.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (3, 9)");
-            this.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (3, 6)");
+            this.Execute("INSERT INTO SEC_PRIV (PRIV_ID, PRIV_NAME) VALUES (@p0, @p1)", 9m, "MDTModTB_S");
+            this.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (@p0, @p1)", 3m, 9m);
+            this.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (@p0, @p1)", 3m, 6m);
 
             User[] users = this.container.Resolve<IUserService>().GetAllUsers();
             User user = users.Single(u => u.UserName == "medic");
@@ -133,8 +133,8 @@ namespace telviRo.Tests.Services
 
             // The vitals window offers the procedures by the names it opens their forms by; a
             // procedure hidden by staff is left out when the chart hides fields by staff.
-            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (31, 'Airway', 0)");
-            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (32, 'Critical Care', 1)");
+            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (@p0, @p1, @p2)", 31m, "Airway", 0m);
+            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (@p0, @p1, @p2)", 32m, "Critical Care", 1m);
             Assert.Equal(new object[] { "Airway", "Critical Care" }, vitals.GetProcedures(prid, false).Select(p => p.Value));
             Assert.Equal("Airway", vitals.GetProcedures(prid, true).Single().Value);
 
@@ -202,8 +202,8 @@ namespace telviRo.Tests.Services
         public void BodyDiagramFindingsAreOfferedForTheirBodyPartSavedAndReadBack()
         {
             decimal prid = this.NewChart("Poe", "D-6", 5m);
-            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID) VALUES (31, 'Laceration', 1)");
-            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID, EXAM_AREA) VALUES (32, 'Rash', 1, 'S')");
+            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID) VALUES (@p0, @p1, @p2)", 31m, "Laceration", 1m);
+            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID, EXAM_AREA) VALUES (@p0, @p1, @p2, @p3)", 32m, "Rash", 1m, "S");
             ISecondarySurveyService surveys = this.container.Resolve<ISecondarySurveyService>();
             var assessedOn = new DateTime(2024, 5, 1, 10, 20, 0);
 
@@ -323,7 +323,7 @@ namespace telviRo.Tests.Services
             };
 
             Assert.False(support.SaveSupportTicket(user, ticket));
-            this.Execute("INSERT INTO SERVICES (SERVICE_ID, NAME) VALUES (12, 'County EMS')");
+            this.Execute("INSERT INTO SERVICES (SERVICE_ID, NAME) VALUES (@p0, @p1)", 12m, "County EMS");
             Assert.Equal(12m, support.ServiceId);
             Assert.True(support.SaveSupportTicket(user, ticket));
         }
@@ -331,9 +331,9 @@ namespace telviRo.Tests.Services
         [Fact]
         public void UnitSettingsOfferTheServicesUnitsAndShifts()
         {
-            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID) VALUES (1, 'Medic 7')");
-            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID, HIDDEN) VALUES (2, 'Retired', 1)");
-            this.Execute("INSERT INTO TB_PRSHIFT (ID, NAME) VALUES (3, 'Night')");
+            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID) VALUES (@p0, @p1)", 1m, "Medic 7");
+            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID, HIDDEN) VALUES (@p0, @p1, @p2)", 2m, "Retired", 1m);
+            this.Execute("INSERT INTO TB_PRSHIFT (ID, NAME) VALUES (@p0, @p1)", 3m, "Night");
             IUnitSettingService settings = this.container.Resolve<IUnitSettingService>();
 
             Assert.Equal(new[] { "Medic 7" }, settings.GetAllUnits().Select(u => u.Display));
@@ -346,9 +346,10 @@ namespace telviRo.Tests.Services
         {
             decimal prid = this.NewChart("Doe", "D-3", 5m);
             decimal other = this.NewChart("Roe", "D-4", 5m);
-            this.database.CreateCommand("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@PRID, 11, 'Medical Consult', 'Dr. Hale')").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
-            this.database.CreateCommand("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@PRID, 12, 'Airway', 'Suction')").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsNonQuery();
-            this.database.CreateCommand("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@PRID, 13, 'Medical Consult', 'Dr. Moss')").AddParameter("@PRID", System.Data.SqlDbType.Decimal, other).AsNonQuery();
+            const string procedure = "INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@p0, @p1, @p2, @p3)";
+            this.Execute(procedure, prid, 11m, "Medical Consult", "Dr. Hale");
+            this.Execute(procedure, prid, 12m, "Airway", "Suction");
+            this.Execute(procedure, other, 13m, "Medical Consult", "Dr. Moss");
             ILookupService lookups = this.container.Resolve<ILookupService>();
 
             // As the procedure view models fill the authorization list of a procedure of the chart.
@@ -557,7 +558,7 @@ namespace telviRo.Tests.Services
         public void InsuranceAndFollowupCommentsAreListedAsSaved()
         {
             decimal prid = this.NewChart("Roe", "D-4", 5m);
-            this.Execute("INSERT INTO TB_BILLPAYORS (ID, NAME) VALUES (9, 'Medicare')");
+            this.Execute("INSERT INTO TB_BILLPAYORS (ID, NAME) VALUES (@p0, @p1)", 9m, "Medicare");
             IBillingInformationService billing = this.container.Resolve<IBillingInformationService>();
 
             // As PatientBillingDetailsController saves a typed company and a coded payor.
@@ -598,11 +599,8 @@ namespace telviRo.Tests.Services
         /// </summary>
         private void AddUser(decimal userId, string userName, string password)
         {
-            this.database.CreateCommand("INSERT INTO USERS (USER_ID, USERNAME, FNAME, LNAME, PASSWORD) VALUES (@ID, @NAME, 'Pat', 'Lee', @PASSWORD)")
-                .AddParameter("@ID", System.Data.SqlDbType.Decimal, userId)
-                .AddParameter("@NAME", System.Data.SqlDbType.NVarChar, userName)
-                .AddParameter("@PASSWORD", System.Data.SqlDbType.NVarChar, Convert.ToBase64String(new tripleDES().Encrypt(password, false)))
-                .AsNonQuery();
+            this.Execute("INSERT INTO USERS (USER_ID, USERNAME, FNAME, LNAME, PASSWORD) VALUES (@p0, @p1, @p2, @p3, @p4)",
+                userId, userName, "Pat", "Lee", Convert.ToBase64String(new tripleDES().Encrypt(password, false)));
         }
 
         /// <summary>
@@ -623,9 +621,16 @@ namespace telviRo.Tests.Services
             return Convert.ToDecimal(prMain["PRID"]);
         }
 
-        private void Execute(string sql)
+        /// <summary>
+        /// Runs the SQL with its values as the parameters @p0, @p1, ... (text as nvarchar, the rest
+        /// as numeric, as the schema's columns hold them).
+        /// </summary>
+        private void Execute(string sql, params object[] values)
         {
-            this.database.CreateCommand(sql).AsNonQuery();
+            ICommand command = this.database.CreateCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+                command.AddParameter("@p" + i, values[i] is string ? System.Data.SqlDbType.NVarChar : System.Data.SqlDbType.Decimal, values[i]);
+            command.AsNonQuery();
         }
     }
 }

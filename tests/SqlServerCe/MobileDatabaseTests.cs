@@ -53,13 +53,16 @@ namespace telviRo.Tests.SqlServerCe
             Directory.Delete(this.folder, true);
         }
 
-        private void Execute(string sql)
+        private void Execute(string sql, params SqlCeParameter[] parameters)
         {
             using (var cn = new SqlCeConnection(this.db.GetConnectionString()))
             {
                 cn.Open();
                 using (var command = new SqlCeCommand(sql, cn))
+                {
+                    command.Parameters.AddRange(parameters);
                     command.ExecuteNonQuery();
+                }
             }
         }
 
@@ -101,11 +104,11 @@ namespace telviRo.Tests.SqlServerCe
         [Fact]
         public void IdentityKeysAndCountsComeBackAsTheCallersCastThem()
         {
-            this.Execute("INSERT INTO PR_MAIN (PTID) VALUES (5)");
-            this.Execute("INSERT INTO PR_MAIN (PTID) VALUES (6)");
-            this.Execute("INSERT INTO SEC_ROLE (ROLE_ID, NAME) VALUES (1, N'Medic')");
-            this.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (1, 10)");
-            this.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (1, 300)");
+            this.Execute("INSERT INTO PR_MAIN (PTID) VALUES (@PTID)", new SqlCeParameter("@PTID", 5m));
+            this.Execute("INSERT INTO PR_MAIN (PTID) VALUES (@PTID)", new SqlCeParameter("@PTID", 6m));
+            this.Execute("INSERT INTO SEC_ROLE (ROLE_ID, NAME) VALUES (@ROLE_ID, @NAME)", new SqlCeParameter("@ROLE_ID", 1m), new SqlCeParameter("@NAME", "Medic"));
+            this.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (@ROLE_ID, @USER_ID)", new SqlCeParameter("@ROLE_ID", 1m), new SqlCeParameter("@USER_ID", 10m));
+            this.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (@ROLE_ID, @PRIV_ID)", new SqlCeParameter("@ROLE_ID", 1m), new SqlCeParameter("@PRIV_ID", 300m));
 
             // CheckPermission casts count(...) to int and GetChartCount reads count(prid).
             Assert.True(this.db.CheckPermission(300, 10));

@@ -37,7 +37,7 @@ namespace telviRo.Tests.MeldaRel
             Assert.Equal(ticket, kept["TICKET_ID"]);
             Assert.Contains("The monitor import stops halfway.", (string)kept["INFO_XML"]);
             Assert.Equal(this.Received.Tables["DEVICES"].Rows[0]["MACHINE_ID"], kept["DEVICE_NAME"]);
-            DataRow[] logs = this.Received.Tables["TICKET_DOCUMENTS"].Select("TICKET_ID = " + ticket, "FILENAME");
+            DataRow[] logs = this.Received.Tables["TICKET_DOCUMENTS"].Rows.Cast<DataRow>().Where(r => (int)r["TICKET_ID"] == ticket).OrderBy(r => (string)r["FILENAME"]).ToArray();
             Assert.Equal(new[] { "applicationErrorLog.txt", "commErrorLog.txt" }, logs.Select(r => r["FILENAME"]));
             Assert.Equal(appLog, (byte[])logs[0]["DATA"]);
             Assert.Equal(commLog, (byte[])logs[1]["DATA"]);

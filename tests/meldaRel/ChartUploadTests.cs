@@ -21,16 +21,8 @@ namespace telviRo.Tests.MeldaRel
             this.DownloadDatabase();
             int prid = this.NewChart();
             byte[] picture = Enumerable.Range(0, 3000).Select(i => (byte)(i % 251)).ToArray();
-            using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
-            {
-                cn.Open();
-                using (var insert = new SqlCeCommand("INSERT INTO PR_BLOB (ID, PRID, NAME, CONTENTS, FILE_SIZE) VALUES (1, @prid, 'scene.jpg', @contents, 3000)", cn))
-                {
-                    insert.Parameters.AddWithValue("@prid", prid);
-                    insert.Parameters.AddWithValue("@contents", picture);
-                    insert.ExecuteNonQuery();
-                }
-            }
+            this.Execute("INSERT INTO PR_BLOB (ID, PRID, NAME, CONTENTS, FILE_SIZE) VALUES (@ID, @PRID, @NAME, @CONTENTS, @FILE_SIZE)", new SqlCeParameter("@ID", 1),
+                new SqlCeParameter("@PRID", prid), new SqlCeParameter("@NAME", "scene.jpg"), new SqlCeParameter("@CONTENTS", picture), new SqlCeParameter("@FILE_SIZE", 3000));
 
             int announced = 0;
             Communications.newEMSChartIDHandler onNumber = id => announced = id;

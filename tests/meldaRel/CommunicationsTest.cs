@@ -204,8 +204,9 @@ namespace telviRo.Tests.MeldaRel
         /// </summary>
         protected int NewChart()
         {
-            this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (@SERVICE_ID, 1, 2, @CREW1, '2024-05-01 10:00:00')",
-                new SqlCeParameter("@SERVICE_ID", ServerData.ServiceId), new SqlCeParameter("@CREW1", ServerData.UserId));
+            this.Execute("INSERT INTO PR_MAIN (SERVICE_ID, BASE_ID, UNIT_ID, CREW1, DT_DISP) VALUES (@SERVICE_ID, @BASE_ID, @UNIT_ID, @CREW1, @DT_DISP)",
+                new SqlCeParameter("@SERVICE_ID", ServerData.ServiceId), new SqlCeParameter("@BASE_ID", 1), new SqlCeParameter("@UNIT_ID", 2),
+                new SqlCeParameter("@CREW1", ServerData.UserId), new SqlCeParameter("@DT_DISP", new DateTime(2024, 5, 1, 10, 0, 0)));
             int prid = Convert.ToInt32(this.Query("SELECT max(SQL_PR_MAIN_ID) FROM PR_MAIN").Rows[0][0]);
             this.Execute("UPDATE PR_MAIN SET PRID = SQL_PR_MAIN_ID, PARENT_PRID = SQL_PR_MAIN_ID WHERE SQL_PR_MAIN_ID = @PRID", new SqlCeParameter("@PRID", prid));
             return prid;

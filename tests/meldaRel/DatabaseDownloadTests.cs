@@ -28,8 +28,8 @@ namespace telviRo.Tests.MeldaRel
             Assert.Equal(5, this.Query("SELECT * FROM TB_FIPS").Rows.Count);
             DataRow hospitals = this.Query("SELECT * FROM TB_TB").Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { "HOSPITAL", "HOSP_ID", "NAME" }, new[] { "ABBR", "PK_FIELD", "NAME_FIELD" }.Select(c => hospitals[c]));
-            Assert.Equal("Sangamon", this.Query("SELECT CO_NAME FROM TB_FIPS WHERE ZIP_CODE = '62701'").Rows[0][0]);
-            Assert.Single(this.Query("SELECT * FROM INFORMATION_SCHEMA.INDEXES WHERE INDEX_NAME = 'IX_USERS_USERNAME'").Rows);
+            Assert.Equal("Sangamon", this.Query("SELECT CO_NAME FROM TB_FIPS WHERE ZIP_CODE = @ZIP_CODE", new SqlCeParameter("@ZIP_CODE", "62701")).Rows[0][0]);
+            Assert.Single(this.Query("SELECT * FROM INFORMATION_SCHEMA.INDEXES WHERE INDEX_NAME = @INDEX_NAME", new SqlCeParameter("@INDEX_NAME", "IX_USERS_USERNAME")).Rows);
 
             string programFolder = AppDomain.CurrentDomain.BaseDirectory;
             Assert.Contains("xsl:stylesheet", File.ReadAllText(Path.Combine(programFolder, "print", "pcroutput_mobile.xslt")));

@@ -28,13 +28,13 @@ namespace telviRo.Tests.MeldaRel
 
             Assert.True(Communications.ImportPatient(501, prid, this.DatabasePath));
 
-            DataRow patient = this.Query("SELECT * FROM PT_MAIN WHERE PTID = 501").Rows.Cast<DataRow>().Single();
+            DataRow patient = this.Query("SELECT * FROM PT_MAIN WHERE PTID = @PTID", new SqlCeParameter("@PTID", 501)).Rows.Cast<DataRow>().Single();
             Assert.Equal("Rivera", patient["LNAME"]);
             Assert.Equal(1, Convert.ToInt32(patient["PT_FROM_WEB"]));
             DataTable allergies = this.Query("SELECT * FROM PT_ALLERGIES WHERE PRID = @PRID ORDER BY ALLERGY_NAME", new SqlCeParameter("@PRID", prid));
             Assert.Equal(new[] { "Latex", "Penicillin" }, allergies.Rows.Cast<DataRow>().Select(r => r["ALLERGY_NAME"].ToString()));
             Assert.Equal(2, allergies.Rows.Cast<DataRow>().Select(r => r["SQL_PT_ALLERGIES_ID"]).Distinct().Count());
-            DataRow relative = this.Query("SELECT * FROM PT_RELATIVES WHERE PTID = 501").Rows.Cast<DataRow>().Single();
+            DataRow relative = this.Query("SELECT * FROM PT_RELATIVES WHERE PTID = @PTID", new SqlCeParameter("@PTID", 501)).Rows.Cast<DataRow>().Single();
             Assert.Equal(502m, relative["RELATED_PTID"]);
             DataRow chart = this.Query("SELECT PTID, SUBSCRIBER FROM PR_MAIN WHERE PRID = @PRID", new SqlCeParameter("@PRID", prid)).Rows[0];
             Assert.Equal(501m, chart["PTID"]);

@@ -22,7 +22,8 @@ namespace telviRo.Tests.MeldaRel
             this.RegisterDevice();
             this.DownloadDatabase();
             int prid = this.NewChart();
-            this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (@PRID, 0, 'Rivera', 'Ana')", new SqlCeParameter("@PRID", prid));
+            this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (@PRID, @PTID, @LNAME, @FNAME)",
+                new SqlCeParameter("@PRID", prid), new SqlCeParameter("@PTID", 0), new SqlCeParameter("@LNAME", "Rivera"), new SqlCeParameter("@FNAME", "Ana"));
             byte[] form;
             using (var image = new Bitmap(300, 3600))
             {
@@ -38,16 +39,8 @@ namespace telviRo.Tests.MeldaRel
                     form = png.ToArray();
                 }
             }
-            using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
-            {
-                cn.Open();
-                using (var insert = new SqlCeCommand("INSERT INTO PR_FORMS_CUSTOM_PDF (PRID, FORM_ID, SEQ, IMAGEDATA) VALUES (@prid, 1, 1, @image)", cn))
-                {
-                    insert.Parameters.AddWithValue("@prid", prid);
-                    insert.Parameters.AddWithValue("@image", form);
-                    insert.ExecuteNonQuery();
-                }
-            }
+            this.Execute("INSERT INTO PR_FORMS_CUSTOM_PDF (PRID, FORM_ID, SEQ, IMAGEDATA) VALUES (@PRID, @FORM_ID, @SEQ, @IMAGE)",
+                new SqlCeParameter("@PRID", prid), new SqlCeParameter("@FORM_ID", 1), new SqlCeParameter("@SEQ", 1), new SqlCeParameter("@IMAGE", form));
 
             string html = Communications.PrintChart((ulong)prid, this.DatabasePath);
 

@@ -7,8 +7,9 @@ namespace telviRo.Tests.MeldaRel
 {
     /// <summary>
     /// What the mobile server stand-in holds for the tests: one service with one user, the local
-    /// database's schema (the client's own script, as telviRo.exe ships it), the configuration
-    /// tables a new device downloads, and the patients, dispatches and census tracts the lookups find.
+    /// database's schema (the client's own script, 004_telviRo/src/Data/Schema/telviRo.sql), the
+    /// configuration tables a new device downloads, and the patients, dispatches and census tracts
+    /// the lookups find.
     /// </summary>
     internal static class ServerData
     {
@@ -28,10 +29,9 @@ namespace telviRo.Tests.MeldaRel
             DataTable schema = held.Tables.Add("MOBILE_SCHEMA");
             schema.Columns.Add("ID", typeof(int));
             schema.Columns.Add("DDL", typeof(string));
-            // The client's own schema script, as telviRo.exe ships it, is the one script: its
+            // The client's own schema script (copied beside the tests) is the one script: its
             // statements are joined by "\r\nGO" lines, which meldaRel splits them on.
-            using (var script = new StreamReader(typeof(telviRo.Framework.Data.SqlCE.Database).Assembly.GetManifestResourceStream("telviRo.Data.Schema.telviRo.sql")))
-                schema.Rows.Add(1, script.ReadToEnd());
+            schema.Rows.Add(1, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "telviRo.sql")));
 
             DataTable constraints = held.Tables.Add("MOBILE_CONSTRAINTS");
             constraints.Columns.Add("DDL", typeof(string));
