@@ -157,7 +157,7 @@ namespace telviRo.Tests.MeldaRel
             using (var engine = new SqlCeEngine(database.GetConnectionString()))
                 engine.CreateDatabase();
             this.Execute("CREATE TABLE [MOBILEDB_INFO] ([DatabaseCreated] int NULL, [LastUpdate] nvarchar(50) NULL, [NextScript] int NULL, [NextTable] nvarchar(100) NULL, [PercentComplete] int NULL, [DeviceID] int NULL)");
-            this.Execute("insert into mobiledb_info (DatabaseCreated, LastUpdate, NextScript, NextTable, PercentComplete) values (-1,NULL,-1,NULL,NULL)");
+            this.Execute("insert into mobiledb_info (DatabaseCreated, NextScript) values (@NOT_YET, @NOT_YET)", new SqlCeParameter("@NOT_YET", -1));
 
             // The batch size the download falls back to is written as SetValue(name, 2, String),
             // which Windows stores as "2" and Mono refuses ("Value could not be converted to

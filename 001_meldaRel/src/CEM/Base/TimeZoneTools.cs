@@ -1,3 +1,4 @@
+// Stand-in for CEM.Base.TimeZoneTools of an outside library that no registry serves: the members meldaRel calls.
 using System;
 
 namespace CEM.Base
