@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.IO;
+using System.Linq;
 using telviRo.Application;
 using telviRo.Application.Services;
 using telviRo.Application.Services.Interfaces;
@@ -17,8 +18,9 @@ using Xunit;
 namespace telviRo.Tests.ViewModels
 {
     /// <summary>
-    /// Procedure forms of the vitals window, built as VitalController builds them, on services
-    /// resolved from the container the start fills and a database the program's own schema creates.
+    /// Procedure forms of the vitals window and the narratives they save, built as VitalController
+    /// builds them, on services resolved from the container the start fills and a database the
+    /// program's own schema creates.
     /// (The forms that listen to their rows, drain and cardiac among them, cannot be built under
     /// Mono: its PropertyChangedEventManager.AddListener is not implemented.)
     /// </summary>
@@ -94,6 +96,32 @@ namespace telviRo.Tests.ViewModels
             var reopened = new ProcedureOperationViewModel(this.lookups, this.vitals, details);
             Assert.True((bool)reopened.Properties["IsHearingPrecautionsChecked"]);
             Assert.True(reopened.IsHearingPrecautionsVisible);
+        }
+
+        [Theory]
+        [InlineData("Oxygen", "FIELD1", "Oxygen initiated at 4 lpm")]
+        [InlineData("CPAP", "FIELD4", "CPAP initiated with a pressure of 4 cm H2O")]
+        [InlineData("BiPAP", "FIELD6", "expiratory pressure of 4 cm H2O")]
+        public void AirwayCommentTellsTheFlowOrPressureOfItsAction(string action, string field, string expected)
+        {
+            this.database.CreateCommand("INSERT INTO TB_AIRWAYACTION (ID, NAME) VALUES (@ID, @NAME)")
+                .AddParameter("@ID", SqlDbType.Decimal, 3m)
+                .AddParameter("@NAME", SqlDbType.NVarChar, action)
+                .AsNonQuery();
+            var actions = new ObservableCollection<object>(this.lookups.GetLookupFor("AIRWAYACTION"));
+            CommentGenerator.Lookups = new Dictionary<string, ObservableCollection<object>> { { "AIRWAYACTION", actions } };
+
+            // As the airway form's action list stores the chosen action's value in FIELD3, and its
+            // boxes the flow or pressures and the attempts.
+            var procedure = new TableRow("PR_PROCEDURES");
+            procedure["FIELD3"] = ((LookupValue)actions.Single()).Value;
+            procedure[field] = "4";
+            procedure["U"] = "2";
+
+            string comment = CommentGenerator.GetAirwayComment(procedure, null, null);
+
+            Assert.Contains(expected, comment);
+            Assert.Contains("Attempts: 2", comment);
         }
     }
 }
