@@ -124,8 +124,27 @@ namespace telviRo.Tests.Data
                 Assert.NotNull(gateway.GetDataTable(table, new Dictionary<string, object>()));
             }
             Assert.Null(gateway.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { { "MODULE_ID", 35 }, { "DEFINE_TYPE", 'S' }, { "DEFINE_ID", 1m } }));
+
+            // What the screens read of them: the EMS agency and the common address picked on the
+            // referring page, the session time-out, and the EKG import's expiry, here past.
+            this.Execute("INSERT INTO EMS (ID, NAME, STATE, COUNTY, ZIP) VALUES (@p0, @p1, @p2, @p3, @p4)", 12m, "County EMS", "TX", 48201m, "77001");
+            this.Execute("INSERT INTO TB_PRADDRESS (ID, NAME, REFCOMMON_ID, ADDR2) VALUES (@p0, @p1, @p2, @p3)", 3m, "Depot", 12m, "Bay 2");
+            this.Execute("INSERT INTO SERVICES (SERVICE_ID, SESS_TIMEOUT) VALUES (@p0, @p1)", 1m, 30m);
+            this.database.CreateCommand("INSERT INTO SERVICES_MODULES (MODULE_ID, EXPIRES) VALUES (@MODULE, @EXPIRES)")
+                .AddParameter("@MODULE", System.Data.SqlDbType.Decimal, 26m)
+                .AddParameter("@EXPIRES", System.Data.SqlDbType.DateTime, new DateTime(2020, 1, 31))
+                .AsNonQuery();
+            System.Data.DataRow ems = gateway.GetDataTable("EMS", new Dictionary<string, object>()).Select().Single(r => r["ID"].Compare(12m));
+            Assert.Equal(new object[] { "County EMS", "TX", 48201m, "77001" }, new[] { "NAME", "STATE", "COUNTY", "ZIP" }.Select(c => ems[c]));
+            System.Data.DataRow address = gateway.GetDataTable("TB_PRADDRESS", new Dictionary<string, object>()).Rows[0];
+            Assert.Equal(new object[] { 12m, "Bay 2" }, new[] { "REFCOMMON_ID", "ADDR2" }.Select(c => address[c]));
+            Assert.Equal(30m, gateway.GetTableRow("SERVICES", new Dictionary<string, object>())["SESS_TIMEOUT"].GetDecimal());
+            DateTime expires;
+            Assert.True(DateTime.TryParse(gateway.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { { "MODULE_ID", 26 } })["EXPIRES"].ToSafeString(), out expires) && expires < DateTime.Now);
             gateway.GetDataTable(StringDeclarations.GetTB_PRPROTOCOlTable);
-            gateway.GetDataTable(StringDeclarations.Gettb_rpt_columnsTable);
+            // The data validation summary names a field by its report column's display name.
+            this.Execute("INSERT INTO TB_RPT_COLUMNS (ID, DISP_NAME) VALUES (@p0, @p1)", 9m, "Arrived at patient");
+            Assert.Equal("Arrived at patient", gateway.GetDataTable(StringDeclarations.Gettb_rpt_columnsTable).Rows[0]["DISP_NAME"]);
             gateway.GetDataTable("select name, view_text from tb_mdt_database_views where hidden = 0");
 
             Assert.Equal(new[] { "ID", "NAME" }, Columns(gateway.GetDataTable(StringDeclarations.GetTB_REQUIRED_RULESTable)));

@@ -5,6 +5,7 @@ using System.Linq;
 using Funq;
 using MDTComm;
 using telviRo.Application;
+using telviRo.Application.Controllers;
 using telviRo.Application.Services;
 using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
@@ -50,6 +51,7 @@ namespace telviRo.Tests.Services
         public void Dispose()
         {
             FenveVoContext.Current.CurrentUser = null;
+            FenveVoContext.Current.PRCategory = null;
             DataStore.Current.Clear();
             this.database.CloseConnection();
             this.manager.Dispose();
@@ -90,6 +92,8 @@ namespace telviRo.Tests.Services
             TableRow prMain = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
             Assert.Equal("D-3", prMain["DISPID"]);
             prMain["CC"] = "Chest pain";
+            prMain["SERVICE_ID"] = 12m;
+            prMain["CATEGORY"] = 4m;
             // As the times screen saves the arrival, at-patient, transport-to-scene and at-landing times.
             string[] times = { "DT_ARRIVE", "DT_ATPT", "DT_TRANS_SCENE", "DT_DESCENT" };
             foreach (string time in times)
@@ -100,6 +104,17 @@ namespace telviRo.Tests.Services
             Assert.All(times, time => Assert.Equal(new DateTime(2024, 5, 1, 10, 12, 0), timed[time]));
             Assert.Null(charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", 999m } })["PRID"]);
 
+            // The chart's patient category, from the categories the start loads: it hides the cardiac
+            // page (ChartViewModel) and shows the anatomic location (CCSCHPIController), which also
+            // takes the service's ALS assessment of the category.
+            this.Execute("INSERT INTO TB_PRCATEGORY (ID, NAME, SHOW_CARDIAC, SHOW_ANALOC) VALUES (@p0, @p1, @p2, @p3)", 4m, "Trauma", 0m, 1m);
+            this.Execute("INSERT INTO SERVICES_BILLING_PTCATEGORIES (SERVICE_ID, CATEGORY_ID, ALS_ASSESS) VALUES (@p0, @p1, @p2)", 12m, 4m, 3m);
+            FenveVoContext.Current.PRCategory = this.container.Resolve<telviRo.Data.Gateways.Interfaces.ILookupGateway>().GetDataTable("TB_PRCATEGORY", new Dictionary<string, object>());
+            Assert.Equal(0m, FenveVoContext.Current.PRCategory.Rows[0]["SHOW_CARDIAC"]);
+            Assert.True(new CCSCHPIController(null, null, null, null, null, null, null).iSVisibleAnatomy(new Dictionary<string, TableRow> { { "PR_MAIN", timed } }));
+            var ofCategory = new Dictionary<string, object> { { "SERVICE_ID", timed["SERVICE_ID"] }, { "CATEGORY_ID", timed["CATEGORY"] } };
+            Assert.Equal(3m, this.container.Resolve<ICCSCHPIService>().GetTableRow("SERVICES_BILLING_PTCATEGORIES", ofCategory)["ALS_ASSESS"]);
+
             // The patient records list of a crew member without the right to read all charts.
             FenveVoContext.Current.CurrentUser = new User { UserId = 5m };
             Chart listed = charts.GetCharts.Single();
@@ -107,6 +122,37 @@ namespace telviRo.Tests.Services
             Assert.Equal("Doe, Al", listed.PatientName);
             Assert.Equal("Chest pain", listed.Complaint);
             Assert.Equal("D-3", listed.DispatchId);
+        }
+
+        [Fact]
+        public void AssociatedPatientIsAddedWithTheRelationshipBothWays()
+        {
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            decimal added = this.NewChart("Doe", "D-3", 5m);
+            IChartService charts = this.container.Resolve<IChartService>();
+            // A service whose charts may add patients (AssociatedPatientsController: MAX_PT 0).
+            this.Execute("INSERT INTO SERVICES (SERVICE_ID, MAX_PT) VALUES (@p0, @p1)", 12m, 0m);
+            Assert.Equal("0", charts.GetTableRow("SERVICES", new Dictionary<string, object>())["MAX_PT"].ToSafeString().Trim());
+            this.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 1m, "Parent", 2m);
+            this.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 2m, "Child", 1m);
+
+            // As ChartController stores the relationship picked for the added patient (the first's
+            // parent): the added patient's side takes its reverse, the first patient's side the type.
+            Func<decimal, object> ptid = chart => charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", chart } })["PTID"];
+            TableRow type = charts.GetTableRow("TB_PT_RELATIVES", new Dictionary<string, object> { { "ID", 1m } });
+            foreach (object[] side in new[] { new[] { ptid(added), ptid(prid), type["REVERSED"] }, new[] { ptid(prid), ptid(added), 1m } })
+            {
+                TableRow relative = charts.GetBlankTableRow("PT_RELATIVES", null);
+                relative["PTID"] = side[0];
+                relative["RELATED_PTID"] = side[1];
+                relative["RELATED_TYPE"] = side[2];
+                Assert.True(charts.SaveTableRow(relative, "PT_RELATIVES", "SQL_PT_RELATIVES_ID", "SQL_PT_RELATIVES_ID"));
+            }
+
+            IPatientInformationService patients = this.container.Resolve<IPatientInformationService>();
+            Assert.Equal("Child", patients.GetRelativeInformation(added).Single().Relationship);
+            PatientDetails parent = patients.GetRelativeInformation(prid).Single();
+            Assert.Equal(new object[] { "Parent", 2m }, new object[] { parent.Relationship, parent.ReversedRelationship });
         }
 
         [Fact]
@@ -392,13 +438,22 @@ namespace telviRo.Tests.Services
             prAddressRef["REFREC"] = 1;
             prAddressRef["REF_ZIP"] = "02134";
             Assert.True(dispatch.SaveChart(prMain, prAddressRef, dispatch.GetTableRow("PR_ADDRESS"), ptMain));
-            var facilities = new System.Data.DataTable();
-            facilities.Columns.Add("RECOMMENDED_HOSP_ID", typeof(string));
-            facilities.Rows.Add("41");
-            dispatch.SaveRecommendedFacilities(prMain, facilities);
+            // The facilities recommended for the call's grid, as DispatchController reads them.
+            this.Execute("INSERT INTO TB_RECOMMENDED_FACILITY (ID, NAME, SCENEGRID, RECOMMENDED_HOSP_ID) VALUES (@p0, @p1, @p2, @p3)", 1m, "Trauma", 4m, 41m);
+            dispatch.SaveRecommendedFacilities(prMain, DataContext.Current.Query("TB_RECOMMENDED_FACILITY").SelectAllColumns().Where(new { SCENEGRID = "PR_GRIDREF4".Substring(10) }).AsTable());
+            // A service with unique dispatch ids refuses a second chart of the call (DispatchController).
+            this.Execute("INSERT INTO SERVICES (SERVICE_ID, PR_DISPATCH_ID_UNIQUE) VALUES (@p0, @p1)", 12m, 1m);
+            Assert.Equal("1", dispatch.Services["PR_DISPATCH_ID_UNIQUE"].ToString());
+            // The chart's dispatch page (DispatchChartController) shows the response code for a unit
+            // that asks for it, and an emergency code sets the modes to lights and siren.
+            this.Execute("INSERT INTO UNITS (UNIT_ID, RESPONSECODE) VALUES (@p0, @p1)", 1m, 1m);
+            this.Execute("INSERT INTO TB_PRRESPONSE_CODES (ID, NAME, EMERGENCY) VALUES (@p0, @p1, @p2)", 2m, "Emergent", 1m);
+            IChartService charts = this.container.Resolve<IChartService>();
+            Assert.Equal(1m, charts.GetDataTable("UNITS", new Dictionary<string, object>()).Rows[0]["RESPONSECODE"]);
+            Assert.Equal(1m, charts.GetDataTable("TB_PRRESPONSE_CODES", new Dictionary<string, object>()).Rows[0]["EMERGENCY"]);
 
             decimal prid = Convert.ToDecimal(prMain["PRID"]);
-            TableRow saved = this.container.Resolve<IChartService>().GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
+            TableRow saved = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
             Assert.Equal(new object[] { "S", "39.78,-89.65", "39.80,-89.64", ",", "02134", "Grid 4B", "", new DateTime(2024, 5, 1, 9, 50, 0) },
                 new[] { "LOCKLEVEL_LEVEL", "VEHCGPS", "SCENEGPS", "DESTGPS", "REF_ZIP", "SCENEGRID", "EMD_CARD", "DT_INJURY" }.Select(c => saved[c]));
             Assert.Equal(new object[] { "k", "0012.03" }, new[] { "WEIGHT_TYPE", "CENSUS_TRACT" }.Select(c => patients.GetEditablePatientDetails(Convert.ToDecimal(saved["PTID"]))[c]));
@@ -408,8 +463,8 @@ namespace telviRo.Tests.Services
             IReferringReceivingService referring = this.container.Resolve<IReferringReceivingService>();
             var byChart = new Dictionary<string, object> { { "PRID", prid } };
             TableRow address = referring.GetTableRow("PR_ADDRESS", new Dictionary<string, object> { { "PRID", prid }, { "REFREC", 1 } });
-            object[] typed = { 7m, "Apt 2", "MM 41", "Elm St", "0012.03" };
-            string[] addressColumns = { "COMMON_ID", "APT_SUITE_ROOM", "MILE_POST_MAJOR_ROADWAY", "CROSS_STREET", "CENSUS_TRACT" };
+            object[] typed = { 7m, "Apt 2", "MM 41", "Elm St", "0012.03", "555-0100" };
+            string[] addressColumns = { "COMMON_ID", "APT_SUITE_ROOM", "MILE_POST_MAJOR_ROADWAY", "CROSS_STREET", "CENSUS_TRACT", "PHONE" };
             for (int i = 0; i < typed.Length; i++)
                 address[addressColumns[i]] = typed[i];
             Assert.True(referring.SaveTableRow(address, "PR_ADDRESS", "SQL_PR_ADDRESS_ID", null));
@@ -434,6 +489,11 @@ namespace telviRo.Tests.Services
             Assert.Equal(2, this.database.CreateCommand("SELECT COUNT(*) FROM PR_MAIN").AsScalar<int>());
             Assert.Equal("Fall", patients.GetEditablePatientDetailsPRMain(prid)["CC"]);
             Assert.Equal(first, Convert.ToDecimal(patients.GetEditablePatientDetailsPRMain(first)["PRID"]));
+
+            // As PatientDetailsController gives the patient the address of the referring hospital.
+            this.Execute("INSERT INTO HOSPITAL (HOSP_ID, NAME, ADDR2, COUNTRY) VALUES (@p0, @p1, @p2, @p3)", 41m, "Mercy", "Suite 4", 1m);
+            TableRow hospital = patients.GetTableRow("HOSPITAL", new Dictionary<string, object> { { "HOSP_ID", 41m } });
+            Assert.Equal(new object[] { "Suite 4", 1m }, new[] { "ADDR2", "COUNTRY" }.Select(c => hospital[c]));
         }
 
         [Fact]
@@ -484,6 +544,18 @@ namespace telviRo.Tests.Services
                 .AddParameter("@SCALE", System.Data.SqlDbType.Decimal, 2m)
                 .AsNonQuery();
             Assert.Equal(2m, vitals.GetDataTable("CMDFAC_PAIN", new Dictionary<string, object>()).Rows[0]["PAINSCALE"]);
+            // An item picked scores its points (PainScaleController), and the item saved on the event
+            // reopens with its group (VitalController copies the row).
+            this.Execute("INSERT INTO TB_PAINSCALE (ID, NAME, FIELD_NAME, SCALE_ID, FIELDNUMERIC) VALUES (@p0, @p1, @p2, @p3, @p4)", 21m, "Hurts more", "Pain", 2m, 4m);
+            Assert.Equal(4m, vitals.GetPainScaleScore(21m)["FIELDNUMERIC"].SafeConvert<decimal>());
+            TableRow pain = vitals.GetBlankTableRow("PR_PAINSCALE", null);
+            pain["PRID"] = prid;
+            pain["EVENTID"] = 7m;
+            pain["SCALE_ID"] = 2m;
+            pain["PAINSCALE_ID"] = 21m;
+            Assert.True(vitals.SaveVitals(pain, "PR_PAINSCALE", "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID"));
+            System.Data.DataRow reopened = vitals.GetEditablePainScale(7m, prid, "Pain", 2m).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new object[] { 21m, DBNull.Value }, new[] { "PAINSCALE_ID", "GROUPNUM" }.Select(c => reopened[c]));
 
             // The facility's settings as the procedure view models and PainQualityController read them.
             this.database.CreateCommand("INSERT INTO TB_DATAPOINTS (ID, DP_HIDE_FIELDS_BY_STAFF) VALUES (@ID, @HIDE)")
@@ -541,8 +613,14 @@ namespace telviRo.Tests.Services
             custom["TEXT"] = "I refuse transport.";
             Assert.True(forms.SaveTable(custom, "PR_FORMS_CUSTOM", "SQL_PR_FORMS_CUSTOM_ID", "SQL_PR_FORMS_CUSTOM_ID"));
             Assert.Equal(new object[] { 1m, "I refuse transport." }, new[] { "LOCKFORM", "TEXT" }.Select(c => forms.GetEditableForms(prid)[c]));
+            // Its [TABLE-COLUMN] placeholders take the chart's values, through a code table if named.
+            this.AddUser(5, "medic", "pw");
+            this.Execute("INSERT INTO MOBILE_CUSTOM_FORM_QUERY (TABLE_NAME, COLUMN_NAME, CODE_TABLE, CODE_TABLE_COLUMN, CODE_TABLE_ID_COLUMN) VALUES (@p0, @p1, @p2, @p3, @p4)", "PR_MAIN", "CREW1", "USERS", "LNAME", "USER_ID");
+            Assert.Equal("Lee", forms.GetCustomFormResult(new HashSet<string> { "PR_MAIN-CREW1" })["PR_MAIN-CREW1"]);
 
-            // As BillingSignaturesController saves the billing authorization.
+            // As BillingSignaturesController saves the billing authorization, on the tab the service shows.
+            this.Execute("INSERT INTO SERVICES (SERVICE_ID, FORM_SIGNATURESBILL) VALUES (@p0, @p1)", 12m, 1m);
+            Assert.Equal(1m, charts.GetTableRow("SERVICES", new Dictionary<string, object>())["FORM_SIGNATURESBILL"]);
             TableRow billing = charts.GetTableRow("PR_SIGNATURES_BILLING", criteria);
             billing["SIGNATURE_AUTH"] = 2m;
             billing["SIGNATURE_SOURCE"] = null;

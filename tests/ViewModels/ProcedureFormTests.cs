@@ -13,6 +13,7 @@ using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
+using telviRo.Framework.Dynamic.Models;
 using Xunit;
 
 namespace telviRo.Tests.ViewModels
@@ -96,6 +97,21 @@ namespace telviRo.Tests.ViewModels
             var reopened = new ProcedureOperationViewModel(this.lookups, this.vitals, details);
             Assert.True((bool)reopened.Properties["IsHearingPrecautionsChecked"]);
             Assert.True(reopened.IsHearingPrecautionsVisible);
+        }
+
+        [Fact]
+        public void MedicalConsultNamesTheDoctorPickedByNameAndNumber()
+        {
+            this.database.CreateCommand("INSERT INTO TB_COMMAND_MDS (ID, NAME, MD_NUMBER) VALUES (@ID, @NAME, @NUMBER)")
+                .AddParameter("@ID", SqlDbType.Decimal, 3m)
+                .AddParameter("@NAME", SqlDbType.NVarChar, "Dr. Hale")
+                .AddParameter("@NUMBER", SqlDbType.NVarChar, "12")
+                .AsNonQuery();
+            var consult = new ProcedureMedicalConsultViewModel(this.lookups, this.vitals, new ChartDetails { PRID = 5m, SelectedProcedure = "Medical Consult" });
+
+            consult.MDComboValue = new LookupValue { Display = "Dr. Hale", Value = 3m };
+
+            Assert.Equal("Dr. Hale, MD 12", consult.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_PROCEDURES).GetValue<string>(ColumnStringDeclarations.FIELD1));
         }
 
         [Theory]

@@ -1,40 +1,64 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
+using System.IO;
 using telviRo.Application;
 using telviRo.Application.ViewModels;
+using telviRo.Data.Gateways;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
+using telviRo.Framework.Cache;
+using telviRo.Framework.Data.SqlCE;
 using Xunit;
 
 namespace telviRo.Tests.ViewModels
 {
     /// <summary>
     /// The referring/receiving page fills state, county and city of an address from the FIPS row
-    /// of the zip the crew types. The rule sits in the view model and uses no WPF type.
+    /// of the zip the crew types, with the FIPS codes and counties the start loads from a database
+    /// the program's own schema creates. The rule sits in the view model and uses no WPF type.
     /// </summary>
-    public class ReferringReceivingViewModelTests
+    [Collection("DataContext")]
+    public class ReferringReceivingViewModelTests : IDisposable
     {
+        private readonly string folder;
+        private readonly ConnectionManager manager;
+        private readonly Database database;
+
+        public ReferringReceivingViewModelTests()
+        {
+            this.folder = Path.Combine(Path.GetTempPath(), "referring-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(this.folder);
+            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
+            this.database = new Database(this.manager);
+            SchemaDatabase.Create(this.database);
+            DataContext.Current.Database = this.database;
+            DataStore.Current.Clear();
+            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
+        }
+
+        public void Dispose()
+        {
+            DataStore.Current.Clear();
+            this.database.CloseConnection();
+            this.manager.Dispose();
+            Directory.Delete(this.folder, true);
+        }
+
         [Fact]
         public void ZipOfOneFipsRowFillsStateCountyAndCityOfTheReferringAddress()
         {
-            var fips = new DataTable();
-            foreach (string column in new[] { ColumnStringDeclarations.ZIP_CODE, ColumnStringDeclarations.ZIP_CODE_RANGE, ColumnStringDeclarations.NAME, ColumnStringDeclarations.STATE_ABBR, ColumnStringDeclarations.FIPS_CO })
-            {
-                fips.Columns.Add(column);
-            }
+            this.Execute("INSERT INTO TB_FIPS (ZIP_CODE, ZIP_CODE_RANGE, NAME, STATE_ABBR, FIPS_CO) VALUES (@p0, @p1, @p2, @p3, @p4)", "77001", 99m, "Houston", "TX", "201");
+            const string county = "INSERT INTO TB_COUNTY (ID, NAME, STATE, FIPS_CO) VALUES (@p0, @p1, @p2, @p3)";
+            this.Execute(county, 48201m, "Harris", "TX", "201");
+            this.Execute(county, 48113m, "Dallas", "TX", "113");
+            this.Execute(county, 40201m, "Elsewhere", "OK", "201");
 
-            DataRow houston = fips.Rows.Add("77001", "99", "Houston", "TX", "201");
-
-            var counties = new DataTable();
-            foreach (string column in new[] { ColumnStringDeclarations.STATE, ColumnStringDeclarations.FIPS_CO, ColumnStringDeclarations.ID, ColumnStringDeclarations.NAME })
-            {
-                counties.Columns.Add(column);
-            }
-
-            counties.Rows.Add("TX", "201", "48201", "Harris");
-            counties.Rows.Add("TX", "113", "48113", "Dallas");
-            counties.Rows.Add("OK", "201", "40201", "Elsewhere");
+            // As ApplicationController loads the FIPS codes and the counties at start.
+            var gateway = new LookupGateway(this.database);
+            DataTable fips = gateway.GetDataTable(TableStringDeclarations.TB_FIPS, new Dictionary<string, object>());
+            DataTable counties = gateway.GetDataTable(TableStringDeclarations.TB_COUNTY, new Dictionary<string, object>());
 
             var lookups = new Dictionary<string, ObservableCollection<object>>
             {
@@ -47,14 +71,26 @@ namespace telviRo.Tests.ViewModels
                 { TableStringDeclarations.PR_MAIN, new TableRow(TableStringDeclarations.PR_MAIN) }
             };
 
-            new ReferringReceivingViewModel().SetCityCountyStatefromRefOtherZipBasedOnfipRow(houston, lookups, tables, fips, counties);
+            new ReferringReceivingViewModel().SetCityCountyStatefromRefOtherZipBasedOnfipRow(fips.Rows[0], lookups, tables, fips, counties);
 
             TableRow address = tables[TableStringDeclarations.PR_ADDRESSREF];
             Assert.Equal("TX", address[ColumnStringDeclarations.STATE]);
-            Assert.Equal("48201", address[ColumnStringDeclarations.COUNTY]);
-            Assert.Equal("48201", tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_COUNTY]);
+            Assert.Equal(48201m, address[ColumnStringDeclarations.COUNTY]);
+            Assert.Equal(48201m, tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_COUNTY]);
             Assert.Equal("Houston", address[ColumnStringDeclarations.CITY]);
             Assert.Equal(2, lookups[LookupStringDeclarations.COUNTYWITHSTATE].Count);
+        }
+
+        /// <summary>
+        /// Runs the SQL with its values as the parameters @p0, @p1, ... (text as nvarchar, the rest
+        /// as numeric).
+        /// </summary>
+        private void Execute(string sql, params object[] values)
+        {
+            ICommand command = this.database.CreateCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+                command.AddParameter("@p" + i, values[i] is string ? SqlDbType.NVarChar : SqlDbType.Decimal, values[i]);
+            command.AsNonQuery();
         }
     }
 }

@@ -107,7 +107,11 @@ CREATE TABLE [SERVICES] (
     [CUSTOM_TIME3_LABEL] nvarchar(50) NULL,
     [CUSTOM_TIME4_LABEL] nvarchar(50) NULL,
     [PRINT_EXAM_DRAWINGS] numeric(18,0) NULL,
-    [PRINT_BURN_ANNOTATIONS] numeric(18,0) NULL
+    [PRINT_BURN_ANNOTATIONS] numeric(18,0) NULL,
+    [PR_DISPATCH_ID_UNIQUE] numeric(18,0) NULL,
+    [MAX_PT] numeric(18,0) NULL,
+    [SESS_TIMEOUT] numeric(18,0) NULL,
+    [FORM_SIGNATURESBILL] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [SERVICES_LOGO] (
@@ -118,7 +122,8 @@ GO
 CREATE TABLE [SERVICES_MODULES] (
     [DEFINE_ID] numeric(18,0) NULL,
     [DEFINE_TYPE] nvarchar(10) NULL,
-    [MODULE_ID] numeric(18,0) NULL
+    [MODULE_ID] numeric(18,0) NULL,
+    [EXPIRES] datetime NULL
 )
 GO
 CREATE TABLE [USERS] (
@@ -220,7 +225,8 @@ CREATE TABLE [UNITS] (
     [BASE_ID] numeric(18,0) NULL,
     [RESTRICT_UNIT_TO_BASE_SITE] numeric(18,0) NULL,
     [UNIT_REGISTRATION] nvarchar(50) NULL,
-    [HIDDEN] numeric(18,0) NULL
+    [HIDDEN] numeric(18,0) NULL,
+    [RESPONSECODE] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_UNIT_TYPE] (
@@ -469,7 +475,8 @@ CREATE TABLE [PR_ADDRESS] (
     [APT_SUITE_ROOM] nvarchar(255) NULL,
     [MILE_POST_MAJOR_ROADWAY] nvarchar(255) NULL,
     [CROSS_STREET] nvarchar(255) NULL,
-    [CENSUS_TRACT] nvarchar(50) NULL
+    [CENSUS_TRACT] nvarchar(50) NULL,
+    [PHONE] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [HOSPITAL] (
@@ -480,7 +487,9 @@ CREATE TABLE [HOSPITAL] (
     [STATE] nvarchar(50) NULL,
     [ZIP] nvarchar(20) NULL,
     [COUNTY] numeric(18,0) NULL,
-    [HIDDEN] numeric(18,0) NULL
+    [HIDDEN] numeric(18,0) NULL,
+    [COUNTRY] numeric(18,0) NULL,
+    [ADDR2] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [HOSPITAL_NAME_HISTORY] (
@@ -504,7 +513,12 @@ CREATE TABLE [TB_PRCATEGORY] (
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
     [SYSTEM] numeric(18,0) NULL,
-    [IMPRESSION] numeric(18,0) NULL
+    [IMPRESSION] numeric(18,0) NULL,
+    [SHOW_CARDIAC] numeric(18,0) NULL,
+    [SHOW_MVI] numeric(18,0) NULL,
+    [SHOW_INJDETAILS] numeric(18,0) NULL,
+    [SHOW_MECH] numeric(18,0) NULL,
+    [SHOW_ANALOC] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_PRRESPONSE_CODE] (
@@ -589,7 +603,8 @@ CREATE TABLE [TB_RPT_COLUMNS] (
     [CODE_TABLE_DRIVER] nvarchar(100) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [DATA_IN_PARENT] numeric(18,0) NULL,
-    [PRINT_FLAG] numeric(18,0) NULL
+    [PRINT_FLAG] numeric(18,0) NULL,
+    [DISP_NAME] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [TB_REQUIRED_RULES] (
@@ -1089,7 +1104,8 @@ CREATE TABLE [TB_COUNTY] (
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
     [STATE] nvarchar(10) NULL,
-    [FIPS] nvarchar(10) NULL
+    [FIPS] nvarchar(10) NULL,
+    [FIPS_CO] nvarchar(10) NULL
 )
 GO
 CREATE TABLE [PR_HOSP_UPDATE] (
@@ -1498,7 +1514,8 @@ CREATE TABLE [PR_PAINSCALE] (
     [EVENTID] numeric(18,0) NULL,
     [PAINSCALE_ID] numeric(18,0) NULL,
     [SCALE_ID] numeric(18,0) NULL,
-    [COMMENTS] nvarchar(4000) NULL
+    [COMMENTS] nvarchar(4000) NULL,
+    [GROUPNUM] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_PAIN_QUALITY] (
@@ -1776,7 +1793,7 @@ CREATE TABLE [TB_PAINSCALE] (
     [NEMSIS3] numeric(18,0) NULL,
     [FIELD_NAME] nvarchar(255) NULL,
     [SCALE_ID] numeric(18,0) NULL,
-    [VALUE] numeric(18,0) NULL,
+    [FIELDNUMERIC] numeric(18,0) NULL,
     [LOOKUP] nvarchar(50) NULL
 )
 GO
@@ -2003,7 +2020,7 @@ CREATE TABLE [TB_PT_RELATIVES] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [REVERSE_ID] numeric(18,0) NULL
+    [REVERSED] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PT_RELATIVES] (
@@ -3162,7 +3179,9 @@ CREATE TABLE [TB_PRADDRESS] (
     [CITY] nvarchar(100) NULL,
     [STATE] nvarchar(10) NULL,
     [ZIP] nvarchar(20) NULL,
-    [COUNTY] numeric(18,0) NULL
+    [COUNTY] numeric(18,0) NULL,
+    [REFCOMMON_ID] numeric(18,0) NULL,
+    [ADDR2] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [TB_PRCITY] (
@@ -3236,8 +3255,11 @@ CREATE TABLE [CMDFAC_PAIN_QUALITY_LABELS] (
 )
 GO
 CREATE TABLE [EMS] (
-    [SQL_EMS_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [ID] numeric(18,0) NOT NULL PRIMARY KEY,
+    [NAME] nvarchar(255) NULL,
+    [STATE] nvarchar(50) NULL,
+    [COUNTY] numeric(18,0) NULL,
+    [ZIP] nvarchar(20) NULL
 )
 GO
 CREATE TABLE [HOSPSTATUS_PR_DETAILS] (
@@ -3248,7 +3270,12 @@ CREATE TABLE [HOSPSTATUS_PR_DETAILS] (
 GO
 CREATE TABLE [MOBILE_CUSTOM_FORM_QUERY] (
     [SQL_MOBILE_CUSTOM_FORM_QUERY_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [TABLE_NAME] nvarchar(100) NULL,
+    [COLUMN_NAME] nvarchar(100) NULL,
+    [CODE_TABLE] nvarchar(100) NULL,
+    [CODE_TABLE_COLUMN] nvarchar(100) NULL,
+    [CODE_TABLE_ID_COLUMN] nvarchar(100) NULL
 )
 GO
 CREATE TABLE [PR_AIR_MODIFIER] (
@@ -3999,7 +4026,8 @@ CREATE TABLE [SERVICES_BILLING_PTCATEGORIES] (
     [SQL_SERVICES_BILLING_PTCATEGORIES_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [CATEGORY_ID] numeric(18,0) NULL,
-    [SERVICE_ID] numeric(18,0) NULL
+    [SERVICE_ID] numeric(18,0) NULL,
+    [ALS_ASSESS] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [SERVICES_EXPORT] (
@@ -4012,7 +4040,8 @@ CREATE TABLE [TB_COMMAND_MDS] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
-    [NEMSIS3] numeric(18,0) NULL
+    [NEMSIS3] numeric(18,0) NULL,
+    [MD_NUMBER] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [TB_DATAPOINTS] (
@@ -4112,7 +4141,8 @@ CREATE TABLE [TB_RECOMMENDED_FACILITY] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [SCENEGRID] numeric(18,0) NULL
+    [SCENEGRID] numeric(18,0) NULL,
+    [RECOMMENDED_HOSP_ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_TB] (
@@ -4175,7 +4205,8 @@ CREATE TABLE [TB_PRRESPONSE_CODES] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [DEFAULTITEM] numeric(18,0) NULL
+    [DEFAULTITEM] numeric(18,0) NULL,
+    [EMERGENCY] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_CMS_CONDITION_CODE] (
