@@ -1,14 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using telviRo.Application;
+using telviRo.Application.Controllers;
 using telviRo.Data.Gateways;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework.Cache;
+using telviRo.Framework.Data.Metadata;
 using telviRo.Framework.Data.SqlCE;
 using Xunit;
 
@@ -181,6 +186,31 @@ namespace telviRo.Tests.Data
             nobody["SQL_PR_MAIN_ID"] = 999;
             Assert.Equal(0, DataContext.Current.Query("PR_MAIN").Update(nobody).AsNonQuery());
             Assert.Equal(0, DataContext.Current.Query("PR_MAIN").Delete(nobody).AsNonQuery());
+        }
+
+        [Fact]
+        public void StartLoadingEndsWithTheRulesOfTheStaticScreens()
+        {
+            // A quick rule on a field of the Times screen (page id 0), on the tables the start knows.
+            this.Execute("INSERT INTO TB_REQUIRED_FIELDS_QUICK (COLUMN_ID, TABLE_NAME, COLUMN_NAME) VALUES (@p0, @p1, @p2)", 9001m, "PR_MAIN", "DT_ARRIVE");
+            FenveVoContext.Current.MetadataTables = new Collection<TableMetadata>(new SqlCeMetadataProvider(this.database).GetAllTables());
+            FenveVoContext.Current.PrintUploadValidationDataTables = null;
+            var controller = new ApplicationController(null, null, null, null, null, null, null, null, null, null, null, null, this.database, new LookupGateway(this.database), null);
+
+            // As the start loads the lookups, tables and rules once the database is ready.
+            typeof(ApplicationController).GetMethod("StartLoadTableThread", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, null);
+            var thread = (Thread)typeof(ApplicationController).GetField("tableLoadThread", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
+
+            Assert.True(thread.Join(TimeSpan.FromMinutes(2)));
+            Assert.Contains("Tables.PR_MAIN.DT_ARRIVE", FenveVoContext.Current.StaticScreenRulesPath["Times"]);
+            Assert.Contains("Tables.PR_MAIN.REC_IDVALUE", FenveVoContext.Current.StaticScreenRulesPath["ReceivingHospitalViewControl"]);
+            Assert.Contains("Tables.PR_VITALS.VS_BPS", FenveVoContext.Current.StaticScreenRulesPath["BasicVitals"]);
+            Assert.Empty(FenveVoContext.Current.StaticScreenRulesPath["VitalHeader"]);
+            Assert.Contains(FenveVoContext.Current.StaticScreenRulesCollections, r => r.Value == 0 && r.Key.Contains("9001"));
+
+            // The charts' print and upload status is then read from the tables the rules name.
+            Assert.True(SpinWait.SpinUntil(() => FenveVoContext.Current.PrintUploadValidationDataTables != null && FenveVoContext.Current.PrintUploadValidationDataTables.Count == 2, TimeSpan.FromMinutes(1)));
+            Assert.Equal(new[] { "PR_MAIN", "SERVICES" }, FenveVoContext.Current.PrintUploadValidationDataTables.Select(t => t.TableName).OrderBy(t => t));
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ namespace telviRo.Application.Controllers
     using System.Linq;
     using System.Net;
     using System.Reflection;
+    using System.Text.RegularExpressions;
     using System.Threading;
     using System.Threading.Tasks;
     using System.Windows;
@@ -1755,6 +1756,7 @@ namespace telviRo.Application.Controllers
         #region Dynamic lookup background loading
         private void StartLoadTableThread()
         {
+            LoadStaticScreensRulesPath();
             string resourceContent = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/DynamicLookupResource.xml");
             this.tableLoadThread = new Thread(this.LoadDynamicLookupsInThread);
             this.tableLoadThread.Start(resourceContent);
@@ -2101,6 +2103,23 @@ namespace telviRo.Application.Controllers
             {
                 FenveVoContext.Current.StaticScreenRulesCollections.Add(FenveVoContext.Current.StaticScreenRulesPath[r].Select(s => GetPropertyName(s)).Where(p => !string.IsNullOrEmpty(p)).ToList(), FenveVoContext.Current.StaticScreenNameAndRelatedPageId[r]);
             });
+        }
+
+        /// <summary>
+        /// Fills StaticScreenRulesPath with the binding paths (Tables.TABLE.COLUMN) of each static
+        /// screen: those of the element, in the views' XAML embedded in the program, whose x:Uid or
+        /// whose class (x:Class) is named for the screen (none where no view is); then
+        /// LoadStaticFilesRules may go on.
+        /// </summary>
+        private static void LoadStaticScreensRulesPath()
+        {
+            XNamespace xaml = "http://schemas.microsoft.com/winfx/2006/xaml";
+            Assembly assembly = Assembly.GetExecutingAssembly();
+            var screens = assembly.GetManifestResourceNames().Where(n => n.EndsWith(".xaml")).SelectMany(n => XDocument.Load(assembly.GetManifestResourceStream(n)).Descendants())
+                .ToLookup(e => (string)e.Attribute(xaml + "Uid") ?? ((string)e.Attribute(xaml + "Class") ?? string.Empty).Split('.').Last());
+            FenveVoContext.Current.StaticScreenRulesPath = FenveVoContext.Current.StaticScreenNameAndRelatedPageId.Keys.ToDictionary(s => s, s => screens[s].SelectMany(e => e.DescendantsAndSelf().Attributes())
+                .SelectMany(a => Regex.Matches(a.Value, @"Tables\.\w+\.\w+").Cast<Match>()).Select(m => m.Value).Distinct().ToList());
+            FenveVoContext.Current.IsLoadedStaticFilesRules = true;
         }
 
         public static string GetPropertyName(string path)

@@ -41,7 +41,7 @@ namespace telviRo.Application.Controllers
         /// </summary>
         protected override string CountyLookupType
         {
-            get { return LookupStringDeclarations.COUNTYWITHSTATE; }
+            get { return LookupStringDeclarations.County; }
         }
 
         /// <summary>
