@@ -140,14 +140,20 @@ namespace telviRo.Tests.Data
         [Fact]
         public void LookupsComeFromTheirCodeTables()
         {
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME) VALUES (@p0, @p1)", 1m, "Male");
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME) VALUES (@p0, @p1)", 2m, "Female");
+            this.Execute("INSERT INTO TB_GENDER (ID, NAME, ABBR) VALUES (@p0, @p1, @p2)", 1m, "Male", "M");
+            this.Execute("INSERT INTO TB_GENDER (ID, NAME, ABBR) VALUES (@p0, @p1, @p2)", 2m, "Female", "F");
             this.Execute("INSERT INTO TB_GENDER (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 3m, "Retired", 1m);
             var gateway = new LookupGateway(this.database);
 
             LookupValue[] genders = gateway.GetLookupFor("GENDER").ToArray();
             Assert.Equal(new[] { "Female", "Male" }, genders.Select(g => g.Display));
-            Assert.Equal(2m, genders[0].Value);
+
+            // The patient's details keep the chosen value in PT_MAIN.SEX, which the Obstetrics page
+            // and the body figure compare with "F".
+            TableRow patient = DataContext.Current.Query("PT_MAIN").SelectAllColumns().EmptyRow();
+            patient["SEX"] = genders[0].Value;
+            DataContext.Current.Query("PT_MAIN").Insert(patient).AsNonQuery("PTID");
+            Assert.Equal("F", DataContext.Current.Query("PT_MAIN").SelectAllColumns().Where(new { PTID = patient["PTID"] }).AsRows().Single()["SEX"]);
             Assert.Throws<InvalidOperationException>(() => gateway.GetLookupFor("NO_SUCH_LOOKUP"));
         }
 

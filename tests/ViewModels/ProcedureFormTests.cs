@@ -13,6 +13,7 @@ using telviRo.Domain;
 using telviRo.Framework;
 using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
+using telviRo.Framework.Dynamic.Models;
 using Xunit;
 
 namespace telviRo.Tests.ViewModels
@@ -32,6 +33,7 @@ namespace telviRo.Tests.ViewModels
         private readonly Database database;
         private readonly ILookupService lookups;
         private readonly IVitalService vitals;
+        private readonly IActivityLogService activityLog;
 
         public ProcedureFormTests()
         {
@@ -49,6 +51,7 @@ namespace telviRo.Tests.ViewModels
             container.Register<IDatabase>(this.database);
             this.lookups = container.Resolve<ILookupService>();
             this.vitals = container.Resolve<IVitalService>();
+            this.activityLog = container.Resolve<IActivityLogService>();
         }
 
         public void Dispose()
@@ -67,19 +70,11 @@ namespace telviRo.Tests.ViewModels
                 .AddParameter("@ID", SqlDbType.Decimal, 1m)
                 .AddParameter("@HIDE", SqlDbType.Int, 1)
                 .AsNonQuery();
-            this.database.CreateCommand("INSERT INTO PR_MAIN (PRID) VALUES (@PRID)")
-                .AddParameter("@PRID", SqlDbType.Decimal, 5m)
-                .AsNonQuery();
             this.database.CreateCommand("INSERT INTO TB_OPERATION_ACTION (ID, NAME) VALUES (@ID, @NAME)")
                 .AddParameter("@ID", SqlDbType.Decimal, 1m)
                 .AddParameter("@NAME", SqlDbType.NVarChar, "HearingPrecautions")
                 .AsNonQuery();
-            // As VitalController saves the event's vitals before its procedure.
-            TableRow vitalsRow = this.vitals.GetEditableVitals(0);
-            vitalsRow["PRID"] = 5m;
-            vitalsRow["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
-            this.vitals.SaveVitals(vitalsRow, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID");
-            vitalsRow["EVENTID"] = vitalsRow["SQL_PR_VITALS_ID"];
+            TableRow vitalsRow = this.NewEvent();
             var details = new ChartDetails { PRID = 5m };
 
             // The chart's action list shows the box of the action it names (by the column the form
@@ -96,6 +91,26 @@ namespace telviRo.Tests.ViewModels
             var reopened = new ProcedureOperationViewModel(this.lookups, this.vitals, details);
             Assert.True((bool)reopened.Properties["IsHearingPrecautionsChecked"]);
             Assert.True(reopened.IsHearingPrecautionsVisible);
+        }
+
+        [Fact]
+        public void MedicalConsultCommentAndActivityLogTellTheMethodChosen()
+        {
+            this.database.CreateCommand("INSERT INTO TB_MDCONSULTMETHOD (ID, NAME) VALUES (@ID, @NAME)")
+                .AddParameter("@ID", SqlDbType.Decimal, 2m)
+                .AddParameter("@NAME", SqlDbType.NVarChar, "Phone")
+                .AsNonQuery();
+            TableRow vitalsRow = this.NewEvent();
+
+            // The crew picks the method from the consult form's list and saves.
+            var consult = new ProcedureMedicalConsultViewModel(this.lookups, this.vitals, new ChartDetails { PRID = 5m });
+            consult.Tables.GetValue<DynamicModel>("PR_PROCEDURES").SetValue("MDCONSULTMETHODVALUE", consult.LookupsRequired["MDCONSULTMETHOD"].Single());
+            CommentGenerator.Lookups = new Dictionary<string, ObservableCollection<object>>(consult.LookupsRequired);
+            consult.SaveProcedure(vitalsRow);
+
+            decimal eventId = Convert.ToDecimal(vitalsRow["EVENTID"]);
+            Assert.EndsWith(" via Phone", this.vitals.GetEditableProcedures(eventId, "Medical Consult")["COMMENTS"].ToString());
+            Assert.Equal("Phone", this.activityLog.GetAllActivities(5m).Single().Procedure.Field3Value);
         }
 
         [Theory]
@@ -122,6 +137,24 @@ namespace telviRo.Tests.ViewModels
 
             Assert.Contains(expected, comment);
             Assert.Contains("Attempts: 2", comment);
+        }
+
+        /// <summary>
+        /// Chart 5 and an event of it, as VitalController saves the event's vitals before its
+        /// procedure.
+        /// </summary>
+        private TableRow NewEvent()
+        {
+            this.database.CreateCommand("INSERT INTO PR_MAIN (PRID) VALUES (@PRID)")
+                .AddParameter("@PRID", SqlDbType.Decimal, 5m)
+                .AsNonQuery();
+            TableRow vitalsRow = this.vitals.GetEditableVitals(0);
+            vitalsRow["PRID"] = 5m;
+            vitalsRow["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
+            this.vitals.SaveVitals(vitalsRow, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID");
+            vitalsRow["EVENTID"] = vitalsRow["SQL_PR_VITALS_ID"];
+            this.vitals.SaveVitals(vitalsRow, "PR_VITALS", "SQL_PR_VITALS_ID");
+            return vitalsRow;
         }
     }
 }

@@ -2421,7 +2421,8 @@ CREATE TABLE [TB_GENDER] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
-    [NEMSIS3] numeric(18,0) NULL
+    [NEMSIS3] numeric(18,0) NULL,
+    [ABBR] nvarchar(10) NULL
 )
 GO
 CREATE TABLE [TB_HEMATURIA] (
