@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using telviRo.Application;
 using telviRo.Application.Services.Interfaces;
 
 namespace telviRo.Framework
@@ -79,11 +80,13 @@ namespace telviRo.Framework
         /// </summary>
         public void Show()
         {
+            FenveVoContext.Current.ActiveWindow = View as Window;
             View.Show();
         }
 
         public bool? ShowDialog()
         {
+            FenveVoContext.Current.ActiveWindow = View as Window;
             return View.ShowDialog();
         }
 
@@ -95,6 +98,7 @@ namespace telviRo.Framework
         {
             (View as Window).Owner = (Window)parentWindow;
             View.IsWithinSameProcess = true;
+            FenveVoContext.Current.ActiveWindow = View as Window;
             return View.ShowDialog();
         }
 
@@ -189,6 +193,7 @@ namespace telviRo.Framework
         /// </summary>
         public void ActivateWindow()
         {
+            FenveVoContext.Current.ActiveWindow = View as Window;
             (View as System.Windows.Window).Dispatcher.Invoke(DispatcherPriority.Render
                                                                                          , new Action(() =>
                                                                                          {
