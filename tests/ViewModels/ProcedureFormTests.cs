@@ -33,6 +33,7 @@ namespace telviRo.Tests.ViewModels
         private readonly Database database;
         private readonly ILookupService lookups;
         private readonly IVitalService vitals;
+        private readonly IActivityLogService activityLog;
 
         public ProcedureFormTests()
         {
@@ -50,6 +51,7 @@ namespace telviRo.Tests.ViewModels
             container.Register<IDatabase>(this.database);
             this.lookups = container.Resolve<ILookupService>();
             this.vitals = container.Resolve<IVitalService>();
+            this.activityLog = container.Resolve<IActivityLogService>();
         }
 
         public void Dispose()
@@ -68,19 +70,11 @@ namespace telviRo.Tests.ViewModels
                 .AddParameter("@ID", SqlDbType.Decimal, 1m)
                 .AddParameter("@HIDE", SqlDbType.Int, 1)
                 .AsNonQuery();
-            this.database.CreateCommand("INSERT INTO PR_MAIN (PRID) VALUES (@PRID)")
-                .AddParameter("@PRID", SqlDbType.Decimal, 5m)
-                .AsNonQuery();
             this.database.CreateCommand("INSERT INTO TB_OPERATION_ACTION (ID, NAME) VALUES (@ID, @NAME)")
                 .AddParameter("@ID", SqlDbType.Decimal, 1m)
                 .AddParameter("@NAME", SqlDbType.NVarChar, "HearingPrecautions")
                 .AsNonQuery();
-            // As VitalController saves the event's vitals before its procedure.
-            TableRow vitalsRow = this.vitals.GetEditableVitals(0);
-            vitalsRow["PRID"] = 5m;
-            vitalsRow["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
-            this.vitals.SaveVitals(vitalsRow, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID");
-            vitalsRow["EVENTID"] = vitalsRow["SQL_PR_VITALS_ID"];
+            TableRow vitalsRow = this.NewEvent();
             var details = new ChartDetails { PRID = 5m };
 
             // The chart's action list shows the box of the action it names (by the column the form
@@ -100,18 +94,30 @@ namespace telviRo.Tests.ViewModels
         }
 
         [Fact]
-        public void MedicalConsultNamesTheDoctorPickedByNameAndNumber()
+        public void MedicalConsultNamesTheDoctorAndMethodPicked()
         {
             this.database.CreateCommand("INSERT INTO TB_COMMAND_MDS (ID, NAME, MD_NUMBER) VALUES (@ID, @NAME, @NUMBER)")
                 .AddParameter("@ID", SqlDbType.Decimal, 3m)
                 .AddParameter("@NAME", SqlDbType.NVarChar, "Dr. Hale")
                 .AddParameter("@NUMBER", SqlDbType.NVarChar, "12")
                 .AsNonQuery();
-            var consult = new ProcedureMedicalConsultViewModel(this.lookups, this.vitals, new ChartDetails { PRID = 5m, SelectedProcedure = "Medical Consult" });
+            this.database.CreateCommand("INSERT INTO TB_MDCONSULTMETHOD (ID, NAME) VALUES (@ID, @NAME)")
+                .AddParameter("@ID", SqlDbType.Decimal, 2m)
+                .AddParameter("@NAME", SqlDbType.NVarChar, "Phone")
+                .AsNonQuery();
+            TableRow vitalsRow = this.NewEvent();
 
-            consult.MDComboValue = new LookupValue { Display = "Dr. Hale", Value = 3m };
-
+            // The crew picks the doctor and the method from the consult form's lists and saves.
+            var consult = new ProcedureMedicalConsultViewModel(this.lookups, this.vitals, new ChartDetails { PRID = 5m });
+            consult.MDComboValue = (LookupValue)consult.LookupsRequired["MD"].Single();
+            consult.Tables.GetValue<DynamicModel>("PR_PROCEDURES").SetValue("MDCONSULTMETHODVALUE", consult.LookupsRequired["MDCONSULTMETHOD"].Single());
             Assert.Equal("Dr. Hale, MD 12", consult.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_PROCEDURES).GetValue<string>(ColumnStringDeclarations.FIELD1));
+            CommentGenerator.Lookups = new Dictionary<string, ObservableCollection<object>>(consult.LookupsRequired);
+            consult.SaveProcedure(vitalsRow);
+
+            decimal eventId = Convert.ToDecimal(vitalsRow["EVENTID"]);
+            Assert.EndsWith(" via Phone", this.vitals.GetEditableProcedures(eventId, "Medical Consult")["COMMENTS"].ToString());
+            Assert.Equal("Phone", this.activityLog.GetAllActivities(5m).Single().Procedure.Field3Value);
         }
 
         [Theory]
@@ -138,6 +144,24 @@ namespace telviRo.Tests.ViewModels
 
             Assert.Contains(expected, comment);
             Assert.Contains("Attempts: 2", comment);
+        }
+
+        /// <summary>
+        /// Chart 5 and an event of it, as VitalController saves the event's vitals before its
+        /// procedure.
+        /// </summary>
+        private TableRow NewEvent()
+        {
+            this.database.CreateCommand("INSERT INTO PR_MAIN (PRID) VALUES (@PRID)")
+                .AddParameter("@PRID", SqlDbType.Decimal, 5m)
+                .AsNonQuery();
+            TableRow vitalsRow = this.vitals.GetEditableVitals(0);
+            vitalsRow["PRID"] = 5m;
+            vitalsRow["DT"] = new DateTime(2024, 5, 1, 10, 30, 0);
+            this.vitals.SaveVitals(vitalsRow, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID");
+            vitalsRow["EVENTID"] = vitalsRow["SQL_PR_VITALS_ID"];
+            this.vitals.SaveVitals(vitalsRow, "PR_VITALS", "SQL_PR_VITALS_ID");
+            return vitalsRow;
         }
     }
 }
