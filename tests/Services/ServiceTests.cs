@@ -163,6 +163,44 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
+        public void QuickActionProceduresReopenByTheirFormsNamesAndAreDeletedWithTheirRows()
+        {
+            decimal prid = this.NewChart("Roe", "D-4", 5m);
+            IVitalService vitals = this.container.Resolve<IVitalService>();
+            IActivityLogService log = this.container.Resolve<IActivityLogService>();
+            string[] categories = { "Hosp. Notify", "Cardiac", "Initiate IV", "Drain", "Childbirth" };
+            for (int i = 0; i < categories.Length; i++)
+            {
+                // As QuickActionController saves a tap under its button's category, and the form
+                // of that procedure its linked rows.
+                TableRow row = vitals.GetEditableVitals(0);
+                row["PRID"] = prid;
+                row["DT"] = new DateTime(2024, 5, 1, 10, i, 0);
+                vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID");
+                decimal eventId = Convert.ToDecimal(row["SQL_PR_VITALS_ID"]);
+                row["EVENTID"] = eventId;
+                vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID");
+                this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE]) VALUES (@p0, @p1, @p2)", prid, eventId, categories[i]);
+                this.Execute(i == 0 ? "INSERT INTO PR_REGISTRY_CANDIDATE (PRID, EVENTID, ID) VALUES (@p0, @p1, @p2)"
+                                    : "INSERT INTO PR_PROC_COMPLICATIONS (PRID, EVENTID, COMPLICATION) VALUES (@p0, @p1, @p2)", prid, eventId, 4m);
+                if (i == 4)
+                    this.Execute("INSERT INTO PR_FETAL_ASSESSMENT (PRID, EVENTID, DTR) VALUES (@p0, @p1, @p2)", prid, eventId, 1m);
+            }
+
+            // The activity log opens an entry in the vitals window by its name, which VitalController
+            // looks up among the names the procedure forms save under.
+            Activity[] logged = log.GetAllActivities(prid).ToArray();
+            Assert.Equal(new[] { StringDeclarations.HospitalNotify, StringDeclarations.Cardiac, StringDeclarations.InitiateIV, StringDeclarations.Drain, StringDeclarations.Childbirth },
+                logged.Select(a => a.Procedure.Name));
+            Assert.Equal("Method:", logged[0].Procedure.Field3Label);
+
+            foreach (Activity activity in logged)
+                log.DeleteActivity(activity);
+            Assert.All(new[] { "PR_REGISTRY_CANDIDATE", "PR_PROC_COMPLICATIONS", "PR_FETAL_ASSESSMENT", "PR_PROCEDURES" },
+                table => Assert.Equal(0, this.database.CreateCommand("SELECT * FROM " + table).AsDataTable().Rows.Count));
+        }
+
+        [Fact]
         public void NewbornsApgarScoreIsSavedJoinedAndReopenedWithItsParts()
         {
             // As the neonatal APGAR popup saves a new score and opens it again from the list.
