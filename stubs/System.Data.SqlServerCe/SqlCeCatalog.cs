@@ -328,7 +328,12 @@ namespace System.Data.SqlServerCe
                     this.Execute("ALTER TABLE " + SqlCeSyntax.Quote(Building) + " RENAME TO " + SqlCeSyntax.Quote(table));
                     foreach (string sql in dependents) this.Execute(sql);
                     if (sequence != null && !(sequence is DBNull))
-                        this.Execute("UPDATE sqlite_sequence SET seq = MAX(seq, " + Convert.ToInt64(sequence, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + ") WHERE name = '" + table.Replace("'", "''") + "'");
+                        using (SqliteCommand command = this.Command("UPDATE sqlite_sequence SET seq = MAX(seq, @seq) WHERE name = @name"))
+                        {
+                            command.Parameters.Add(new SqliteParameter("@seq", Convert.ToInt64(sequence, CultureInfo.InvariantCulture)));
+                            command.Parameters.Add(new SqliteParameter("@name", table));
+                            command.ExecuteNonQuery();
+                        }
                     this.Execute("RELEASE sqlce_rebuild");
                 }
                 catch
