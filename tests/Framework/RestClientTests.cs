@@ -1,9 +1,10 @@
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using ChartingPortal;
 using Newtonsoft.Json;
+using telviRo.Data.Gateways;
 using telviRo.Framework;
 using Xunit;
 
@@ -17,17 +18,12 @@ namespace telviRo.Tests.Framework
     /// </summary>
     public class RestClientTests : IDisposable
     {
-        private const string Key = "Y3JldzpzZWNyZXQ=";
+        private static readonly string Key = ConfigurationManager.AppSettings["EncodedBasicKey"];
         private readonly ErMessageServer service;
-        private readonly string url;
+        private readonly string url = ConfigurationManager.AppSettings["RestAPIURL"];
 
         public RestClientTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            this.url = string.Format("http://127.0.0.1:{0}/api/", port);
             this.service = new ErMessageServer(this.url, Key);
             this.service.Start();
         }
@@ -44,7 +40,8 @@ namespace telviRo.Tests.Framework
             client.PostMobileMessage("101", "Arriving in 5 minutes", "7", this.url, Key);
             this.service.Send("101", "Bay 3");
 
-            PatientRsp counts = JsonConvert.DeserializeObject<PatientRsp>(client.SummarySearchByPRIDLIST("101,102", this.url, Key));
+            // The chart list's counts, at the address and with the key the configuration names.
+            PatientRsp counts = JsonConvert.DeserializeObject<PatientRsp>(new ChartGateway(null).GetAPICount("101,102"));
             Assert.Equal(2, counts.value.Single(p => p.ID == 101).MessageCount);
             Assert.Equal(1, counts.value.Single(p => p.ID == 101).UnreadMobileMessageCount);
             Assert.Equal(0, counts.value.Single(p => p.ID == 102).MessageCount);
