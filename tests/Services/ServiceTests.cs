@@ -163,6 +163,36 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
+        public void ChildbirthIsLoggedWithItsFetalAssessment()
+        {
+            decimal prid = this.NewChart("Poe", "D-6", 5m);
+            IVitalService vitals = this.container.Resolve<IVitalService>();
+            this.Execute("INSERT INTO TB_CHILDBIRTHVARIABILITY (ID, NAME) VALUES (@p0, @p1)", 2m, "Minimal");
+            TableRow row = vitals.GetEditableVitals(0);
+            row["PRID"] = prid;
+            Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID", "SQL_PR_VITALS_ID"));
+            decimal eventId = Convert.ToDecimal(row["SQL_PR_VITALS_ID"]);
+            row["EVENTID"] = eventId;
+            Assert.True(vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID"));
+
+            // A Childbirth / OB procedure (the name the activity log reads) and its fetal
+            // assessment, saved on the event as the childbirth form saves them.
+            TableRow procedure = vitals.GetEditableProcedures(eventId, "Childbirth / OB");
+            procedure["PRID"] = prid;
+            procedure["EVENTID"] = eventId;
+            procedure["PROCEDURE"] = "Childbirth / OB";
+            Assert.True(vitals.SaveVitals(procedure, "PR_PROCEDURES", "SQL_PR_PROCEDURES_ID", "SQL_PR_PROCEDURES_ID"));
+            TableRow fetal = vitals.GetEditableFetalAssessment(eventId);
+            fetal["PRID"] = prid;
+            fetal["EVENTID"] = eventId;
+            fetal["VARIABILITY"] = 2m;
+            Assert.True(vitals.SaveVitals(fetal, "PR_FETAL_ASSESSMENT", "SQL_PR_FETAL_ASSESSMENT_ID", "SQL_PR_FETAL_ASSESSMENT_ID"));
+
+            Activity activity = this.container.Resolve<IActivityLogService>().GetAllActivities(prid).Single();
+            Assert.Equal("Minimal", activity.Procedure.ChildBirthVariabilityValue);
+        }
+
+        [Fact]
         public void NewbornsApgarScoreIsSavedJoinedAndReopenedWithItsParts()
         {
             // As the neonatal APGAR popup saves a new score and opens it again from the list.

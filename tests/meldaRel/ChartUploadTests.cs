@@ -15,7 +15,7 @@ namespace telviRo.Tests.MeldaRel
     public class ChartUploadTests : CommunicationsTest
     {
         [Fact]
-        public void TheServerHoldsTheChartItsImagesAndTheFinalizeAndTheChartItsServerNumber()
+        public void TheServerHoldsTheChartItsAirModifierItsImagesAndTheFinalizeAndTheChartItsServerNumber()
         {
             this.RegisterDevice();
             this.DownloadDatabase();
@@ -23,6 +23,8 @@ namespace telviRo.Tests.MeldaRel
             byte[] picture = Enumerable.Range(0, 3000).Select(i => (byte)(i % 251)).ToArray();
             this.Execute("INSERT INTO PR_BLOB (ID, PRID, NAME, CONTENTS, FILE_SIZE) VALUES (@ID, @PRID, @NAME, @CONTENTS, @FILE_SIZE)", new SqlCeParameter("@ID", 1),
                 new SqlCeParameter("@PRID", prid), new SqlCeParameter("@NAME", "scene.jpg"), new SqlCeParameter("@CONTENTS", picture), new SqlCeParameter("@FILE_SIZE", 3000));
+            // An air transport modifier goes to the server as a CMS coding row of the chart.
+            this.Execute("INSERT INTO PR_AIR_MODIFIER (PRID, ID) VALUES (@PRID, @ID)", new SqlCeParameter("@PRID", prid), new SqlCeParameter("@ID", 4));
 
             int announced = 0;
             Communications.newEMSChartIDHandler onNumber = id => announced = id;
@@ -43,6 +45,8 @@ namespace telviRo.Tests.MeldaRel
             Assert.Equal(prid.ToString(), sent.Tables["PR_MAIN"].Rows[0]["PRID"]);
             Assert.Equal(ServerData.ServiceId.ToString(), sent.Tables["PR_MAIN"].Rows[0]["SERVICE_ID"]);
             Assert.Equal(prid.ToString(), sent.Tables["PR_MAIN"].Rows[0]["PARENT_PRID"]);
+            DataRow coding = Assert.Single(sent.Tables["PR_CMS_CODING"].Rows.Cast<DataRow>());
+            Assert.Equal(new[] { prid.ToString(), "4" }, new[] { coding["PRID"], coding["MODIFIER"] });
 
             DataRow image = Assert.Single(this.Received.Tables["CHART_IMAGES"].Rows.Cast<DataRow>());
             Assert.Equal(chart["WEB_PRID"], image["WEB_PRID"]);

@@ -45,18 +45,22 @@ namespace telviRo.Tests.MeldaRel
         }
 
         [Fact]
-        public void AConfigurationUpdateOfOneUserLeavesTheOtherUsers()
+        public void AConfigurationUpdateOfOneUserLeavesTheOtherUsersAndUpdatesTheFacilitysDefaults()
         {
             this.RegisterDevice();
             this.DownloadDatabase();
             DataRow medic = this.Held.Tables["USERS"].Rows[0];
             medic["LNAME"] = "Medic-Smith";
             medic["TS_MODIFIED"] = DateTime.Now.AddMinutes(1);
+            DataRow defaults = this.Held.Tables["PR_DEFAULTS"].Rows[0];
+            defaults["HEAD"] = 2m;
+            defaults["TS_MODIFIED"] = DateTime.Now.AddMinutes(1);
 
             Assert.True(Communications.StartConfigurationUpdates(this.DatabasePath));
 
             Assert.Equal(new[] { "driver Driver", "medic Medic-Smith" },
                 this.Query("SELECT USERNAME, LNAME FROM USERS ORDER BY USERNAME").Rows.Cast<DataRow>().Select(r => r["USERNAME"] + " " + r["LNAME"]));
+            Assert.Equal(2m, this.Query("SELECT HEAD FROM PR_DEFAULTS WHERE CMDFAC_ID = @CMDFAC_ID", new SqlCeParameter("@CMDFAC_ID", 70)).Rows.Cast<DataRow>().Single()["HEAD"]);
         }
     }
 }

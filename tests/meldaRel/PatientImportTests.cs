@@ -14,7 +14,7 @@ namespace telviRo.Tests.MeldaRel
     public class PatientImportTests : CommunicationsTest
     {
         [Fact]
-        public void AFoundPatientIsImportedIntoTheChartWithAllergiesRelativesAndMembership()
+        public void AFoundPatientIsImportedIntoTheChartWithAllergiesHistoryRelativesAndMembership()
         {
             this.RegisterDevice();
             this.DownloadDatabase();
@@ -34,6 +34,8 @@ namespace telviRo.Tests.MeldaRel
             DataTable allergies = this.Query("SELECT * FROM PT_ALLERGIES WHERE PRID = @PRID ORDER BY ALLERGY_NAME", new SqlCeParameter("@PRID", prid));
             Assert.Equal(new[] { "Latex", "Penicillin" }, allergies.Rows.Cast<DataRow>().Select(r => r["ALLERGY_NAME"].ToString()));
             Assert.Equal(2, allergies.Rows.Cast<DataRow>().Select(r => r["SQL_PT_ALLERGIES_ID"]).Distinct().Count());
+            DataRow history = this.Query("SELECT PTID, PMHX_NAME FROM PT_PMHX WHERE PRID = @PRID", new SqlCeParameter("@PRID", prid)).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 501m, "Asthma" }, history.ItemArray);
             DataRow relative = this.Query("SELECT * FROM PT_RELATIVES WHERE PTID = @PTID", new SqlCeParameter("@PTID", 501)).Rows.Cast<DataRow>().Single();
             Assert.Equal(502m, relative["RELATED_PTID"]);
             DataRow chart = this.Query("SELECT PTID, SUBSCRIBER FROM PR_MAIN WHERE PRID = @PRID", new SqlCeParameter("@PRID", prid)).Rows[0];

@@ -67,6 +67,10 @@ namespace telviRo.Tests.MeldaRel
                 "<xsl:for-each select='PR_FORMS_CUSTOM_PDF[IMAGEPATH]'><p class='form'><xsl:value-of select='IMAGEPATH'/></p></xsl:for-each>" +
                 "<p class='service'><xsl:value-of select='CONFIG/SERVICES/NAME'/></p></body></html></xsl:template></xsl:stylesheet>");
 
+            // The command facility's default findings, which configuration updates keep current.
+            DataTable defaults = Populated(held, "PR_DEFAULTS", "Defaults", "CMDFAC_ID", typeof(decimal), "HEAD", typeof(decimal), "TS_MODIFIED", typeof(DateTime));
+            defaults.Rows.Add(70, 1, new DateTime(2024, 1, 1));
+
             DataTable templates = Populated(held, "TB_MDC_TEMPLATES", "Templates", "ID", typeof(int), "NAME", typeof(string), "CONTENTS", typeof(string));
             templates.Rows.Add(1, "cardiac", "<TEMPLATE><NAME>cardiac</NAME></TEMPLATE>");
 
@@ -104,6 +108,11 @@ namespace telviRo.Tests.MeldaRel
             allergies.Rows.Add(501, "Penicillin");
             allergies.Rows.Add(501, "Latex");
             allergies.Rows.Add(503, "Sulfa");
+
+            DataTable history = held.Tables.Add("PT_PMHX");
+            history.Columns.Add("PTID", typeof(decimal));
+            history.Columns.Add("PMHX_NAME", typeof(string));
+            history.Rows.Add(501, "Asthma");
 
             DataTable subscribers = held.Tables.Add("SUBSCRIBERS");
             subscribers.Columns.Add("PTID", typeof(int));

@@ -596,7 +596,7 @@ namespace telviRo.Application.Services
 
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    c.Procedure.ChildBirthVariabilityValue = GetDisplayValueById(LookupStringDeclarations.CHILDBIRTHVARIABILITY, dt.Rows[0]["VARIABLITY"].ToSafeString());
+                    c.Procedure.ChildBirthVariabilityValue = GetDisplayValueById(LookupStringDeclarations.CHILDBIRTHVARIABILITY, dt.Rows[0]["VARIABILITY"].ToSafeString());
                     c.Procedure.ChildBirthDTRValue = GetDisplayValueById(LookupStringDeclarations.CHILDBIRTHDTR, dt.Rows[0]["DTR"].ToSafeString());
                     c.Procedure.ChildBirthAccelerationValue = GetDisplayValueById(LookupStringDeclarations.ACCELERATIONS, dt.Rows[0]["ACCELERATIONS"].ToSafeString());
                     c.Procedure.ChildBirthDecelerationValue = GetDisplayValueById(LookupStringDeclarations.DECELERATIONS, dt.Rows[0]["DECELERATIONS"].ToSafeString());

@@ -370,7 +370,9 @@ CREATE TABLE [PR_MAIN] (
     [DT_DESCENT] datetime NULL,
     [SCENEUSNG] nvarchar(50) NULL,
     [DESTUSNG] nvarchar(50) NULL,
-    [VEHCUSNG] nvarchar(50) NULL
+    [VEHCUSNG] nvarchar(50) NULL,
+    [VS_OPT1_LABEL] nvarchar(255) NULL,
+    [VS_OPT2_LABEL] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [PT_MAIN] (
@@ -1233,7 +1235,8 @@ CREATE TABLE [PT_PMHX] (
     [SQL_PT_PMHX_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [CODED] numeric(18,0) NULL,
-    [PMHX_NAME] nvarchar(255) NULL
+    [PMHX_NAME] nvarchar(255) NULL,
+    [PTID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PT_PMHX_ICD9] (
@@ -1872,7 +1875,8 @@ CREATE TABLE [PR_INJURY] (
     [SQL_PR_INJURY_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [DT_INJURY] datetime NULL,
-    [NEMSIS_INJURY] numeric(18,0) NULL
+    [NEMSIS_INJURY] numeric(18,0) NULL,
+    [ALCOHOL] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [TB_PRPROTOCOL] (
@@ -3253,7 +3257,8 @@ CREATE TABLE [MOBILE_CUSTOM_FORM_QUERY] (
 GO
 CREATE TABLE [PR_AIR_MODIFIER] (
     [SQL_PR_AIR_MODIFIER_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_AIRWAY_ASSESS] (
@@ -3366,7 +3371,8 @@ GO
 CREATE TABLE [PR_CMS_CODING] (
     [SQL_PR_CMS_CODING_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [CODE] numeric(18,0) NULL
+    [CODE] numeric(18,0) NULL,
+    [MODIFIER] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_CMS_TRANSPORT_REASON] (
@@ -3387,7 +3393,8 @@ CREATE TABLE [PR_DEFAULTS] (
     [EXTREMITIES] numeric(18,0) NULL,
     [HEAD] numeric(18,0) NULL,
     [NECK] numeric(18,0) NULL,
-    [SKIN] numeric(18,0) NULL
+    [SKIN] numeric(18,0) NULL,
+    [CMDFAC_ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_DESTINATION_BASIS] (
@@ -3736,7 +3743,8 @@ CREATE TABLE [PR_NABC] (
     [ARTLINE_SITE] nvarchar(50) NULL,
     [CVP] nvarchar(50) NULL,
     [PAP] nvarchar(50) NULL,
-    [PCWP] nvarchar(50) NULL
+    [PCWP] nvarchar(50) NULL,
+    [CV_ART] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [PR_OBGYN] (
@@ -3810,7 +3818,8 @@ CREATE TABLE [PR_PT_EMPLOYER] (
     [PTID] numeric(18,0) NULL,
     [INDUSTRY] numeric(18,0) NULL,
     [OCCUPATION] numeric(18,0) NULL,
-    [STATE] nvarchar(50) NULL
+    [STATE] nvarchar(50) NULL,
+    [ZIP] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_PT_PMHX_OBTAINED_FROM] (
@@ -4090,7 +4099,8 @@ CREATE TABLE [TB_EMD] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
-    [NEMSIS3] numeric(18,0) NULL
+    [NEMSIS3] numeric(18,0) NULL,
+    [CATEGORY_ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_LABS_ABG_ACCESS] (
@@ -4167,7 +4177,8 @@ CREATE TABLE [TB_PRINK_NOTES_BACKGROUND] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [IMAGE_ID] numeric(18,0) NULL
+    [IMAGE_ID] numeric(18,0) NULL,
+    [IMAGE] image NULL
 )
 GO
 CREATE TABLE [TB_PRRESPONSE_CODES] (
