@@ -376,7 +376,9 @@ CREATE TABLE [PR_MAIN] (
     [DT_DESCENT] datetime NULL,
     [SCENEUSNG] nvarchar(50) NULL,
     [DESTUSNG] nvarchar(50) NULL,
-    [VEHCUSNG] nvarchar(50) NULL
+    [VEHCUSNG] nvarchar(50) NULL,
+    [VS_OPT1_LABEL] nvarchar(255) NULL,
+    [VS_OPT2_LABEL] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [PT_MAIN] (
@@ -1249,7 +1251,8 @@ CREATE TABLE [PT_PMHX] (
     [SQL_PT_PMHX_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [CODED] numeric(18,0) NULL,
-    [PMHX_NAME] nvarchar(255) NULL
+    [PMHX_NAME] nvarchar(255) NULL,
+    [PTID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PT_PMHX_ICD9] (
@@ -1889,7 +1892,8 @@ CREATE TABLE [PR_INJURY] (
     [SQL_PR_INJURY_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
     [DT_INJURY] datetime NULL,
-    [NEMSIS_INJURY] numeric(18,0) NULL
+    [NEMSIS_INJURY] numeric(18,0) NULL,
+    [ALCOHOL] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [TB_PRPROTOCOL] (
@@ -3281,7 +3285,8 @@ CREATE TABLE [MOBILE_CUSTOM_FORM_QUERY] (
 GO
 CREATE TABLE [PR_AIR_MODIFIER] (
     [SQL_PR_AIR_MODIFIER_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [PRID] numeric(18,0) NULL
+    [PRID] numeric(18,0) NULL,
+    [ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_AIRWAY_ASSESS] (
@@ -3394,7 +3399,8 @@ GO
 CREATE TABLE [PR_CMS_CODING] (
     [SQL_PR_CMS_CODING_ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PRID] numeric(18,0) NULL,
-    [CODE] numeric(18,0) NULL
+    [CODE] numeric(18,0) NULL,
+    [MODIFIER] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_CMS_TRANSPORT_REASON] (
@@ -3415,7 +3421,8 @@ CREATE TABLE [PR_DEFAULTS] (
     [EXTREMITIES] numeric(18,0) NULL,
     [HEAD] numeric(18,0) NULL,
     [NECK] numeric(18,0) NULL,
-    [SKIN] numeric(18,0) NULL
+    [SKIN] numeric(18,0) NULL,
+    [CMDFAC_ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [PR_DESTINATION_BASIS] (
@@ -3764,7 +3771,8 @@ CREATE TABLE [PR_NABC] (
     [ARTLINE_SITE] nvarchar(50) NULL,
     [CVP] nvarchar(50) NULL,
     [PAP] nvarchar(50) NULL,
-    [PCWP] nvarchar(50) NULL
+    [PCWP] nvarchar(50) NULL,
+    [CV_ART] nvarchar(255) NULL
 )
 GO
 CREATE TABLE [PR_OBGYN] (
@@ -3838,7 +3846,8 @@ CREATE TABLE [PR_PT_EMPLOYER] (
     [PTID] numeric(18,0) NULL,
     [INDUSTRY] numeric(18,0) NULL,
     [OCCUPATION] numeric(18,0) NULL,
-    [STATE] nvarchar(50) NULL
+    [STATE] nvarchar(50) NULL,
+    [ZIP] nvarchar(50) NULL
 )
 GO
 CREATE TABLE [PR_PT_PMHX_OBTAINED_FROM] (
@@ -4120,7 +4129,8 @@ CREATE TABLE [TB_EMD] (
     [ID] numeric(18,0) NOT NULL PRIMARY KEY,
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
-    [NEMSIS3] numeric(18,0) NULL
+    [NEMSIS3] numeric(18,0) NULL,
+    [CATEGORY_ID] numeric(18,0) NULL
 )
 GO
 CREATE TABLE [TB_LABS_ABG_ACCESS] (
@@ -4198,7 +4208,8 @@ CREATE TABLE [TB_PRINK_NOTES_BACKGROUND] (
     [NAME] nvarchar(255) NULL,
     [HIDDEN] numeric(18,0) NULL,
     [NEMSIS3] numeric(18,0) NULL,
-    [IMAGE_ID] numeric(18,0) NULL
+    [IMAGE_ID] numeric(18,0) NULL,
+    [IMAGE] image NULL
 )
 GO
 CREATE TABLE [TB_PRRESPONSE_CODES] (
