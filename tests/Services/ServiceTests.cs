@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Funq;
 using MDTComm;
 using telviRo.Application;
@@ -14,6 +15,7 @@ using telviRo.Framework;
 using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
 using telviRo.Framework.Dynamic.Models;
+using telviRo.Framework.Dynamic.Views;
 using Xunit;
 
 namespace telviRo.Tests.Services
@@ -280,6 +282,44 @@ namespace telviRo.Tests.Services
             Assert.Equal(new[] { "Aspirin" }, meds.GetMedsIVDetails(prid).Cast<PatientChartMedsIV>().Select(m => m.Medication));
             Assert.True(meds.DeleteTableRowBySqlMedsId(prid, given.MedSeq));
             Assert.Empty(meds.GetMedsDataASDataView(prid));
+        }
+
+        [Fact]
+        public void ImpressionsPickedInTheGridBoxAreSavedWithTheirRanksAndReadBack()
+        {
+            decimal prid = this.NewChart("Roe", "D-9", 5m);
+            string[] names = { "Chest pain", "Dyspnea", "Fever", "Syncope" };
+            for (int i = 0; i < names.Length; i++)
+                this.Execute("INSERT INTO TB_PRIMPRESSION (ID, NAME) VALUES (@p0, @p1)", i + 1m, names[i]);
+            IChartService charts = this.container.Resolve<IChartService>();
+
+            // As LoadTable hangs the impressions on the row (GRIDBOXTABLE) and the grid box's check
+            // boxes set their flags and hand the row the list again, which starts the page's save.
+            MultiSelectionTable[] choices = charts.GetTableRecord("PR_IMPRESSION", prid, "TB_PRIMPRESSION").ToArray();
+            TableRow row = charts.GetTableRow("PR_IMPRESSION", new Dictionary<string, object> { { "PRID", prid } });
+            row.Add<object>("GRIDBOXTABLE", choices);
+            var changed = new List<string>();
+            row.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            choices[0].Primary = 1;
+            choices[1].Secondary = 1;
+            choices[2].Other = 1;
+            new TableDynamicModel(row).SetValue("GRIDBOXTABLE", choices.ToArray());
+            Assert.Equal(new[] { "GRIDBOXTABLE" }, changed);
+
+            // ComplaintHistoryController's save of the grid tables of the impression and injury pages.
+            var controller = new ComplaintHistoryController();
+            var fields = new Dictionary<string, object> { { "tables", new Dictionary<string, TableRow> { { "PR_IMPRESSION", row } } }, { "chartService", charts }, { "chartDetails", new ChartDetails { PRID = prid } } };
+            fields.ForEach(f => typeof(ComplaintHistoryController).GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            var table = new DynamicTableDefinition { TableName = "PR_IMPRESSION", AliasName = "PR_IMPRESSION", Lookup = "TB_PRIMPRESSION" };
+            var saved = (IEnumerable<MultiSelectionTable>)typeof(ComplaintHistoryController).GetMethod("SaveDataTable", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(DynamicTableDefinition), typeof(string), typeof(string) }, null)
+                .Invoke(controller, new object[] { table, "SQL_PR_IMPRESSION_ID", "SQL_PR_IMPRESSION_ID" });
+
+            var stored = charts.GetDataTable("PR_IMPRESSION", new Dictionary<string, object> { { "PRID", prid } }).Rows.Cast<System.Data.DataRow>();
+            Assert.Equal(new[] { "1:1", "2:2", "3:99" }, stored.Select(r => r["CODE"] + ":" + r["RANK"]).OrderBy(r => r));
+            Assert.Equal(names, saved.Select(c => c.Name));
+            Assert.Equal(new int?[] { 1, 0, 0, 0 }, saved.Select(c => c.Primary));
+            Assert.Equal(new int?[] { 0, 1, 0, 0 }, saved.Select(c => c.Secondary));
+            Assert.Equal(new int?[] { 0, 0, 1, 0 }, saved.Select(c => c.Other));
         }
 
         [Fact]
