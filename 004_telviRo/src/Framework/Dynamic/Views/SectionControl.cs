@@ -1,8 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using telviRo.Application;
+using telviRo.Domain;
 using telviRo.Presentation.UserControls;
 
 namespace telviRo.Framework.Dynamic.Views
@@ -71,9 +74,11 @@ namespace telviRo.Framework.Dynamic.Views
                     break;
                 case ControlType.ListBox:
                 case ControlType.MultipleSelectionTextBox:
+                    control = Bind(Bind(new MultipleSelectionListBoxNormal { DisplayMemberPath = "Display", MaxHeight = 160 }, ItemsControl.ItemsSourceProperty, d, "Lookups." + d.Lookup), MultipleSelectionListBoxNormal.MultipleSelectItemsProperty, d, d.DataSourcePath);
+                    break;
                 case ControlType.MultipleSelectionGridBox:
                 case ControlType.PertinentGridButton:
-                    control = Bind(Bind(new MultipleSelectionListBoxNormal { DisplayMemberPath = "Display", MaxHeight = 160 }, ItemsControl.ItemsSourceProperty, d, "Lookups." + d.Lookup), MultipleSelectionListBoxNormal.MultipleSelectItemsProperty, d, d.DataSourcePath);
+                    control = GridBox(d);
                     break;
                 case ControlType.UnitControl:
                     var unit = new StackPanel { Orientation = Orientation.Horizontal };
@@ -115,6 +120,47 @@ namespace telviRo.Framework.Dynamic.Views
             }
 
             return Visible(row, d);
+        }
+
+        /// <summary>
+        /// The grid box shows the choices its table's row holds as GRIDBOXTABLE (MultiSelectionTable
+        /// items, which the grid-box saves read), each with a check box per flag the save reads:
+        /// Primary, Secondary and Other, or Present and NotPresent for the pertinent button. A click
+        /// hands the row the list anew, which starts the save; the save's new list comes back
+        /// through the same binding. A table without GRIDBOXTABLE (the pertinent lists while the
+        /// service keeps no pertinent negatives) shows the lookup's list, whose picks the save reads
+        /// from the column as values joined with ";".
+        /// </summary>
+        private static FrameworkElement GridBox(DynamicControlData d)
+        {
+            var choice = new FrameworkElementFactory(typeof(StackPanel));
+            choice.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            var name = new FrameworkElementFactory(typeof(TextBlock));
+            name.SetValue(FrameworkElement.MinWidthProperty, 160.0);
+            name.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            choice.AppendChild(name);
+            foreach (string flag in d.DynamicControlDataType == ControlType.PertinentGridButton ? new[] { "Present", "NotPresent" } : new[] { "Primary", "Secondary", "Other" })
+            {
+                var check = new FrameworkElementFactory(typeof(CheckBox));
+                check.SetValue(ContentControl.ContentProperty, flag);
+                check.SetBinding(ToggleButton.IsCheckedProperty, new Binding(flag));
+                choice.AppendChild(check);
+            }
+
+            var grid = new ListBox { ItemTemplate = new DataTemplate { VisualTree = choice }, MaxHeight = 160 };
+            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Tables." + d.TableName + "." + PropertyStringDeclarations.GRIDBOXTABLE) { Source = d.DataSource, Mode = BindingMode.TwoWay });
+            if (grid.ItemsSource != null)
+            {
+                grid.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, e) => grid.SetCurrentValue(ItemsControl.ItemsSourceProperty, grid.ItemsSource.Cast<MultiSelectionTable>().ToArray())));
+                return grid;
+            }
+
+            var list = Bind(new MultipleSelectionListBoxNormal { DisplayMemberPath = "Display", MaxHeight = 160 }, ItemsControl.ItemsSourceProperty, d, "Lookups." + d.Lookup);
+            var chosen = new MultiBinding { Converter = new LookupValuesConverter(), Mode = BindingMode.TwoWay };
+            chosen.Bindings.Add(new Binding("Tables." + d.TableName + "." + d.ColumnName) { Source = d.DataSource });
+            chosen.Bindings.Add(new Binding("Lookups." + d.Lookup) { Source = d.DataSource });
+            list.SetBinding(MultipleSelectionListBoxNormal.MultipleSelectItemsProperty, chosen);
+            return list;
         }
 
         /// <summary>
