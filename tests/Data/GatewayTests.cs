@@ -190,9 +190,9 @@ namespace telviRo.Tests.Data
             this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 2m, "Rear");
             this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 3m, "Side");
             this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 4m, "Retired", 1m);
-            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@p0, @p1)", prid, 1m);
-            this.Execute("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, CODE) VALUES (@p0, @p1)", prid, 2m);
-            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, CODE) VALUES (@p0, @p1)", other, 3m);
+            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, ID) VALUES (@p0, @p1)", prid, 1m);
+            this.Execute("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, ID) VALUES (@p0, @p1)", prid, 2m);
+            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, ID) VALUES (@p0, @p1)", other, 3m);
 
             MultiSelectionTable[] choices = new PatientInformationGateway(this.database).GetPertinentTableRecord("PR_MVI_IMPACT", prid, "TB_PRMVI_IMPACT").ToArray();
 

@@ -264,7 +264,7 @@ namespace telviRo.Data.Gateways
 
         public IEnumerable<MultiSelectionTable> GetPertinentTableRecord(string tableName, decimal? prid, string lookupName)
         {
-            return this.GetPertinentRecord(tableName, "CODE", lookupName, string.Empty, string.Empty, prid, null);
+            return this.GetPertinentRecord(tableName, "ID", lookupName, string.Empty, string.Empty, prid, null);
         }
 
         public IEnumerable<MultiSelectionTable> GetNeuroMentalPertinentTableRecord(string tableName, decimal? prid, string lookupName, string criteria)
