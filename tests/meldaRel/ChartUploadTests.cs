@@ -15,7 +15,7 @@ namespace telviRo.Tests.MeldaRel
     public class ChartUploadTests : CommunicationsTest
     {
         [Fact]
-        public void TheServerHoldsTheChartItsAirModifierItsImagesAndTheFinalizeAndTheChartItsServerNumber()
+        public void TheServerHoldsTheChartWithItsCodedValuesItsImagesAndTheFinalizeAndTheChartItsServerNumber()
         {
             this.RegisterDevice();
             this.DownloadDatabase();
@@ -25,6 +25,13 @@ namespace telviRo.Tests.MeldaRel
                 new SqlCeParameter("@PRID", prid), new SqlCeParameter("@NAME", "scene.jpg"), new SqlCeParameter("@CONTENTS", picture), new SqlCeParameter("@FILE_SIZE", 3000));
             // An air transport modifier goes to the server as a CMS coding row of the chart.
             this.Execute("INSERT INTO PR_AIR_MODIFIER (PRID, ID) VALUES (@PRID, @ID)", new SqlCeParameter("@PRID", prid), new SqlCeParameter("@ID", 4));
+            // The authorized representative goes with its name, and the secondary duration's unit
+            // as the server's code of the same name.
+            this.Execute("INSERT INTO TB_PRFORM_STANDARD_SECTION2 (ID, NAME) VALUES (@ID, @NAME)", new SqlCeParameter("@ID", 2), new SqlCeParameter("@NAME", "Spouse"));
+            this.Execute("INSERT INTO PR_FORM_STANDARD (PRID, AUTHORIZED_REP) VALUES (@PRID, @ID)", new SqlCeParameter("@PRID", prid), new SqlCeParameter("@ID", 2));
+            this.Execute("INSERT INTO TB_NHTSA_CCDURUNITS (ID, NAME) VALUES (@ID, @NAME)", new SqlCeParameter("@ID", 3), new SqlCeParameter("@NAME", "Hours"));
+            this.Execute("INSERT INTO TB_NHTSA_SECDURUNITS (ID, NAME) VALUES (@ID, @NAME)", new SqlCeParameter("@ID", 9), new SqlCeParameter("@NAME", "Hours"));
+            this.Execute("UPDATE PR_MAIN SET SECDURUNITS = @ID WHERE PRID = @PRID", new SqlCeParameter("@ID", 3), new SqlCeParameter("@PRID", prid));
 
             int announced = 0;
             Communications.newEMSChartIDHandler onNumber = id => announced = id;
@@ -47,6 +54,8 @@ namespace telviRo.Tests.MeldaRel
             Assert.Equal(prid.ToString(), sent.Tables["PR_MAIN"].Rows[0]["PARENT_PRID"]);
             DataRow coding = Assert.Single(sent.Tables["PR_CMS_CODING"].Rows.Cast<DataRow>());
             Assert.Equal(new[] { prid.ToString(), "4" }, new[] { coding["PRID"], coding["MODIFIER"] });
+            Assert.Equal("Spouse", sent.Tables["PR_FORM_STANDARD"].Rows[0]["AUTHORIZED_REP_NAME"]);
+            Assert.Equal("9", sent.Tables["PR_MAIN"].Rows[0]["SECDURUNITS"]);
 
             DataRow image = Assert.Single(this.Received.Tables["CHART_IMAGES"].Rows.Cast<DataRow>());
             Assert.Equal(chart["WEB_PRID"], image["WEB_PRID"]);

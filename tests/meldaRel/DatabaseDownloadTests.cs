@@ -45,22 +45,32 @@ namespace telviRo.Tests.MeldaRel
         }
 
         [Fact]
-        public void AConfigurationUpdateOfOneUserLeavesTheOtherUsersAndUpdatesTheFacilitysDefaults()
+        public void AConfigurationUpdateOfOneUserLeavesTheOtherUsersAndUpdatesTheFacilitysDefaultsHospitalsEkgEventsAndMedications()
         {
             this.RegisterDevice();
             this.DownloadDatabase();
+            DateTime changed = DateTime.Now.AddMinutes(1);
             DataRow medic = this.Held.Tables["USERS"].Rows[0];
             medic["LNAME"] = "Medic-Smith";
-            medic["TS_MODIFIED"] = DateTime.Now.AddMinutes(1);
+            medic["TS_MODIFIED"] = changed;
             DataRow defaults = this.Held.Tables["PR_DEFAULTS"].Rows[0];
             defaults["HEAD"] = 2m;
-            defaults["TS_MODIFIED"] = DateTime.Now.AddMinutes(1);
+            defaults["TS_MODIFIED"] = changed;
+            // The service's hospital 1 comes again and 3 is added; the agency keeps only the
+            // service's hospitals (method 1).
+            this.Held.Tables["TB_PRHOSPITALS"].Rows[0]["TS_MODIFIED"] = changed;
+            this.Held.Tables["TB_PRHOSPITALS"].Rows.Add(3, 70, changed);
+            this.Held.Tables["SERVICE_MDT_FILTER_AGENCY"].Rows.Add(1, 1, changed);
+            this.Held.Tables["SERVICE_MDT_EKGIMPORT_EVENTS"].Rows.Add(4, changed);
 
             Assert.True(Communications.StartConfigurationUpdates(this.DatabasePath));
 
             Assert.Equal(new[] { "driver Driver", "medic Medic-Smith" },
                 this.Query("SELECT USERNAME, LNAME FROM USERS ORDER BY USERNAME").Rows.Cast<DataRow>().Select(r => r["USERNAME"] + " " + r["LNAME"]));
             Assert.Equal(2m, this.Query("SELECT HEAD FROM PR_DEFAULTS WHERE CMDFAC_ID = @CMDFAC_ID", new SqlCeParameter("@CMDFAC_ID", 70)).Rows.Cast<DataRow>().Single()["HEAD"]);
+            Assert.Equal(new object[] { 1m, 3m }, this.Query("SELECT HOSP_ID FROM HOSPITAL ORDER BY HOSP_ID").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new object[] { 1m, 4m }, this.Query("SELECT EVENT_TYPE FROM SERVICE_MDT_EKGIMPORT_EVENTS ORDER BY EVENT_TYPE").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal("Aspirin", this.Query("SELECT NAME FROM TB_MEDS").Rows.Cast<DataRow>().Single()[0]);
         }
     }
 }

@@ -74,6 +74,17 @@ namespace telviRo.Tests.MeldaRel
             DataTable templates = Populated(held, "TB_MDC_TEMPLATES", "Templates", "ID", typeof(int), "NAME", typeof(string), "CONTENTS", typeof(string));
             templates.Rows.Add(1, "cardiac", "<TEMPLATE><NAME>cardiac</NAME></TEMPLATE>");
 
+            // The hospitals and those of the service (TB_PRHOSPITALS); the agency's filter of them,
+            // which is not on the mobile install, comes only with configuration updates.
+            DataTable hospitals = Populated(held, "HOSPITAL", "Hospitals", "HOSP_ID", typeof(decimal), "NAME", typeof(string));
+            foreach (object[] hospital in new[] { new object[] { 1, "Memorial" }, new object[] { 2, "St. Luke" }, new object[] { 3, "County General" } })
+                hospitals.Rows.Add(hospital);
+            Populated(held, "TB_PRHOSPITALS", "Service hospitals", "HOSP_ID", typeof(decimal), "REFREC", typeof(decimal), "TS_MODIFIED", typeof(DateTime)).Rows.Add(1, 70, new DateTime(2024, 1, 1));
+            Populated(held, "SERVICE_MDT_FILTER_AGENCY", "Agency filter", "HOSP_METHOD", typeof(int), "EMS_METHOD", typeof(int), "TS_MODIFIED", typeof(DateTime));
+            // The monitor events the EKG import takes, and the facility's medications.
+            Populated(held, "SERVICE_MDT_EKGIMPORT_EVENTS", "EKG events", "EVENT_TYPE", typeof(decimal), "TS_MODIFIED", typeof(DateTime)).Rows.Add(1, new DateTime(2024, 1, 1));
+            Populated(held, "TB_MEDS_CMDFAC", "Medications", "ID", typeof(decimal), "NAME", typeof(string), "TS_MODIFIED", typeof(DateTime)).Rows.Add(5, "Aspirin", new DateTime(2024, 1, 1));
+
             foreach (string empty in new[] { "TB_RPT_COLUMNS", "TB_MDT_DATABASE_VIEWS", "TB_DATAPOINTS", "SERVICES_LOGO", "HOSPITAL_NAME_HISTORY" })
                 populate.Rows.Add(empty, empty);
             held.Tables.Add("TB_RPT_COLUMNS").Columns.Add("ID", typeof(int));
