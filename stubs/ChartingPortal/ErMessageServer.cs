@@ -14,7 +14,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -23,10 +22,8 @@ namespace ChartingPortal
     /// <summary>
     /// The hospital's ER message service.
     /// </summary>
-    public class ErMessageServer : IDisposable
+    public class ErMessageServer : HttpServer
     {
-        private readonly HttpListener listener = new HttpListener();
-
         private readonly List<JObject> messages = new List<JObject>();
 
         private readonly string basicKey;
@@ -37,26 +34,9 @@ namespace ChartingPortal
         /// <param name="url">The address to listen on, e.g. http://127.0.0.1:8087/api/.</param>
         /// <param name="basicKey">The Basic authorization key, as in telviRo's EncodedBasicKey.</param>
         public ErMessageServer(string url, string basicKey)
+            : base(url)
         {
-            this.listener.Prefixes.Add(url.EndsWith("/") ? url : url + "/");
             this.basicKey = basicKey;
-        }
-
-        /// <summary>
-        /// Starts listening.
-        /// </summary>
-        public void Start()
-        {
-            this.listener.Start();
-            this.listener.BeginGetContext(this.OnContext, null);
-        }
-
-        /// <summary>
-        /// Stops listening.
-        /// </summary>
-        public void Dispose()
-        {
-            this.listener.Close();
         }
 
         /// <summary>
@@ -88,38 +68,7 @@ namespace ChartingPortal
             return (string)message["MESSAGE_TYPE"] == "ER" && message["DT_ACK"].Type == JTokenType.Null;
         }
 
-        private void OnContext(IAsyncResult result)
-        {
-            HttpListenerContext context;
-            try
-            {
-                context = this.listener.EndGetContext(result);
-                this.listener.BeginGetContext(this.OnContext, null);
-            }
-            catch (Exception)
-            {
-                // The listener was closed.
-                return;
-            }
-
-            Task.Run(() =>
-            {
-                try
-                {
-                    this.Handle(context);
-                }
-                catch (Exception)
-                {
-                    context.Response.StatusCode = 400;
-                }
-                finally
-                {
-                    context.Response.Close();
-                }
-            });
-        }
-
-        private void Handle(HttpListenerContext context)
+        protected override void Handle(HttpListenerContext context)
         {
             if ((context.Request.Headers["Authorization"] ?? string.Empty).Trim() != ("Basic " + this.basicKey).Trim())
             {

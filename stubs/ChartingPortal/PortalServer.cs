@@ -11,7 +11,6 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading.Tasks;
 using System.Web;
 using System.Xml;
 
@@ -20,10 +19,8 @@ namespace ChartingPortal
     /// <summary>
     /// The charting portal's sign-in services.
     /// </summary>
-    public class PortalServer : IDisposable
+    public class PortalServer : HttpServer
     {
-        private readonly HttpListener listener = new HttpListener();
-
         private readonly ConcurrentDictionary<string, string> tokens = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         private readonly string encryptionKey;
@@ -34,8 +31,8 @@ namespace ChartingPortal
         /// <param name="url">The address to listen on, e.g. http://127.0.0.1:8086/.</param>
         /// <param name="encryptionKey">The single sign-on key, as in telviRo's SSo_EncriptionKey.</param>
         public PortalServer(string url, string encryptionKey)
+            : base(url)
         {
-            this.listener.Prefixes.Add(url.EndsWith("/") ? url : url + "/");
             this.encryptionKey = encryptionKey;
         }
 
@@ -44,55 +41,7 @@ namespace ChartingPortal
         /// </summary>
         public event Action<string, bool> SignedIn;
 
-        /// <summary>
-        /// Starts listening.
-        /// </summary>
-        public void Start()
-        {
-            this.listener.Start();
-            this.listener.BeginGetContext(this.OnContext, null);
-        }
-
-        /// <summary>
-        /// Stops listening.
-        /// </summary>
-        public void Dispose()
-        {
-            this.listener.Close();
-        }
-
-        private void OnContext(IAsyncResult result)
-        {
-            HttpListenerContext context;
-            try
-            {
-                context = this.listener.EndGetContext(result);
-                this.listener.BeginGetContext(this.OnContext, null);
-            }
-            catch (Exception)
-            {
-                // The listener was closed.
-                return;
-            }
-
-            Task.Run(() =>
-            {
-                try
-                {
-                    this.Handle(context);
-                }
-                catch (Exception)
-                {
-                    context.Response.StatusCode = 400;
-                }
-                finally
-                {
-                    context.Response.Close();
-                }
-            });
-        }
-
-        private void Handle(HttpListenerContext context)
+        protected override void Handle(HttpListenerContext context)
         {
             string path = context.Request.Url.AbsolutePath.ToLowerInvariant();
             if (path.EndsWith("/security.asmx"))
