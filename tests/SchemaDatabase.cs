@@ -1,25 +1,48 @@
 using System;
 using System.IO;
+using telviRo.Framework.Cache;
+using telviRo.Data.Repositories;
 using telviRo.Framework.Data.SqlCE;
 
 namespace telviRo.Tests
 {
     /// <summary>
-    /// Makes a test's local database as the program gets it: a new database on which the program's
-    /// schema script (004_telviRo/src/Data/Schema/telviRo.sql, copied beside the tests) runs
-    /// statement by statement, split on "\r\nGO" as meldaRel splits the server's DDL.
+    /// A test's local database as the program gets it, in a temporary folder: a new database on
+    /// which the program's schema script (004_telviRo/src/Data/Schema/telviRo.sql, copied beside
+    /// the tests) runs statement by statement, split on "\r\nGO" as meldaRel splits the server's
+    /// DDL; DataContext then knows its tables, as ApplicationController prepares it.
     /// </summary>
-    internal static class SchemaDatabase
+    internal sealed class SchemaDatabase : IDisposable
     {
-        public static void Create(Database database)
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "schema-" + Guid.NewGuid().ToString("N"));
+        private readonly ConnectionManager manager;
+
+        public SchemaDatabase()
         {
-            database.Create();
+            Directory.CreateDirectory(this.folder);
+            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
+            this.Database = new Database(this.manager);
+            this.Database.Create();
             string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "telviRo.sql"));
             foreach (string statement in script.Split(new[] { "\r\nGO" }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (statement.Trim().Length > 0)
-                    database.CreateCommand(statement.Trim()).AsNonQuery();
+                    this.Database.CreateCommand(statement.Trim()).AsNonQuery();
             }
+
+            DataContext.Current.Database = this.Database;
+            DataStore.Current.Clear();
+            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.Database).GetAllTables(), true);
+        }
+
+        public Database Database { get; private set; }
+
+        public void Dispose()
+        {
+            DataStore.Current.Clear();
+            this.Database.CloseConnection();
+            this.manager.Dispose();
+            Directory.Delete(this.folder, true);
         }
     }
 }

@@ -28,30 +28,17 @@ namespace telviRo.Tests.Data
     [Collection("DataContext")]
     public class GatewayTests : IDisposable
     {
-        private readonly string folder;
-        private readonly ConnectionManager manager;
+        private readonly SchemaDatabase schema = new SchemaDatabase();
         private readonly Database database;
 
         public GatewayTests()
         {
-            this.folder = Path.Combine(Path.GetTempPath(), "data-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(this.folder);
-            string path = Path.Combine(this.folder, "telviRo.sdf");
-            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", path, "secret"));
-            this.database = new Database(this.manager);
-            SchemaDatabase.Create(this.database);
-
-            DataContext.Current.Database = this.database;
-            DataStore.Current.Clear();
-            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
+            this.database = this.schema.Database;
         }
 
         public void Dispose()
         {
-            DataStore.Current.Clear();
-            this.database.CloseConnection();
-            this.manager.Dispose();
-            Directory.Delete(this.folder, true);
+            this.schema.Dispose();
         }
 
         [Fact]

@@ -20,27 +20,17 @@ namespace telviRo.Tests.Framework
     [Collection("DataContext")]
     public class ChartDataFilesTests : IDisposable
     {
-        private readonly string folder;
-        private readonly ConnectionManager manager;
+        private readonly SchemaDatabase schema = new SchemaDatabase();
         private readonly Database database;
 
         public ChartDataFilesTests()
         {
-            this.folder = Path.Combine(Path.GetTempPath(), "chartfiles-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(this.folder);
-            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
-            this.database = new Database(this.manager);
-            SchemaDatabase.Create(this.database);
-
-            DataContext.Current.Database = this.database;
-            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
+            this.database = this.schema.Database;
         }
 
         public void Dispose()
         {
-            this.database.CloseConnection();
-            this.manager.Dispose();
-            Directory.Delete(this.folder, true);
+            this.schema.Dispose();
         }
 
         [Fact]

@@ -28,22 +28,13 @@ namespace telviRo.Tests.Services
     [Collection("DataContext")]
     public class ServiceTests : IDisposable
     {
-        private readonly string folder;
-        private readonly ConnectionManager manager;
+        private readonly SchemaDatabase schema = new SchemaDatabase();
         private readonly Database database;
         private readonly Container container;
 
         public ServiceTests()
         {
-            this.folder = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(this.folder);
-            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
-            this.database = new Database(this.manager);
-            SchemaDatabase.Create(this.database);
-
-            DataContext.Current.Database = this.database;
-            DataStore.Current.Clear();
-            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
+            this.database = this.schema.Database;
 
             this.container = new Bootstrapper().Container;
             new ServiceRegistrar().RegisterDependencies(this.container);
@@ -54,10 +45,7 @@ namespace telviRo.Tests.Services
         {
             FenveVoContext.Current.CurrentUser = null;
             FenveVoContext.Current.PRCategory = null;
-            DataStore.Current.Clear();
-            this.database.CloseConnection();
-            this.manager.Dispose();
-            Directory.Delete(this.folder, true);
+            this.schema.Dispose();
         }
 
         [Fact]

@@ -28,8 +28,7 @@ namespace telviRo.Tests.ViewModels
     [Collection("DataContext")]
     public class ProcedureFormTests : IDisposable
     {
-        private readonly string folder;
-        private readonly ConnectionManager manager;
+        private readonly SchemaDatabase schema = new SchemaDatabase();
         private readonly Database database;
         private readonly ILookupService lookups;
         private readonly IVitalService vitals;
@@ -37,14 +36,7 @@ namespace telviRo.Tests.ViewModels
 
         public ProcedureFormTests()
         {
-            this.folder = Path.Combine(Path.GetTempPath(), "forms-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(this.folder);
-            this.manager = new ConnectionManager(string.Format("data source={0};password={1};encrypt database=TRUE;", Path.Combine(this.folder, "telviRo.sdf"), "secret"));
-            this.database = new Database(this.manager);
-            SchemaDatabase.Create(this.database);
-            DataContext.Current.Database = this.database;
-            DataStore.Current.Clear();
-            DataContext.Current.PopulateTableMetadata(new SqlCeMetadataProvider(this.database).GetAllTables(), true);
+            this.database = this.schema.Database;
 
             var container = new Bootstrapper().Container;
             new ServiceRegistrar().RegisterDependencies(container);
@@ -57,10 +49,7 @@ namespace telviRo.Tests.ViewModels
         public void Dispose()
         {
             CommentGenerator.Lookups = null;
-            DataStore.Current.Clear();
-            this.database.CloseConnection();
-            this.manager.Dispose();
-            Directory.Delete(this.folder, true);
+            this.schema.Dispose();
         }
 
         [Fact]
