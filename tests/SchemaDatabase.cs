@@ -37,6 +37,18 @@ namespace telviRo.Tests
 
         public Database Database { get; private set; }
 
+        /// <summary>
+        /// Runs the SQL with its values as the parameters @p0, @p1, ... (text as nvarchar, the rest
+        /// as numeric, as the schema's columns hold them).
+        /// </summary>
+        public void Execute(string sql, params object[] values)
+        {
+            ICommand command = this.Database.CreateCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+                command.AddParameter("@p" + i, values[i] is string ? System.Data.SqlDbType.NVarChar : System.Data.SqlDbType.Decimal, values[i]);
+            command.AsNonQuery();
+        }
+
         public void Dispose()
         {
             DataStore.Current.Clear();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.SqlServerCe;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -12,7 +11,6 @@ using telviRo.Data.Gateways;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Framework.Cache;
 using telviRo.Framework.Data.Metadata;
 using telviRo.Framework.Data.SqlCE;
 using Xunit;
@@ -119,9 +117,9 @@ namespace telviRo.Tests.Data
 
             // What the screens read of them: the EMS agency and the common address picked on the
             // referring page, the session time-out, and the EKG import's expiry, here past.
-            this.Execute("INSERT INTO EMS (ID, NAME, STATE, COUNTY, ZIP) VALUES (@p0, @p1, @p2, @p3, @p4)", 12m, "County EMS", "TX", 48201m, "77001");
-            this.Execute("INSERT INTO TB_PRADDRESS (ID, NAME, REFCOMMON_ID, ADDR2) VALUES (@p0, @p1, @p2, @p3)", 3m, "Depot", 12m, "Bay 2");
-            this.Execute("INSERT INTO SERVICES (SERVICE_ID, SESS_TIMEOUT) VALUES (@p0, @p1)", 1m, 30m);
+            this.schema.Execute("INSERT INTO EMS (ID, NAME, STATE, COUNTY, ZIP) VALUES (@p0, @p1, @p2, @p3, @p4)", 12m, "County EMS", "TX", 48201m, "77001");
+            this.schema.Execute("INSERT INTO TB_PRADDRESS (ID, NAME, REFCOMMON_ID, ADDR2) VALUES (@p0, @p1, @p2, @p3)", 3m, "Depot", 12m, "Bay 2");
+            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, SESS_TIMEOUT) VALUES (@p0, @p1)", 1m, 30m);
             this.database.CreateCommand("INSERT INTO SERVICES_MODULES (MODULE_ID, EXPIRES) VALUES (@MODULE, @EXPIRES)")
                 .AddParameter("@MODULE", System.Data.SqlDbType.Decimal, 26m)
                 .AddParameter("@EXPIRES", System.Data.SqlDbType.DateTime, new DateTime(2020, 1, 31))
@@ -135,7 +133,7 @@ namespace telviRo.Tests.Data
             Assert.True(DateTime.TryParse(gateway.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { { "MODULE_ID", 26 } })["EXPIRES"].ToSafeString(), out expires) && expires < DateTime.Now);
             gateway.GetDataTable(StringDeclarations.GetTB_PRPROTOCOlTable);
             // The data validation summary names a field by its report column's display name.
-            this.Execute("INSERT INTO TB_RPT_COLUMNS (ID, DISP_NAME) VALUES (@p0, @p1)", 9m, "Arrived at patient");
+            this.schema.Execute("INSERT INTO TB_RPT_COLUMNS (ID, DISP_NAME) VALUES (@p0, @p1)", 9m, "Arrived at patient");
             Assert.Equal("Arrived at patient", gateway.GetDataTable(StringDeclarations.Gettb_rpt_columnsTable).Rows[0]["DISP_NAME"]);
             gateway.GetDataTable("select name, view_text from tb_mdt_database_views where hidden = 0");
 
@@ -151,9 +149,9 @@ namespace telviRo.Tests.Data
         [Fact]
         public void LookupsComeFromTheirCodeTables()
         {
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME, ABBR) VALUES (@p0, @p1, @p2)", 1m, "Male", "M");
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME, ABBR) VALUES (@p0, @p1, @p2)", 2m, "Female", "F");
-            this.Execute("INSERT INTO TB_GENDER (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 3m, "Retired", 1m);
+            this.schema.Execute("INSERT INTO TB_GENDER (ID, NAME, ABBR) VALUES (@p0, @p1, @p2)", 1m, "Male", "M");
+            this.schema.Execute("INSERT INTO TB_GENDER (ID, NAME, ABBR) VALUES (@p0, @p1, @p2)", 2m, "Female", "F");
+            this.schema.Execute("INSERT INTO TB_GENDER (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 3m, "Retired", 1m);
             var gateway = new LookupGateway(this.database);
 
             LookupValue[] genders = gateway.GetLookupFor("GENDER").ToArray();
@@ -173,13 +171,13 @@ namespace telviRo.Tests.Data
         {
             decimal prid = this.NewChart("Hoe", "Cy", "D-6");
             decimal other = this.NewChart("Joe", "Di", "D-7");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 1m, "Front");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 2m, "Rear");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 3m, "Side");
-            this.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 4m, "Retired", 1m);
-            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, ID) VALUES (@p0, @p1)", prid, 1m);
-            this.Execute("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, ID) VALUES (@p0, @p1)", prid, 2m);
-            this.Execute("INSERT INTO PR_MVI_IMPACT (PRID, ID) VALUES (@p0, @p1)", other, 3m);
+            this.schema.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 1m, "Front");
+            this.schema.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 2m, "Rear");
+            this.schema.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME) VALUES (@p0, @p1)", 3m, "Side");
+            this.schema.Execute("INSERT INTO TB_PRMVI_IMPACT (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 4m, "Retired", 1m);
+            this.schema.Execute("INSERT INTO PR_MVI_IMPACT (PRID, ID) VALUES (@p0, @p1)", prid, 1m);
+            this.schema.Execute("INSERT INTO PR_MVI_IMPACT_NEGATIVE (PRID, ID) VALUES (@p0, @p1)", prid, 2m);
+            this.schema.Execute("INSERT INTO PR_MVI_IMPACT (PRID, ID) VALUES (@p0, @p1)", other, 3m);
 
             MultiSelectionTable[] choices = new PatientInformationGateway(this.database).GetPertinentTableRecord("PR_MVI_IMPACT", prid, "TB_PRMVI_IMPACT").ToArray();
 
@@ -204,7 +202,7 @@ namespace telviRo.Tests.Data
         public void StartLoadingEndsWithTheRulesOfTheStaticScreens()
         {
             // A quick rule on a field of the Times screen (page id 0), on the tables the start knows.
-            this.Execute("INSERT INTO TB_REQUIRED_FIELDS_QUICK (COLUMN_ID, TABLE_NAME, COLUMN_NAME) VALUES (@p0, @p1, @p2)", 9001m, "PR_MAIN", "DT_ARRIVE");
+            this.schema.Execute("INSERT INTO TB_REQUIRED_FIELDS_QUICK (COLUMN_ID, TABLE_NAME, COLUMN_NAME) VALUES (@p0, @p1, @p2)", 9001m, "PR_MAIN", "DT_ARRIVE");
             FenveVoContext.Current.MetadataTables = new Collection<TableMetadata>(new SqlCeMetadataProvider(this.database).GetAllTables());
             FenveVoContext.Current.PrintUploadValidationDataTables = null;
             var controller = new ApplicationController(null, null, null, null, null, null, null, null, null, null, null, null, this.database, new LookupGateway(this.database), null);
@@ -248,18 +246,6 @@ namespace telviRo.Tests.Data
         private static string[] Columns(System.Data.DataTable table)
         {
             return table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName.ToUpperInvariant()).ToArray();
-        }
-
-        /// <summary>
-        /// Runs the SQL with its values as the parameters @p0, @p1, ... (text as nvarchar, the rest
-        /// as numeric, as the code tables' columns hold them).
-        /// </summary>
-        private void Execute(string sql, params object[] values)
-        {
-            ICommand command = this.database.CreateCommand(sql);
-            for (int i = 0; i < values.Length; i++)
-                command.AddParameter("@p" + i, values[i] is string ? System.Data.SqlDbType.NVarChar : System.Data.SqlDbType.Decimal, values[i]);
-            command.AsNonQuery();
         }
     }
 }

@@ -54,11 +54,10 @@ namespace telviRo.Tests.External
         [Fact]
         public void AnExportedCaseIsReadWhileListeningAndGoneOnceImported()
         {
-            // The service's EKG import tables as ApplicationController reads them from the local database.
             var tables = new DataSet();
-            DataTable events = tables.Tables.Add("SERVICE_MDT_EKGIMPORT_EVENTS");
-            events.Columns.Add("EVENT_TYPE", typeof(decimal));
-            events.Rows.Add(1m);
+            DataTable events = tables.Tables.Add("SERVICE_MDT_ZOLL_EVENTS");
+            events.Columns.Add("EVENT_TYPE", typeof(int));
+            events.Rows.Add(1);
             var import = new MonitorImport(MonitorImport.MonitorType.ZOLL, tables, this.Config("<add key='PhilipsImportDirectory' value='" + this.importFolder + "' />"));
             var selectCase = new ManualResetEventSlim();
             int lastProgress = 0;

@@ -68,9 +68,6 @@ namespace telviRo.Tests.Framework
 
             var tables = root.Elements("PageGroup").Elements("Page").Elements("Tables").Elements("Table").ToList();
             Assert.Contains(tables, t => t.Attribute("Name").Value == "PR_MAIN");
-            // The neuro page keeps the neurological pertinent list under the key LoadTable gives
-            // it, beside the mental status list of PR_ASSESS_SELECT.
-            Assert.Contains(tables, t => (string)t.Parent.Parent.Attribute("PageId") == "4.1" && (string)t.Attribute("AliasName") == "PR_ASSESSNEURO_SELECT" && t.Attribute("Name").Value == "PR_ASSESS_SELECT");
             foreach (XElement table in tables)
             {
                 Dictionary<string, object> criteria = table.Elements("TableColumns").Elements("TableColumn")

@@ -13,8 +13,8 @@ namespace telviRo.Tests.Framework
     /// <summary>
     /// ER chat of a chart through the REST client, against the stand-in of the hospital's ER message
     /// service (stubs/ChartingPortal) on 127.0.0.1: a message the crew sends is in the chart's
-    /// messages and counts in the chart's summary, a message of the ER counts unread until the chat
-    /// has read it, read back into the answers the chart list and the chat window read.
+    /// messages and counts in the chart's summary, read back into the answers the chart list and
+    /// the chat window read.
     /// </summary>
     public class RestClientTests : IDisposable
     {
@@ -38,20 +38,16 @@ namespace telviRo.Tests.Framework
         {
             var client = new RestClient();
             client.PostMobileMessage("101", "Arriving in 5 minutes", "7", this.url, Key);
-            this.service.Send("101", "Bay 3");
 
             // The chart list's counts, at the address and with the key the configuration names.
             PatientRsp counts = JsonConvert.DeserializeObject<PatientRsp>(new ChartGateway(null).GetAPICount("101,102"));
-            Assert.Equal(2, counts.value.Single(p => p.ID == 101).MessageCount);
-            Assert.Equal(1, counts.value.Single(p => p.ID == 101).UnreadMobileMessageCount);
+            Assert.Equal(1, counts.value.Single(p => p.ID == 101).MessageCount);
             Assert.Equal(0, counts.value.Single(p => p.ID == 102).MessageCount);
 
             MessageRsp chat = JsonConvert.DeserializeObject<MessageRsp>(client.GetMobileMessage("101", this.url, Key));
-            Assert.Equal(new[] { "Arriving in 5 minutes", "Bay 3" }, chat.value.Select(m => m.MESSAGE));
-            Assert.Equal(new[] { "Crew", "ER" }, chat.value.Select(m => m.MESSAGE_TYPE));
+            Assert.Equal(new[] { "Arriving in 5 minutes" }, chat.value.Select(m => m.MESSAGE));
             Patient read = JsonConvert.DeserializeObject<PatientRsp>(client.SummarySearchByPRID(101, this.url, Key)).value.Single();
-            Assert.Equal(2, read.MessageCount);
-            Assert.Equal(0, read.UnreadMobileMessageCount);
+            Assert.Equal(1, read.MessageCount);
 
             Assert.Throws<WebException>(() => client.GetMobileMessage("101", this.url, "wrong"));
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Funq;
@@ -12,7 +11,6 @@ using telviRo.Application.Services.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
-using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Dynamic.Views;
@@ -53,9 +51,9 @@ namespace telviRo.Tests.Services
         {
             this.AddUser(5, "medic", "s3cret");
             this.AddUser(6, "admin", "pw");
-            this.Execute("INSERT INTO SEC_PRIV (PRIV_ID, PRIV_NAME) VALUES (@p0, @p1)", 9m, "MDTModTB_S");
-            this.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (@p0, @p1)", 3m, 9m);
-            this.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (@p0, @p1)", 3m, 6m);
+            this.schema.Execute("INSERT INTO SEC_PRIV (PRIV_ID, PRIV_NAME) VALUES (@p0, @p1)", 9m, "MDTModTB_S");
+            this.schema.Execute("INSERT INTO SEC_ROLE_PRIV (ROLE_ID, PRIV_ID) VALUES (@p0, @p1)", 3m, 9m);
+            this.schema.Execute("INSERT INTO SEC_ROLE_USER (ROLE_ID, USER_ID) VALUES (@p0, @p1)", 3m, 6m);
 
             User[] users = this.container.Resolve<IUserService>().GetAllUsers();
             User user = users.Single(u => u.UserName == "medic");
@@ -97,8 +95,8 @@ namespace telviRo.Tests.Services
             // The chart's patient category, from the categories the start loads: it hides the cardiac
             // page (ChartViewModel) and shows the anatomic location (CCSCHPIController), which also
             // takes the service's ALS assessment of the category.
-            this.Execute("INSERT INTO TB_PRCATEGORY (ID, NAME, SHOW_CARDIAC, SHOW_ANALOC) VALUES (@p0, @p1, @p2, @p3)", 4m, "Trauma", 0m, 1m);
-            this.Execute("INSERT INTO SERVICES_BILLING_PTCATEGORIES (SERVICE_ID, CATEGORY_ID, ALS_ASSESS) VALUES (@p0, @p1, @p2)", 12m, 4m, 3m);
+            this.schema.Execute("INSERT INTO TB_PRCATEGORY (ID, NAME, SHOW_CARDIAC, SHOW_ANALOC) VALUES (@p0, @p1, @p2, @p3)", 4m, "Trauma", 0m, 1m);
+            this.schema.Execute("INSERT INTO SERVICES_BILLING_PTCATEGORIES (SERVICE_ID, CATEGORY_ID, ALS_ASSESS) VALUES (@p0, @p1, @p2)", 12m, 4m, 3m);
             FenveVoContext.Current.PRCategory = this.container.Resolve<telviRo.Data.Gateways.Interfaces.ILookupGateway>().GetDataTable("TB_PRCATEGORY", new Dictionary<string, object>());
             Assert.Equal(0m, FenveVoContext.Current.PRCategory.Rows[0]["SHOW_CARDIAC"]);
             Assert.True(new CCSCHPIController(null, null, null, null, null, null, null).iSVisibleAnatomy(new Dictionary<string, TableRow> { { "PR_MAIN", timed } }));
@@ -121,10 +119,10 @@ namespace telviRo.Tests.Services
             decimal added = this.NewChart("Doe", "D-3", 5m);
             IChartService charts = this.container.Resolve<IChartService>();
             // A service whose charts may add patients (AssociatedPatientsController: MAX_PT 0).
-            this.Execute("INSERT INTO SERVICES (SERVICE_ID, MAX_PT) VALUES (@p0, @p1)", 12m, 0m);
+            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, MAX_PT) VALUES (@p0, @p1)", 12m, 0m);
             Assert.Equal("0", charts.GetTableRow("SERVICES", new Dictionary<string, object>())["MAX_PT"].ToSafeString().Trim());
-            this.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 1m, "Parent", 2m);
-            this.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 2m, "Child", 1m);
+            this.schema.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 1m, "Parent", 2m);
+            this.schema.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 2m, "Child", 1m);
 
             // As ChartController stores the relationship picked for the added patient (the first's
             // parent): the added patient's side takes its reverse, the first patient's side the type.
@@ -169,8 +167,8 @@ namespace telviRo.Tests.Services
 
             // The vitals window offers the procedures by the names it opens their forms by; a
             // procedure hidden by staff is left out when the chart hides fields by staff.
-            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (@p0, @p1, @p2)", 31m, "Airway", 0m);
-            this.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (@p0, @p1, @p2)", 32m, "Critical Care", 1m);
+            this.schema.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (@p0, @p1, @p2)", 31m, "Airway", 0m);
+            this.schema.Execute("INSERT INTO TB_PRPROCEDURES (ID, NAME, HIDE_BY_STAFF) VALUES (@p0, @p1, @p2)", 32m, "Critical Care", 1m);
             Assert.Equal(new object[] { "Airway", "Critical Care" }, vitals.GetProcedures(prid, false).Select(p => p.Value));
             Assert.Equal("Airway", vitals.GetProcedures(prid, true).Single().Value);
 
@@ -216,12 +214,14 @@ namespace telviRo.Tests.Services
                 decimal eventId = Convert.ToDecimal(row["SQL_PR_VITALS_ID"]);
                 row["EVENTID"] = eventId;
                 vitals.SaveVitals(row, "PR_VITALS", "SQL_PR_VITALS_ID");
-                this.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE]) VALUES (@p0, @p1, @p2)", prid, eventId, categories[i]);
-                this.Execute(i == 0 ? "INSERT INTO PR_REGISTRY_CANDIDATE (PRID, EVENTID, ID) VALUES (@p0, @p1, @p2)"
+                this.schema.Execute("INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE]) VALUES (@p0, @p1, @p2)", prid, eventId, categories[i]);
+                this.schema.Execute(i == 0 ? "INSERT INTO PR_REGISTRY_CANDIDATE (PRID, EVENTID, ID) VALUES (@p0, @p1, @p2)"
                                     : "INSERT INTO PR_PROC_COMPLICATIONS (PRID, EVENTID, COMPLICATION) VALUES (@p0, @p1, @p2)", prid, eventId, 4m);
                 if (i == 4)
-                    this.Execute("INSERT INTO PR_FETAL_ASSESSMENT (PRID, EVENTID, DTR) VALUES (@p0, @p1, @p2)", prid, eventId, 1m);
+                    this.schema.Execute("INSERT INTO PR_FETAL_ASSESSMENT (PRID, EVENTID, DTR, VARIABILITY) VALUES (@p0, @p1, @p2, @p3)", prid, eventId, 1m, 2m);
             }
+            this.schema.Execute("INSERT INTO TB_CHILDBIRTHDTR (ID, NAME) VALUES (@p0, @p1)", 1m, "Brisk");
+            this.schema.Execute("INSERT INTO TB_CHILDBIRTHVARIABILITY (ID, NAME) VALUES (@p0, @p1)", 2m, "Moderate");
 
             // The activity log opens an entry in the vitals window by its name, which VitalController
             // looks up among the names the procedure forms save under.
@@ -229,6 +229,8 @@ namespace telviRo.Tests.Services
             Assert.Equal(new[] { StringDeclarations.HospitalNotify, StringDeclarations.Cardiac, StringDeclarations.InitiateIV, StringDeclarations.Drain, StringDeclarations.Childbirth },
                 logged.Select(a => a.Procedure.Name));
             Assert.Equal("Method:", logged[0].Procedure.Field3Label);
+            // The childbirth shows its fetal assessment.
+            Assert.Equal(new[] { "Brisk", "Moderate" }, new[] { logged[4].Procedure.ChildBirthDTRValue, logged[4].Procedure.ChildBirthVariabilityValue });
 
             foreach (Activity activity in logged)
                 log.DeleteActivity(activity);
@@ -278,7 +280,7 @@ namespace telviRo.Tests.Services
             decimal prid = this.NewChart("Roe", "D-9", 5m);
             string[] names = { "Chest pain", "Dyspnea", "Fever", "Syncope" };
             for (int i = 0; i < names.Length; i++)
-                this.Execute("INSERT INTO TB_PRIMPRESSION (ID, NAME) VALUES (@p0, @p1)", i + 1m, names[i]);
+                this.schema.Execute("INSERT INTO TB_PRIMPRESSION (ID, NAME) VALUES (@p0, @p1)", i + 1m, names[i]);
             IChartService charts = this.container.Resolve<IChartService>();
 
             // As LoadTable hangs the impressions on the row (GRIDBOXTABLE) and the grid box's check
@@ -314,8 +316,8 @@ namespace telviRo.Tests.Services
         public void BodyDiagramFindingsAreOfferedForTheirBodyPartSavedAndReadBack()
         {
             decimal prid = this.NewChart("Poe", "D-6", 5m);
-            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID) VALUES (@p0, @p1, @p2)", 31m, "Laceration", 1m);
-            this.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID, EXAM_AREA) VALUES (@p0, @p1, @p2, @p3)", 32m, "Rash", 1m, "S");
+            this.schema.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID) VALUES (@p0, @p1, @p2)", 31m, "Laceration", 1m);
+            this.schema.Execute("INSERT INTO TB_NEMSIS3_EXAM_VALUES (ID, NAME, LOCATION_ID, EXAM_AREA) VALUES (@p0, @p1, @p2, @p3)", 32m, "Rash", 1m, "S");
             ISecondarySurveyService surveys = this.container.Resolve<ISecondarySurveyService>();
             var assessedOn = new DateTime(2024, 5, 1, 10, 20, 0);
 
@@ -435,7 +437,7 @@ namespace telviRo.Tests.Services
             };
 
             Assert.False(support.SaveSupportTicket(user, ticket));
-            this.Execute("INSERT INTO SERVICES (SERVICE_ID, NAME) VALUES (@p0, @p1)", 12m, "County EMS");
+            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, NAME) VALUES (@p0, @p1)", 12m, "County EMS");
             Assert.Equal(12m, support.ServiceId);
             Assert.True(support.SaveSupportTicket(user, ticket));
         }
@@ -443,9 +445,9 @@ namespace telviRo.Tests.Services
         [Fact]
         public void UnitSettingsOfferTheServicesUnitsAndShifts()
         {
-            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID) VALUES (@p0, @p1)", 1m, "Medic 7");
-            this.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID, HIDDEN) VALUES (@p0, @p1, @p2)", 2m, "Retired", 1m);
-            this.Execute("INSERT INTO TB_PRSHIFT (ID, NAME) VALUES (@p0, @p1)", 3m, "Night");
+            this.schema.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID) VALUES (@p0, @p1)", 1m, "Medic 7");
+            this.schema.Execute("INSERT INTO UNITS (UNIT_ID, UNIT_LOCAL_ID, HIDDEN) VALUES (@p0, @p1, @p2)", 2m, "Retired", 1m);
+            this.schema.Execute("INSERT INTO TB_PRSHIFT (ID, NAME) VALUES (@p0, @p1)", 3m, "Night");
             IUnitSettingService settings = this.container.Resolve<IUnitSettingService>();
 
             Assert.Equal(new[] { "Medic 7" }, settings.GetAllUnits().Select(u => u.Display));
@@ -459,9 +461,9 @@ namespace telviRo.Tests.Services
             decimal prid = this.NewChart("Doe", "D-3", 5m);
             decimal other = this.NewChart("Roe", "D-4", 5m);
             const string procedure = "INSERT INTO PR_PROCEDURES (PRID, EVENTID, [PROCEDURE], FIELD1) VALUES (@p0, @p1, @p2, @p3)";
-            this.Execute(procedure, prid, 11m, "Medical Consult", "Dr. Hale");
-            this.Execute(procedure, prid, 12m, "Airway", "Suction");
-            this.Execute(procedure, other, 13m, "Medical Consult", "Dr. Moss");
+            this.schema.Execute(procedure, prid, 11m, "Medical Consult", "Dr. Hale");
+            this.schema.Execute(procedure, prid, 12m, "Airway", "Suction");
+            this.schema.Execute(procedure, other, 13m, "Medical Consult", "Dr. Moss");
             ILookupService lookups = this.container.Resolve<ILookupService>();
 
             // As the procedure view models fill the authorization list of a procedure of the chart.
@@ -505,15 +507,15 @@ namespace telviRo.Tests.Services
             prAddressRef["REF_ZIP"] = "02134";
             Assert.True(dispatch.SaveChart(prMain, prAddressRef, dispatch.GetTableRow("PR_ADDRESS"), ptMain));
             // The facilities recommended for the call's grid, as DispatchController reads them.
-            this.Execute("INSERT INTO TB_RECOMMENDED_FACILITY (ID, NAME, SCENEGRID, RECOMMENDED_HOSP_ID) VALUES (@p0, @p1, @p2, @p3)", 1m, "Trauma", 4m, 41m);
+            this.schema.Execute("INSERT INTO TB_RECOMMENDED_FACILITY (ID, NAME, SCENEGRID, RECOMMENDED_HOSP_ID) VALUES (@p0, @p1, @p2, @p3)", 1m, "Trauma", 4m, 41m);
             dispatch.SaveRecommendedFacilities(prMain, DataContext.Current.Query("TB_RECOMMENDED_FACILITY").SelectAllColumns().Where(new { SCENEGRID = "PR_GRIDREF4".Substring(10) }).AsTable());
             // A service with unique dispatch ids refuses a second chart of the call (DispatchController).
-            this.Execute("INSERT INTO SERVICES (SERVICE_ID, PR_DISPATCH_ID_UNIQUE) VALUES (@p0, @p1)", 12m, 1m);
+            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, PR_DISPATCH_ID_UNIQUE) VALUES (@p0, @p1)", 12m, 1m);
             Assert.Equal("1", dispatch.Services["PR_DISPATCH_ID_UNIQUE"].ToString());
             // The chart's dispatch page (DispatchChartController) shows the response code for a unit
             // that asks for it, and an emergency code sets the modes to lights and siren.
-            this.Execute("INSERT INTO UNITS (UNIT_ID, RESPONSECODE) VALUES (@p0, @p1)", 1m, 1m);
-            this.Execute("INSERT INTO TB_PRRESPONSE_CODES (ID, NAME, EMERGENCY) VALUES (@p0, @p1, @p2)", 2m, "Emergent", 1m);
+            this.schema.Execute("INSERT INTO UNITS (UNIT_ID, RESPONSECODE) VALUES (@p0, @p1)", 1m, 1m);
+            this.schema.Execute("INSERT INTO TB_PRRESPONSE_CODES (ID, NAME, EMERGENCY) VALUES (@p0, @p1, @p2)", 2m, "Emergent", 1m);
             IChartService charts = this.container.Resolve<IChartService>();
             Assert.Equal(1m, charts.GetDataTable("UNITS", new Dictionary<string, object>()).Rows[0]["RESPONSECODE"]);
             Assert.Equal(1m, charts.GetDataTable("TB_PRRESPONSE_CODES", new Dictionary<string, object>()).Rows[0]["EMERGENCY"]);
@@ -557,7 +559,7 @@ namespace telviRo.Tests.Services
             Assert.Equal(first, Convert.ToDecimal(patients.GetEditablePatientDetailsPRMain(first)["PRID"]));
 
             // As PatientDetailsController gives the patient the address of the referring hospital.
-            this.Execute("INSERT INTO HOSPITAL (HOSP_ID, NAME, ADDR2, COUNTRY) VALUES (@p0, @p1, @p2, @p3)", 41m, "Mercy", "Suite 4", 1m);
+            this.schema.Execute("INSERT INTO HOSPITAL (HOSP_ID, NAME, ADDR2, COUNTRY) VALUES (@p0, @p1, @p2, @p3)", 41m, "Mercy", "Suite 4", 1m);
             TableRow hospital = patients.GetTableRow("HOSPITAL", new Dictionary<string, object> { { "HOSP_ID", 41m } });
             Assert.Equal(new object[] { "Suite 4", 1m }, new[] { "ADDR2", "COUNTRY" }.Select(c => hospital[c]));
         }
@@ -612,7 +614,7 @@ namespace telviRo.Tests.Services
             Assert.Equal(2m, vitals.GetDataTable("CMDFAC_PAIN", new Dictionary<string, object>()).Rows[0]["PAINSCALE"]);
             // An item picked scores its points (PainScaleController), and the item saved on the event
             // reopens with its group (VitalController copies the row).
-            this.Execute("INSERT INTO TB_PAINSCALE (ID, NAME, FIELD_NAME, SCALE_ID, FIELDNUMERIC) VALUES (@p0, @p1, @p2, @p3, @p4)", 21m, "Hurts more", "Pain", 2m, 4m);
+            this.schema.Execute("INSERT INTO TB_PAINSCALE (ID, NAME, FIELD_NAME, SCALE_ID, FIELDNUMERIC) VALUES (@p0, @p1, @p2, @p3, @p4)", 21m, "Hurts more", "Pain", 2m, 4m);
             Assert.Equal(4m, vitals.GetPainScaleScore(21m)["FIELDNUMERIC"].SafeConvert<decimal>());
             TableRow pain = vitals.GetBlankTableRow("PR_PAINSCALE", null);
             pain["PRID"] = prid;
@@ -681,11 +683,11 @@ namespace telviRo.Tests.Services
             Assert.Equal(new object[] { 1m, "I refuse transport." }, new[] { "LOCKFORM", "TEXT" }.Select(c => forms.GetEditableForms(prid)[c]));
             // Its [TABLE-COLUMN] placeholders take the chart's values, through a code table if named.
             this.AddUser(5, "medic", "pw");
-            this.Execute("INSERT INTO MOBILE_CUSTOM_FORM_QUERY (TABLE_NAME, COLUMN_NAME, CODE_TABLE, CODE_TABLE_COLUMN, CODE_TABLE_ID_COLUMN) VALUES (@p0, @p1, @p2, @p3, @p4)", "PR_MAIN", "CREW1", "USERS", "LNAME", "USER_ID");
+            this.schema.Execute("INSERT INTO MOBILE_CUSTOM_FORM_QUERY (TABLE_NAME, COLUMN_NAME, CODE_TABLE, CODE_TABLE_COLUMN, CODE_TABLE_ID_COLUMN) VALUES (@p0, @p1, @p2, @p3, @p4)", "PR_MAIN", "CREW1", "USERS", "LNAME", "USER_ID");
             Assert.Equal("Lee", forms.GetCustomFormResult(new HashSet<string> { "PR_MAIN-CREW1" })["PR_MAIN-CREW1"]);
 
             // As BillingSignaturesController saves the billing authorization, on the tab the service shows.
-            this.Execute("INSERT INTO SERVICES (SERVICE_ID, FORM_SIGNATURESBILL) VALUES (@p0, @p1)", 12m, 1m);
+            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, FORM_SIGNATURESBILL) VALUES (@p0, @p1)", 12m, 1m);
             Assert.Equal(1m, charts.GetTableRow("SERVICES", new Dictionary<string, object>())["FORM_SIGNATURESBILL"]);
             TableRow billing = charts.GetTableRow("PR_SIGNATURES_BILLING", criteria);
             billing["SIGNATURE_AUTH"] = 2m;
@@ -702,7 +704,7 @@ namespace telviRo.Tests.Services
         public void InsuranceAndFollowupCommentsAreListedAsSaved()
         {
             decimal prid = this.NewChart("Roe", "D-4", 5m);
-            this.Execute("INSERT INTO TB_BILLPAYORS (ID, NAME) VALUES (@p0, @p1)", 9m, "Medicare");
+            this.schema.Execute("INSERT INTO TB_BILLPAYORS (ID, NAME) VALUES (@p0, @p1)", 9m, "Medicare");
             IBillingInformationService billing = this.container.Resolve<IBillingInformationService>();
 
             // As PatientBillingDetailsController saves a typed company and a coded payor.
@@ -743,7 +745,7 @@ namespace telviRo.Tests.Services
         /// </summary>
         private void AddUser(decimal userId, string userName, string password)
         {
-            this.Execute("INSERT INTO USERS (USER_ID, USERNAME, FNAME, LNAME, PASSWORD) VALUES (@p0, @p1, @p2, @p3, @p4)",
+            this.schema.Execute("INSERT INTO USERS (USER_ID, USERNAME, FNAME, LNAME, PASSWORD) VALUES (@p0, @p1, @p2, @p3, @p4)",
                 userId, userName, "Pat", "Lee", Convert.ToBase64String(new tripleDES().Encrypt(password, false)));
         }
 
@@ -763,18 +765,6 @@ namespace telviRo.Tests.Services
 
             Assert.True(dispatch.SaveChart(prMain, dispatch.GetTableRow("PR_ADDRESS"), dispatch.GetTableRow("PR_ADDRESS"), ptMain));
             return Convert.ToDecimal(prMain["PRID"]);
-        }
-
-        /// <summary>
-        /// Runs the SQL with its values as the parameters @p0, @p1, ... (text as nvarchar, the rest
-        /// as numeric, as the schema's columns hold them).
-        /// </summary>
-        private void Execute(string sql, params object[] values)
-        {
-            ICommand command = this.database.CreateCommand(sql);
-            for (int i = 0; i < values.Length; i++)
-                command.AddParameter("@p" + i, values[i] is string ? System.Data.SqlDbType.NVarChar : System.Data.SqlDbType.Decimal, values[i]);
-            command.AsNonQuery();
         }
     }
 }

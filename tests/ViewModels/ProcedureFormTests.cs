@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
-using System.IO;
 using System.Linq;
 using telviRo.Application;
 using telviRo.Application.Services;
@@ -11,7 +10,6 @@ using telviRo.Application.ViewModels;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
-using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
 using telviRo.Framework.Dynamic.Models;
 using Xunit;
@@ -96,8 +94,10 @@ namespace telviRo.Tests.ViewModels
                 .AsNonQuery();
             TableRow vitalsRow = this.NewEvent();
 
-            // The crew picks the doctor and the method from the consult form's lists and saves.
+            // The crew opens the doctor list (MD), picks the doctor and the method from the consult
+            // form's lists and saves.
             var consult = new ProcedureMedicalConsultViewModel(this.lookups, this.vitals, new ChartDetails { PRID = 5m });
+            consult.Commands.GetValue<System.Windows.Input.ICommand>("ToggleMedicalConsultCommand").Execute(consult);
             consult.MDComboValue = (LookupValue)consult.LookupsRequired["MD"].Single();
             consult.Tables.GetValue<DynamicModel>("PR_PROCEDURES").SetValue("MDCONSULTMETHODVALUE", consult.LookupsRequired["MDCONSULTMETHOD"].Single());
             Assert.Equal("Dr. Hale, MD 12", consult.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_PROCEDURES).GetValue<string>(ColumnStringDeclarations.FIELD1));
@@ -106,7 +106,8 @@ namespace telviRo.Tests.ViewModels
 
             decimal eventId = Convert.ToDecimal(vitalsRow["EVENTID"]);
             Assert.EndsWith(" via Phone", this.vitals.GetEditableProcedures(eventId, "Medical Consult")["COMMENTS"].ToString());
-            Assert.Equal("Phone", this.activityLog.GetAllActivities(5m).Single().Procedure.Field3Value);
+            Procedure logged = this.activityLog.GetAllActivities(5m).Single().Procedure;
+            Assert.Equal(new[] { "Dr. Hale", "Phone" }, new[] { logged.Field1Value, logged.Field3Value });
         }
 
         [Theory]

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
-using System.IO;
 using telviRo.Application;
 using telviRo.Application.ViewModels;
 using telviRo.Data.Gateways;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
-using telviRo.Framework.Cache;
 using telviRo.Framework.Data.SqlCE;
 using Xunit;
 
@@ -38,11 +36,11 @@ namespace telviRo.Tests.ViewModels
         [Fact]
         public void ZipOfOneFipsRowFillsStateCountyAndCityOfTheReferringAddress()
         {
-            this.Execute("INSERT INTO TB_FIPS (ZIP_CODE, ZIP_CODE_RANGE, NAME, STATE_ABBR, FIPS_CO) VALUES (@p0, @p1, @p2, @p3, @p4)", "77001", 99m, "Houston", "TX", "201");
+            this.schema.Execute("INSERT INTO TB_FIPS (ZIP_CODE, ZIP_CODE_RANGE, NAME, STATE_ABBR, FIPS_CO) VALUES (@p0, @p1, @p2, @p3, @p4)", "77001", 99m, "Houston", "TX", "201");
             const string county = "INSERT INTO TB_COUNTY (ID, NAME, STATE, FIPS_CO) VALUES (@p0, @p1, @p2, @p3)";
-            this.Execute(county, 48201m, "Harris", "TX", "201");
-            this.Execute(county, 48113m, "Dallas", "TX", "113");
-            this.Execute(county, 40201m, "Elsewhere", "OK", "201");
+            this.schema.Execute(county, 48201m, "Harris", "TX", "201");
+            this.schema.Execute(county, 48113m, "Dallas", "TX", "113");
+            this.schema.Execute(county, 40201m, "Elsewhere", "OK", "201");
 
             // As ApplicationController loads the FIPS codes and the counties at start.
             var gateway = new LookupGateway(this.database);
@@ -68,18 +66,6 @@ namespace telviRo.Tests.ViewModels
             Assert.Equal(48201m, tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_COUNTY]);
             Assert.Equal("Houston", address[ColumnStringDeclarations.CITY]);
             Assert.Equal(2, lookups[LookupStringDeclarations.COUNTYWITHSTATE].Count);
-        }
-
-        /// <summary>
-        /// Runs the SQL with its values as the parameters @p0, @p1, ... (text as nvarchar, the rest
-        /// as numeric).
-        /// </summary>
-        private void Execute(string sql, params object[] values)
-        {
-            ICommand command = this.database.CreateCommand(sql);
-            for (int i = 0; i < values.Length; i++)
-                command.AddParameter("@p" + i, values[i] is string ? SqlDbType.NVarChar : SqlDbType.Decimal, values[i]);
-            command.AsNonQuery();
         }
     }
 }

@@ -459,7 +459,7 @@ namespace telviRo.Application.Services
                     {
                         ForVentilator(c);
                     }
-                    else if (c.Procedure.Name.ToSafeString().Trim().Replace(" ", "").Equals("Childbirth/OB", StringComparison.InvariantCultureIgnoreCase))
+                    else if (c.Procedure.Name.ToSafeString().Trim().Replace(" ", "").Equals("Childbirth", StringComparison.InvariantCultureIgnoreCase))
                     {
                         ForChildBirth(c);
                     }
@@ -596,7 +596,7 @@ namespace telviRo.Application.Services
 
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    c.Procedure.ChildBirthVariabilityValue = GetDisplayValueById(LookupStringDeclarations.CHILDBIRTHVARIABILITY, dt.Rows[0]["VARIABLITY"].ToSafeString());
+                    c.Procedure.ChildBirthVariabilityValue = GetDisplayValueById(LookupStringDeclarations.CHILDBIRTHVARIABILITY, dt.Rows[0]["VARIABILITY"].ToSafeString());
                     c.Procedure.ChildBirthDTRValue = GetDisplayValueById(LookupStringDeclarations.CHILDBIRTHDTR, dt.Rows[0]["DTR"].ToSafeString());
                     c.Procedure.ChildBirthAccelerationValue = GetDisplayValueById(LookupStringDeclarations.ACCELERATIONS, dt.Rows[0]["ACCELERATIONS"].ToSafeString());
                     c.Procedure.ChildBirthDecelerationValue = GetDisplayValueById(LookupStringDeclarations.DECELERATIONS, dt.Rows[0]["DECELERATIONS"].ToSafeString());
@@ -729,7 +729,7 @@ namespace telviRo.Application.Services
         {
             if (!string.IsNullOrEmpty(c.Procedure.Field1Value.ToSafeString()))
             {
-                c.Procedure.Field1Value = GetDisplayValueById(LookupStringDeclarations.MD, c.Procedure.Field1Value);
+                c.Procedure.Field1Value = GetDisplayValueById(LookupStringDeclarations.MD, c.Procedure.Field4Value.ToSafeString());
             }
             if (!string.IsNullOrEmpty(c.Procedure.Field2Value.ToSafeString()))
             {
