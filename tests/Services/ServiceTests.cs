@@ -118,24 +118,25 @@ namespace telviRo.Tests.Services
             decimal prid = this.NewChart("Doe", "D-3", 5m);
             decimal added = this.NewChart("Doe", "D-3", 5m);
             IChartService charts = this.container.Resolve<IChartService>();
-            // A service whose charts may add patients (AssociatedPatientsController: MAX_PT 0).
-            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, MAX_PT) VALUES (@p0, @p1)", 12m, 0m);
-            Assert.Equal("0", charts.GetTableRow("SERVICES", new Dictionary<string, object>())["MAX_PT"].ToSafeString().Trim());
             this.schema.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 1m, "Parent", 2m);
             this.schema.Execute("INSERT INTO TB_PT_RELATIVES (ID, NAME, REVERSED) VALUES (@p0, @p1, @p2)", 2m, "Child", 1m);
 
-            // As ChartController stores the relationship picked for the added patient (the first's
-            // parent): the added patient's side takes its reverse, the first patient's side the type.
-            Func<decimal, object> ptid = chart => charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", chart } })["PTID"];
-            TableRow type = charts.GetTableRow("TB_PT_RELATIVES", new Dictionary<string, object> { { "ID", 1m } });
-            foreach (object[] side in new[] { new[] { ptid(added), ptid(prid), type["REVERSED"] }, new[] { ptid(prid), ptid(added), 1m } })
-            {
-                TableRow relative = charts.GetBlankTableRow("PT_RELATIVES", null);
-                relative["PTID"] = side[0];
-                relative["RELATED_PTID"] = side[1];
-                relative["RELATED_TYPE"] = side[2];
-                Assert.True(charts.SaveTableRow(relative, "PT_RELATIVES", "SQL_PT_RELATIVES_ID", "SQL_PT_RELATIVES_ID"));
-            }
+            // As AssociatedPatientsController opens the added patient's chart from the first one's
+            // details and the relationship picked by name (the added patient is the first's parent).
+            var byName = new Dictionary<string, object> { { "NAME", "Parent" } };
+            var dispatch = new DispatchDetails { PRID = prid, PTID = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } })["PTID"].GetDecimal(),
+                RelationshipId = this.container.Resolve<IAssociatedPatientsService>().GetTableRow("TB_PT_RELATIVES", byName)["ID"].GetDecimal() };
+
+            // As ChartController, once the new chart's run record is saved, stores the relationship
+            // both ways: its patient's side takes the reverse, the first patient's side the type.
+            var controller = (ChartController)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ChartController));
+            Type dynamicChart = typeof(ChartController).BaseType;
+            var tables = new Dictionary<string, TableRow> { { "PR_MAIN", charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", added } }) } };
+            var fields = new Dictionary<string, object> { { "chartService", charts }, { "tables", tables }, { "TablesLockObject", new object() } };
+            fields.ForEach(f => dynamicChart.GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            object details = typeof(ChartController).GetMethod("ConvertToChart", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { dispatch });
+            dynamicChart.GetProperty("ChartDetails", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, details);
+            typeof(ChartController).GetMethod("FillRelativeInformation", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, null);
 
             IPatientInformationService patients = this.container.Resolve<IPatientInformationService>();
             Assert.Equal("Child", patients.GetRelativeInformation(added).Single().Relationship);
