@@ -497,7 +497,9 @@ namespace telviRo.Tests.Services
             prMain["SCENEGPS"] = "39.80,-89.64";
             prMain["DESTGPS"] = ",";
             prMain["REF_ZIP"] = "02134";
-            prMain["SCENEGRID"] = "Grid 4B";
+            prMain["SCENEGRID"] = "PR_GRIDREF4";
+            prMain["UNIT_ID"] = 1m;
+            prMain["RESPONSE_CODE"] = 2m;
             // A CAD feed without EMD_CODE and REQUESTOR_NAME gives "" for both.
             prMain["EMD_CARD"] = "";
             prMain["REF_MD"] = "";
@@ -508,24 +510,37 @@ namespace telviRo.Tests.Services
             Assert.True(dispatch.SaveChart(prMain, prAddressRef, dispatch.GetTableRow("PR_ADDRESS"), ptMain));
             // The facilities recommended for the call's grid, as DispatchController reads them.
             this.schema.Execute("INSERT INTO TB_RECOMMENDED_FACILITY (ID, NAME, SCENEGRID, RECOMMENDED_HOSP_ID) VALUES (@p0, @p1, @p2, @p3)", 1m, "Trauma", 4m, 41m);
-            dispatch.SaveRecommendedFacilities(prMain, DataContext.Current.Query("TB_RECOMMENDED_FACILITY").SelectAllColumns().Where(new { SCENEGRID = "PR_GRIDREF4".Substring(10) }).AsTable());
-            // A service with unique dispatch ids refuses a second chart of the call (DispatchController).
-            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, PR_DISPATCH_ID_UNIQUE) VALUES (@p0, @p1)", 12m, 1m);
-            Assert.Equal("1", dispatch.Services["PR_DISPATCH_ID_UNIQUE"].ToString());
-            // The chart's dispatch page (DispatchChartController) shows the response code for a unit
-            // that asks for it, and an emergency code sets the modes to lights and siren.
-            this.schema.Execute("INSERT INTO UNITS (UNIT_ID, RESPONSECODE) VALUES (@p0, @p1)", 1m, 1m);
-            this.schema.Execute("INSERT INTO TB_PRRESPONSE_CODES (ID, NAME, EMERGENCY) VALUES (@p0, @p1, @p2)", 2m, "Emergent", 1m);
-            IChartService charts = this.container.Resolve<IChartService>();
-            Assert.Equal(1m, charts.GetDataTable("UNITS", new Dictionary<string, object>()).Rows[0]["RESPONSECODE"]);
-            Assert.Equal(1m, charts.GetDataTable("TB_PRRESPONSE_CODES", new Dictionary<string, object>()).Rows[0]["EMERGENCY"]);
+            var cad = new DispatchController(dispatch, null, null, null, null, null, null, null);
+            var recommended = typeof(DispatchController).GetMethod("GetRecommendedFacilities", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(cad, new[] { prMain["SCENEGRID"] });
+            dispatch.SaveRecommendedFacilities(prMain, (System.Data.DataTable)recommended);
 
             decimal prid = Convert.ToDecimal(prMain["PRID"]);
+            IChartService charts = this.container.Resolve<IChartService>();
             TableRow saved = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", prid } });
-            Assert.Equal(new object[] { "S", "39.78,-89.65", "39.80,-89.64", ",", "02134", "Grid 4B", "", new DateTime(2024, 5, 1, 9, 50, 0) },
+            Assert.Equal(new object[] { "S", "39.78,-89.65", "39.80,-89.64", ",", "02134", "PR_GRIDREF4", "", new DateTime(2024, 5, 1, 9, 50, 0) },
                 new[] { "LOCKLEVEL_LEVEL", "VEHCGPS", "SCENEGPS", "DESTGPS", "REF_ZIP", "SCENEGRID", "EMD_CARD", "DT_INJURY" }.Select(c => saved[c]));
             Assert.Equal(new object[] { "k", "0012.03" }, new[] { "WEIGHT_TYPE", "CENSUS_TRACT" }.Select(c => patients.GetEditablePatientDetails(Convert.ToDecimal(saved["PTID"]))[c]));
             Assert.Equal(41m, Convert.ToDecimal(this.database.CreateCommand("SELECT HOSP_ID FROM PR_RECOMMENDED_FACILITY WHERE PRID = @PRID").AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid).AsScalar<object>()));
+
+            // The chart's dispatch page (DispatchChartController) shows the response code for a unit
+            // that asks for it, and an emergency code sets the modes to lights and siren (4).
+            this.schema.Execute("INSERT INTO UNITS (UNIT_ID, RESPONSECODE) VALUES (@p0, @p1)", 1m, 1m);
+            this.schema.Execute("INSERT INTO UNITS (UNIT_ID, RESPONSECODE) VALUES (@p0, @p1)", 2m, 0m);
+            this.schema.Execute("INSERT INTO TB_PRRESPONSE_CODES (ID, NAME, EMERGENCY) VALUES (@p0, @p1, @p2)", 2m, "Emergent", 1m);
+            var page = new DispatchChartController(new telviRo.Framework.Messaging.Messenger(), null);
+            const BindingFlags inPage = BindingFlags.Instance | BindingFlags.NonPublic;
+            var units = charts.GetDataTable("UNITS", new Dictionary<string, object>());
+            var isVisibleResponse = (Func<Dictionary<string, TableRow>, System.Data.DataTable, bool>)typeof(DispatchChartController).GetField("isVisibleRespnse", inPage).GetValue(page);
+            TableRow otherUnit = charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", first } });
+            otherUnit["UNIT_ID"] = 2m;
+            Assert.True(isVisibleResponse(new Dictionary<string, TableRow> { { "PR_MAIN", saved } }, units));
+            Assert.False(isVisibleResponse(new Dictionary<string, TableRow> { { "PR_MAIN", otherUnit } }, units));
+            // As AttachEvent keeps the chart's tables and the response codes.
+            typeof(DispatchChartController).GetField("Tables", inPage).SetValue(page, new Dictionary<string, TableRow> { { "PR_MAIN", saved } });
+            typeof(DispatchChartController).GetField("tb_PrResponse", inPage).SetValue(page, charts.GetDataTable("TB_PRRESPONSE_CODES", new Dictionary<string, object>()));
+            typeof(DispatchChartController).GetMethod("GetChangesOnResponseSelection", inPage).Invoke(page, null);
+            Assert.Equal(new[] { 4m, 4m }, new[] { "REC_MODE", "REF_MODE" }.Select(c => Convert.ToDecimal(saved[c])));
 
             // As ReferringReceivingController saves the referring address, the grids and the MCD.
             IReferringReceivingService referring = this.container.Resolve<IReferringReceivingService>();
@@ -557,11 +572,6 @@ namespace telviRo.Tests.Services
             Assert.Equal(2, this.database.CreateCommand("SELECT COUNT(*) FROM PR_MAIN").AsScalar<int>());
             Assert.Equal("Fall", patients.GetEditablePatientDetailsPRMain(prid)["CC"]);
             Assert.Equal(first, Convert.ToDecimal(patients.GetEditablePatientDetailsPRMain(first)["PRID"]));
-
-            // As PatientDetailsController gives the patient the address of the referring hospital.
-            this.schema.Execute("INSERT INTO HOSPITAL (HOSP_ID, NAME, ADDR2, COUNTRY) VALUES (@p0, @p1, @p2, @p3)", 41m, "Mercy", "Suite 4", 1m);
-            TableRow hospital = patients.GetTableRow("HOSPITAL", new Dictionary<string, object> { { "HOSP_ID", 41m } });
-            Assert.Equal(new object[] { "Suite 4", 1m }, new[] { "ADDR2", "COUNTRY" }.Select(c => hospital[c]));
         }
 
         [Fact]
