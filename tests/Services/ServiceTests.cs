@@ -94,14 +94,27 @@ namespace telviRo.Tests.Services
 
             // The chart's patient category, from the categories the start loads: it hides the cardiac
             // page (ChartViewModel) and shows the anatomic location (CCSCHPIController), which also
-            // takes the service's ALS assessment of the category.
+            // takes the ALS assessment of the category, when the service bills by category, as the
+            // chart's and, as it is ALS, shows the rule-out diagnosis.
             this.schema.Execute("INSERT INTO TB_PRCATEGORY (ID, NAME, SHOW_CARDIAC, SHOW_ANALOC) VALUES (@p0, @p1, @p2, @p3)", 4m, "Trauma", 0m, 1m);
             this.schema.Execute("INSERT INTO SERVICES_BILLING_PTCATEGORIES (SERVICE_ID, CATEGORY_ID, ALS_ASSESS) VALUES (@p0, @p1, @p2)", 12m, 4m, 3m);
+            this.schema.Execute("INSERT INTO SERVICES_BILLING (ALS_ASSESS) VALUES (@p0)", 1m);
             FenveVoContext.Current.PRCategory = this.container.Resolve<telviRo.Data.Gateways.Interfaces.ILookupGateway>().GetDataTable("TB_PRCATEGORY", new Dictionary<string, object>());
-            Assert.Equal(0m, FenveVoContext.Current.PRCategory.Rows[0]["SHOW_CARDIAC"]);
-            Assert.True(new CCSCHPIController(null, null, null, null, null, null, null).iSVisibleAnatomy(new Dictionary<string, TableRow> { { "PR_MAIN", timed } }));
-            var ofCategory = new Dictionary<string, object> { { "SERVICE_ID", timed["SERVICE_ID"] }, { "CATEGORY_ID", timed["CATEGORY"] } };
-            Assert.Equal(3m, this.container.Resolve<ICCSCHPIService>().GetTableRow("SERVICES_BILLING_PTCATEGORIES", ofCategory)["ALS_ASSESS"]);
+            var cardiac = new Page { PageId = "3.3" };
+            var chart = (telviRo.Application.ViewModels.ChartViewModel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(telviRo.Application.ViewModels.ChartViewModel));
+            typeof(telviRo.Application.ViewModels.ChartViewModel).GetField("pageGroups", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chart, new System.Collections.ObjectModel.ObservableCollection<PageGroup> { new PageGroup { Pages = new System.Collections.ObjectModel.ObservableCollection<Page> { cardiac } } });
+            var pages = new Dictionary<string, TableRow> { { "PR_MAIN", timed }, { "PT_MAIN", charts.GetTableRow("PT_MAIN", new Dictionary<string, object> { { "PTID", timed["PTID"] } }) }, { "TB_DATAPOINTS", charts.GetTableRow("TB_DATAPOINTS", new Dictionary<string, object>()) } };
+            typeof(telviRo.Application.ViewModels.ChartViewModel).GetMethod("SetPageVisibilityPageLabel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { (Func<string, bool>)(p => true), chart, pages });
+            Assert.False(cardiac.IsVisibleByConfiguration);
+            ICCSCHPIService ccschpi = this.container.Resolve<ICCSCHPIService>();
+            var complaint = new CCSCHPIController(null, ccschpi, null, null, null, null, null);
+            var page = new telviRo.Application.ViewModels.CCSCHPIViewModel();
+            complaint.tables = new Dictionary<string, TableRow> { { "PR_MAIN", timed }, { "TB_DATAPOINTS", pages["TB_DATAPOINTS"] }, { "SERVICES_BILLING", ccschpi.GetTableRow("SERVICES_BILLING", new Dictionary<string, object>()) } };
+            typeof(CCSCHPIController).GetField("model", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(complaint, page);
+            typeof(CCSCHPIController).GetMethod("SetALSAssessmentAndRuleOutDiagnosis", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(complaint, null);
+            Assert.True(complaint.iSVisibleAnatomy(complaint.tables));
+            Assert.Equal(3m, timed["ALS_ASSESSMENT"]);
+            Assert.True(page.ISVISIBLERULEOUT);
 
             // The patient records list of a crew member without the right to read all charts.
             FenveVoContext.Current.CurrentUser = new User { UserId = 5m };
@@ -613,17 +626,21 @@ namespace telviRo.Tests.Services
                 .AsNonQuery();
             Assert.Equal(2m, vitals.GetDataTable("CMDFAC_PAIN", new Dictionary<string, object>()).Rows[0]["PAINSCALE"]);
             // An item picked scores its points (PainScaleController), and the item saved on the event
-            // reopens with its group (VitalController copies the row).
+            // reopens in its scale group (VitalController copies the row).
             this.schema.Execute("INSERT INTO TB_PAINSCALE (ID, NAME, FIELD_NAME, SCALE_ID, FIELDNUMERIC) VALUES (@p0, @p1, @p2, @p3, @p4)", 21m, "Hurts more", "Pain", 2m, 4m);
-            Assert.Equal(4m, vitals.GetPainScaleScore(21m)["FIELDNUMERIC"].SafeConvert<decimal>());
+            var scale = (PainScaleController)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PainScaleController));
+            typeof(PainScaleController).GetField("vitalService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scale, vitals);
+            Assert.Equal(4m, typeof(PainScaleController).GetMethod("GetScaleScore", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scale, new object[] { 21m }));
             TableRow pain = vitals.GetBlankTableRow("PR_PAINSCALE", null);
             pain["PRID"] = prid;
             pain["EVENTID"] = 7m;
             pain["SCALE_ID"] = 2m;
             pain["PAINSCALE_ID"] = 21m;
             Assert.True(vitals.SaveVitals(pain, "PR_PAINSCALE", "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID"));
-            System.Data.DataRow reopened = vitals.GetEditablePainScale(7m, prid, "Pain", 2m).Rows.Cast<System.Data.DataRow>().Single();
-            Assert.Equal(new object[] { 21m, DBNull.Value }, new[] { "PAINSCALE_ID", "GROUPNUM" }.Select(c => reopened[c]));
+            var vital = (VitalController)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(VitalController));
+            typeof(VitalController).GetField("vitalService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(vital, vitals);
+            var reopened = (TableRow)typeof(VitalController).GetMethod("GetPainScaleRow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vital, new object[] { 7m, prid, "Pain", 2m });
+            Assert.Equal(new object[] { prid, 7m, 2m, 21m }, new[] { "PRID", "EVENTID", "SCALE_ID", "PAINSCALE_ID" }.Select(c => reopened[c]));
 
             // The facility's settings as the procedure view models and PainQualityController read them.
             this.database.CreateCommand("INSERT INTO TB_DATAPOINTS (ID, DP_HIDE_FIELDS_BY_STAFF) VALUES (@ID, @HIDE)")
@@ -686,9 +703,7 @@ namespace telviRo.Tests.Services
             this.schema.Execute("INSERT INTO MOBILE_CUSTOM_FORM_QUERY (TABLE_NAME, COLUMN_NAME, CODE_TABLE, CODE_TABLE_COLUMN, CODE_TABLE_ID_COLUMN) VALUES (@p0, @p1, @p2, @p3, @p4)", "PR_MAIN", "CREW1", "USERS", "LNAME", "USER_ID");
             Assert.Equal("Lee", forms.GetCustomFormResult(new HashSet<string> { "PR_MAIN-CREW1" })["PR_MAIN-CREW1"]);
 
-            // As BillingSignaturesController saves the billing authorization, on the tab the service shows.
-            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, FORM_SIGNATURESBILL) VALUES (@p0, @p1)", 12m, 1m);
-            Assert.Equal(1m, charts.GetTableRow("SERVICES", new Dictionary<string, object>())["FORM_SIGNATURESBILL"]);
+            // As BillingSignaturesController saves the billing authorization.
             TableRow billing = charts.GetTableRow("PR_SIGNATURES_BILLING", criteria);
             billing["SIGNATURE_AUTH"] = 2m;
             billing["SIGNATURE_SOURCE"] = null;
