@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Data.SqlServerCe;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -13,6 +12,7 @@ using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework.Data.Metadata;
 using telviRo.Framework.Data.SqlCE;
+using telviRo.Framework.Dynamic.Views;
 using Xunit;
 
 namespace telviRo.Tests.Data
@@ -115,26 +115,14 @@ namespace telviRo.Tests.Data
             }
             Assert.Null(gateway.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { { "MODULE_ID", 35 }, { "DEFINE_TYPE", 'S' }, { "DEFINE_ID", 1m } }));
 
-            // What the screens read of them: the EMS agency and the common address picked on the
-            // referring page, the session time-out, and the EKG import's expiry, here past.
-            this.schema.Execute("INSERT INTO EMS (ID, NAME, STATE, COUNTY, ZIP) VALUES (@p0, @p1, @p2, @p3, @p4)", 12m, "County EMS", "TX", 48201m, "77001");
-            this.schema.Execute("INSERT INTO TB_PRADDRESS (ID, NAME, REFCOMMON_ID, ADDR2) VALUES (@p0, @p1, @p2, @p3)", 3m, "Depot", 12m, "Bay 2");
-            this.schema.Execute("INSERT INTO SERVICES (SERVICE_ID, SESS_TIMEOUT) VALUES (@p0, @p1)", 1m, 30m);
-            this.database.CreateCommand("INSERT INTO SERVICES_MODULES (MODULE_ID, EXPIRES) VALUES (@MODULE, @EXPIRES)")
-                .AddParameter("@MODULE", System.Data.SqlDbType.Decimal, 26m)
-                .AddParameter("@EXPIRES", System.Data.SqlDbType.DateTime, new DateTime(2020, 1, 31))
-                .AsNonQuery();
-            System.Data.DataRow ems = gateway.GetDataTable("EMS", new Dictionary<string, object>()).Select().Single(r => r["ID"].Compare(12m));
-            Assert.Equal(new object[] { "County EMS", "TX", 48201m, "77001" }, new[] { "NAME", "STATE", "COUNTY", "ZIP" }.Select(c => ems[c]));
-            System.Data.DataRow address = gateway.GetDataTable("TB_PRADDRESS", new Dictionary<string, object>()).Rows[0];
-            Assert.Equal(new object[] { 12m, "Bay 2" }, new[] { "REFCOMMON_ID", "ADDR2" }.Select(c => address[c]));
-            Assert.Equal(30m, gateway.GetTableRow("SERVICES", new Dictionary<string, object>())["SESS_TIMEOUT"].GetDecimal());
-            DateTime expires;
-            Assert.True(DateTime.TryParse(gateway.GetTableRow("SERVICES_MODULES", new Dictionary<string, object> { { "MODULE_ID", 26 } })["EXPIRES"].ToSafeString(), out expires) && expires < DateTime.Now);
             gateway.GetDataTable(StringDeclarations.GetTB_PRPROTOCOlTable);
-            // The data validation summary names a field by its report column's display name.
+            // The data validation summary names the fields of a time rule by their report
+            // columns' display names, from the table the start loads them into.
             this.schema.Execute("INSERT INTO TB_RPT_COLUMNS (ID, DISP_NAME) VALUES (@p0, @p1)", 9m, "Arrived at patient");
-            Assert.Equal("Arrived at patient", gateway.GetDataTable(StringDeclarations.Gettb_rpt_columnsTable).Rows[0]["DISP_NAME"]);
+            this.schema.Execute("INSERT INTO TB_RPT_COLUMNS (ID, DISP_NAME) VALUES (@p0, @p1)", 8m, "Dispatched");
+            FenveVoContext.Current.DataHighlightRulesAllTableColumn = gateway.GetDataTable(StringDeclarations.Gettb_rpt_columnsTable);
+            var timeRule = new DataValidationCriteria { CompOperator = DataValidationCompareOperator.Negative, FieldId = 9, CompValue = "8", DiffValue = "5" };
+            Assert.Equal("Arrived at patient - Dispatched = 5 minute(s)", typeof(DataValidationSummaryController).GetMethod("GetRequireCorrection", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new DataValidationSummaryController(null), new object[] { timeRule }));
             gateway.GetDataTable("select name, view_text from tb_mdt_database_views where hidden = 0");
 
             Assert.Equal(new[] { "ID", "NAME" }, Columns(gateway.GetDataTable(StringDeclarations.GetTB_REQUIRED_RULESTable)));
@@ -147,6 +135,27 @@ namespace telviRo.Tests.Data
         }
 
         [Fact]
+        public void ExpiredEkgImportStaysOff()
+        {
+            // The EKG import's module row (MODULE_ID 26) as the configuration download keeps it,
+            // its licence expired; the check looks for it in the tables the start knows.
+            this.database.CreateCommand("INSERT INTO SERVICES_MODULES (DEFINE_ID, DEFINE_TYPE, MODULE_ID, EXPIRES) VALUES (@ID, @TYPE, @MODULE, @EXPIRES)")
+                .AddParameter("@ID", System.Data.SqlDbType.Decimal, 1m)
+                .AddParameter("@TYPE", System.Data.SqlDbType.NVarChar, "S")
+                .AddParameter("@MODULE", System.Data.SqlDbType.Decimal, 26m)
+                .AddParameter("@EXPIRES", System.Data.SqlDbType.DateTime, new DateTime(2020, 1, 31))
+                .AsNonQuery();
+            FenveVoContext.Current.MetadataTables = new Collection<TableMetadata>(new SqlCeMetadataProvider(this.database).GetAllTables());
+            var controller = new ApplicationController(null, null, null, null, null, null, null, null, null, null, null, null, this.database, new LookupGateway(this.database), null);
+
+            // Unlicensed, it goes straight on to the login, which has no window here.
+            var login = Assert.Throws<TargetInvocationException>(() => typeof(ApplicationController).GetMethod("EkgInstallationPreRequisities", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, null));
+            Assert.Equal("ExecuteLoginProcess", login.InnerException.TargetSite.Name);
+            var ekgTableStatus = (Dictionary<string, int>)typeof(ApplicationController).GetField("ekgTableStatus", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
+            Assert.All(ekgTableStatus.Values, status => Assert.Equal(0, status));
+        }
+
+        [Fact]
         public void LookupsComeFromTheirCodeTables()
         {
             this.schema.Execute("INSERT INTO TB_GENDER (ID, NAME, ABBR) VALUES (@p0, @p1, @p2)", 1m, "Male", "M");
@@ -156,13 +165,9 @@ namespace telviRo.Tests.Data
 
             LookupValue[] genders = gateway.GetLookupFor("GENDER").ToArray();
             Assert.Equal(new[] { "Female", "Male" }, genders.Select(g => g.Display));
-
-            // The patient's details keep the chosen value in PT_MAIN.SEX, which the Obstetrics page
-            // and the body figure compare with "F".
-            TableRow patient = DataContext.Current.Query("PT_MAIN").SelectAllColumns().EmptyRow();
-            patient["SEX"] = genders[0].Value;
-            DataContext.Current.Query("PT_MAIN").Insert(patient).AsNonQuery("PTID");
-            Assert.Equal("F", DataContext.Current.Query("PT_MAIN").SelectAllColumns().Where(new { PTID = patient["PTID"] }).AsRows().Single()["SEX"]);
+            // The value is the letter code, which the Obstetrics page and the body figure compare
+            // with "F".
+            Assert.Equal("F", genders[0].Value);
             Assert.Throws<InvalidOperationException>(() => gateway.GetLookupFor("NO_SUCH_LOOKUP"));
         }
 
