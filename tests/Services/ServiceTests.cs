@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Funq;
 using MDTComm;
 using telviRo.Application;
 using telviRo.Application.Controllers;
 using telviRo.Application.Services;
 using telviRo.Application.Services.Interfaces;
+using telviRo.Application.ViewModels;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
 using telviRo.Framework;
@@ -94,21 +97,21 @@ namespace telviRo.Tests.Services
 
             // The chart's patient category, from the categories the start loads: it hides the cardiac
             // page (ChartViewModel) and shows the anatomic location (CCSCHPIController), which also
-            // takes the ALS assessment of the category, when the service bills by category, as the
-            // chart's and, as it is ALS, shows the rule-out diagnosis.
+            // gives the chart the category's ALS assessment when the service bills by category, and
+            // shows the rule-out diagnosis for an ALS one.
             this.schema.Execute("INSERT INTO TB_PRCATEGORY (ID, NAME, SHOW_CARDIAC, SHOW_ANALOC) VALUES (@p0, @p1, @p2, @p3)", 4m, "Trauma", 0m, 1m);
             this.schema.Execute("INSERT INTO SERVICES_BILLING_PTCATEGORIES (SERVICE_ID, CATEGORY_ID, ALS_ASSESS) VALUES (@p0, @p1, @p2)", 12m, 4m, 3m);
             this.schema.Execute("INSERT INTO SERVICES_BILLING (ALS_ASSESS) VALUES (@p0)", 1m);
             FenveVoContext.Current.PRCategory = this.container.Resolve<telviRo.Data.Gateways.Interfaces.ILookupGateway>().GetDataTable("TB_PRCATEGORY", new Dictionary<string, object>());
             var cardiac = new Page { PageId = "3.3" };
-            var chart = (telviRo.Application.ViewModels.ChartViewModel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(telviRo.Application.ViewModels.ChartViewModel));
-            typeof(telviRo.Application.ViewModels.ChartViewModel).GetField("pageGroups", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chart, new System.Collections.ObjectModel.ObservableCollection<PageGroup> { new PageGroup { Pages = new System.Collections.ObjectModel.ObservableCollection<Page> { cardiac } } });
+            var chart = (ChartViewModel)FormatterServices.GetUninitializedObject(typeof(ChartViewModel));
+            typeof(ChartViewModel).GetField("pageGroups", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chart, new ObservableCollection<PageGroup> { new PageGroup { Pages = new ObservableCollection<Page> { cardiac } } });
             var pages = new Dictionary<string, TableRow> { { "PR_MAIN", timed }, { "PT_MAIN", charts.GetTableRow("PT_MAIN", new Dictionary<string, object> { { "PTID", timed["PTID"] } }) }, { "TB_DATAPOINTS", charts.GetTableRow("TB_DATAPOINTS", new Dictionary<string, object>()) } };
-            typeof(telviRo.Application.ViewModels.ChartViewModel).GetMethod("SetPageVisibilityPageLabel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { (Func<string, bool>)(p => true), chart, pages });
+            typeof(ChartViewModel).GetMethod("SetPageVisibilityPageLabel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { (Func<string, bool>)(p => true), chart, pages });
             Assert.False(cardiac.IsVisibleByConfiguration);
             ICCSCHPIService ccschpi = this.container.Resolve<ICCSCHPIService>();
             var complaint = new CCSCHPIController(null, ccschpi, null, null, null, null, null);
-            var page = new telviRo.Application.ViewModels.CCSCHPIViewModel();
+            var page = new CCSCHPIViewModel();
             complaint.tables = new Dictionary<string, TableRow> { { "PR_MAIN", timed }, { "TB_DATAPOINTS", pages["TB_DATAPOINTS"] }, { "SERVICES_BILLING", ccschpi.GetTableRow("SERVICES_BILLING", new Dictionary<string, object>()) } };
             typeof(CCSCHPIController).GetField("model", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(complaint, page);
             typeof(CCSCHPIController).GetMethod("SetALSAssessmentAndRuleOutDiagnosis", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(complaint, null);
@@ -142,7 +145,7 @@ namespace telviRo.Tests.Services
 
             // As ChartController, once the new chart's run record is saved, stores the relationship
             // both ways: its patient's side takes the reverse, the first patient's side the type.
-            var controller = (ChartController)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ChartController));
+            var controller = (ChartController)FormatterServices.GetUninitializedObject(typeof(ChartController));
             Type dynamicChart = typeof(ChartController).BaseType;
             var tables = new Dictionary<string, TableRow> { { "PR_MAIN", charts.GetTableRow("PR_MAIN", new Dictionary<string, object> { { "PRID", added } }) } };
             var fields = new Dictionary<string, object> { { "chartService", charts }, { "tables", tables }, { "TablesLockObject", new object() } };
@@ -639,7 +642,7 @@ namespace telviRo.Tests.Services
             // An item picked scores its points (PainScaleController), and the item saved on the event
             // reopens in its scale group (VitalController copies the row).
             this.schema.Execute("INSERT INTO TB_PAINSCALE (ID, NAME, FIELD_NAME, SCALE_ID, FIELDNUMERIC) VALUES (@p0, @p1, @p2, @p3, @p4)", 21m, "Hurts more", "Pain", 2m, 4m);
-            var scale = (PainScaleController)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PainScaleController));
+            var scale = (PainScaleController)FormatterServices.GetUninitializedObject(typeof(PainScaleController));
             typeof(PainScaleController).GetField("vitalService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scale, vitals);
             Assert.Equal(4m, typeof(PainScaleController).GetMethod("GetScaleScore", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scale, new object[] { 21m }));
             TableRow pain = vitals.GetBlankTableRow("PR_PAINSCALE", null);
@@ -648,7 +651,7 @@ namespace telviRo.Tests.Services
             pain["SCALE_ID"] = 2m;
             pain["PAINSCALE_ID"] = 21m;
             Assert.True(vitals.SaveVitals(pain, "PR_PAINSCALE", "SQL_PR_PAINSCALE_ID", "SQL_PR_PAINSCALE_ID"));
-            var vital = (VitalController)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(VitalController));
+            var vital = (VitalController)FormatterServices.GetUninitializedObject(typeof(VitalController));
             typeof(VitalController).GetField("vitalService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(vital, vitals);
             var reopened = (TableRow)typeof(VitalController).GetMethod("GetPainScaleRow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vital, new object[] { 7m, prid, "Pain", 2m });
             Assert.Equal(new object[] { prid, 7m, 2m, 21m }, new[] { "PRID", "EVENTID", "SCALE_ID", "PAINSCALE_ID" }.Select(c => reopened[c]));
