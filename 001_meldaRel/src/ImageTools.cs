@@ -65,7 +65,8 @@ namespace meldaRel
         // Function to convert a byte[] Array to a System.Drawing.Image
         public static System.Drawing.Image ByteArrayToImage(byte[] byteArray)
         {
-            using (MemoryStream ms = new MemoryStream(byteArray))
+            // The stream stays open for the lifetime of the returned Image, as GDI+ requires
+            MemoryStream ms = new MemoryStream(byteArray);
             {
                 System.Drawing.Image returnImage = System.Drawing.Image.FromStream(ms);
                 return returnImage;
@@ -130,7 +131,7 @@ namespace meldaRel
                 targetTmpBitmap.Render(drawVisual);
 
 
-                returnBitmap = ResizeImage(BitmapFrame.Create(targetTmpBitmap), range, System.Convert.ToInt32(desiredWidth));
+                returnBitmap = ResizeImage(BitmapFrame.Create(targetTmpBitmap), new System.Windows.Rect(0, 0, targetTmpBitmap.PixelWidth, targetTmpBitmap.PixelHeight), System.Convert.ToInt32(desiredWidth));
 
                 // If we don't do this, the Visual / BitReederTarget will lock the original file
                 targetTmpBitmap = null;
