@@ -100,13 +100,15 @@ namespace meldaRel
  
                 if (PR_PTMAIN_ACTIVE)
                 {
-                    if (relativeMain)
+                    if (relativeMain && webDS.Tables.Contains("PT_MAIN_RELATIVES"))
                     {
                         lastStatement = "import new pr pt relatives";
                         ImportPRPTRelatives();
-                        webDS.Tables.Remove("PT_RELATIVES");
-                        webDS.Tables.Remove("PT_MAIN_RELATIVES");
                     }
+                    if (relativeMain)
+                        webDS.Tables.Remove("PT_RELATIVES");
+                    if (webDS.Tables.Contains("PT_MAIN_RELATIVES"))
+                        webDS.Tables.Remove("PT_MAIN_RELATIVES");
                 }
                 else
                 {
