@@ -150,9 +150,9 @@ namespace telviRo.Presentation.UserControls
             mainBodyPartAdorners.Add(bodyPart);
             bodyPart = CreateMainBodyPart(humanBody, HumanBodyPart.Chest, new List<HumanBodyView> { HumanBodyView.SeparateView }, new Point(208.2, 277.11), new Size(48, 48), false);
             mainBodyPartAdorners.Add(bodyPart);
-            bodyPart = CreateMainBodyPart(humanBody, HumanBodyPart.LeftWrist, new List<HumanBodyView> { HumanBodyView.SeparateView }, new Point(303.2, 305.11), new Size(27, 27), false);
+            bodyPart = CreateMainBodyPart(humanBody, HumanBodyPart.RightWrist, new List<HumanBodyView> { HumanBodyView.SeparateView }, new Point(303.2, 305.11), new Size(27, 27), false);
             mainBodyPartAdorners.Add(bodyPart);
-            bodyPart = CreateMainBodyPart(humanBody, HumanBodyPart.RightWrist, new List<HumanBodyView> { HumanBodyView.SeparateView }, new Point(90.2, 305.11), new Size(27, 27), false);
+            bodyPart = CreateMainBodyPart(humanBody, HumanBodyPart.LeftWrist, new List<HumanBodyView> { HumanBodyView.SeparateView }, new Point(90.2, 305.11), new Size(27, 27), false);
             mainBodyPartAdorners.Add(bodyPart);
             bodyPart = CreateMainBodyPart(humanBody, HumanBodyPart.LeftArmpit, new List<HumanBodyView> { HumanBodyView.BackView }, new Point(92.2, 197.11), new Size(94, 210), false);
             mainBodyPartAdorners.Add(bodyPart);
