@@ -89,7 +89,7 @@ namespace telviRo.Presentation.UserControls
                             bodyPart = CreateBodyPartForTBSA(humanBody, isAnterior, HumanBodyPart.Back, 9, new Point(158.3, 148.75), new Size(102, 123));
                             bodyParts.Add(bodyPart);
                             //Buttock Male Child
-                            bodyPart = CreateBodyPartForTBSA(humanBody, isAnterior, HumanBodyPart.Groin, 1, new Point(158.8, 272), new Size(98.5, 64));
+                            bodyPart = CreateBodyPartForTBSA(humanBody, isAnterior, HumanBodyPart.Groin, 9, new Point(158.8, 272), new Size(98.5, 64));
                             bodyParts.Add(bodyPart);
                         }
                         //Leg L
