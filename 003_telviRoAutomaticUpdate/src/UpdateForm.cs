@@ -19,6 +19,7 @@ namespace telviRo.AutomaticUpdate
             directoryPath = Program.UpdateDirectory;
             InitializeComponent();
             CenterToScreen();
+            IntPtr handle = Handle;
             // The worker only polls shared counters in Program. The download and install run on
             // the separate thread started next, so both begin together.
             backgroundWorker1.RunWorkerAsync();
@@ -42,7 +43,13 @@ namespace telviRo.AutomaticUpdate
 
                 //If the total file size is zero then no updates were downloaded
                 if (totalFileSizeInMb <= 0)
-                    Close();
+                {
+                    this.Invoke(new Action(() =>
+                    {
+                        Close();
+                    }));
+                    return;
+                }
                 
                 // Starts below 50 so the download loop runs at least once.
                 int progress = 1;
