@@ -87,7 +87,7 @@ namespace telviRo.Application.Controllers
         private bool CanSaveEnable(PatientChartPtaIVViewModel model)
         {
             //Checking conditions to enable Save button
-            if (string.IsNullOrEmpty((this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MVI_ACN_SEAT_GROUP)[PropertyStringDeclarations.SEATLOCATIONVALUE] as LookupValue).Value.ToSafeString()))
+            if (string.IsNullOrEmpty((this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MVI_ACN_SEAT_GROUP)[PropertyStringDeclarations.SEATLOCATIONVALUE] as LookupValue)?.Value.ToSafeString()))
             {
                 // Save stays disabled until a seat location with a non-empty Value is selected.
                 // The other three answers are optional.
