@@ -540,12 +540,16 @@ namespace telviRo.Application.Controllers
         /// Runs on a worker thread started for each change to the PR_MVI row. threadCount is
         /// static, so it counts across every instance of this controller. Only a thread that finds
         /// the count at 1 saves. Any thread that starts while a save is running increments the
-        /// count, skips the save and decrements it again. Every path reaches the decrement, so the
-        /// count returns to zero after each burst.
+        /// count and skips the save. The saving thread then saves again until no change is
+        /// pending, and only then resets the count to zero.
         /// </summary>
         private void SaveMVIRecordTableRowThread(object obj)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            if (Interlocked.Increment(ref threadCount) != 1)
+            {
+                return;
+            }
+            while (true)
             {
                 // PRID is written with change notification suppressed so that this write does not
                 // raise OnChangedPR_MVI and start another save thread for itself.
@@ -563,8 +567,12 @@ namespace telviRo.Application.Controllers
                 {
                     messenger.Send<object, ChartController>(StringDeclarations.SetPageVisibility);
                 }
+                if (Interlocked.CompareExchange(ref threadCount, 0, 1) == 1)
+                {
+                    break;
+                }
+                Interlocked.Exchange(ref threadCount, 1);
             }
-            Interlocked.Decrement(ref threadCount);
         }
 
         private void AddComboBoxProperty()
