@@ -333,8 +333,9 @@ namespace telviRo.Application.Controllers
                         if (a.EventId == eventId)
                         {
                             a.IsChecked = true;
-                            // The copy is marked checked and its procedure name cleared before
-                            // UpdateVital opens it; UpdateVital uses the view model's
+                            this.activityLogViewModel.SelectedActivity = a;
+                            // The copy is marked checked and selected, and its procedure name cleared
+                            // before UpdateVital opens it; UpdateVital uses the view model's
                             // SelectedActivity, so it acts only if a selection exists.
                             a.Procedure.Name = string.Empty;
                         }
