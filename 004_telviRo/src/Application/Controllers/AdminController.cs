@@ -315,10 +315,10 @@ namespace telviRo.Application.Controllers
                 fnUpdate.Invoke(StringDeclarations.KeyCADPort, adminViewModel);
                 fnUpdate.Invoke(StringDeclarations.KeyCommServerAddress, adminViewModel);
 
-                // Auto log-off time must be present and at most 35790 minutes. The lower bound
-                // shown in the warning is not checked here.
-                if (!string.IsNullOrEmpty(this.adminViewModel.Settings.AutoLogoffTimeInMinutes) &&
-                    this.adminViewModel.Settings.AutoLogoffTimeInMinutes.GetDecimal() <= 35790m)
+                // Auto log-off time must be a whole number of minutes from 1 to 35790.
+                int logOffMinutes;
+                if (int.TryParse(this.adminViewModel.Settings.AutoLogoffTimeInMinutes, out logOffMinutes) &&
+                    logOffMinutes >= 1 && logOffMinutes <= 35790)
                 {
                     if (FenveVoContext.Current.EkgImportType == 3)
                     {
