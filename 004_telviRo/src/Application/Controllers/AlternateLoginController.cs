@@ -130,8 +130,8 @@ namespace telviRo.Application.Controllers
             using (Tracer t = new Tracer("AlternateLoginController-ValidateUserCredentials"))
             {
                 // The validate command is removed before calling the server, so a second click
-                // cannot send a second check. It is not restored on failure, so a failed attempt
-                // leaves Validate unavailable in this dialog.
+                // cannot send a second check. It is restored on failure, so the user can retry.
+                var validateCommand = model.ValidateCommand;
                 model.ValidateCommand = null;
 
                 try
@@ -147,6 +147,7 @@ namespace telviRo.Application.Controllers
                     // A failed check clears the services, so an earlier result cannot be returned.
                     this.serviceList = null;
 
+                    model.ValidateCommand = validateCommand;
                     return;
                 }
 
@@ -155,6 +156,7 @@ namespace telviRo.Application.Controllers
                 if (serviceList == null)
                 {
                     messageBoxService.ShowOk("No Service Available", "There is no service available for entered username and password", CustomDialogIcon.Information);
+                    model.ValidateCommand = validateCommand;
                     return;
                 }
 
