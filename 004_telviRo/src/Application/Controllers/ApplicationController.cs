@@ -771,11 +771,13 @@ namespace telviRo.Application.Controllers
                     }
                 }
 
+                bool isSentAfterDialog = false;
                 if (iChart.Count > 0)
                 {
                     string respstatus = objHubService.AdminResponse.Split('|')[0];
                     if (Convert.ToBoolean(respstatus))
                     {
+                        isSentAfterDialog = true;
                         ExecuteAction.OnUIThread(() =>
                         {
                             var msgres = messageBoxService.ShowOkCancelWithLabel(StringDeclarations.ChartClose, StringDeclarations.ChartCloseText, CustomDialogIcon.Warning, "CHARTOPEN", "OK", "CHARTCLOSEDOK", string.Join("*", ichart));
@@ -828,7 +830,10 @@ namespace telviRo.Application.Controllers
                         });
                     }
                 }
-                _hub.Invoke("SendFullChartUploadFromWPF", objHubService);
+                if (!isSentAfterDialog)
+                {
+                    _hub.Invoke("SendFullChartUploadFromWPF", objHubService);
+                }
 
             }
             catch (Exception EX)
@@ -1314,7 +1319,8 @@ namespace telviRo.Application.Controllers
                 {
                     if (this.communication.IsEmsConnectionAlive)
                     {
-                        if ((Convert.ToDateTime(GetLastUpdateSyncDate()).AddMinutes(Convert.ToDouble(ConfigurationManager.AppSettings.Get("UpdateInterval")))) <= currentdate)
+                        string lastSyncDate = GetLastUpdateSyncDate();
+                        if (string.IsNullOrEmpty(lastSyncDate) || (Convert.ToDateTime(lastSyncDate).AddMinutes(Convert.ToDouble(ConfigurationManager.AppSettings.Get("UpdateInterval")))) <= currentdate)
                         {
                             ExecuteAction.OnUIThread(() =>
                             {
@@ -1412,6 +1418,12 @@ namespace telviRo.Application.Controllers
 
             AutoLogOffHelper.LogOffTime = configurationService.GetSetting("AutoLogoffTimeInMinutes").SafeConvert<int>();
             AutoLogOffHelper.ResetLogOffTimerForNewInterval();
+
+            if (this.mainTimer != null)
+            {
+                this.mainTimer.Stop();
+                this.mainTimer.Dispose();
+            }
 
             this.mainTimer = new System.Windows.Forms.Timer();
             this.mainTimer.Interval = 1 * 1000 * 30;
@@ -1512,7 +1524,8 @@ namespace telviRo.Application.Controllers
             {
                 if (this.communication.IsEmsConnectionAlive)
                 {
-                    if ((Convert.ToDateTime(GetLastUpdateSyncDate()).AddMinutes(Convert.ToDouble(ConfigurationManager.AppSettings.Get("UpdateInterval")))) <= currentdate)
+                    string lastSyncDate = GetLastUpdateSyncDate();
+                    if (string.IsNullOrEmpty(lastSyncDate) || (Convert.ToDateTime(lastSyncDate).AddMinutes(Convert.ToDouble(ConfigurationManager.AppSettings.Get("UpdateInterval")))) <= currentdate)
                     {
                         ExecuteAction.OnUIThread(() =>
                         {
@@ -2014,23 +2027,34 @@ namespace telviRo.Application.Controllers
             if (!string.IsNullOrEmpty(customWhere))
             {
                 customWhere = customWhere.ToUpper().Replace("$TABLE$.", "");
-                string[] andKeyWords = customWhere.Split(new string[] { "AND", "OR" }, StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim()).ToArray();
+                string[] andKeyWords = Regex.Split(customWhere, @"\b(?:AND|OR)\b").Select(c => c.Trim()).Where(c => c.Length > 0).ToArray();
                 if (andKeyWords != null)
                     CollectionExtensions.ForEach(andKeyWords, c =>
                     {
-                        var resultString = c.Split(comp_Operator, StringSplitOptions.RemoveEmptyEntries);
+                        var resultString = Regex.Split(c, string.Join("|", comp_Operator.Select(cp => char.IsLetter(cp[0]) ? @"\b" + cp + @"\b" : Regex.Escape(cp)))).Where(p => p.Length > 0).ToArray();
                         if (resultString != null)
                             conditions.Add(new DataValidationCriteria
                             {
                                 TableName = tableName,
                                 ColumnName = resultString[0].ToUpper(),
                                 CompValue = resultString.Count() > 1 ? resultString[1].ToUpper() : null,
-                                CompOperatorDatabase = comp_Operator.FirstOrDefault(cp => c.Contains(cp)),
-                                CompOperator = GetComp_Operator(comp_Operator.FirstOrDefault(cp => c.Contains(cp))),
+                                CompOperatorDatabase = FindCompOperator(c, comp_Operator),
+                                CompOperator = GetComp_Operator((FindCompOperator(c, comp_Operator) ?? string.Empty).Replace(" ", "")),
                             });
                     });
             }
             return conditions;
+        }
+
+        private static string FindCompOperator(string condition, string[] compOperators)
+        {
+            return compOperators
+                .Select(cp => new { Op = cp, Found = Regex.Match(condition, char.IsLetter(cp[0]) ? @"\b" + cp + @"\b" : Regex.Escape(cp)) })
+                .Where(m => m.Found.Success)
+                .OrderBy(m => m.Found.Index)
+                .ThenByDescending(m => m.Op.Length)
+                .Select(m => m.Op)
+                .FirstOrDefault();
         }
 
         /// <summary>
