@@ -103,18 +103,18 @@ namespace telviRo.Application.Controllers
             var lookupToSave = new ObservableCollection<object>();
             if (model.VehicalMfgText != null)
             {
-                // The loop runs once for each comma-separated part, but each pass matches the
-                // whole text rather than the part. For "A,B" the same one value is added twice.
+                // The loop runs once for each comma-separated part and matches each part on its
+                // own. For "A,B" the values for A and B are added.
                 model.VehicalMfgText.Split(',').ForEach(s =>
                 {
                     // Text that matches a lookup display, ignoring case, brings back that lookup
                     // entry as the current pick.
-                    var valueToShow = lookupForSearch.FirstOrDefault(p => p.SafeConvert<LookupValue>().Display.Equals(model.VehicalMfgText, StringComparison.InvariantCultureIgnoreCase)) as LookupValue;
-                    if (valueToShow == null && !string.IsNullOrEmpty(model.VehicalMfgText))
+                    var valueToShow = lookupForSearch.FirstOrDefault(p => p.SafeConvert<LookupValue>().Display.Equals(s, StringComparison.InvariantCultureIgnoreCase)) as LookupValue;
+                    if (valueToShow == null && !string.IsNullOrEmpty(s))
                     {
                         // Text that matches no lookup entry is still shown as a pick with value 0,
                         // so typed text is kept when the search window opens.
-                        valueToShow = new LookupValue { Value = 0, Display = model.VehicalMfgText };
+                        valueToShow = new LookupValue { Value = 0, Display = s };
                     }
 
                     if (valueToShow != null)
@@ -140,16 +140,15 @@ namespace telviRo.Application.Controllers
         {
             var lookupForSearch = new ObservableCollection<object>(lookupService.GetLookupFor(LookupStringDeclarations.VEHICALMAKE));
             var lookupToSave = new ObservableCollection<object>();
-            // This checks and splits the maker text, not the make text, so with no maker entered
-            // the current make is not offered as a pick.
-            if (model.VehicalMfgText != null)
+            // This checks and splits the make text, so each current make is offered as a pick.
+            if (model.VehicalMakeText != null)
             {
-                model.VehicalMfgText.Split(',').ForEach(s =>
+                model.VehicalMakeText.Split(',').ForEach(s =>
                 {
-                    var valueToShow = lookupForSearch.FirstOrDefault(p => p.SafeConvert<LookupValue>().Display.Equals(model.VehicalMakeText, StringComparison.InvariantCultureIgnoreCase)) as LookupValue;
-                    if (valueToShow == null && !string.IsNullOrEmpty(model.VehicalMakeText))
+                    var valueToShow = lookupForSearch.FirstOrDefault(p => p.SafeConvert<LookupValue>().Display.Equals(s, StringComparison.InvariantCultureIgnoreCase)) as LookupValue;
+                    if (valueToShow == null && !string.IsNullOrEmpty(s))
                     {
-                        valueToShow = new LookupValue { Value = 0, Display = model.VehicalMakeText };
+                        valueToShow = new LookupValue { Value = 0, Display = s };
                     }
 
                     if (valueToShow != null)
@@ -173,16 +172,15 @@ namespace telviRo.Application.Controllers
         {
             var lookupForSearch = new ObservableCollection<object>(lookupService.GetLookupFor(LookupStringDeclarations.VEHICALMODEL));
             var lookupToSave = new ObservableCollection<object>();
-            // This checks and splits the maker text, not the model text, so the current model is
-            // offered only when a maker is entered.
-            if (model.VehicalMfgText != null)
+            // This checks and splits the model text, so each current model is offered as a pick.
+            if (model.VehicalModelText != null)
             {
-                model.VehicalMfgText.Split(',').ForEach(s =>
+                model.VehicalModelText.Split(',').ForEach(s =>
                 {
-                    var valueToShow = lookupForSearch.FirstOrDefault(p => p.SafeConvert<LookupValue>().Display.Equals(model.VehicalModelText, StringComparison.InvariantCultureIgnoreCase)) as LookupValue;
-                    if (valueToShow == null && !string.IsNullOrEmpty(model.VehicalModelText))
+                    var valueToShow = lookupForSearch.FirstOrDefault(p => p.SafeConvert<LookupValue>().Display.Equals(s, StringComparison.InvariantCultureIgnoreCase)) as LookupValue;
+                    if (valueToShow == null && !string.IsNullOrEmpty(s))
                     {
-                        valueToShow = new LookupValue { Value = 0, Display = model.VehicalModelText };
+                        valueToShow = new LookupValue { Value = 0, Display = s };
                     }
 
                     if (valueToShow != null)
@@ -334,11 +332,14 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">No parameter needed to be passed</param>
         private void SaveMVIRecordTableRowThread(object obj)
         {
-            // Only the first save thread to arrive does the write: the counter goes up on entry
-            // and comes back down on exit, so a change that comes in while a save is running
-            // starts a thread that just decrements and leaves. Its edit is not saved by that
-            // thread, only by whichever later save reads the row.
-            if (Interlocked.Increment(ref threadCount) == 1)
+            // Only the first save thread to arrive does the write. A change that comes in while a
+            // save is running raises the counter and leaves; the saving thread then saves again
+            // until no change is pending, and only then resets the counter to zero.
+            if (Interlocked.Increment(ref threadCount) != 1)
+            {
+                return;
+            }
+            while (true)
             {
                 // Change notification is switched off while the row is normalized so these writes
                 // do not raise PropertyChanged and start yet another save thread.
@@ -377,12 +378,12 @@ namespace telviRo.Application.Controllers
                 {
                     messenger.Send<object, ChartController>(StringDeclarations.SetPageVisibility);
                 }
+                if (Interlocked.CompareExchange(ref threadCount, 0, 1) == 1)
+                {
+                    break;
+                }
+                Interlocked.Exchange(ref threadCount, 1);
             }
-
-            // The decrement runs on every path out of the method, including the skipped branch, so
-            // the counter returns to zero once all threads finish; a return or throw before this
-            // line would leave it above zero and stop all later saves.
-            Interlocked.Decrement(ref threadCount);
         }
 
         /// <summary>
