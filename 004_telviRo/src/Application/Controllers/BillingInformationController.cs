@@ -78,6 +78,8 @@ namespace telviRo.Application.Controllers
          private List<string> properties = new List<string>();
 
         private static int threadCount = 0;
+
+        private static readonly object saveLock = new object();
         #endregion Class Variable declaration
 
         #region Construction and Cleanup
@@ -279,10 +281,11 @@ namespace telviRo.Application.Controllers
 
         void SaveNppTableRowThread(object obj)
         {
-            // The static counter is shared by every save thread of every instance; only the thread
-            // that raises it from 0 to 1 saves, so a change made while another save runs is
-            // skipped, not queued, and the decrement always runs to keep the counter balanced.
-            if (Interlocked.Increment(ref threadCount) == 1)
+            // The static lock is shared by every save thread of every instance, so a change made
+            // while another save runs waits for it to finish, and the decrement always runs to
+            // keep the counter balanced.
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 // A zero ID with a stored key means the selection was cleared, so the stored row
                 // is deleted and its key nulled with events off, so clearing the key does not
@@ -311,7 +314,8 @@ namespace telviRo.Application.Controllers
 
         void SavePrimaryPayMethodTableRowThread(object obj)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 // The record ID is written with events off so the assignment does not start
                 // another save.
@@ -325,7 +329,8 @@ namespace telviRo.Application.Controllers
 
          void SavePatientRecordTableRowThread(object obj)
          {
-             if (Interlocked.Increment(ref threadCount) == 1)
+             Interlocked.Increment(ref threadCount);
+             lock (saveLock)
              {
                  billingInformationService.SavePatientDetails(tables[TableStringDeclarations.PR_MAIN], ColumnStringDeclarations.SQL_PR_MAIN_ID, TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.SQL_PR_MAIN_ID);
              }
@@ -337,7 +342,8 @@ namespace telviRo.Application.Controllers
         /// </summary>
         private void SavePCSReason(object obj)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 // Change events stay off while the row is rewritten for each reason; otherwise
                 // every assignment would start another save thread.
