@@ -206,7 +206,7 @@ namespace telviRo.Application.Controllers
             Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS_SITE].IsStopRaiseChange = true;
             // Matches the lookup item whose value equals the stored column value. Notifications on
             // the site row are paused while reading it.
-            label = Lookups[LookupStringDeclarations.CONSENTREASON].Cast<LookupValue>().FirstOrDefault(l => l.Value.Equals(Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS_SITE][ColumnStringDeclarations.SITE_ADMINISTERED_TEXT])).Display.ToSafeString();
+            label = Lookups[LookupStringDeclarations.CONSENTREASON].Cast<LookupValue>().FirstOrDefault(l => l.Value.Equals(Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS_SITE][ColumnStringDeclarations.SITE_ADMINISTERED_TEXT]))?.Display.ToSafeString();
             Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS_SITE].IsStopRaiseChange = false;
       
             if (string.IsNullOrEmpty(Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS][ColumnStringDeclarations.BLOOD_PRODUCT_COMMENTS].ToSafeString()))
@@ -221,9 +221,8 @@ namespace telviRo.Application.Controllers
             {
                 BloodProductcomments = BloodProductcomments.Append(Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS][ColumnStringDeclarations.BLOOD_PRODUCT_COMMENTS].ToSafeString() + " ,\n" + label.ToSafeString());
             }
-            // The row receives the StringBuilder object itself, while the model receives its
-            // string.
-            Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS][ColumnStringDeclarations.BLOOD_PRODUCT_COMMENTS] = BloodProductcomments;
+            // The row and the model both receive the built string.
+            Tables[TableStringDeclarations.PR_BLOOD_PRODUCTS][ColumnStringDeclarations.BLOOD_PRODUCT_COMMENTS] = BloodProductcomments.ToString();
             model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_BLOOD_PRODUCTS).SetValue<string>("BLOOD_PRODUCT_COMMENTS", BloodProductcomments.ToSafeString());
 
             // The reason list is refilled from the lookup service with notifications paused.
@@ -245,7 +244,7 @@ namespace telviRo.Application.Controllers
             {
                 model.IsImpliedReasonVisible = true;
             }
-            else
+            else if (args != null)
             {
                 // Leaving implied consent wipes all blood product comments, not just the appended
                 // reason text. Notifications are paused while the value is cleared.
