@@ -66,6 +66,11 @@ namespace telviRo.Application.Controllers
         private static int threadCount;
 
         /// <summary>
+        /// The lock that guards the shared row
+        /// </summary>
+        private readonly object saveLock = new object();
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="CBDefaultController" /> class.
         /// </summary>      
         /// <param name="defaultViewModel">CB default view model</param>
@@ -201,10 +206,10 @@ namespace telviRo.Application.Controllers
         {
             using (new Tracer("CBEDefaultController-SaveTableRowThread"))
             {
-                // Only the first save that is running writes the row. A save started while another
-                // is still running skips its write instead of waiting, and the counter is always
-                // decremented afterward.
-                if (Interlocked.Increment(ref threadCount) == 1)
+                // Saves write the row one at a time. A save started while another is still running
+                // waits for it, and the counter is always decremented afterward.
+                Interlocked.Increment(ref threadCount);
+                lock (this.saveLock)
                 {
                 defaultService.SaveTableRow(Tables["PR_CBE"], "PR_CBE", "SQL_PR_CBE_ID", "SQL_PR_CBE_ID");
                 }
@@ -219,13 +224,16 @@ namespace telviRo.Application.Controllers
         private void SaveRole(object intSelectedPageId)
         {
             // After selection save the CBE listbox and value to database
+            lock (this.saveLock)
+            {
             Tables["PR_CBE"]["CBE_CATEGORY"] = intSelectedPageId;
             // The access time marks which checklist items were present for this chart. On a later
             // open, AttachModel shows only items added up to this time.
             Tables["PR_CBE"]["ACCESSED_DT"] = DateTime.Now;
             Tables["PR_CBE"]["PRID"] = chartDetails.PRID;
+            }
             // The save runs on a new thread so the page does not wait for the database. The row is
-            // shared, so it may be modified while that thread is writing it.
+            // shared, so it is modified and written only under the same lock.
             Thread t1 = new Thread(new ParameterizedThreadStart(this.SaveTableRowThread));
             t1.Start();
         }
