@@ -30,6 +30,11 @@ namespace telviRo.Application.Controllers
         private static int threadCount;
 
         /// <summary>
+        /// Lock that serializes the save threads.
+        /// </summary>
+        private static readonly object saveLock = new object();
+
+        /// <summary>
         /// CCSCHPI view model.
         /// </summary>
         private CCSCHPIViewModel model;
@@ -518,7 +523,8 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveInstructionTableRowThread(object obj)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 if (this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS][ColumnStringDeclarations.ID].ToSafeString().Split(new[] { StringDeclarations.StringDelimiter }, StringSplitOptions.RemoveEmptyEntries).Contains("3"))
                 {                    
@@ -698,7 +704,8 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveMainRecordTableRowThread(object obj)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 this.tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
                 this.tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.PRID] = this.patientRecordId;
@@ -838,9 +845,11 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveInjuryLocation(object obj)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 this.tables[TableStringDeclarations.PR_INJURY_LOCATION].IsStopRaiseChange = true;
+                string locationId = this.tables[TableStringDeclarations.PR_INJURY_LOCATION][ColumnStringDeclarations.LOCATION_ID].ToSafeString();
                 using (new Tracer("CCSCHPIController-SaveInjuryLocation"))
                 {
                     this.allInjuryLocations = this.ccschpiService.GetInjuryLocation(this.patientRecordId);
@@ -868,6 +877,7 @@ namespace telviRo.Application.Controllers
                     });
                 }
 
+                this.tables[TableStringDeclarations.PR_INJURY_LOCATION][ColumnStringDeclarations.LOCATION_ID] = locationId;
                 this.tables[TableStringDeclarations.PR_INJURY_LOCATION].IsStopRaiseChange = false;
             }
 
@@ -880,7 +890,8 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveInstructions(object obj)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS].IsStopRaiseChange = true;
                 string id = this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS][ColumnStringDeclarations.ID].ToSafeString();
@@ -910,6 +921,8 @@ namespace telviRo.Application.Controllers
                             this.ccschpiService.InsertInstruction(this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS]);
                         }
                     });
+
+                    this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS][ColumnStringDeclarations.DESCR] = descr;
                 }
 
                 this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS][ColumnStringDeclarations.ID] = id;
