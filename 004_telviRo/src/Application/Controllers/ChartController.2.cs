@@ -59,7 +59,7 @@ namespace telviRo.Application.Controllers
                 // Need to stop charts state management listner, on mssagebox click
                 ViewModel.IsStopListener = true;
                 // The view refresh is queued on the window's dispatcher, so the listener is set
-                // running again right after queuing, before the collection is rebuilt.
+                // running again only once the queued rebuild of the collection has finished.
                 if ((FenveVoContext.Current.ChartViewModels != null) && (FenveVoContext.Current.ChartViewModels.Keys.Count > 0))
                 {
                     ((ViewModel.View as Window).Dispatcher).BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() =>
@@ -73,10 +73,15 @@ namespace telviRo.Application.Controllers
                            ViewModel.OwnChartItem = tempChartsCollection.FirstOrDefault(c => c.ChartId.Compare(ChartDetails.ChartId));
                            ViewModel.ChartsCollections = tempChartsCollection;
                            ViewModel.SelectedChart = ViewModel.OwnChartItem;
+                           // Start charts state management listner.
+                           ViewModel.IsStopListener = false;
                        }));
                 }
-                // Start charts state management listner.
-                ViewModel.IsStopListener = false;
+                else
+                {
+                    // Start charts state management listner.
+                    ViewModel.IsStopListener = false;
+                }
             }
         }
 
