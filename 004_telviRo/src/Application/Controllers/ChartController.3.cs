@@ -56,13 +56,16 @@ namespace telviRo.Application.Controllers
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.DT_STANDBY, ValidateDataTime(GetColumnValue(row,"DT_STANDBY")));
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.DT_TXCARE, ValidateDataTime(GetColumnValue(row,"DT_TXCARE")));
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.EMD_CARD, GetColumnValue(row, "EMD_CODE").GetNullableDecimal());
-            UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.VEHCGPS, GetColumnValue(row, "GPS_LAT") + "," + GetColumnValue(row, "GPS_LON"), false);
+            if (!String.IsNullOrEmpty(GetColumnValue(row, "GPS_LAT")) && !String.IsNullOrEmpty(GetColumnValue(row, "GPS_LON")))
+            {
+                UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.VEHCGPS, GetColumnValue(row, "GPS_LAT") + "," + GetColumnValue(row, "GPS_LON"), false);
+            }
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.IFR, GetColumnValue(row, "IFR").GetNullableDecimal());
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LPM_PT, GetColumnValue(row, "LPM").GetNullableDecimal());
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LPM_END, GetColumnValue(row, "MILES_END").GetNullableDecimal());
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LPM_START, GetColumnValue(row, "MILES_START").GetNullableDecimal());
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LPM_ATREC, GetColumnValue(row, "MILES_REC").GetNullableDecimal());
-            UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LPM_ATREF, GetColumnValue(row, "MILES_REC").GetNullableDecimal());
+            UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LPM_ATREF, GetColumnValue(row, "MILES_REF").GetNullableDecimal());
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LPM_TOT, GetColumnValue(row, "TOT_MILES").GetNullableDecimal());
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.TRIAGE_COLOR, GetColumnValue(row, "MCI").GetNullableDecimal());
             UpdateTableColumn(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.LOCALID, GetColumnValue(row, "SECONDARY_RECORD_ID").GetNullableDecimal());
@@ -280,13 +283,16 @@ namespace telviRo.Application.Controllers
         }
 
         /// <summary>
-        /// Any value longer than 18 characters loses its last 6 characters before parsing. For
-        /// example, a 25-character timestamp is cut to 19 characters. Parsing uses the current
-        /// culture, and an empty or unparseable value gives null.
+        /// A value longer than 18 characters that ends in a "+hh:mm" or "-hh:mm" offset loses
+        /// that offset before parsing. For example, a 25-character timestamp is cut to 19
+        /// characters. Parsing uses the current culture, and an empty or unparseable value gives
+        /// null.
         /// </summary>
         private DateTime? ValidateDataTime(string inputDateTime)
         {
-            if (!string.IsNullOrEmpty(inputDateTime) && inputDateTime.Length > 18)
+            if (!string.IsNullOrEmpty(inputDateTime) && inputDateTime.Length > 18
+                && (inputDateTime[inputDateTime.Length - 6] == '+' || inputDateTime[inputDateTime.Length - 6] == '-')
+                && inputDateTime[inputDateTime.Length - 3] == ':')
             {
                 inputDateTime = inputDateTime.Remove(inputDateTime.Length - 6);
             }
