@@ -207,14 +207,15 @@ namespace telviRo.Application.Controllers
             // code counts as empty, and then no referral row is created for this chart.
             if (!string.IsNullOrWhiteSpace(ptRefRecord[ColumnStringDeclarations.LOCATION_CODE].ToSafeString()))
             {
-                // Unlike the address and crew copies, only PRID is excluded here. The record ID
-                // column is left to the copy helper and the save.
+                // As with the address and crew copies, the record ID and PRID are excluded here,
+                // so the new referral row gets its own identity.
                 var currentTableRow = this.ChartService.GetBlankTableRow(TableStringDeclarations.PR_REFREC, null);
                 ChartControllerHelper.UpdateTableRow(
                     ptRefRecord,
                     currentTableRow,
                     new[]
                             {
+                            ColumnStringDeclarations.SQL_PR_REFREC_ID,
                             ColumnStringDeclarations.PRID
                             });
                 // PRID is set after the copy so the new referral row belongs to this chart.
