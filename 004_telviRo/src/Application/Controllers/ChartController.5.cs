@@ -378,9 +378,15 @@ namespace telviRo.Application.Controllers
             // increment and decrement. For example, if two threads enter together, the counter
             // reaches 1 and then 2, and only the thread that saw 1 updates. The count is always
             // decremented, whether or not the update ran.
-            if (Interlocked.Increment(ref dispatchThreadCount) == 1)
-                ChartControllerHelper.UpdateDispatchInformationBasedOnParentId(this.Tables, messenger, ref dispatchRelatedColumns, this.ChartDetails, ChartService);
-            Interlocked.Decrement(ref dispatchThreadCount);
+            try
+            {
+                if (Interlocked.Increment(ref dispatchThreadCount) == 1)
+                    ChartControllerHelper.UpdateDispatchInformationBasedOnParentId(this.Tables, messenger, ref dispatchRelatedColumns, this.ChartDetails, ChartService);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref dispatchThreadCount);
+            }
         }
         private void UpdateCurrentView(object view)
         {
@@ -505,7 +511,7 @@ namespace telviRo.Application.Controllers
                 {
                     view = PatientChartLabs(view, page.PageId);
                 }
-                else if (Convert.ToInt32(pageGrp) > 11)
+                else if (!string.IsNullOrEmpty(pageGrp) && Convert.ToInt32(pageGrp) > 11)
                 {
                     pageGrp = "11";
                 }
