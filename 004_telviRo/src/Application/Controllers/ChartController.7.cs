@@ -117,6 +117,7 @@ namespace telviRo.Application.Controllers
             if (uploadChartException != null)
             {
                 ex = uploadChartException;
+                uploadChartException = null;
             }
             return;
         }
@@ -126,6 +127,7 @@ namespace telviRo.Application.Controllers
             bool isRevoke = false;
             try
             {
+                index = 0;
                 CallUpload();
 
                 // index equal to the limit means every retry failed; the message is kept for the
@@ -199,14 +201,15 @@ namespace telviRo.Application.Controllers
 
         /// <summary>
         /// Retries on IOException by recursion, sleeping UploadWaitTime between tries, until index
-        /// reaches UploadWaitAttempts. index is never reset here, so later calls share the count
-        /// left by earlier ones. Any other exception type propagates to the caller.
+        /// reaches UploadWaitAttempts. index is reset by the caller before each upload, and here
+        /// once an upload completes. Any other exception type propagates to the caller.
         /// </summary>
         void CallUpload()
         {
             try
             {
                 communication.UploadChart(Id, dbName);
+                index = 0;
                 communication_NewEmsChartIdEvent(communication.NewPrid);
             }
             catch (System.IO.IOException e)
@@ -293,14 +296,14 @@ namespace telviRo.Application.Controllers
                                     {
                                         ChartService.DeleteRow(t.TableName, ColumnStringDeclarations.PTID + "  = " + ChartDetails.PTID);
                                     }
-                                    if (Tables.ContainsKey(t.TableName))
+                                    if (Tables.ContainsKey(t.TableName.ToUpper()))
                                     {
-                                        Tables[t.TableName].IsStopRaiseChange = true;
+                                        Tables[t.TableName.ToUpper()].IsStopRaiseChange = true;
                                         // Loaded in-memory rows of deleted tables are blanked
                                         // except for their keys, so the open pages do not show
                                         // stale data.
-                                        Tables[t.TableName].PropertyNames.Where(p => !p.Equals("PRID") && !p.Equals("PTID")).ForEach(p => { Tables[t.TableName][p] = null; });
-                                        Tables[t.TableName].IsStopRaiseChange = false;
+                                        Tables[t.TableName.ToUpper()].PropertyNames.Where(p => !p.Equals("PRID") && !p.Equals("PTID")).ForEach(p => { Tables[t.TableName.ToUpper()][p] = null; });
+                                        Tables[t.TableName.ToUpper()].IsStopRaiseChange = false;
                                     }
                                 }
                             }
