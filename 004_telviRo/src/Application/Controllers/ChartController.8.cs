@@ -372,7 +372,7 @@ namespace telviRo.Application.Controllers
                 }
                 newValues.ForEach(v =>
                 {
-                    if (this.allPrAssessSelectData.Rows.Cast<DataRow>().Where(r => r["TYPE"].ToSafeString().ToUpper() == criteria.ToSafeString().ToUpper() && r["VALUE"].ToSafeString() == v).Count() == 0)
+                    if (this.allPrAssessSelectData == null || this.allPrAssessSelectData.Rows.Cast<DataRow>().Where(r => r["TYPE"].ToSafeString().ToUpper() == criteria.ToSafeString().ToUpper() && r["VALUE"].ToSafeString() == v).Count() == 0)
                     {
                         this.Tables[TableStringDeclarations.PR_ASSESS_SELECT]["VALUE"] = v;
                         this.Tables[TableStringDeclarations.PR_ASSESS_SELECT]["TYPE"] = criteria.ToLower();
