@@ -298,13 +298,23 @@ namespace telviRo.Application.Controllers
             return ChartService.GetDataTable(table.TableName, criteria);
         }
 
+        /// <summary>
+        /// The lock for table row and data table saves
+        /// </summary>
+        private static readonly object saveLock = new object();
+
         private void SaveDataTableThread(object row)
         {
-            // Only the caller that moves threadCount from 0 to 1 does the save. Any overlapping
-            // call skips the body but still decrements at the end, so the counter returns to 0
-            // once all callers have left. Nothing is saved while a chart upload is running, or
-            // when the current page group has no table definitions.
-            if (Interlocked.Increment(ref threadCount) == 1 && !FenveVoContext.Current.IsChartUploading && TableDictionary.ContainsKey(currentPageGroup))
+            // Saves run one at a time, under the lock shared with SaveTableRowThread. A call
+            // raised while another save is running waits for it and then saves. Nothing is saved
+            // while a chart upload is running, or when the current page group has no table
+            // definitions.
+            try
+            {
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
+            {
+            if (!FenveVoContext.Current.IsChartUploading && TableDictionary.ContainsKey(currentPageGroup))
             {
                 var tableRow = row as TableRow;
                 tableRow = CheckPTID(tableRow.TableAliasName, tableRow);
@@ -352,7 +362,7 @@ namespace telviRo.Application.Controllers
                     SaveDataTablePR_FactorsThread(tableRow, identityColumnName, table);
                 }
 
-                if (alias.Equals(TableStringDeclarations.PR_IMPRESSION, StringComparison.InvariantCultureIgnoreCase)
+                else if (alias.Equals(TableStringDeclarations.PR_IMPRESSION, StringComparison.InvariantCultureIgnoreCase)
                     || alias.Equals(TableStringDeclarations.PR_INJURY_SYSTEM, StringComparison.InvariantCultureIgnoreCase)
                     || alias.Equals(TableStringDeclarations.PR_INJURY_SYMPTOMS, StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -438,9 +448,14 @@ namespace telviRo.Application.Controllers
                     }
                 }
             }
-            // This runs on every path, including skipped calls, to balance the Increment above. If
-            // an exception escapes the body, the decrement is not reached.
-            Interlocked.Decrement(ref threadCount);
+            }
+            }
+            finally
+            {
+                // This runs on every path, including skipped calls and exceptions, to balance the
+                // Increment above.
+                Interlocked.Decrement(ref threadCount);
+            }
         }
 
         /// <summary>
