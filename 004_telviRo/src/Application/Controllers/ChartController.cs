@@ -711,9 +711,9 @@ namespace telviRo.Application.Controllers
             if (ChartDetails.IsOpenedFromCad)
             {
                 DateTime openedTime;
-                // Formatting to "MM/dd/yyyy HH:mm" and parsing back rounds the current time down
-                // to the minute. If the parse fails, openedTime stays at DateTime.MinValue.
-                DateTime.TryParse(DateTime.Now.ToString("MM/dd/yyyy HH:mm"), out openedTime);
+                // The current time is rounded down to the minute.
+                openedTime = DateTime.Now;
+                openedTime = openedTime.AddTicks(-(openedTime.Ticks % TimeSpan.TicksPerMinute));
 
                 // The open time is used only when the record has no dispatch time, so an existing
                 // or newly set DT_DISP is kept.
