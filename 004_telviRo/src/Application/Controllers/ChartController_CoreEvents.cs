@@ -19,11 +19,15 @@ namespace telviRo.Application.Controllers
 
         private void SaveTableRowThread(object row)
         {
-            // Only the first concurrent entry does any work, and nothing runs while the chart is
-            // uploading. A call that finds the counter already above one skips the save entirely
-            // and does not retry, yet still decrements below, so the counter returns to its prior
-            // value on every path.
-            if (Interlocked.Increment(ref threadCount) == 1 && !FenveVoContext.Current.IsChartUploading)
+            // Saves run one at a time, under the lock shared with SaveDataTableThread, and nothing
+            // runs while the chart is uploading. A call raised while another save is running waits
+            // for it and then saves.
+            try
+            {
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
+            {
+            if (!FenveVoContext.Current.IsChartUploading)
             {
                 var r = row as TableRow;
                 // Stamps the chart's patient id onto rows of patient tables before anything reads
@@ -434,10 +438,14 @@ namespace telviRo.Application.Controllers
                     ChartService.SaveTableRow(Tables[tabName], tabName, identCol, string.Empty);
                 }
             }
-            // Runs on every path, including skipped saves, so the counter always balances the
-            // increment above. An exception thrown inside the block bypasses this line and leaves
-            // the counter raised, which blocks later saves.
-            Interlocked.Decrement(ref threadCount);
+            }
+            }
+            finally
+            {
+                // Runs on every path, including skipped saves and exceptions, so the counter
+                // always balances the increment above.
+                Interlocked.Decrement(ref threadCount);
+            }
         }
 
         #endregion
