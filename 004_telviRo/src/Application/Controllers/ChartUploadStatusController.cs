@@ -20,6 +20,7 @@ namespace telviRo.Application.Controllers
         private Exception uploadChartException;
         private int chartId;
         private int index;
+        private bool uploadSucceeded;
         private string databaseName = string.Empty;
 
         public ChartUploadStatusController(ChartUploadStatusViewModel model, IMessenger messenger, IMessageBoxService messageBoxService)
@@ -104,12 +105,13 @@ namespace telviRo.Application.Controllers
         {
             try
             {
+                uploadSucceeded = false;
                 CallUpload();
 
-                // Retries are exhausted only when index reached UploadWaitAttempts; then the
-                // IOException was swallowed in CallUpload, so this is the only way the caller
-                // learns the upload failed.
-                if ( index > 0 && index == FenveVoContext.Current.UploadWaitAttempts)
+                // Retries are exhausted only when index reached UploadWaitAttempts without a
+                // completed upload; then the IOException was swallowed in CallUpload, so this is
+                // the only way the caller learns the upload failed.
+                if (!uploadSucceeded && index > 0 && index == FenveVoContext.Current.UploadWaitAttempts)
                 {
                     uploadChartException = new Exception(MessageDeclarations.UploadPrintAvoidMessage);
                 }
@@ -133,6 +135,7 @@ namespace telviRo.Application.Controllers
             try
             {
                 communication.UploadChart(chartId, databaseName);
+                uploadSucceeded = true;
                 // Runs only when UploadChart returned without throwing, so the record number is
                 // announced just for a completed upload.
                 communication_NewEmsChartIdEvent(communication.NewPrid);
