@@ -30,6 +30,16 @@ namespace telviRo.Application.Controllers
         private static int threadCount = 0;
 
         /// <summary>
+        /// The lock for table row saves
+        /// </summary>
+        private static readonly object saveTableRowLock = new object();
+
+        /// <summary>
+        /// The lock for data table saves
+        /// </summary>
+        private static readonly object saveDataTableLock = new object();
+
+        /// <summary>
         /// The thread count for data table
         /// </summary>
         private static int threadCountForDataTable = 0;
@@ -1055,11 +1065,11 @@ namespace telviRo.Application.Controllers
         /// <param name="row">The row.</param>
         private void SaveTableRowThread(object row)
         {
-            // Only the caller that moves the shared counter from 0 to 1 saves. A change raised
-            // while another save is running gets a count of 2 or more and saves nothing. The
-            // decrement below always runs, so the next change saves again. The counter is static,
-            // so all instances of this controller share it.
-            if (Interlocked.Increment(ref threadCount) == 1)
+            // Saves run one at a time. A change raised while another save is running waits for
+            // it and then saves. The counter and the lock are static, so all instances of this
+            // controller share them.
+            Interlocked.Increment(ref threadCount);
+            lock (saveTableRowLock)
             {
                 TableRow currentRow = row as TableRow;
                 string tableName = string.IsNullOrEmpty(currentRow.TableAliasName) ? currentRow.TableName : currentRow.TableAliasName;
@@ -1079,10 +1089,11 @@ namespace telviRo.Application.Controllers
         /// <param name="row">The row.</param>
         private void SaveDataTableThread(object row)
         {
-            // This uses the same gate as SaveTableRowThread, with its own static counter. A
-            // multi-select change that overlaps a running multi-select save is dropped, not
-            // queued.
-            if (Interlocked.Increment(ref threadCountForDataTable) == 1)
+            // This works like SaveTableRowThread, with its own static counter and lock. A
+            // multi-select change that overlaps a running multi-select save waits for it and
+            // then saves.
+            Interlocked.Increment(ref threadCountForDataTable);
+            lock (saveDataTableLock)
             {
                 bool isAPNegativeValue = Convert.ToInt32(this.chartService.GetTableRow(TableStringDeclarations.SERVICES, new Dictionary<string, object>())[ColumnStringDeclarations.PR_PERTNEG]) == 1;
                 TableRow tableRow = row as TableRow;
@@ -1285,9 +1296,9 @@ namespace telviRo.Application.Controllers
 
                         // The identity is cleared so each name is saved as a separate row.
                         this.tables[table.TableName][identityColumnName] = null;
-                        // This runs synchronously on the current thread. It uses the row counter,
-                        // not the data-table counter, so it goes ahead unless a row save is
-                        // running at the same moment.
+                        // This runs synchronously on the current thread. It uses the row lock,
+                        // not the data-table lock, so it waits for any row save running at the
+                        // same moment.
                         this.SaveTableRowThread(this.tables[table.TableName]);
                     });
                     this.tables[table.AliasName].IsStopRaiseChange = false;
@@ -1766,7 +1777,11 @@ namespace telviRo.Application.Controllers
         {
             if ((sender as TableRow).TableName.Equals("PR_FACTORS"))
             {
-                pr_factorsQueue.Enqueue(sender);
+                lock (pr_factorsQueue)
+                {
+                    pr_factorsQueue.Enqueue(sender);
+                }
+
                 if (timer == null)
                 {
                     // PR_FACTORS changes are queued instead of getting a thread each. The timer
@@ -1776,13 +1791,18 @@ namespace telviRo.Application.Controllers
                     {
                         // FirstOrDefault on an empty Queue returns null, so an empty queue never
                         // reaches Dequeue.
-                        if (pr_factorsQueue != null && pr_factorsQueue.FirstOrDefault() != null && pr_factorsQueue.Count > 0)
+                        object tempSender = null;
+                        lock (pr_factorsQueue)
                         {
-                            var tempSender = pr_factorsQueue.Dequeue();
-                            if (tempSender is TableRow)
+                            if (pr_factorsQueue != null && pr_factorsQueue.FirstOrDefault() != null && pr_factorsQueue.Count > 0)
                             {
-                                this.SaveDataTablePR_FactorsThread(tempSender);
+                                tempSender = pr_factorsQueue.Dequeue();
                             }
+                        }
+
+                        if (tempSender is TableRow)
+                        {
+                            this.SaveDataTablePR_FactorsThread(tempSender);
                         }
                     }, null, 100, 100);
                 }
@@ -1795,11 +1815,14 @@ namespace telviRo.Application.Controllers
             // The timer stops only when this handler runs and finds the queue already empty. When
             // the queue drains through timer ticks, the timer keeps ticking with nothing to do
             // until the next change or Dispose.
-            if (timer!= null && pr_factorsQueue.FirstOrDefault() == null && pr_factorsQueue != null && pr_factorsQueue.Count == 0)
+            lock (pr_factorsQueue)
             {
-                timer.Change(Timeout.Infinite, Timeout.Infinite);
-                timer.Dispose();
-                timer = null;
+                if (timer!= null && pr_factorsQueue.FirstOrDefault() == null && pr_factorsQueue != null && pr_factorsQueue.Count == 0)
+                {
+                    timer.Change(Timeout.Infinite, Timeout.Infinite);
+                    timer.Dispose();
+                    timer = null;
+                }
             }
         }
 
