@@ -529,6 +529,7 @@ namespace telviRo.Application.Controllers
                 if (!this.isLoading)
                 {
                     this.SaveCrewUser(selectedUserCertificate, Decimal.One);
+                    this.GetCrew();
 
                     // When the same user is already in another slot that holds a preceptor, that
                     // preceptor flag is carried to this slot. Only the first match, in slot order,
@@ -584,6 +585,7 @@ namespace telviRo.Application.Controllers
                 if (!this.isLoading)
                 {
                     this.SaveCrewUser(selectedUserCertificate, 2);
+                    this.GetCrew();
 
                     if (this.crewViewModel.SelectedCrew1User != null && this.crewViewModel.SelectedCrew2User.Value.GetDecimal() == this.crewViewModel.SelectedCrew1User.Value.GetDecimal())
                     {
@@ -632,6 +634,7 @@ namespace telviRo.Application.Controllers
                 if (!this.isLoading)
                 {
                     this.SaveCrewUser(selectedUserCertificate, 3);
+                    this.GetCrew();
 
                     if (this.crewViewModel.SelectedCrew1User != null && this.crewViewModel.SelectedCrew3User.Value.GetDecimal() == this.crewViewModel.SelectedCrew1User.Value.GetDecimal())
                     {
@@ -680,6 +683,7 @@ namespace telviRo.Application.Controllers
                 if (!this.isLoading)
                 {
                     this.SaveCrewUser(selectedUserCertificate, 4);
+                    this.GetCrew();
 
                     if (this.crewViewModel.SelectedCrew1User != null && this.crewViewModel.SelectedCrew4User.Value.GetDecimal() == this.crewViewModel.SelectedCrew1User.Value.GetDecimal())
                     {
@@ -1030,7 +1034,11 @@ namespace telviRo.Application.Controllers
                     {
                         var firstRoleSelected = selectedMultipleCrewRoles.FirstOrDefault();
 
-                        this.SaveRole(1, firstRoleSelected);
+                        if (firstRoleSelected != null)
+                        {
+                            this.SaveRole(1, firstRoleSelected);
+                        }
+
                         this.SaveMultipleCrewRoles(1, selectedMultipleCrewRoles);
                     }
                 }
@@ -1061,7 +1069,11 @@ namespace telviRo.Application.Controllers
                     {
                         var firstRoleSelected = selectedMultipleCrewRoles.FirstOrDefault();
 
-                        this.SaveRole(2, firstRoleSelected);
+                        if (firstRoleSelected != null)
+                        {
+                            this.SaveRole(2, firstRoleSelected);
+                        }
+
                         this.SaveMultipleCrewRoles(2, selectedMultipleCrewRoles);
                     }
                 }
@@ -1092,7 +1104,11 @@ namespace telviRo.Application.Controllers
                     {
                         var firstRoleSelected = selectedMultipleCrewRoles.FirstOrDefault();
 
-                        this.SaveRole(3, firstRoleSelected);
+                        if (firstRoleSelected != null)
+                        {
+                            this.SaveRole(3, firstRoleSelected);
+                        }
+
                         this.SaveMultipleCrewRoles(3, selectedMultipleCrewRoles);
                     }
                 }
@@ -1123,7 +1139,11 @@ namespace telviRo.Application.Controllers
                     {
                         var firstRoleSelected = selectedMultipleCrewRoles.FirstOrDefault();
 
-                        this.SaveRole(4, firstRoleSelected);
+                        if (firstRoleSelected != null)
+                        {
+                            this.SaveRole(4, firstRoleSelected);
+                        }
+
                         this.SaveMultipleCrewRoles(4, selectedMultipleCrewRoles);
                     }
                 }
