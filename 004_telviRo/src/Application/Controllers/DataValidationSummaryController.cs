@@ -65,9 +65,9 @@ namespace telviRo.Application.Controllers
                         }
                     }
 
-                    // This header lookup runs before the null check on ActionRequiredField below,
-                    // so it reads FieldId first.
-                    DataRow headerRowData = FenveVoContext.Current.DataHighlightRulesAllTableColumn.Select().FirstOrDefault(t => t[ColumnStringDeclarations.ID].GetDecimal().Equals((decimal)d.ActionRequiredField.FieldId));
+                    // This header lookup runs before the checks below, so it reads FieldId only
+                    // when ActionRequiredField is set.
+                    DataRow headerRowData = d.ActionRequiredField != null ? FenveVoContext.Current.DataHighlightRulesAllTableColumn.Select().FirstOrDefault(t => t[ColumnStringDeclarations.ID].GetDecimal().Equals((decimal)d.ActionRequiredField.FieldId)) : null;
 
                     // A rule is listed when its table exists as a view. Otherwise it is listed
                     // only if its table is in the metadata, its page is visible, and no row with
@@ -75,8 +75,8 @@ namespace telviRo.Application.Controllers
                     // duplicate check covers only this second branch, so view-backed rules can
                     // appear more than once.
                     if ((d.ActionRequiredField != null && ApplicationController.isViewExistInMDT(d.ActionRequiredField.TableName))
-                        || (FenveVoContext.Current.MetadataTables.Where(m => m.TableName.Equals(d.ActionRequiredField.TableName, StringComparison.InvariantCultureIgnoreCase)).Count() > 0
-                        && isVisible && this.model.ValidationRules.Where(v => v.TableName.Equals(d.ActionRequiredField.TableName, StringComparison.InvariantCultureIgnoreCase) && v.ColumnName.Equals(d.ActionRequiredField.ColumnName, StringComparison.InvariantCultureIgnoreCase) && v.Where_Clause.Equals(d.ActionRequiredField.Custom_Where, StringComparison.InvariantCultureIgnoreCase)).Count() == 0))
+                        || (d.ActionRequiredField != null && FenveVoContext.Current.MetadataTables.Where(m => m.TableName.Equals(d.ActionRequiredField.TableName, StringComparison.InvariantCultureIgnoreCase)).Count() > 0
+                        && isVisible && this.model.ValidationRules.Where(v => v.TableName.Equals(d.ActionRequiredField.TableName, StringComparison.InvariantCultureIgnoreCase) && v.ColumnName.Equals(d.ActionRequiredField.ColumnName, StringComparison.InvariantCultureIgnoreCase) && v.Where_Clause.Equals(d.ActionRequiredField.Custom_Where.ToSafeString(), StringComparison.InvariantCultureIgnoreCase)).Count() == 0))
                     {
                         DataValidationSummaryModel validation = new DataValidationSummaryModel
                         {
