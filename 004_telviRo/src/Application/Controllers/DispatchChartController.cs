@@ -27,6 +27,8 @@ namespace telviRo.Application.Controllers
 
         private static int threadCount = 0;
 
+        private static readonly object saveLock = new object();
+
         private string[] odometerColumns = new string[] { ColumnStringDeclarations.LPM_START, ColumnStringDeclarations.LPM_ATREF, ColumnStringDeclarations.LPM_ATREC, ColumnStringDeclarations.LPM_END };
 
         private Dictionary<string, TableRow> Tables = new Dictionary<string, TableRow>();
@@ -53,6 +55,8 @@ namespace telviRo.Application.Controllers
         private Dictionary<string, DataTable> multiSelectedValues = new Dictionary<string, DataTable>();
 
         private static int threadCount1 = 0;
+
+        private static readonly object saveAllTableLock = new object();
 
         /// <summary>
         /// the currentPage.
@@ -130,14 +134,15 @@ namespace telviRo.Application.Controllers
 
         private void SaveTableRowThreadAllTable(object row)
         {
-            if (Interlocked.Increment(ref threadCount1) == 1)
+            Interlocked.Increment(ref threadCount1);
+            lock (saveAllTableLock)
             {
                 if (!FenveVoContext.Current.IsChartUploading)
                 {
                     TableRow table = row as TableRow;
                     var tableName = table.TableName;
                     var tableIndentiyColumn = table.IdentityColumn;
-                    this.chartService.SaveTableRow(this.Tables[tableName], tableName, tableIndentiyColumn, string.Empty);
+                    this.chartService.SaveTableRow(table, tableName, tableIndentiyColumn, string.Empty);
                 }
             }
 
@@ -146,7 +151,8 @@ namespace telviRo.Application.Controllers
 
         private void SaveDataTableThread(object row)
         {
-            if (Interlocked.Increment(ref threadCount) == 1)
+            Interlocked.Increment(ref threadCount);
+            lock (saveLock)
             {
                 if (!FenveVoContext.Current.IsChartUploading)
                 {
@@ -287,7 +293,7 @@ namespace telviRo.Application.Controllers
                 {
                     if (this.AllUnitType.Rows.Cast<DataRow>().Where(r => Convert.ToString(r[ColumnStringDeclarations.UNIT_ID]) == Convert.ToString(this.Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.UNIT_ID]) && Convert.ToString(r[ColumnStringDeclarations.MAXALT]) == "1").Count() > 0)
                     {
-                        if ((this.Tables.ContainsKey(TableStringDeclarations.TB_DATAPOINTS) && Convert.ToString(this.Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_MAXALT]) == "1") || Convert.ToString(this.Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_IFR]) == "1")
+                        if (this.Tables.ContainsKey(TableStringDeclarations.TB_DATAPOINTS) && (Convert.ToString(this.Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_MAXALT]) == "1" || Convert.ToString(this.Tables[TableStringDeclarations.TB_DATAPOINTS][ColumnStringDeclarations.DP_IFR]) == "1"))
                         {
                             this.Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.ISFLIGHTINFORMATIONVISIBLE] = true;
                         }
@@ -546,7 +552,7 @@ namespace telviRo.Application.Controllers
         {
             if (this.tb_PrResponse != null && !string.IsNullOrEmpty(Convert.ToString(this.Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.RESPONSE_CODE])))
             {
-                var emergency = this.tb_PrResponse.Rows.Cast<DataRow>().First(r => r[ColumnStringDeclarations.ID].ToSafeString() == this.Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.RESPONSE_CODE].ToSafeString());
+                var emergency = this.tb_PrResponse.Rows.Cast<DataRow>().FirstOrDefault(r => r[ColumnStringDeclarations.ID].ToSafeString() == this.Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.RESPONSE_CODE].ToSafeString());
                 if (emergency != null && emergency["EMERGENCY"] != null)
                 {
                     if (emergency["EMERGENCY"].GetDecimal() == 1)
@@ -693,7 +699,8 @@ namespace telviRo.Application.Controllers
         {
             using (Tracer tracer = new Tracer("DispatchChartController-SaveTableRowThread"))
             {
-                if (Interlocked.Increment(ref threadCount) == 1)
+                Interlocked.Increment(ref threadCount);
+                lock (saveLock)
                 {
                     if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_MAIN)
                     {
