@@ -413,13 +413,15 @@ namespace telviRo.Application.Controllers
         private static DateTime? ValidateDataTime(string inputDateTime)
         {
             ///==== if length of date time is more than 18 then, need to remove time zone information.
-            if (!string.IsNullOrEmpty(inputDateTime) && inputDateTime.Length > 18)
+            if (!string.IsNullOrEmpty(inputDateTime) && inputDateTime.Length > 18
+                && (inputDateTime[inputDateTime.Length - 6] == '+' || inputDateTime[inputDateTime.Length - 6] == '-')
+                && inputDateTime[inputDateTime.Length - 3] == ':')
             {
 
-                // Strips the last six characters, which is the length of a "+hh:mm" offset. For
-                // example, "2014-03-05T10:20:30-07:00" becomes "2014-03-05T10:20:30" and is then
-                // parsed as local wall-clock time, not shifted into the machine's time zone. A
-                // value of 18 characters or fewer is parsed as it stands.
+                // Strips a trailing six-character "+hh:mm" or "-hh:mm" offset. For example,
+                // "2014-03-05T10:20:30-07:00" becomes "2014-03-05T10:20:30" and is then parsed as
+                // local wall-clock time, not shifted into the machine's time zone. Any other value
+                // is parsed as it stands.
                 inputDateTime = inputDateTime.Remove(inputDateTime.Length - 6);
             }
             
@@ -458,8 +460,8 @@ namespace telviRo.Application.Controllers
                 this.ptMain = this.dispatchService.GetTableRow("PT_MAIN");
                 this.cmdfac = this.chartService.GetTableRow("CMDFAC", new Dictionary<string, object>());
                 this.region = this.chartService.GetTableRow("REGION", new Dictionary<string, object>());
-                // SaveChart reads SERVICE_ID, PR_LPM and PR_ODOM from this row without a null
-                // check, although CreateChart does check it.
+                // SaveChart reads SERVICE_ID, PR_LPM and PR_ODOM from this row when it is
+                // present, and CreateChart checks it too.
                 this.service = this.dispatchService.Services;
                 // Asks for a CAD refresh. The data comes back through UpdatedCadData once
                 // homeiewModel is set just above.
@@ -539,8 +541,9 @@ namespace telviRo.Application.Controllers
             if (dispatchViewModel.SelectedDispatchCallDetail != null)
             {
                 SaveAuditCADDescription("Dispatch #" + dispatchViewModel.SelectedDispatchCallDetail.DispatchId);
-                // Each new selection adds another weak listener. A call selected twice gets two
-                // listeners, so each tab change is audited twice.
+                // Each selected call keeps one weak listener, however often it is selected
+                // again, so each tab change is audited once.
+                RemoveWeakEventListener(dispatchViewModel.SelectedDispatchCallDetail, OnTabChanged);
                 AddWeakEventListener(dispatchViewModel.SelectedDispatchCallDetail, OnTabChanged);
             }
         }
@@ -629,13 +632,17 @@ namespace telviRo.Application.Controllers
                         messageBoxService.ShowOk(StringDeclarations.Information, MessageDeclarations.CreateChart, CustomDialogIcon.Information);
                         return;
                     }
-                    this.SaveChart(model);
-                    this.OpenChart();
+                    if (this.SaveChart(model))
+                    {
+                        this.OpenChart();
+                    }
                 }
                 else
                 {
-                    this.SaveChart(model);
-                    this.OpenChart();
+                    if (this.SaveChart(model))
+                    {
+                        this.OpenChart();
+                    }
                 }
             }
         }
@@ -659,7 +666,8 @@ namespace telviRo.Application.Controllers
         /// Save the chart in the Local DB
         /// </summary>
         /// <param name="model">Model containing dispatch information.</param>
-        private void SaveChart(DispatchViewModel model)
+        /// <returns>Whether the chart was saved.</returns>
+        private bool SaveChart(DispatchViewModel model)
         {
 
             const int TYPE_FACILITY = 2;
@@ -751,11 +759,11 @@ namespace telviRo.Application.Controllers
             // The creation time comes from the local clock of the machine making the chart.
             this.prMain["CREATED_WHEN"] = DateTime.Now;
             this.prMain["CREATED_BY"] = FenveVoContext.Current.CurrentUser.UserId;
-            this.prMain["SERVICE_ID"] = this.service["SERVICE_ID"];
+            this.prMain["SERVICE_ID"] = this.service != null ? this.service["SERVICE_ID"] : null;
             this.prMain["CMDFAC_ID"] = this.cmdfac["CMDFAC_ID"];
             this.prMain["REGION_ID"] = this.region["REGION_ID"];
-            this.prMain["LPM_LPM"] = this.service["PR_LPM"];
-            this.prMain["LPM_ODOM"] = this.service["PR_ODOM"];
+            this.prMain["LPM_LPM"] = this.service != null ? this.service["PR_LPM"] : null;
+            this.prMain["LPM_ODOM"] = this.service != null ? this.service["PR_ODOM"] : null;
             // Reference type 0 fills the referring address row (REFREC 1). Type 2 is saved as a
             // hospital row. Any other type keeps only the ZIP on PR_MAIN.
             if (model.SelectedDispatchCallDetail.ReferenceType == 0)
@@ -782,9 +790,15 @@ namespace telviRo.Application.Controllers
                 this.prMain[ColumnStringDeclarations.REF_ZIP] = model.SelectedDispatchCallDetail.ReferringZip;
             }
 
-            // Stored as "lat,lon". When both parts are empty, it still stores ",".
-            this.prMain[ColumnStringDeclarations.VEHCGPS] = model.SelectedDispatchCallDetail.Gps_lat + "," + model.SelectedDispatchCallDetail.Gps_lon;
-            this.prMain[ColumnStringDeclarations.SCENEGPS] = model.SelectedDispatchCallDetail.ReferringLatitude + "," + model.SelectedDispatchCallDetail.ReferringLongitude;
+            // Stored as "lat,lon", only when both parts are present.
+            if (!string.IsNullOrEmpty(model.SelectedDispatchCallDetail.Gps_lat) && !string.IsNullOrEmpty(model.SelectedDispatchCallDetail.Gps_lon))
+            {
+                this.prMain[ColumnStringDeclarations.VEHCGPS] = model.SelectedDispatchCallDetail.Gps_lat + "," + model.SelectedDispatchCallDetail.Gps_lon;
+            }
+            if (!string.IsNullOrEmpty(model.SelectedDispatchCallDetail.ReferringLatitude) && !string.IsNullOrEmpty(model.SelectedDispatchCallDetail.ReferringLongitude))
+            {
+                this.prMain[ColumnStringDeclarations.SCENEGPS] = model.SelectedDispatchCallDetail.ReferringLatitude + "," + model.SelectedDispatchCallDetail.ReferringLongitude;
+            }
             if (model.SelectedDispatchCallDetail.ReceivedType == 0)
             {
                 this.prAddressRec[ColumnStringDeclarations.NAME] = model.SelectedDispatchCallDetail.ReceivingName;
@@ -808,7 +822,10 @@ namespace telviRo.Application.Controllers
                 this.dispatchService.SaveHospital(this.hospital);
             }
 
-            this.prMain[ColumnStringDeclarations.DESTGPS] = model.SelectedDispatchCallDetail.ReceivingLatitude + "," + model.SelectedDispatchCallDetail.ReceivingLongitude;
+            if (!string.IsNullOrEmpty(model.SelectedDispatchCallDetail.ReceivingLatitude) && !string.IsNullOrEmpty(model.SelectedDispatchCallDetail.ReceivingLongitude))
+            {
+                this.prMain[ColumnStringDeclarations.DESTGPS] = model.SelectedDispatchCallDetail.ReceivingLatitude + "," + model.SelectedDispatchCallDetail.ReceivingLongitude;
+            }
             this.ptMain[ColumnStringDeclarations.FNAME] = model.SelectedDispatchCallDetail.PatientFirstName;
             this.ptMain[ColumnStringDeclarations.LNAME] = model.SelectedDispatchCallDetail.PatientLastName;
             this.ptMain[ColumnStringDeclarations.ADDR1] = model.SelectedDispatchCallDetail.PatientAddress;
@@ -835,6 +852,8 @@ namespace telviRo.Application.Controllers
                     dispatchService.SaveRecommendedFacilities(prMain, dtRecommendedFacility);
                 }
             }
+
+            return isChartSaved;
         }
 
         /// <summary>
