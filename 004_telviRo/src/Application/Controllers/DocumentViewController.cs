@@ -15,10 +15,9 @@ namespace telviRo.Application.Controllers
         private readonly DocumentViewModel documentViewModel;
         private readonly IDocumentViewerService documentViewerService;
         /// <summary>
-        /// CodeBase is a URI, so this directory may keep a "file:" prefix instead of being a plain
-        /// path.
+        /// CodeBase is a URI, so it is converted to a local path before taking its directory.
         /// </summary>
-        private string imageDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+        private string imageDirectory = Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         private int intId = 1;
 
         public DocumentViewController(DocumentViewModel documentViewModel, IMessageBoxService messageBoxService, IDocumentViewerService documentViewerService)
