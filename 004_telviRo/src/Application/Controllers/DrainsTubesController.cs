@@ -20,6 +20,7 @@ namespace telviRo.Application.Controllers
         private ChartDetails chartDetails;
         private DrainsTubesViewModel drainsTubesViewModel;
         private static int threadCount = 0;
+        private static readonly object saveLock = new object();
         private Dictionary<string, TableRow> Tables = new Dictionary<string, TableRow>();
         private Dictionary<string, ObservableCollection<object>> Lookups = new Dictionary<string, ObservableCollection<object>>();
         private List<string> properties = new List<string>();
@@ -73,7 +74,7 @@ namespace telviRo.Application.Controllers
         {
             // Stored as 1 or 0 to match the numeric reading in AttachModel.
             Tables[TableStringDeclarations.PR_TUBES]["PEG_CAPPED"] = drainsTubesViewModel.IsCappedCheck ? 1 : 0;
-            new Thread(SaveTableRowThread).Start();
+            new Thread(SaveTableRowInBackground).Start();
         }
 
         private void CreateConstantLookups()
@@ -87,7 +88,7 @@ namespace telviRo.Application.Controllers
         {
             // The save and the highlight check both run off the calling thread, so the form does
             // not wait on either.
-            new Thread(SaveTableRowThread).Start();
+            new Thread(SaveTableRowInBackground).Start();
             Task.Factory.StartNew(() =>
             {
                 if (drainsTubesViewModel.ChartModel.CanInvokeHighlight(sender, args, properties))
@@ -147,16 +148,35 @@ namespace telviRo.Application.Controllers
         {
             using (new Tracer("DrainsTubesController-SaveTableRowThread"))
             {
-                // Only one save runs at a time across all instances, since the counter is static.
-                // A call that arrives while another save is in progress does nothing and is
-                // dropped, not queued, so a later change is what gets it written.
-                if (Interlocked.Increment(ref threadCount) == 1)
+                // Only one save runs at a time across all instances, since the lock is static.
+                // A call that arrives while another save is in progress waits for it and then
+                // writes the current row.
+                Interlocked.Increment(ref threadCount);
+                try
                 {
-                    secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_TUBES], TableStringDeclarations.PR_TUBES, TableStringDeclarations.SQL_PR_TUBES_ID, string.Empty);
+                    lock (saveLock)
+                    {
+                        secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_TUBES], TableStringDeclarations.PR_TUBES, TableStringDeclarations.SQL_PR_TUBES_ID, string.Empty);
+                    }
                 }
-                // The decrement runs whether or not this call saved, so the counter returns to
-                // zero once every overlapping call has finished.
-                Interlocked.Decrement(ref threadCount);
+                finally
+                {
+                    // The decrement runs whether or not this call saved, so the counter returns to
+                    // zero once every overlapping call has finished.
+                    Interlocked.Decrement(ref threadCount);
+                }
+            }
+        }
+
+        private void SaveTableRowInBackground(object obj)
+        {
+            try
+            {
+                SaveTableRowThread(obj);
+            }
+            catch (Exception ex)
+            {
+                new FileLogger().LogApplicationError(ex);
             }
         }
 
