@@ -103,11 +103,11 @@ namespace telviRo.Application.Controllers
                             }
 
                             // PT_MAIN is always filtered by the chart's patient id, even when its
-                            // declaration lists no PTID criterion. Add would throw if a PTID key
-                            // were already set, for example from a declared "PTID" filter.
+                            // declaration lists no PTID criterion. A PTID key already set, for
+                            // example from a declared "PTID" filter, gets the same chart value.
                             if (tableName.ToSafeString().ToUpper() == "PT_MAIN")
                             {
-                                criteria.Add("PTID", ChartDetails.PTID);
+                                criteria["PTID"] = ChartDetails.PTID;
                             }
 
                             Tables[tableName] = chartService.GetTableRow(t.TableName, criteria);
@@ -297,7 +297,7 @@ namespace telviRo.Application.Controllers
                     Tables[TableStringDeclarations.PR_MAIN]["SCENEGPS"].ToSafeString().Split(',')[0] : string.Empty;
                 Tables[TableStringDeclarations.PR_MAIN][PropertyStringDeclarations.HREFGPSE] =
                 !string.IsNullOrEmpty(Tables[TableStringDeclarations.PR_MAIN]["SCENEGPS"].ToSafeString()) ?
-                    Tables[TableStringDeclarations.PR_MAIN]["SCENEGPS"].ToSafeString().Split(',')[1] : string.Empty;
+                    Tables[TableStringDeclarations.PR_MAIN]["SCENEGPS"].ToSafeString().Split(',').ElementAtOrDefault(1) ?? string.Empty : string.Empty;
                 // The destination coordinates are split from DESTGPS in the same way as the scene
                 // coordinates.
                 Tables[TableStringDeclarations.PR_MAIN][PropertyStringDeclarations.HRECGPSN] =
@@ -305,7 +305,7 @@ namespace telviRo.Application.Controllers
                     Tables[TableStringDeclarations.PR_MAIN]["DESTGPS"].ToSafeString().Split(',')[0] : string.Empty;
                 Tables[TableStringDeclarations.PR_MAIN][PropertyStringDeclarations.HRECGPSE] =
                 !string.IsNullOrEmpty(Tables[TableStringDeclarations.PR_MAIN]["DESTGPS"].ToSafeString()) ?
-                    Tables[TableStringDeclarations.PR_MAIN]["DESTGPS"].ToSafeString().Split(',')[1] : string.Empty;
+                    Tables[TableStringDeclarations.PR_MAIN]["DESTGPS"].ToSafeString().Split(',').ElementAtOrDefault(1) ?? string.Empty : string.Empty;
                 // Empty holders for the selected role of crew slots 1 to 4. GetSelectedCrewRole
                 // fills them when page group 11 is shown.
                 AddExtraProperty(TableStringDeclarations.PR_CREW, tables, string.Empty, PropertyStringDeclarations.SELECTEDCREW1ROLE);
