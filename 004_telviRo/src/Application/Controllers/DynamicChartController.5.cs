@@ -20,6 +20,12 @@ namespace telviRo.Application.Controllers
     public abstract partial class DynamicChartController<T, TView> : Controller where T : BaseViewModel<TView>
         where TView : IView
     {
+        /// <summary>
+        /// The action buttons of every section whose time since the last tap the shared timer
+        /// refreshes.
+        /// </summary>
+        private readonly List<DynamicControlData> timedActionButtons = new List<DynamicControlData>();
+
         #region Methods
 
         private static List<DynamicControlData> GetMultiSelectTextBoxControls(
@@ -245,14 +251,37 @@ namespace telviRo.Application.Controllers
                     // ProcedureAction takes the major title, not a separate field from the
                     // service.
                     item.ProcedureAction = actionbutton.MajorTitle;
-                    // The timer state is the item itself, so each tick refreshes this button's
-                    // time-since value. The first tick comes after 1000 ms, then one every 1000
-                    // ms, on a thread-pool thread.
-                    this.threadTimer = new Timer(updateTimeSince, item, 1000, 1000);
+                    // One shared timer refreshes each listed button's time-since value. The first
+                    // tick comes after 1000 ms, then one every 1000 ms, on a thread-pool thread.
+                    lock (this.timedActionButtons)
+                    {
+                        this.timedActionButtons.Add(item);
+                    }
+
                     // This call fills the counter right away, so the button doesn't show an empty
                     // time for the first second.
                     updateTimeSince(item);
                 }
+            }
+
+            // The timer is made once, for the first listed button; the buttons of later sections
+            // join its list.
+            if (this.threadTimer == null && this.timedActionButtons.Count > 0)
+            {
+                this.threadTimer = new Timer(
+                    o =>
+                        {
+                            lock (this.timedActionButtons)
+                            {
+                                foreach (DynamicControlData timed in this.timedActionButtons)
+                                {
+                                    updateTimeSince(timed);
+                                }
+                            }
+                        },
+                    null,
+                    1000,
+                    1000);
             }
 
             return actionbuttons;
