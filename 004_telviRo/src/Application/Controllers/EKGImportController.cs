@@ -460,7 +460,7 @@ namespace telviRo.Application.Controllers
             {
                 if (ekgReportViewModel.EkgReports.Where(r => r.IsSelected).Count() > 0)
                 {
-                    // Read once per import; if the row is missing, CAT_ID is saved as null.
+                    // Read before the reports are saved; if the row is missing, CAT_ID is saved as null.
                     serviceMDTConfig = activityLogService.GetTableRow("SERVICE_MDT_CONFIG", false);
                     // Counted before saving, for the audit text, e.g. "User imported Total 3 EKG
                     // report attachments on chart".
@@ -502,8 +502,8 @@ namespace telviRo.Application.Controllers
                 this.prBlob["UPLOADED_DT"] = DateTime.Now;
                 this.prBlob["FILE_SIZE"] = bnr.Contents.Length;
                 this.prBlob["DEFINE_LEVEL"] = "S";
-                // serviceMDTConfig is assigned only when at least one report was selected;
-                // otherwise this reads whatever an earlier import left, or null.
+                // Read again here, since the report loop may not have run in this import.
+                serviceMDTConfig = activityLogService.GetTableRow("SERVICE_MDT_CONFIG", false);
                 this.prBlob["CAT_ID"] = this.serviceMDTConfig != null ? this.serviceMDTConfig["EKG_ATTACH_CAT"] : null;
                 this.prBlob["ISEKGIMPORT"] = 1;
                 this.prBlob["DELETED"] = 0;
