@@ -321,23 +321,22 @@ namespace telviRo.Application.Controllers
                 byte[] content = this.chartService.GetAttachmentContent(attachment.Id);
                 if (content != null)
                 {
-                    // The match is case-sensitive, so a name ending in ".PDF" goes down the image
-                    // branch and its bytes are handed to AttachmentContent.
-                    if (attachment.Name.Contains(".pdf"))
+                    // The match ignores case, so a name ending in ".PDF" also goes down the PDF
+                    // branch.
+                    if (attachment.Name.IndexOf(".pdf", StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         // The temp path is the application base directory plus "PdfTemp\" plus the
                         // stored attachment name, so two attachments with the same name share one
                         // file pair.
                         string currentPath = AppDomain.CurrentDomain.BaseDirectory + "PdfTemp\\" + attachment.Name;
-                        // Every ".pdf" in the path is replaced, not only the extension, so a name
-                        // such as "a.pdf.pdf" gives "a.html.html".
-                        string pdfToHtmlFile = currentPath.Replace(".pdf", ".html");
-                        // When the HTML wrapper already exists, nothing is rewritten and the
-                        // earlier page is shown again, even if this attachment's bytes differ from
-                        // those written before.
+                        // Only the extension of the path is replaced, so a name such as
+                        // "a.pdf.pdf" gives "a.pdf.html".
+                        string pdfToHtmlFile = Path.ChangeExtension(currentPath, ".html");
+                        File.WriteAllBytes(currentPath, content);
+                        // When the HTML wrapper already exists, it is not rewritten; it points at
+                        // the same PDF path, whose bytes were refreshed just above.
                         if (!File.Exists(pdfToHtmlFile))
                         {
-                            File.WriteAllBytes(currentPath, content);
                             // The iframe points at the PDF file written just above; the page is
                             // closed by the end constant, which supplies the self-closing iframe
                             // tag and the closing body and html tags.
