@@ -28,6 +28,8 @@ namespace telviRo.Application.Controllers
 
         private static int threadCount;
 
+        private static readonly object saveLock = new object();
+
         /// <summary>
         /// PHYSICAL VIEW MODEL
         /// </summary>
@@ -359,14 +361,14 @@ namespace telviRo.Application.Controllers
                     {
                         if (newValues.Where((n) => n == r[ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString()).Count() == 0 && r["SQL_PR_EXAM_NEGATIVE_ID"] != null)
                         {
-                            // The negative save fills examTableRow, which was created for PR_EXAM,
-                            // rather than examTableNegativeRow; the same key and value columns are
-                            // set before each call.
-                            this.examTableRow["SQL_PR_EXAM_NEGATIVE_ID"] = r["SQL_PR_EXAM_NEGATIVE_ID"];
-                            this.examTableRow[ColumnStringDeclarations.EXAM_VALUE_ID] = r[ColumnStringDeclarations.EXAM_VALUE_ID];
-                            this.examTableRow[ColumnStringDeclarations.LOCATION_ID] = 10;
-                            this.examTableRow[ColumnStringDeclarations.PRID] = this.chartDetails.PRID;
-                            this.secondarySurveyService.DeleteRow(examTableRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
+                            // The negative save fills examTableNegativeRow, which was created for
+                            // PR_EXAM_NEGATIVE; the same key and value columns are set before each
+                            // call.
+                            this.examTableNegativeRow["SQL_PR_EXAM_NEGATIVE_ID"] = r["SQL_PR_EXAM_NEGATIVE_ID"];
+                            this.examTableNegativeRow[ColumnStringDeclarations.EXAM_VALUE_ID] = r[ColumnStringDeclarations.EXAM_VALUE_ID];
+                            this.examTableNegativeRow[ColumnStringDeclarations.LOCATION_ID] = 10;
+                            this.examTableNegativeRow[ColumnStringDeclarations.PRID] = this.chartDetails.PRID;
+                            this.secondarySurveyService.DeleteRow(examTableNegativeRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
                         }
                     });
                 }
@@ -374,12 +376,12 @@ namespace telviRo.Application.Controllers
                 {
                     if (this.allExtremitiesNegativesecondarysurveyTable.Rows.Cast<DataRow>().Where(r => r[ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString() == v).Count() == 0)
                     {
-                        this.examTableRow["SQL_PR_EXAM_NEGATIVE_ID"] = null;
-                        this.examTableRow[ColumnStringDeclarations.EXAM_VALUE_ID] = v;
-                        this.examTableRow[ColumnStringDeclarations.LOCATION_ID] = 10;
-                        this.examTableRow[ColumnStringDeclarations.PRID] = this.chartDetails.PRID;
-                        this.examTableRow["ASSESS_DT"] = DateTime.Now;
-                        this.secondarySurveyService.InsertRow(examTableRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
+                        this.examTableNegativeRow["SQL_PR_EXAM_NEGATIVE_ID"] = null;
+                        this.examTableNegativeRow[ColumnStringDeclarations.EXAM_VALUE_ID] = v;
+                        this.examTableNegativeRow[ColumnStringDeclarations.LOCATION_ID] = 10;
+                        this.examTableNegativeRow[ColumnStringDeclarations.PRID] = this.chartDetails.PRID;
+                        this.examTableNegativeRow["ASSESS_DT"] = DateTime.Now;
+                        this.secondarySurveyService.InsertRow(examTableNegativeRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
                     }
                 });
 
@@ -433,37 +435,47 @@ namespace telviRo.Application.Controllers
 
         private void SaveTableRowThread(object obj)
         {
-            // Only the first concurrent save runs; a save requested while another is in progress
-            // on any of the three tables is dropped, not queued, because the counter is static and
-            // shared by every instance of this controller. The decrement below runs on both paths
-            // so the count returns to zero after each attempt.
-            if (Interlocked.Increment(ref threadCount) == 1)
+            // Saves run one at a time; a save requested while another is in progress on any of
+            // the three tables waits for it, because the lock is static and shared by every
+            // instance of this controller. The decrement below runs on every path so the count
+            // returns to zero after each attempt.
+            Interlocked.Increment(ref threadCount);
+            try
             {
-                if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM_EXTREMITIES)
+                lock (saveLock)
                 {
-                    // The current delimited selection is read when the thread runs and is compared
-                    // with the stored rows, which become the new set.
-                    var Genskin = this.Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES][ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString();
-                    SaveExtremitiesAssessment(Genskin);
-                }
-                else if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM_NEGATIVE_EXTREMITIES)
-                {
-                    var GenskinNegVal = this.Tables[TableStringDeclarations.PR_EXAM_NEGATIVE_EXTREMITIES][ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString();
-                    SaveExtremitiesNegAssessment(GenskinNegVal);
-                }
-                else if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS)
-                {
-                    // The assessment time is set again on each save, so it records the last change
-                    // and not the first entry.
-                    Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS]["ASSESS_DT"] = DateTime.Now;
-                    Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS]["EXAM_LOCATION_ID"] = 10;//on Extremities
-                    secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS], TableStringDeclarations.PR_EXAM_FINDINGS, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID);
+                    if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM_EXTREMITIES)
+                    {
+                        // The current delimited selection is read when the thread runs and is compared
+                        // with the stored rows, which become the new set.
+                        var Genskin = this.Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES][ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString();
+                        SaveExtremitiesAssessment(Genskin);
+                    }
+                    else if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM_NEGATIVE_EXTREMITIES)
+                    {
+                        var GenskinNegVal = this.Tables[TableStringDeclarations.PR_EXAM_NEGATIVE_EXTREMITIES][ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString();
+                        SaveExtremitiesNegAssessment(GenskinNegVal);
+                    }
+                    else if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS)
+                    {
+                        // The assessment time is set again on each save, so it records the last change
+                        // and not the first entry.
+                        Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS]["ASSESS_DT"] = DateTime.Now;
+                        Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS]["EXAM_LOCATION_ID"] = 10;//on Extremities
+                        secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_EXAM_EXTREMITIES_FINDINGS], TableStringDeclarations.PR_EXAM_FINDINGS, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID);
+                    }
                 }
             }
-
-            // This decrement must stay outside the if block, otherwise a skipped save would leave
-            // the counter raised and every later save would be skipped.
-            Interlocked.Decrement(ref threadCount);
+            catch (Exception ex)
+            {
+                new FileLogger().LogApplicationError(ex);
+            }
+            finally
+            {
+                // This decrement runs in the finally block so the counter returns to zero even
+                // when a save fails.
+                Interlocked.Decrement(ref threadCount);
+            }
         }
         #endregion Extremities Section
     }
