@@ -652,7 +652,7 @@ namespace telviRo.Application.Controllers
                         if (this.allOhioTriage.Rows.Cast<DataRow>().Where(r => r[ColumnStringDeclarations.ID].ToSafeString() == v).Count() == 0)
                         {
                             this.tables[TableStringDeclarations.PR_EXT_EMSIRS2_TRIAGE_PRID][ColumnStringDeclarations.ID] = v;
-                            tables[TableStringDeclarations.PR_EXT_EMSIRS2_TRIAGE_PRID][ColumnStringDeclarations.SQL_PR_HOSP_UPDATE_PROCEDURES_ID] = null;
+                            tables[TableStringDeclarations.PR_EXT_EMSIRS2_TRIAGE_PRID][ColumnStringDeclarations.SQL_PR_EXT_EMSIRS2_TRIAGE_PRID_ID] = null;
                             followupService.InsertOhioTriage(tables[TableStringDeclarations.PR_EXT_EMSIRS2_TRIAGE_PRID]);
                         }
                     });
@@ -1068,9 +1068,9 @@ namespace telviRo.Application.Controllers
         /// <param name="obj"> This is the unused parameter variable.</param>
         private void SaveHospUpdateRecordTableRowThread(object obj)
         {
-            // Claims the shared counter like the other saves; while any other save thread runs,
-            // this edit is not written.
-            if (Interlocked.Increment(ref threadCount) == 1)
+            // Claims the shared counter; while any other save thread runs, this save waits until
+            // the counter is free and then writes the edit.
+            if (SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref threadCount, 1, 0) == 0, Timeout.Infinite))
             {
                 // PRID is set with events muted so the assignment does not raise the listener and
                 // start another save.
@@ -1101,9 +1101,9 @@ namespace telviRo.Application.Controllers
         /// <param name="obj"> This is the unused parameter variable.</param>
         private void SaveILResourceSystemThread(object obj)
         {
-            // Claims the shared counter; PRID is set with events muted for the same reason as in
-            // the hospital update save.
-            if (Interlocked.Increment(ref threadCount) == 1)
+            // Claims the shared counter the same way as the hospital update save, waiting while
+            // another save runs; PRID is set with events muted for the same reason as there.
+            if (SpinWait.SpinUntil(() => Interlocked.CompareExchange(ref threadCount, 1, 0) == 0, Timeout.Infinite))
             {
                 tables[TableStringDeclarations.PR_EXT_IL2_RESOURCES_PRID].IsStopRaiseChange = true;
                 tables[TableStringDeclarations.PR_EXT_IL2_RESOURCES_PRID][ColumnStringDeclarations.PRID] = this.patientRecordId;
