@@ -290,11 +290,15 @@ namespace telviRo.Application.Controllers {
           this.autoRefreshTimer = new Timer((s) => {
             if (!(homeModel.CurrentView is DispatchViewModel)) {
               this.autoRefreshTimer.Change(-1, -1);
+              return;
             }
             this.dispatchController.RefreshCAD();
           }, null, this.DispatchAutoRefershInterval, this.DispatchAutoRefershInterval);
         }
         homeModel.CurrentView = homeModel.DispatchView;
+        if (this.autoRefreshTimer != null) {
+          this.autoRefreshTimer.Change(this.DispatchAutoRefershInterval, this.DispatchAutoRefershInterval);
+        }
       }
     }
 
