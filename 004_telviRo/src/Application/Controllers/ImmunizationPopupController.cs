@@ -108,9 +108,9 @@ namespace telviRo.Application.Controllers
         {
             // The row's ID is matched to the type lookup by string form, so an int and a boxed
             // value with the same digits still match. FirstOrDefault gives null when no lookup
-            // entry matches, for example when ID was cleared through the combo box, and reading
-            // Display then throws.
-            model.IsOtherImmunizationEnable = Lookups[LookupStringDeclarations.IMMUNIZATIONTYPE].Cast<LookupValue>().FirstOrDefault(l => l.Value.ToSafeString() == Tables[TableStringDeclarations.PT_IMMUNE][ColumnStringDeclarations.ID].ToSafeString()).Display.ToLower() == StringDeclarations.other;
+            // entry matches, for example when ID was cleared through the combo box, and the
+            // "other" state is then disabled.
+            model.IsOtherImmunizationEnable = Lookups[LookupStringDeclarations.IMMUNIZATIONTYPE].Cast<LookupValue>().FirstOrDefault(l => l.Value.ToSafeString() == Tables[TableStringDeclarations.PT_IMMUNE][ColumnStringDeclarations.ID].ToSafeString())?.Display.ToLower() == StringDeclarations.other;
             if (!model.IsOtherImmunizationEnable)
             {
                 // When the type is no longer "other", the free-text name is blanked so a stale
