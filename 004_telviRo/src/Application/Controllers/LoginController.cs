@@ -250,8 +250,8 @@ namespace telviRo.Application.Controllers
         private void AuthenticatedValidationWithServer(LoginViewModel model)
         {
             communication = Communications.GetInstanceOfEmsCommunication;
-            // The validate command is removed before the server call and this method never
-            // restores it, so every outcome ends with the command null.
+            // The validate command is removed before the server call and restored when the
+            // login does not succeed.
             model.ValidateCommand = null;
             try
             {
@@ -276,11 +276,13 @@ namespace telviRo.Application.Controllers
                     else
                     {
                         messageBoxService.ShowOk(StringDeclarations.Information, "Invalid user name and password combination.", CustomDialogIcon.Information);
+                        model.ValidateCommand = new RelayCommand<LoginViewModel>(ValidateUserCredentials, CanValidate);
                     }
                 }
                 else
                 {
                     messageBoxService.ShowOk(StringDeclarations.Information, communication.ConnectionException.Message.ToSafeString(), CustomDialogIcon.Information);
+                    model.ValidateCommand = new RelayCommand<LoginViewModel>(ValidateUserCredentials, CanValidate);
                 }
             }
             catch (Exception ex)
@@ -289,6 +291,7 @@ namespace telviRo.Application.Controllers
                 messageBoxService.ShowOk(StringDeclarations.Information, "Invalid user name and password combination.", CustomDialogIcon.Information);
                 new FileLogger().LogCommunicationError(ex);
                 serviceList = null;
+                model.ValidateCommand = new RelayCommand<LoginViewModel>(ValidateUserCredentials, CanValidate);
             }
         }
         #endregion
