@@ -216,8 +216,8 @@ namespace telviRo.Application.Controllers
                 //Init all fields to null for every save.
                 selectedMedicationRecord.Coded = null;
                 // The fields are cleared first, so a value left from a prior save is never
-                // written. The fallbacks below then read these cleared values, so an unmatched
-                // selection saves null.
+                // written. The unit and route fallbacks below use the values the dialog opened
+                // with, so an unmatched stored unit or route is kept.
                 selectedMedicationRecord.DoseUnit = null;
                 selectedMedicationRecord.Route = null;
                 selectedMedicationRecord.Dose = null;
@@ -238,8 +238,8 @@ namespace telviRo.Application.Controllers
                     selectedMedicationRecord.MedName = medicationSearchViewModel.SelectedMedication != null ? medicationSearchViewModel.SelectedMedication.SafeConvert<BasePMHXMedsAllergy>().Name : selectedMedicationRecord.MedName;
                     selectedMedicationRecord.Coded = medicationSearchViewModel.SelectedMedication != null ? medicationSearchViewModel.SelectedMedication.SafeConvert<BasePMHXMedsAllergy>().Id : this.selectedMedicationRecord.Coded;
                 }
-                selectedMedicationRecord.DoseUnit = medicationSearchViewModel.SelectedDoseUnit != null ? medicationSearchViewModel.SelectedDoseUnit.SafeConvert<BasePMHXMedsAllergy>().Id : this.selectedMedicationRecord.DoseUnit;
-                selectedMedicationRecord.Route = medicationSearchViewModel.SelectedRoute != null ? medicationSearchViewModel.SelectedRoute.SafeConvert<BasePMHXMedsAllergy>().Id : this.selectedMedicationRecord.Route;
+                selectedMedicationRecord.DoseUnit = medicationSearchViewModel.SelectedDoseUnit != null ? medicationSearchViewModel.SelectedDoseUnit.SafeConvert<BasePMHXMedsAllergy>().Id : this.doseUnit;
+                selectedMedicationRecord.Route = medicationSearchViewModel.SelectedRoute != null ? medicationSearchViewModel.SelectedRoute.SafeConvert<BasePMHXMedsAllergy>().Id : this.route;
                 selectedMedicationRecord.Dose = medicationSearchViewModel.SelectedDose != null ? medicationSearchViewModel.SelectedDose : null;
 
                 if (isAdded)
@@ -305,8 +305,8 @@ namespace telviRo.Application.Controllers
                     selectedMedicationRecord.MedName = medicationSearchViewModel.SelectedMedication != null ? medicationSearchViewModel.SelectedMedication.SafeConvert<BasePMHXMedsAllergy>().Name : selectedMedicationRecord.MedName;
                     selectedMedicationRecord.Coded = medicationSearchViewModel.SelectedMedication != null ? medicationSearchViewModel.SelectedMedication.SafeConvert<BasePMHXMedsAllergy>().Id : this.selectedMedicationRecord.Coded;
                 }
-                selectedMedicationRecord.DoseUnit = medicationSearchViewModel.SelectedDoseUnit != null ? medicationSearchViewModel.SelectedDoseUnit.SafeConvert<BasePMHXMedsAllergy>().Id : this.selectedMedicationRecord.DoseUnit;
-                selectedMedicationRecord.Route = medicationSearchViewModel.SelectedRoute != null ? medicationSearchViewModel.SelectedRoute.SafeConvert<BasePMHXMedsAllergy>().Id : this.selectedMedicationRecord.Route;
+                selectedMedicationRecord.DoseUnit = medicationSearchViewModel.SelectedDoseUnit != null ? medicationSearchViewModel.SelectedDoseUnit.SafeConvert<BasePMHXMedsAllergy>().Id : this.doseUnit;
+                selectedMedicationRecord.Route = medicationSearchViewModel.SelectedRoute != null ? medicationSearchViewModel.SelectedRoute.SafeConvert<BasePMHXMedsAllergy>().Id : this.route;
                 selectedMedicationRecord.Dose = medicationSearchViewModel.SelectedDose != null ? medicationSearchViewModel.SelectedDose : null;
 
                 if (isAdded)
