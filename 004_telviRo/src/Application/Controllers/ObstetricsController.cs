@@ -26,7 +26,7 @@ namespace telviRo.Application.Controllers
         /// <summary>
         /// Instance of counter variable to use as lock.  Allow only one thread for write at one time.
         /// </summary>
-        private static int threadCount;
+        private int threadCount;
 
         /// <summary>
         /// Variable to represent the Model.
@@ -258,16 +258,18 @@ namespace telviRo.Application.Controllers
             using (new Tracer("ObstetricsController-SaveTableRowThread"))
             {
                 // Only a thread that raises the count from 0 to 1 saves. A change arriving while a
-                // save is running starts a thread that skips its save, and that change is written
-                // only by a later save.
+                // save is running starts a thread that skips its save, and the saving thread then
+                // saves again so that change is written.
                 if (System.Threading.Interlocked.Increment(ref threadCount) == 1)
                 {
-                    this.secondarySurveyService.SaveTableRow(this.Tables[TableStringDeclarations.PR_OBGYN], TableStringDeclarations.PR_OBGYN, TableStringDeclarations.SQL_PR_OBGYN_ID, TableStringDeclarations.SQL_PR_OBGYN_ID);
+                    do
+                    {
+                        System.Threading.Interlocked.Exchange(ref threadCount, 1);
+                        this.secondarySurveyService.SaveTableRow(this.Tables[TableStringDeclarations.PR_OBGYN], TableStringDeclarations.PR_OBGYN, TableStringDeclarations.SQL_PR_OBGYN_ID, TableStringDeclarations.SQL_PR_OBGYN_ID);
+                    }
+                    // The count returns to 0 once no change arrived during the last save.
+                    while (System.Threading.Interlocked.Decrement(ref threadCount) != 0);
                 }
-
-                // The decrement runs even when the save was skipped, so the count returns to 0
-                // after all threads finish.
-                System.Threading.Interlocked.Decrement(ref threadCount);
             }
         }
 
