@@ -23,10 +23,10 @@ namespace telviRo.Application.Controllers
         {
         }
         /// <summary>
-        /// Static, so the one-save-at-a-time gate is shared by every instance of this controller,
-        /// not just this screen.
+        /// Per instance, so the saving thread repeats the save only for changes to this screen's
+        /// rows.
         /// </summary>
-        private static int threadCount;
+        private int threadCount;
         private readonly ILookupService lookupService;
         private readonly Func<OtherPatientInfoImmunization, TableRow, ImmunizationPopupController> lazyImmunizationPopupController;
         private ImmunizationPopupController immunizationPopupController;
@@ -104,7 +104,7 @@ namespace telviRo.Application.Controllers
 
                 // Sets the first visibility of the reason field with the same -2 rule the change
                 // handler uses.
-                if (Convert.ToInt32(this.ptMain[ColumnStringDeclarations.IMMUNE_STATUS]) == -2)
+                if (!(this.ptMain[ColumnStringDeclarations.IMMUNE_STATUS] is DBNull) && Convert.ToInt32(this.ptMain[ColumnStringDeclarations.IMMUNE_STATUS]) == -2)
                     otherPatientInfoViewModel.ISVISIBLEREASON = true;
                 else
                     otherPatientInfoViewModel.ISVISIBLEREASON = false;
@@ -260,24 +260,25 @@ namespace telviRo.Application.Controllers
         {
             using (new Tracer("OtherPatientInfoController-SaveTableRowThread"))
             {
-                // Only the first concurrent save does any work: a thread that arrives while
-                // another is still saving skips the body and just decrements, so that edit is
-                // written only if a later change starts another save.
+                // Only the first concurrent thread saves: a thread that arrives while another is
+                // still saving leaves its count in place, and the saving thread repeats the save
+                // once for each such arrival before it exits.
                 if (Interlocked.Increment(ref threadCount) == 1)
                 {
-                    // A DBNull immune status is written as -25; any other value, including a null
-                    // returned by SafeConvert, passes through unchanged.
-                    var value = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.IMMUNE_STATUS].SafeConvert<object>() == DBNull.Value ? -25 : Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.IMMUNE_STATUS].SafeConvert<object>();
-                    // A null status skips the patient-main update, but the employer row below is
-                    // still saved.
-                    if (value != null)
-                        otherPatientInfoService.UpdatePTMain(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.PTID].SafeConvert<decimal>(), value, Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.IMMUNE_INCOMPLETE_REASON].ToSafeString());
+                    do
+                    {
+                        // A DBNull immune status is written as -25; any other value, including a null
+                        // returned by SafeConvert, passes through unchanged.
+                        var value = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.IMMUNE_STATUS].SafeConvert<object>() == DBNull.Value ? -25 : Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.IMMUNE_STATUS].SafeConvert<object>();
+                        // A null status skips the patient-main update, but the employer row below is
+                        // still saved.
+                        if (value != null)
+                            otherPatientInfoService.UpdatePTMain(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.PTID].SafeConvert<decimal>(), value, Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.IMMUNE_INCOMPLETE_REASON].ToSafeString());
 
-                    otherPatientInfoService.SavePatientDetails(Tables[TableStringDeclarations.PR_PT_EMPLOYER], ColumnStringDeclarations.SQL_PR_PT_EMPLOYER_ID, TableStringDeclarations.PR_PT_EMPLOYER, ColumnStringDeclarations.SQL_PR_PT_EMPLOYER_ID);
+                        otherPatientInfoService.SavePatientDetails(Tables[TableStringDeclarations.PR_PT_EMPLOYER], ColumnStringDeclarations.SQL_PR_PT_EMPLOYER_ID, TableStringDeclarations.PR_PT_EMPLOYER, ColumnStringDeclarations.SQL_PR_PT_EMPLOYER_ID);
+                    }
+                    while (Interlocked.Decrement(ref threadCount) != 0);
                 }
-                // The decrement runs whether or not this thread saved, keeping the counter equal
-                // to the number of save threads currently inside this method.
-                Interlocked.Decrement(ref threadCount);
             }
         }
 
