@@ -117,9 +117,10 @@ namespace telviRo.Application.Controllers
                 AddWeakEventListener(pmhxMedsAllergyViewModel, OnValueChanged);
 
                 // A missing or zero DP_LAST_ORAL_INTAKE setting for this facility hides the last
-                // oral intake field; any non-zero value shows it. Convert.ToInt32 turns DBNull
-                // into 0, so an empty column also hides it.
-                var lastOralIntakeValue = Convert.ToInt32(this.pmhxMedsAllergyService.GetTableRow(TableStringDeclarations.TB_DATAPOINTS, new Dictionary<String, Object>() { { "CMDFAC_ID", this.prmain["CMDFAC_ID"] } })[ColumnStringDeclarations.DP_LAST_ORAL_INTAKE]);
+                // oral intake field; any non-zero value shows it. A DBNull value is read as 0,
+                // so an empty column also hides it.
+                var lastOralIntakeSetting = this.pmhxMedsAllergyService.GetTableRow(TableStringDeclarations.TB_DATAPOINTS, new Dictionary<String, Object>() { { "CMDFAC_ID", this.prmain["CMDFAC_ID"] } })[ColumnStringDeclarations.DP_LAST_ORAL_INTAKE];
+                var lastOralIntakeValue = lastOralIntakeSetting is DBNull ? 0 : Convert.ToInt32(lastOralIntakeSetting);
                 this.pmhxMedsAllergyViewModel.IsLastOralIntakeVisible = lastOralIntakeValue != 0;
 
                 this.FillLookups();
