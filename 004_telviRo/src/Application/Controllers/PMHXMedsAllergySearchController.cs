@@ -270,8 +270,8 @@ namespace telviRo.Application.Controllers
 
             // Only the '%' marks are trimmed. Unlike the list filter, this leaves the case as
             // typed for the tree match.
+            searchCriteria = PMHXMedsAllergySearchViewModel.SelectedSearchCriteria(pMHXMedsAllergySearchViewModel.FilterLookupValue);
             searchText = pMHXMedsAllergySearchViewModel.FilterLookupValue.Trim('%');
-            searchCriteria = PMHXMedsAllergySearchViewModel.SelectedSearchCriteria(searchText);
             // The tree is searched even when the list view is showing, so node visibility stays in
             // step with the text.
             SearchTextInNode(pMHXMedsAllergySearchViewModel.Icd9PMHXNodeCollection);
