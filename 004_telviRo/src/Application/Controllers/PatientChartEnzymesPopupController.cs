@@ -232,7 +232,7 @@ namespace telviRo.Application.Controllers
             be=0.03 * hco3 * Math.Pow(10, be - 6.1);
             decimal result=0;
             // The value is rounded to three decimals and stored as a string in that format.
-            decimal.TryParse(string.Format("{0:0.000}", be), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result);
+            decimal.TryParse(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", be), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result);
             model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_LABS).SetValue(ColumnStringDeclarations.HCO3, string.Format("{0:0.000}", result));
         }
 
@@ -249,7 +249,7 @@ namespace telviRo.Application.Controllers
             Double.TryParse(Tables[TableStringDeclarations.PR_LABS][ColumnStringDeclarations.PH].ToSafeString(), out ph);
             excess = 0.9287 * hco3 + 13.77 * ph - 124.58;
             decimal result = 0;
-            decimal.TryParse(string.Format("{0:0.000}", excess), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result);
+            decimal.TryParse(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", excess), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result);
             model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_LABS).SetValue(ColumnStringDeclarations.BE, string.Format("{0:0.000}",result));
         }
 
