@@ -102,12 +102,12 @@ namespace telviRo.Application.Controllers
             {
                 this.lookupForSearch = new ObservableCollection<dynamic>(this.model.SearchMOLSTDetails);
                 this.lookupToSave = new ObservableCollection<dynamic>(this.model.MOLSTDetails);
-            }
 
-            // A copy of the current picks is taken before the dialog can change lookupToSave. That
-            // copy is taken again on every call.
-            this.originalLookupToSave = new object[this.lookupToSave.Count];
-            this.lookupToSave.CopyTo(this.originalLookupToSave, 0);
+                // A copy of the stored picks is taken before the dialog can change lookupToSave.
+                // That copy is taken only when the lists are rebuilt from the model.
+                this.originalLookupToSave = new object[this.lookupToSave.Count];
+                this.lookupToSave.CopyTo(this.originalLookupToSave, 0);
+            }
 
             // A null or false result means the dialog was cancelled, and the text and the row
             // state stay untouched.
@@ -169,12 +169,12 @@ namespace telviRo.Application.Controllers
                 }
                 else
                 {
-                    foreach (PMHX om in originalRecord)
+                    foreach (PMHX om in originalRecord ?? new object[0])
                     {
                         this.patientInformationService.DeleteMOLST(om.Icd9Id);
                     }
 
-                    foreach (PMHX nm in modifiedRecord)
+                    foreach (PMHX nm in modifiedRecord ?? new ObservableCollection<dynamic>())
                     {
                         this.patientInformationService.InsertMOLST(this.chartDetails.PRID, this.chartDetails.PTID, nm.Name);
                     }
