@@ -1364,7 +1364,7 @@ namespace telviRo.Application.Controllers
             uploadSSOflag = true;
             #region context
             Chart selectedChart = null;
-            if (this.patientRecordModel != null && this.patientRecordModel.Charts.Count(c => c.IsChecked) < 2)
+            if (this.patientRecordModel != null && this.patientRecordModel.SelectedChart != null && this.patientRecordModel.Charts.Count(c => c.IsChecked) < 2)
             {
                 selectedChart = this.patientRecordModel.SelectedChart;
                 this.patientRecordModel.Charts.Where(c => c.ChartId == selectedChart.ChartId).FirstOrDefault().IsChecked = true;
@@ -1386,6 +1386,7 @@ namespace telviRo.Application.Controllers
             }
             else
             {
+                uploadSSOflag = false;
                 messageBoxService.ShowOk("Information", MessageDeclarations.UploadandSSO, CustomDialogIcon.Information);
                 if (this.patientRecordModel != null)
                 {
