@@ -93,9 +93,9 @@ namespace telviRo.Application.Controllers
         private void OnPhysicianTypeChanged(object source, PropertyChangedEventArgs args)
         {
             // FirstOrDefault yields null when the stored type matches no lookup value (including
-            // an empty type), and reading Display then throws; the type must always be one of the
-            // PHYSICIANTYPE values.
-            this.model.IsOtherPhysicianEnable = ((LookupValue)Lookups[LookupStringDeclarations.PHYSICIANTYPE].Cast<LookupValue>().FirstOrDefault(l => l.Value.ToSafeString() == this.Tables[TableStringDeclarations.PT_MEDDETAILS][ColumnStringDeclarations.TYPE].ToSafeString())).Display.ToLower() == StringDeclarations.OtherSpeciality;
+            // an empty type), and the free-text field is then disabled.
+            var selectedType = (LookupValue)Lookups[LookupStringDeclarations.PHYSICIANTYPE].Cast<LookupValue>().FirstOrDefault(l => l.Value.ToSafeString() == this.Tables[TableStringDeclarations.PT_MEDDETAILS][ColumnStringDeclarations.TYPE].ToSafeString());
+            this.model.IsOtherPhysicianEnable = selectedType != null && selectedType.Display.ToLower() == StringDeclarations.OtherSpeciality;
             if (!this.model.IsOtherPhysicianEnable)
             {
                 // Leaving a non-"other" type clears the free-text name so a stale name is not
