@@ -91,7 +91,7 @@ namespace telviRo.Application.Controllers
                         {
                             // Reaching the retry limit means every attempt failed, so the user is
                             // told and the preview is closed.
-                            if (this.index == FenveVoContext.Current.UploadWaitAttempts)
+                            if (this.index == FenveVoContext.Current.UploadWaitAttempts && this.printPreviewViewModel.HtmlString == null)
                             {
                                 this.messageBoxService.ShowOk(StringDeclarations.Information, MessageDeclarations.UploadPrintAvoidMessage, telviRo.Framework.Services.Interfaces.CustomDialogIcon.Information);
                                 this.printPreviewViewModel.Close();
@@ -234,6 +234,7 @@ namespace telviRo.Application.Controllers
                 this.CreateDocFooter(pdfDoc, headerContent.AddPageNum);
 
                 string path = Path.GetTempPath() + headerContent.TempFolder + "/TempPrintPDF.pdf";
+                headerContent.TempPdfPath = path;
                 try
                 {
                     // CreateDirectory does nothing if the folder already exists; the folder is
@@ -264,11 +265,17 @@ namespace telviRo.Application.Controllers
                 // Recorded so DeleteTempPdfFile can remove the file when the view closes.
                 headerContent.TempPdfPath = path;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // On any failure the browser and temp files are cleaned up, and the preview shows
-                // nothing.
+                // On any failure the browser and temp files are cleaned up; when the chart was
+                // fetched the user is told and the preview closes (a failed fetch was already
+                // reported by the worker).
                 this.DeleteTempPdfFile(null, null);
+                if (this.printPreviewViewModel.HtmlString != null)
+                {
+                    this.messageBoxService.ShowOk(StringDeclarations.Information, ex.Message, telviRo.Framework.Services.Interfaces.CustomDialogIcon.Information);
+                    this.printPreviewViewModel.Close();
+                }
             }
         }
 
