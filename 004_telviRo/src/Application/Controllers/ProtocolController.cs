@@ -37,6 +37,7 @@ namespace telviRo.Application.Controllers
         Func<DocumentViewController> lazyLoadDocumentViewController;
         ProtocolCommandViewModel lastProcessedCommand;
         ProtocolCommandViewModel lastProtocolCommand;
+        SynchronizationContext uiContext;
         #endregion
 
         #region Constructor
@@ -52,6 +53,7 @@ namespace telviRo.Application.Controllers
             IConfigurationService configurationService)
         {
             this.Model = model;
+            this.uiContext = SynchronizationContext.Current;
             this.chartDetails = chartDetails;
             this.protocolService = protocolService;
             this.messageBoxService = messageBoxService;
@@ -104,7 +106,7 @@ namespace telviRo.Application.Controllers
             if (allProceduresFromDataBase != null && allProceduresFromDataBase.Rows.Count > 0)
             {
                 this.UpdateProtocolActionData();
-                this.updateElapsedTimer = new System.Threading.Timer(new TimerCallback(this.UpdateElapsedTime), null, 1000, 1000);
+                this.updateElapsedTimer = new System.Threading.Timer(new TimerCallback(this.OnElapsedTimerTick), null, 1000, 1000);
                 this.Model.IsNeedtoStartProtocolTimer = true;
             }
             else
@@ -162,11 +164,17 @@ namespace telviRo.Application.Controllers
                         return;
                     });
 
-                    // LastOrDefault returns null when no saved protocol matched, and the next line
-                    // then throws; restore assumes at least one match per process.
+                    // LastOrDefault returns null when no saved protocol matched; such a process
+                    // is dropped instead of failing the restore.
                     ProtocolViewModel lastProcedure = procedure.Protocols.LastOrDefault();
-                    // lastProcessedCommand is a field and is not cleared between procedures, so a
-                    // value found for an earlier procedure can carry over here.
+                    if (lastProcedure == null)
+                    {
+                        return;
+                    }
+
+                    // lastProcessedCommand is a field, so it is cleared before each procedure's
+                    // search.
+                    this.lastProcessedCommand = null;
                     FindProcessedProtocolCommandInChart(lastProcedure.Block);
                     // A processed "protocol" command in the last chart means a decision led
                     // onward, so the target protocol is appended to show where the chart
@@ -196,8 +204,16 @@ namespace telviRo.Application.Controllers
                 });
 
             // The newest row by DATETIME decides which procedure is selected on reopen; this path
-            // runs only when rows exist, so ElementAt(0) has an element.
-            this.Model.SelectedProcedure = this.Model.Procedures.FirstOrDefault(p => p.ProcessId.Compare(this.allProceduresFromDataBase.Select(string.Empty, ColumnStringDeclarations.DATETIME).OrderByDescending(r => r[ColumnStringDeclarations.DATETIME]).ElementAt(0)[ColumnStringDeclarations.PROCESSID]));
+            // runs only when rows exist, so ElementAt(0) has an element. When that process was
+            // dropped the last restored one is selected, or a new empty one when none was kept.
+            this.Model.SelectedProcedure = this.Model.Procedures.FirstOrDefault(p => p.ProcessId.Compare(this.allProceduresFromDataBase.Select(string.Empty, ColumnStringDeclarations.DATETIME).OrderByDescending(r => r[ColumnStringDeclarations.DATETIME]).ElementAt(0)[ColumnStringDeclarations.PROCESSID])) ?? this.Model.Procedures.LastOrDefault();
+            if (this.Model.SelectedProcedure == null)
+            {
+                this.Model.SelectedProcedure = new ProtocolProcedureViewModel { ProcessId = Guid.NewGuid() };
+                this.Model.Procedures.Add(this.Model.SelectedProcedure);
+                return;
+            }
+
             this.Model.SelectedProtocol = this.Model.SelectedProcedure.Protocols.LastOrDefault();
             this.Model.SelectedCategory = this.Model.SelectedProtocol.Category;
             this.FillProtocolBasedOnCategory(this.Model.SelectedCategory);
@@ -518,7 +534,7 @@ namespace telviRo.Application.Controllers
             // The timer starts on the first save of a chart that had no saved rows when opened.
             if (this.updateElapsedTimer == null)
             {
-                this.updateElapsedTimer = new System.Threading.Timer(new TimerCallback(this.UpdateElapsedTime), null, 1000, 1000);
+                this.updateElapsedTimer = new System.Threading.Timer(new TimerCallback(this.OnElapsedTimerTick), null, 1000, 1000);
             }
 
             // The shared row object is reused, so every column is cleared first to avoid carrying
@@ -700,8 +716,20 @@ namespace telviRo.Application.Controllers
             }
         }
 
+        private void OnElapsedTimerTick(object obj)
+        {
+            if (this.uiContext != null)
+            {
+                this.uiContext.Post(this.UpdateElapsedTime, obj);
+            }
+            else
+            {
+                this.UpdateElapsedTime(obj);
+            }
+        }
+
         /// <summary>
-        /// Runs on a thread-pool thread every second, not on the UI thread.
+        /// Runs every second, on the UI thread when one was captured at construction.
         /// </summary>
         private void UpdateElapsedTime(object obj)
         {
@@ -811,7 +839,7 @@ namespace telviRo.Application.Controllers
         }
 
         /// <summary>
-        /// The timer is disposed after Model is set to null; a tick already running still checks
+        /// The timer is disposed before Model is set to null; a tick already posted still checks
         /// Model for null.
         /// </summary>
         protected override void Dispose(bool disposing)
@@ -819,12 +847,13 @@ namespace telviRo.Application.Controllers
             if (disposing)
             {
                 base.Dispose(disposing);
-                this.Model = null;
                 if (this.updateElapsedTimer != null)
                 {
                     this.updateElapsedTimer.Dispose();
                     this.updateElapsedTimer = null;
                 }
+
+                this.Model = null;
             }
         }
         #endregion
