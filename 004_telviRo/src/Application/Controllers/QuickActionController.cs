@@ -433,7 +433,7 @@ namespace telviRo.Application.Controllers
                         Tables[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.COMMENTS] = CommentGenerator.GetOperationsComment(Tables[TableStringDeclarations.PR_PROCEDURES]);
                         break;
                     case "Medication":
-                    case "Wasated Medication":
+                    case "Wasted Medication":
                         Tables[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.FIELD1] = proData[2];
                         Tables[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.FIELD6] = proData[3];
                         Tables[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.FIELD2] = proData[4];
@@ -529,7 +529,7 @@ namespace telviRo.Application.Controllers
                 model.TablesNew[TableStringDeclarations.HOSPSTATUS_PR_DETAILS] = new TableDynamicModel(Tables[TableStringDeclarations.HOSPSTATUS_PR_DETAILS]);
                 // Snapshot of the values the partial upload compares against. Convert turns a null
                 // age or record id into 0, and a null expected time into DateTime.MinValue.
-                model.Age = Convert.ToInt32(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]);
+                model.Age = !string.IsNullOrEmpty(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE].ToSafeString()) ? Convert.ToInt32(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]) : 0;
                 model.AgeType = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE_TYPE].ToSafeString();
                 model.Gender = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.SEX].ToSafeString();
                 model.ETA = Convert.ToDateTime(Tables[TableStringDeclarations.HOSPSTATUS_PR_DETAILS][ColumnStringDeclarations.DT_EXPECTED]);
@@ -814,7 +814,7 @@ namespace telviRo.Application.Controllers
                 // Uploads only when age, age type, sex, arrival time, destination or complaint
                 // differ from the last snapshot. Otherwise the user gets an information message
                 // instead.
-                if (model.Age != Convert.ToInt32(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]) ||
+                if (model.Age != (!string.IsNullOrEmpty(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE].ToSafeString()) ? Convert.ToInt32(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]) : 0) ||
                             model.AgeType != Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE_TYPE].ToSafeString() ||
                             model.Gender != Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.SEX].ToSafeString() ||
                             model.ETA != Convert.ToDateTime(Tables[TableStringDeclarations.HOSPSTATUS_PR_DETAILS][ColumnStringDeclarations.DT_EXPECTED]) ||
@@ -825,7 +825,7 @@ namespace telviRo.Application.Controllers
 
                     // Refreshes the snapshot after uploading, so pressing upload again with no
                     // edits does not resend.
-                    model.Age = Convert.ToInt32(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]);
+                    model.Age = !string.IsNullOrEmpty(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE].ToSafeString()) ? Convert.ToInt32(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]) : 0;
                     model.AgeType = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE_TYPE].ToSafeString();
                     model.Gender = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.SEX].ToSafeString();
                     model.ETA = Convert.ToDateTime(Tables[TableStringDeclarations.HOSPSTATUS_PR_DETAILS][ColumnStringDeclarations.DT_EXPECTED]);
