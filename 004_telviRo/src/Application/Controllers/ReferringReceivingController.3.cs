@@ -119,9 +119,7 @@ namespace telviRo.Application.Controllers
                             // suppressed, so this handler does not run again for its own write.
                             Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
                             Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REF_ZIP] = Tables[TableStringDeclarations.PR_MAIN].ToSafeString(ColumnStringDeclarations.REF_ZIP).ToUpper();
-                            // This line sets the flag to true again rather than false, so PR_MAIN
-                            // stays suppressed while the rest of this branch runs.
-                            Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
+                            Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = false;
                             if (Convert.ToString(Tables[TableStringDeclarations.PR_ADDRESSREF][ColumnStringDeclarations.COUNTRY]) == "1")
                             {
                                 PopulateZIPToCountyCityState(TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.REF_ZIP, LookupStringDeclarations.CITYWITHCOUNTY);
@@ -180,10 +178,9 @@ namespace telviRo.Application.Controllers
                 // OnPR_ADDRESSREFChanged.
                 RemoveWeakEventListener(Tables[TableStringDeclarations.PR_ADDRESSREF], OnPR_ADDRESSREFChanged);
                 RemoveWeakEventListener(Tables[TableStringDeclarations.PR_MAIN], OnPRMAINChanged);
-                // The EMS row is matched by a prefix of its ID, not by equality, and the first
-                // match wins. When REF_ID is empty, every ID matches, which is why the check below
-                // also requires a non-empty REF_ID.
-                var dr = allEMS.Select().Where(r => r[ColumnStringDeclarations.ID].ToSafeString().StartsWith(Tables[TableStringDeclarations.PR_MAIN].ToSafeString(ColumnStringDeclarations.REF_ID))).FirstOrDefault();
+                // The EMS row is matched by its whole ID, and the first match wins. The check
+                // below also requires a non-empty REF_ID.
+                var dr = allEMS.Select().Where(r => r[ColumnStringDeclarations.ID].ToSafeString() == Tables[TableStringDeclarations.PR_MAIN].ToSafeString(ColumnStringDeclarations.REF_ID)).FirstOrDefault();
                 // The county lookup is cleared before it is refilled, so an unknown or blank
                 // agency leaves no counties from an earlier state.
                 Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Clear();
