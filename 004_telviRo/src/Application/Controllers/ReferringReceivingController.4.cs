@@ -25,7 +25,7 @@ namespace telviRo.Application.Controllers
         /// </summary>
         private void UpdateReceivingEMSDetails()
         {
-            // Refills the receiving address from the EMS row whose ID starts with PR_MAIN.REC_ID,
+            // Refills the receiving address from the EMS row whose ID equals PR_MAIN.REC_ID,
             // or clears state, county and ZIP when no row matches or REC_ID is empty.
             using (new Tracer("ReferringReceivingController-UpdateEMSDetails"))
             {
@@ -34,11 +34,10 @@ namespace telviRo.Application.Controllers
                 this.RemoveWeakEventListener(Tables[TableStringDeclarations.PR_ADDRESSREC], this.OnPR_ADDRESSRECChanged);
                 this.RemoveWeakEventListener(Tables[TableStringDeclarations.PR_MAIN], OnPRMAINChanged);
 
-                // A prefix match, so REC_ID "12" also matches ID "123". The first row wins. An
-                // empty REC_ID matches every row, which is why the check below also requires
-                // REC_ID.
+                // An exact match on the ID text. The first row wins. The check below also requires
+                // REC_ID, so an empty REC_ID never fills the address.
                 DataRow dr = (from r in allEMS.Select()
-                              where r[ColumnStringDeclarations.ID].ToSafeString().StartsWith(Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REC_ID].ToSafeString())
+                              where r[ColumnStringDeclarations.ID].ToSafeString().Equals(Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REC_ID].ToSafeString())
                               select r).FirstOrDefault();
 
                 if ((dr != null) && !string.IsNullOrEmpty(Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.REC_ID].ToSafeString()))
@@ -48,9 +47,9 @@ namespace telviRo.Application.Controllers
                                                                                                                                    select l).FirstOrDefault());
 
                     // Counties are filled from the state just set, into COUNTYWITHSTATEOTHERREC,
-                    // yet the county value is then matched in COUNTYWITHSTATE.
+                    // and the county value is then matched in that same lookup.
                     this.FillCountyLookupFromState(this.Tables[TableStringDeclarations.PR_ADDRESSREC][ColumnStringDeclarations.STATE], LookupStringDeclarations.COUNTYWITHSTATEOTHERREC, TableStringDeclarations.PR_ADDRESSREC);
-                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, (from l in Lookups[LookupStringDeclarations.COUNTYWITHSTATE].Cast<LookupValue>()
+                    this.model.Tables[TableStringDeclarations.PR_ADDRESSREC].SetValue(PropertyStringDeclarations.REC_COUNTYOTHERVALUE, (from l in Lookups[LookupStringDeclarations.COUNTYWITHSTATEOTHERREC].Cast<LookupValue>()
                                                                                                                                           where l.Value.Compare(dr[ColumnStringDeclarations.COUNTY])
                                                                                                                                           select l).FirstOrDefault());
 
@@ -202,9 +201,10 @@ namespace telviRo.Application.Controllers
                     RemoveWeakEventListener(Tables[TableStringDeclarations.PR_ADDRESSREF], OnPR_ADDRESSREFChanged);
                     Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
 
-                    // Throws if OTHERLOCATIONREFVALUE holds no LookupValue, because .Value is read
-                    // without a null check.
-                    decimal commom_id = model.Tables[TableStringDeclarations.PR_ADDRESSREF].GetValue<LookupValue>(PropertyStringDeclarations.OTHERLOCATIONREFVALUE).Value.GetDecimal();
+                    // When OTHERLOCATIONREFVALUE holds no LookupValue, a null value is converted,
+                    // so no address row matches and the fields are cleared.
+                    LookupValue otherLocationRef = model.Tables[TableStringDeclarations.PR_ADDRESSREF].GetValue<LookupValue>(PropertyStringDeclarations.OTHERLOCATIONREFVALUE);
+                    decimal commom_id = (otherLocationRef != null ? otherLocationRef.Value : null).GetDecimal();
                     DataRow dr = tb_praddress.Select().Where(r => r[ColumnStringDeclarations.ID].GetDecimal() == commom_id).FirstOrDefault();
                     if (dr != null)
                     {
