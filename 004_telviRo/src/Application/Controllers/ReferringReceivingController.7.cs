@@ -25,6 +25,11 @@ namespace telviRo.Application.Controllers
     public partial class ReferringReceivingController : Controller
     {
         /// <summary>
+        /// The lock for PR_MAIN saves
+        /// </summary>
+        private static readonly object lock_pr_main = new object();
+
+        /// <summary>
         /// Thread to save table row.
         /// </summary>
         /// <param name="obj">The table parameter.</param>
@@ -44,10 +49,10 @@ namespace telviRo.Application.Controllers
             {
                 //For table prmain validate usng values.
                 case "PR_MAIN":
-                    // Only the first caller gets in while a PR_MAIN save is running. Overlapping
-                    // callers skip the save but still decrement below, so the counter returns to
-                    // zero once every thread has left.
-                    if (Interlocked.Increment(ref threadCountPRMAIN) == 1)
+                    // PR_MAIN saves run one at a time. A caller that arrives while a PR_MAIN save
+                    // is running waits for it and then saves.
+                    Interlocked.Increment(ref threadCountPRMAIN);
+                    lock (lock_pr_main)
                     {
                         //Validate both usng.
                         this.CheckValidUSNG("SCENEUSNG");
@@ -90,8 +95,7 @@ namespace telviRo.Application.Controllers
                         this.UpdateDispatchInformation(TableStringDeclarations.PR_MAIN);
                     }
 
-                    // The decrement runs whether or not the save ran, which keeps the gate
-                    // balanced.
+                    // The decrement balances the increment above.
                     Interlocked.Decrement(ref threadCountPRMAIN);
                     break;
 
@@ -328,7 +332,7 @@ namespace telviRo.Application.Controllers
 
         /// <summary>
         /// This uses the same sync pattern. It also keeps PR_MAIN.DEST_BASIS equal to the first
-        /// basis entry, or null after a delete.
+        /// basis entry, or null when no entry remains.
         /// </summary>
         private void SaveDestinationBasis()
         {
@@ -357,9 +361,9 @@ namespace telviRo.Application.Controllers
                             {
                                 this.Tables[TableStringDeclarations.PR_DESTINATION_BASIS][ColumnStringDeclarations.SQL_PR_DESTINATION_BASIS_ID] = r[ColumnStringDeclarations.SQL_PR_DESTINATION_BASIS_ID];
                                 this.Tables[TableStringDeclarations.PR_DESTINATION_BASIS][ColumnStringDeclarations.ID] = r[ColumnStringDeclarations.ID];
-                                // Before each delete, DEST_BASIS on the main record is cleared and
-                                // PR_MAIN is saved.
-                                Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.DEST_BASIS] = null;
+                                // Before each delete, DEST_BASIS on the main record is set to the
+                                // first remaining entry, or null if none, and PR_MAIN is saved.
+                                Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.DEST_BASIS] = DestBasis.FirstOrDefault();
                                 this.chartService.SaveTableRow(Tables[TableStringDeclarations.PR_MAIN], TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.PRID, ColumnStringDeclarations.SQL_PR_MAIN_ID);
                                 this.referringReceivingService.DeleteDestinationBasis(Tables[TableStringDeclarations.PR_DESTINATION_BASIS]);
                             }
@@ -608,8 +612,8 @@ namespace telviRo.Application.Controllers
                 DataRow r = this.allEMS.Select().FirstOrDefault(row => row[ColumnStringDeclarations.ID].Compare(emsId));
                 this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_MAIN).SetValue(ColumnStringDeclarations.REF_IDEMSNAME, r != null ? r[ColumnStringDeclarations.NAME].ToSafeString() : string.Empty);
                 Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = false;
-                // The save runs on its own thread. The PR_MAIN gate skips it if another PR_MAIN
-                // save is already running.
+                // The save runs on its own thread. The PR_MAIN lock makes it wait for a PR_MAIN
+                // save that is already running.
                 new Thread(new ParameterizedThreadStart(SaveTableRowThread)).Start(TableStringDeclarations.PR_MAIN);
             }
         }
