@@ -143,7 +143,7 @@ namespace telviRo.Application.Controllers
                 AddMultipleSelectionProperty(this.model);
 
                 // The same PR_OTHER_AGENCIES row gets a second listener, added last at line 148,
-                // so every change both starts a background save and recomputes field visibility.
+                // so every change both saves and recomputes field visibility.
                 AddWeakEventListener(tables[TableStringDeclarations.PR_OTHER_AGENCIES], OnChangedPR_OTHER_AGENCIES);
                 AddWeakEventListener(tables[TableStringDeclarations.PR_DISASTER], OnChangedPR_DISASTER);
                 AddWeakEventListener(tables[TableStringDeclarations.PR_MAIN], OnChangedPR_MAIN);
@@ -504,15 +504,14 @@ namespace telviRo.Application.Controllers
         
         private void OnChangedPR_OTHER_AGENCIES(object sender, PropertyChangedEventArgs args)
         {
-            // Each change starts a new thread rather than saving inline, so the event returns at
-            // once; the save then races with any other save under the threadCount rule in
-            // SaveOtherAgencies.
-            new Thread(new ParameterizedThreadStart(SaveOtherAgencies)).Start();
+            // Each change is saved inline on the raising thread, so the save does not overlap
+            // with edits of the same row or with any other save.
+            SaveOtherAgencies(null);
         }
 
         private void OnChangedPR_DISASTER(object sender, PropertyChangedEventArgs args)
         {
-            new Thread(new ParameterizedThreadStart(SaveDisaster)).Start();
+            SaveDisaster(null);
         }
         
         private void OnChangedPR_MAIN(object sender, PropertyChangedEventArgs args)
@@ -551,14 +550,13 @@ namespace telviRo.Application.Controllers
 
         private void SaveOtherAgencies(object obj)
         {
-            // Only the first save to arrive runs; while it is running, any other SaveOtherAgencies
-            // or SaveDisaster that starts just decrements and returns, so its edit is not written.
-            // The counter is static and shared by both methods and by every SceneController
-            // instance.
+            // Saves run inline on the raising thread, so they do not overlap; the counter is
+            // static and shared by both methods and by every SceneController instance, and only
+            // stops a save re-entered from within another.
             if (Interlocked.Increment(ref threadCount) == 1)
             {
                 // Raising is stopped so the ID and PRID writes below, made while diffing, do not
-                // fire OnChangedPR_OTHER_AGENCIES again and start another save thread.
+                // fire OnChangedPR_OTHER_AGENCIES again and start another save.
                 tables[TableStringDeclarations.PR_OTHER_AGENCIES].IsStopRaiseChange = true;
                 using (new Tracer("SceneController-SaveOtherAgencies"))
                 {
@@ -621,9 +619,7 @@ namespace telviRo.Application.Controllers
 
         private void SaveDisaster(object obj)
         {
-            // Shares the static threadCount with SaveOtherAgencies, so a disaster save and an
-            // agency save that overlap cannot both run; the later one is skipped without any
-            // write.
+            // Shares the static threadCount re-entry guard with SaveOtherAgencies.
             if (Interlocked.Increment(ref threadCount) == 1)
             {
                 tables[TableStringDeclarations.PR_DISASTER].IsStopRaiseChange = true;
