@@ -24,6 +24,7 @@ namespace telviRo.Application.Controllers
         TableRow examTableRow;
         TableRow examTableNegativeRow;
         static int threadCount;
+        private static readonly object saveLock = new object();
         SkinViewModel skinViewModel;
         ISecondarySurveyService secondarySurveyService;
         ChartDetails chartDetails;
@@ -310,12 +311,12 @@ namespace telviRo.Application.Controllers
                     {
                         if (newValues.Where(n => n == r[ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString()).Count() == 0 && r["SQL_PR_EXAM_NEGATIVE_ID"] != null)
                         {
-                            examTableRow["SQL_PR_EXAM_NEGATIVE_ID"] = r["SQL_PR_EXAM_NEGATIVE_ID"];
-                            examTableRow[ColumnStringDeclarations.EXAM_VALUE_ID] = r[ColumnStringDeclarations.EXAM_VALUE_ID];
-                            examTableRow[ColumnStringDeclarations.LOCATION_ID] = 1;
-                            examTableRow[ColumnStringDeclarations.PRID] = chartDetails.PRID;
+                            examTableNegativeRow["SQL_PR_EXAM_NEGATIVE_ID"] = r["SQL_PR_EXAM_NEGATIVE_ID"];
+                            examTableNegativeRow[ColumnStringDeclarations.EXAM_VALUE_ID] = r[ColumnStringDeclarations.EXAM_VALUE_ID];
+                            examTableNegativeRow[ColumnStringDeclarations.LOCATION_ID] = 1;
+                            examTableNegativeRow[ColumnStringDeclarations.PRID] = chartDetails.PRID;
 
-                            secondarySurveyService.DeleteRow(examTableRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
+                            secondarySurveyService.DeleteRow(examTableNegativeRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
                         }
                     });
                 }
@@ -325,12 +326,12 @@ namespace telviRo.Application.Controllers
                 {
                     if (allSkinNegativesecondarysurveyTable.Rows.Cast<DataRow>().Where(r => r[ColumnStringDeclarations.EXAM_VALUE_ID].ToSafeString() == v).Count() == 0)
                     {
-                        examTableRow["SQL_PR_EXAM_NEGATIVE_ID"] = null;
-                        examTableRow[ColumnStringDeclarations.EXAM_VALUE_ID] = v;
-                        examTableRow[ColumnStringDeclarations.LOCATION_ID] = 1;
-                        examTableRow[ColumnStringDeclarations.PRID] = chartDetails.PRID;
-                        examTableRow["ASSESS_DT"] = DateTime.Now;
-                        secondarySurveyService.InsertRow(examTableRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
+                        examTableNegativeRow["SQL_PR_EXAM_NEGATIVE_ID"] = null;
+                        examTableNegativeRow[ColumnStringDeclarations.EXAM_VALUE_ID] = v;
+                        examTableNegativeRow[ColumnStringDeclarations.LOCATION_ID] = 1;
+                        examTableNegativeRow[ColumnStringDeclarations.PRID] = chartDetails.PRID;
+                        examTableNegativeRow["ASSESS_DT"] = DateTime.Now;
+                        secondarySurveyService.InsertRow(examTableNegativeRow, TableStringDeclarations.PR_EXAM_NEGATIVE);
                     }
                 });
 
@@ -351,11 +352,13 @@ namespace telviRo.Application.Controllers
         private void SaveTableRowThread(object obj)
         {
 
-            // Only the first caller to raise the counter from zero does any work; a save that
-            // starts while another is still running skips its body and only lowers the counter
-            // again. The counter is static, so this gate is shared by every SkinController
-            // instance.
-            if (Interlocked.Increment(ref threadCount) == 1)
+            // Saves run one at a time; a save that starts while another is still running waits
+            // for it and then reads the current value. The lock is static, so this gate is
+            // shared by every SkinController instance.
+            Interlocked.Increment(ref threadCount);
+            try
+            {
+            lock (saveLock)
             {
                 if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM)
                 {
@@ -376,10 +379,13 @@ namespace telviRo.Application.Controllers
                     secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_EXAM_FINDINGS], TableStringDeclarations.PR_EXAM_FINDINGS, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID);
                 }
             }
-
-            // The decrement runs on every path, including skipped ones, so the counter returns to
-            // zero once all running saves end. An exception in a save would skip this line.
+            }
+            finally
+            {
+            // The decrement runs on every path, including exceptions, so the counter returns to
+            // zero once all running saves end.
             Interlocked.Decrement(ref threadCount);
+            }
         }
         /// <summary>
         /// Each change starts a save thread and a separate highlight task. Neither waits for the
