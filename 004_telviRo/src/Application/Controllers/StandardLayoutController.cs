@@ -212,7 +212,7 @@ namespace telviRo.Application.Controllers
             decimal hco3val;
             // Rounded to three places through a string and parsed back with the invariant culture,
             // so the stored text is always dot-decimal, e.g. "23.944".
-            decimal.TryParse(string.Format("{0:0.000}", pco2), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out hco3val);
+            decimal.TryParse(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", pco2), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out hco3val);
             this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_LABS).SetValue(ColumnStringDeclarations.HCO3, string.Format("{0:0.000}", hco3val));
         }
 
@@ -231,7 +231,7 @@ namespace telviRo.Application.Controllers
             // first.
             beValue = 0.9287 * hco3 + 13.77 * phValue - 124.58;
             decimal beValForModel;
-            decimal.TryParse(string.Format("{0:0.000}", beValue), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out beValForModel);
+            decimal.TryParse(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", beValue), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out beValForModel);
             this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_LABS).SetValue(ColumnStringDeclarations.BE, string.Format("{0:0.000}", beValForModel));
         }
 
