@@ -675,8 +675,8 @@ namespace telviRo.Application.Controllers
 
             this.SaveStandardSignature();
             this.ChartService.DeleteRow(TableStringDeclarations.PR_FORM_STANDARD_SIG, "PRID = " + this.chartDetails.PRID);
-            // With no strokes, the SIGNATURE column is not reset, so it keeps whatever the reused
-            // row held before.
+            // With no strokes, the SIGNATURE column is set to null so the reused row carries no
+            // earlier signature.
             if (this.model.AuthorizedRepresentativeSignatureView.RepresentativeSignature.Signature != null && this.model.AuthorizedRepresentativeSignatureView.RepresentativeSignature.Signature.Count > 0)
             {
                 using (var stream = new System.IO.MemoryStream())
@@ -685,6 +685,10 @@ namespace telviRo.Application.Controllers
                     this.Tables[TableStringDeclarations.PR_FORM_STANDARD_SIG][ColumnStringDeclarations.SIGNATURE] = stream.ToArray();
                     stream.Close();
                 }
+            }
+            else
+            {
+                this.Tables[TableStringDeclarations.PR_FORM_STANDARD_SIG][ColumnStringDeclarations.SIGNATURE] = null;
             }
 
             this.Tables[TableStringDeclarations.PR_FORM_STANDARD_SIG]["SQL_PR_FORM_STANDARD_SIG_ID"] = null;
