@@ -1003,7 +1003,7 @@ namespace telviRo.Application.Controllers
         /// Saves the main row and then pushes dispatch data to the linked patients' charts. The
         /// static counter is shared by every instance of this controller. Only a caller that raises
         /// it from 0 to 1 performs the save. Any thread that enters while another is still saving
-        /// skips its save entirely and does not queue it.
+        /// leaves its request counted, and the saving thread saves again before it finishes.
         /// </summary>
         private void SaveTableRowThread(object obj)
         {
@@ -1012,14 +1012,25 @@ namespace telviRo.Application.Controllers
                 // A result of 1 means no other save is in progress at this moment.
                 if (Interlocked.Increment(ref _threadCount) == 1)
                 {
-                    _chartService.SaveTableRow(Tables[TableStringDeclarations.PR_MAIN], TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.SQL_PR_MAIN_ID, String.Empty);
+                    var pending = 1;
+                    try
+                    {
+                        do
+                        {
+                            _chartService.SaveTableRow(Tables[TableStringDeclarations.PR_MAIN], TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.SQL_PR_MAIN_ID, String.Empty);
 
-                    UpdateAssociatedPatientsDetails(Tables[TableStringDeclarations.PR_MAIN]);
+                            UpdateAssociatedPatientsDetails(Tables[TableStringDeclarations.PR_MAIN]);
+                        }
+                        while ((pending = Interlocked.Add(ref _threadCount, -pending)) > 0);
+                    }
+                    finally
+                    {
+                        // On an exception the counter is reset so later saves are not blocked.
+                        if (pending > 0)
+                            Interlocked.Exchange(ref _threadCount, 0);
+                    }
                 }
             }
-            // The decrement sits outside the using block but is still reached on the normal path
-            // whether or not this call saved, so the counter returns to its previous value.
-            Interlocked.Decrement(ref _threadCount);
         }
 
         /// <summary>
