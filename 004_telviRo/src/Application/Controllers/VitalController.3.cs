@@ -106,11 +106,11 @@ namespace telviRo.Application.Controllers
             var basicVitalViewModel = ViewModels[ViewModelsResource.BasicVitals] as BasicVitalsViewModel;
             var patientAge = Tables[TableStringDeclarations.PT_MAIN] != null ? Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE].SafeConvert<decimal>() : decimal.Zero;
             double diffTime = 0;
-            decimal currentAge = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE].SafeConvert<decimal>();
-            string ageType = Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE_TYPE].ToSafeString();
+            decimal currentAge = patientAge;
+            string ageType = Tables[TableStringDeclarations.PT_MAIN] != null ? Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE_TYPE].ToSafeString() : string.Empty;
             if (basicVitalViewModel != null)
             {
-                if (Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.DT_DISP] != null && Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.DOB] != null)
+                if (Tables[TableStringDeclarations.PR_MAIN][ColumnStringDeclarations.DT_DISP] != null && Tables[TableStringDeclarations.PT_MAIN] != null && Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.DOB] != null)
                 {
                     DateTime dtDisp = Tables[TableStringDeclarations.PR_MAIN].Value<DateTime>(ColumnStringDeclarations.DT_DISP);
                     DateTime dob = Convert.ToDateTime(Tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.DOB]);
