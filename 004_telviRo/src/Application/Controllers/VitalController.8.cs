@@ -181,7 +181,7 @@ namespace telviRo.Application.Controllers
             // are read from the oldRhythms argument during the insert pass.
             eventIdArray = Tables[TableStringDeclarations.PR_VITALS_RHYTHM][ColumnStringDeclarations.RHY_ID].ToSafeString().Split(new string[] { StringDeclarations.StringDelimiter }, StringSplitOptions.RemoveEmptyEntries);
 
-            if (eventIdArray != null && allRhythmTable != null && Tables[TableStringDeclarations.PR_VITALS_RHYTHM] != null && eventIdArray != null)
+            if (eventIdArray != null && allRhythmTable != null && Tables[TableStringDeclarations.PR_VITALS_RHYTHM] != null && oldRhythms != null)
             {
                 // Stored rhythms that are no longer in the selection are deleted by their row key.
                 foreach (DataRow dr in allRhythmTable.Rows)
