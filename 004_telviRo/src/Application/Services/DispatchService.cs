@@ -126,7 +126,7 @@ namespace telviRo.Application.Services
                 if (!string.IsNullOrEmpty(dataRow["RECOMMENDED_HOSP_ID"].ToString()))
                 {
                     if (hashSetHospId.Contains(Convert.ToInt32(dataRow["RECOMMENDED_HOSP_ID"].ToString())))
-                        return;
+                        continue;
                     TableRow prRecommendedFacilityRow = GetTableRow("PR_RECOMMENDED_FACILITY");
                     prRecommendedFacilityRow[ColumnStringDeclarations.PRID] = prMain[ColumnStringDeclarations.PRID];
                     prRecommendedFacilityRow[ColumnStringDeclarations.HOSP_ID] = Convert.ToInt32(dataRow["RECOMMENDED_HOSP_ID"].ToString());
