@@ -435,6 +435,8 @@ namespace telviRo.Application.Services
                                                 ColumnStringDeclarations.TRIAGE_CODE,
                                                 ColumnStringDeclarations.MASS_CAS,
                                                 ColumnStringDeclarations.DT_DISP,
+                                                ColumnStringDeclarations.RESPONSE_CODE,
+                                                ColumnStringDeclarations.SUBSCRIBER,
                                                 ColumnStringDeclarations.REC_ID,
                                                 ColumnStringDeclarations.CC,
                                                 ColumnStringDeclarations.PARTIAL_CHART
