@@ -302,6 +302,11 @@ namespace telviRo.Application.Services
         /// </summary>
         public DataTable GetObtainedFromDetails(decimal? prid)
         {
+            if (prid == null)
+            {
+                return new DataTable();
+            }
+
             return DataContext.Current.Query(TableStringDeclarations.PR_PT_PMHX_OBTAINED_FROM)
                                       .SelectAllColumns()
                                       .Where(new { PRMAIN_PRID = prid.Value })
