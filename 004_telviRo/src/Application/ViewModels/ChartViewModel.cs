@@ -1348,8 +1348,18 @@ namespace telviRo.Application.ViewModels
             }
             this.OnClosingModel();
             if (FenveVoContext.Current.IsEKGMonitorReadyToUse)
+            {
                 if (EKGMonitorImport.Current.CurrentPrid == this.ChartDetails.PRID)
                     EKGMonitorImport.Current.StopListeningForImport();
+                EKGMonitorImport.Current.ImportDetected -= Current_ImportDetected;
+                EKGMonitorImport.Current.DownloadingCase -= Current_DownloadingCase;
+                EKGMonitorImport.Current.DownloadingCaseProgress -= Current_DownloadingCaseProgress;
+                EKGMonitorImport.Current.DownloadingCaseComplete -= Current_DownloadingCaseComplete;
+                EKGMonitorImport.Current.ProcessingCase -= Current_ProcessingCase;
+                EKGMonitorImport.Current.ProcessingCaseProgress -= Current_ProcessingCaseProgress;
+                EKGMonitorImport.Current.ProcessingCaseComplete -= Current_ProcessingCaseComplete;
+                EKGMonitorImport.Current.NeedToSelectCase -= Current_NeedToSelectCase;
+            }
             return true;
         }
 
@@ -1541,12 +1551,10 @@ namespace telviRo.Application.ViewModels
                           else if (!string.IsNullOrEmpty(c.SpecialCondition) && c.SpecialCondition.Equals("AGE", StringComparison.InvariantCultureIgnoreCase) && c.SpecialParameter.Equals("HOURS", StringComparison.InvariantCultureIgnoreCase))
                           {
                               c.Output = false;
-                              // GetAgeInYear is reused for the HOURS condition, so the age is
-                              // converted to years even when the unit is hours. For example, 48
-                              // hours gives 48 / 8760, roughly 0.0055, and this is what is
-                              // compared with the criteria value. Only ">=" with an age unit of
-                              // "h" can produce true.
-                              var output = GetAgeInYear(tables);
+                              // The HOURS condition reads the entered age as it is, so the age
+                              // in hours is compared with the criteria value. Only ">=" with an
+                              // age unit of "h" can produce true.
+                              var output = tables.ContainsKey(TableStringDeclarations.PT_MAIN) ? tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE].SafeConvert<decimal>() : decimal.Zero;
                               if (output >= decimal.Zero && c.ComparisonOperator.Equals(">=") && tables[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE_TYPE].ToSafeString() == "h")
                               {
                                   c.Output = output >= (int)c.CriteriaValue.GetDecimal();
@@ -1823,10 +1831,9 @@ namespace telviRo.Application.ViewModels
             tables.ForEach(t => t.Value.IsStopRaiseChange = true);
             this.DefaultValueColumns.ForEach(c =>
             {
-                // && binds tighter than ||, so when the chart is not a full chart the column
-                // configuration, table presence and emptiness checks are all bypassed and every
-                // default is applied.
-                if (!string.IsNullOrEmpty(c.TableName) && !string.IsNullOrEmpty(c.ColumnName) && tables.ContainsKey(c.TableName) && string.IsNullOrEmpty(tables[c.TableName][c.ColumnName].ToSafeString()) || !this.IsFullChart)
+                // The column configuration and table presence are always checked; when the chart
+                // is not a full chart only the emptiness check is bypassed.
+                if (!string.IsNullOrEmpty(c.TableName) && !string.IsNullOrEmpty(c.ColumnName) && tables.ContainsKey(c.TableName) && (string.IsNullOrEmpty(tables[c.TableName][c.ColumnName].ToSafeString()) || !this.IsFullChart))
                 {
                     if (this.ChartDetails.IsOpenedFromCad)
                     {
