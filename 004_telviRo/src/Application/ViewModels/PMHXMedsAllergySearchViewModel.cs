@@ -500,7 +500,7 @@ namespace telviRo.Application.ViewModels
                     found = nodeText.Trim().EndsWith(searchText.ToSafeString().Trim(), StringComparison.InvariantCultureIgnoreCase);
                     break;
                 case SearchCriteria.Contains:
-                    found = nodeText.Trim().Contains(searchText.ToSafeString().Trim());
+                    found = nodeText.Trim().IndexOf(searchText.ToSafeString().Trim(), StringComparison.InvariantCultureIgnoreCase) >= 0;
                     break;
             }
             return found;
