@@ -527,7 +527,7 @@ namespace telviRo.Application.ViewModels
         }
 
         /// <summary>
-        /// The getter returns the inverse of IsAddressUnknown. The setter stores the value into
+        /// The getter returns the inverse of IsAddressUnknown. The setter stores the inverse into
         /// IsAddressUnknown, which raises both notifications.
         /// </summary>
         public Boolean IsAddressUnknownChecked
@@ -538,7 +538,7 @@ namespace telviRo.Application.ViewModels
             }
             set
             {
-                IsAddressUnknown = value;
+                IsAddressUnknown = !value;
                 RaisePropertyChanged("IsAddressUnknown");
             }
         }
