@@ -280,7 +280,8 @@ namespace telviRo.Application.ViewModels
             
             // When S is 1, the selected reasons are emptied. The sync below then deletes every
             // stored reason and inserts none.
-            if(Convert.ToInt32(TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.S])==1)
+            if(!string.IsNullOrEmpty(Convert.ToString(TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.S]))
+                && Convert.ToInt32(TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.S])==1)
             {
                 TablesRequired[TableStringDeclarations.PR_PROC_AIRWAY_FAIL][ColumnStringDeclarations.ID] = string.Empty;
             }
@@ -302,7 +303,7 @@ namespace telviRo.Application.ViewModels
             // Its row id and ID columns are overwritten on each call, so after the loops ID holds
             // the last inserted value.
             TablesRequired[TableStringDeclarations.PR_PROC_AIRWAY_FAIL][ColumnStringDeclarations.PRID] = chartDetails.PRID;
-                TablesRequired[TableStringDeclarations.PR_PROC_AIRWAY_FAIL][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
+                TablesRequired[TableStringDeclarations.PR_PROC_AIRWAY_FAIL][ColumnStringDeclarations.EVENTID] = TablesRequired[TableStringDeclarations.PR_VITALS][ColumnStringDeclarations.EVENTID];
             
 
             
