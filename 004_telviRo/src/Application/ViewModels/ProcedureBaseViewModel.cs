@@ -243,9 +243,9 @@ namespace telviRo.Application.ViewModels
                                },
                            s =>
                                {
-                                   // Setting null stores an empty string, not nullValue; the
-                                   // dependent and nullValue arguments are not used in this
-                                   // overload.
+                                   // Setting null stores nullValue, or an empty string when no
+                                   // nullValue is given; the column and any dependent properties
+                                   // are notified too.
                                    TablesRequired[tableName][lookupForProperty] = s != null ?
                                                                                       (s as System.Collections.IEnumerable).Cast<LookupValue>().Select(
                                                                                           l => l.Value)
@@ -255,7 +255,14 @@ namespace telviRo.Application.ViewModels
                                                                                           Join(
                                                                                               StringDeclarations.
                                                                                                   StringDelimiter) :
-                                                                                                      string.Empty;
+                                                                                                      nullValue ?? string.Empty;
+                                   table.RaisePropertyChangedEvent(propertyName);
+                                   table.RaisePropertyChangedEvent(lookupForProperty);
+                                   if (dependentProperties != null &&
+                                       dependentProperties.Count() > 0)
+                                   {
+                                       dependentProperties.ForEach(dp => table.RaisePropertyChangedEvent(dp));
+                                   }
                                });
         }
 
@@ -310,7 +317,7 @@ namespace telviRo.Application.ViewModels
                 }
 
                 // Each insert overwrites COMPLICATION on the shared row; after the loop the column
-                // holds the last inserted value, not the delimited list.
+                // is set back to the delimited list.
                 foreach (string row in updatedComplications)
                 {
                     if (!oldComplications.Contains(row))
@@ -320,6 +327,9 @@ namespace telviRo.Application.ViewModels
                         vitalService.InsertComplications(this.TablesRequired[TableStringDeclarations.PR_PROC_COMPLICATIONS]);
                     }
                 }
+                this.TablesRequired[TableStringDeclarations.PR_PROC_COMPLICATIONS][
+                    ColumnStringDeclarations.COMPLICATION] =
+                    string.Join(StringDeclarations.StringDelimiter, updatedComplications);
             }
         }
 
@@ -357,8 +367,8 @@ namespace telviRo.Application.ViewModels
                     }
                 }
 
-                // As above, ID on the shared row is overwritten by each insert, so it ends holding
-                // the last value inserted.
+                // As above, ID on the shared row is overwritten by each insert, so it is set back
+                // to the delimited list after the loop.
                 foreach (string row in updatedComplications)
                 {
                     if (!oldComplications.Contains(row))
@@ -368,6 +378,9 @@ namespace telviRo.Application.ViewModels
                         vitalService.InsertAirwayIntubationComplications(this.TablesRequired[TableStringDeclarations.PR_PROC_COMPLICATIONS_AIRWAY]);
                     }
                 }
+                this.TablesRequired[TableStringDeclarations.PR_PROC_COMPLICATIONS_AIRWAY][
+                    ColumnStringDeclarations.ID] =
+                    string.Join(StringDeclarations.StringDelimiter, updatedComplications);
             }
         }
 
