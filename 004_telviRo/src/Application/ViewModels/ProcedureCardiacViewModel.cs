@@ -810,7 +810,7 @@ namespace telviRo.Application.ViewModels
         {
             // A missing PT_MAIN row counts as age 0, so it gets the 18-and-below list. Age 18
             // itself also uses that list.
-            if ((this.TablesRequired[TableStringDeclarations.PT_MAIN] != null ? Convert.ToInt32(this.TablesRequired[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]) : 0) <= 18)
+            if ((this.TablesRequired[TableStringDeclarations.PT_MAIN] != null && !string.IsNullOrEmpty(this.TablesRequired[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE].ToSafeString()) ? Convert.ToInt32(this.TablesRequired[TableStringDeclarations.PT_MAIN][ColumnStringDeclarations.AGE]) : 0) <= 18)
             {
                 this.LookupsRequired[LookupStringDeclarations.CARDIACENERGYSETTING].AddRange(new ObservableCollection<object>(this.lookupService.GetLookupFor(LookupStringDeclarations.CARDIACENERGYSETTINGFOR18ANDBELOW)));
 
