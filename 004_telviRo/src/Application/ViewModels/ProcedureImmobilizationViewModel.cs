@@ -100,7 +100,7 @@ namespace telviRo.Application.ViewModels
             TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.PROCEDURE] = StringDeclarations.Immobilization;
             // The stored comment is the user's text, a space, and the generated summary. The space
             // is added even when the user left no comment.
-            TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.COMMENTS] = TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.USER_COMMENTS].ToSafeString() + " " + CommentGenerator.GetImmobilizationComment(TablesRequired[TableStringDeclarations.PR_PROCEDURES], TablesRequired[TableStringDeclarations.PR_PROC_COMPLICATIONS], TablesRequired[TableStringDeclarations.PR_IMMOB_SITE], TablesRequired[TableStringDeclarations.PR_IMMOB_SITE]);
+            TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.COMMENTS] = TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.USER_COMMENTS].ToSafeString() + " " + CommentGenerator.GetImmobilizationComment(TablesRequired[TableStringDeclarations.PR_PROCEDURES], TablesRequired[TableStringDeclarations.PR_PROC_COMPLICATIONS], TablesRequired[TableStringDeclarations.PR_IMMOB_SITE], TablesRequired[TableStringDeclarations.PR_IMMOB_ASSESSMENT]);
             // This must run before the site and assessment rows are synchronized, because those
             // rows copy PRID and EVENTID from the procedure row once it has been saved.
             vitalService.SaveVitals(TablesRequired[TableStringDeclarations.PR_PROCEDURES], TableStringDeclarations.PR_PROCEDURES, ColumnStringDeclarations.SQL_PR_PROCEDURES_ID, ColumnStringDeclarations.SQL_PR_PROCEDURES_ID);
