@@ -138,7 +138,8 @@ namespace telviRo.Application.ViewModels
             //Handling of reason fails
             string[] reasonFails = GetFilteredReasonFails().Split(new string[] { StringDeclarations.StringDelimiter }, StringSplitOptions.RemoveEmptyEntries);
             //Is this success a yes?
-            if (Convert.ToInt32(TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.S]) == 1)
+            if (!string.IsNullOrEmpty(Convert.ToString(TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.S])) &&
+                Convert.ToInt32(TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.S]) == 1)
             {
                 TablesRequired[TableStringDeclarations.PR_PROC_AIRWAY_FAIL][ColumnStringDeclarations.ID] = string.Empty;
             }
