@@ -114,15 +114,16 @@ namespace telviRo.Application.ViewModels
             TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.DT] = TablesRequired[TableStringDeclarations.PR_VITALS][ColumnStringDeclarations.DT];
             TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.EVENTID] = TablesRequired[TableStringDeclarations.PR_VITALS][ColumnStringDeclarations.EVENTID];
             TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.PROCEDURE] = StringDeclarations.Medical_Consult;
-            // The saved comment is the user's own text, then one space, then the generated consult
-            // text. USER_COMMENTS stays separate, so each save rebuilds COMMENTS from it.
-            TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.COMMENTS] = TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.USER_COMMENTS].ToSafeString()+" "+ CommentGenerator.GetMDConsultComment(TablesRequired[TableStringDeclarations.PR_PROCEDURES]);
-            // When the other-doctor section is hidden, the doctor id is cleared so a doctor picked
+            // When the other-doctor section is hidden, the doctor id and text are cleared so a doctor picked
             // earlier is not saved.
             if (!IsOtherMdVisible)
             {
                 TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.FIELD4] = null;
+                TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.FIELD1] = null;
             }
+            // The saved comment is the user's own text, then one space, then the generated consult
+            // text. USER_COMMENTS stays separate, so each save rebuilds COMMENTS from it.
+            TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.COMMENTS] = TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.USER_COMMENTS].ToSafeString()+" "+ CommentGenerator.GetMDConsultComment(TablesRequired[TableStringDeclarations.PR_PROCEDURES]);
             vitalService.SaveVitals(TablesRequired[TableStringDeclarations.PR_PROCEDURES], TableStringDeclarations.PR_PROCEDURES, ColumnStringDeclarations.SQL_PR_PROCEDURES_ID, ColumnStringDeclarations.SQL_PR_PROCEDURES_ID);
         }
 
