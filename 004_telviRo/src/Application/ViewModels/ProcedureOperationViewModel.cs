@@ -570,7 +570,7 @@ namespace telviRo.Application.ViewModels
             {
                 // This sets the raw column value at load time. The check path above sets the combo
                 // property instead, which then writes the column through the attached lookup.
-                TablesRequired[TableStringDeclarations.PR_SAFETYBRIEF][ColumnStringDeclarations.WEIGHT_TYPE] = LookupsRequired[LookupStringDeclarations.OPERATIONWEIGHTTYPE].Cast<LookupValue>().FirstOrDefault(l => l.Value.ToSafeString() == "k").Value;
+                TablesRequired[TableStringDeclarations.PR_SAFETYBRIEF][ColumnStringDeclarations.WEIGHT_TYPE] = LookupsRequired[LookupStringDeclarations.OPERATIONWEIGHTTYPE].Cast<LookupValue>().FirstOrDefault(l => l.Value.ToSafeString() == "k")?.Value;
             }
             // The operation code is shown only when the service flag reads "1" and the lookup has
             // more than one entry.
