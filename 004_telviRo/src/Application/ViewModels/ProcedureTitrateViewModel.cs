@@ -216,9 +216,9 @@ namespace telviRo.Application.ViewModels
         {
             if (!string.IsNullOrEmpty(value.ToSafeString()))
             {
-                // Throws if the value has no match in the lookup, and also if it matches more than
-                // one entry.
-                return (this.LookupsRequired[lookUpTableName].SingleOrDefault(l => (l as LookupValue).Value.ToSafeString() == value) as LookupValue).Display;
+                // Uses the first entry matching the value; with no match the display is empty.
+                var match = this.LookupsRequired[lookUpTableName].FirstOrDefault(l => (l as LookupValue).Value.ToSafeString() == value) as LookupValue;
+                return match != null ? match.Display : string.Empty;
             }
         return string.Empty;           
     }
