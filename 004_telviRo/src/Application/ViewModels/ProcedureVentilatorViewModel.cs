@@ -235,8 +235,8 @@ namespace telviRo.Application.ViewModels
             //Rationale Table
             TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE] = this.vitalService.GetEditableRationale(selectedEVENTID, selectedPRID);
             TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE][ColumnStringDeclarations.PRID] = selectedPRID;
-            // PRID and EVENTID are set again in SaveRationaleDetails from chartDetails before any
-            // insert or delete.
+            // PRID is set again in SaveRationaleDetails from chartDetails, and EVENTID from the
+            // procedure row, before any insert or delete.
             TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE][ColumnStringDeclarations.EVENTID] = selectedEVENTID; 
 
             TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE].AcceptChanges();
@@ -572,7 +572,7 @@ namespace telviRo.Application.ViewModels
         private void SaveRationaleDetails(string[] oldRationales, DataTable allRationaleTable, IVitalService vitalService)
         {
             TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE][ColumnStringDeclarations.PRID] = chartDetails.PRID;
-            TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE][ColumnStringDeclarations.EVENTID] = chartDetails.SelectedEventId;
+            TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE][ColumnStringDeclarations.EVENTID] = TablesRequired[TableStringDeclarations.PR_PROCEDURES][ColumnStringDeclarations.EVENTID];
 
             string id = TablesRequired[TableStringDeclarations.PR_VENT_CHANGE_RATIONALE][ColumnStringDeclarations.ID].ToSafeString();
             string[] newRationales = id.Split(new string[] { StringDeclarations.StringDelimiter }, StringSplitOptions.RemoveEmptyEntries);
