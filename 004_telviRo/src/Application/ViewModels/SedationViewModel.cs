@@ -163,7 +163,7 @@ namespace telviRo.Application.ViewModels
             set
             {
                 scaleID = value;
-                RaisePropertyChanged("ScaleID");
+                RaisePropertyChanged("ScaleId");
             }
         }
 
