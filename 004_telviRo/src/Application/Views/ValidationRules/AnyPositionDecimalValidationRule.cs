@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
@@ -27,7 +28,7 @@ namespace telviRo.Application.Views.ValidationRules
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 tempValue.Clear();
-                tempValue.Append(value);
+                tempValue.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -41,7 +42,7 @@ namespace telviRo.Application.Views.ValidationRules
             // maxLength 5 each side allows up to 4 digits, and the total is still capped at 5.
             return data.Length <= maxLength && 
                 Regex.IsMatch(data, @"^(\d{0," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 1) + "})$") &&
-                IsWithinRange(data, minValue, maxValue);
+                IsWithinRange(data, Math.Min(minValue, 0), maxValue);
         }
 
         /// <summary>
@@ -57,7 +58,8 @@ namespace telviRo.Application.Views.ValidationRules
             // The text-change and focus checks are stricter than the key check: at least one digit
             // must come before the dot, so ".5" is rejected there.
             var data = sender.Text;
-            return Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
+            return data.Length <= maxLength &&
+                Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(data, minValue, maxValue);
         }
 
@@ -79,7 +81,8 @@ namespace telviRo.Application.Views.ValidationRules
 
             // With maxLength 5 the pattern allows 1 to 4 whole digits and 0 to 3 decimals, for
             // example "1234" or "1.234".
-            return Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
+            return value.Length <= maxLength &&
+                Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(value, minValue, maxValue);
         }
 
@@ -97,7 +100,7 @@ namespace telviRo.Application.Views.ValidationRules
             // When parsing fails, for example on "." or "", the result stays 0, so such text
             // passes whenever 0 lies within the range.
             Decimal tempValue;
-            decimal.TryParse(data, out tempValue);
+            decimal.TryParse(data, NumberStyles.Number, CultureInfo.InvariantCulture, out tempValue);
             // A range of 0 to 0 switches the range check off, so a caller cannot ask for exactly
             // zero.
             return (minValue == 0 && maxValue == 0) || ((tempValue >= minValue) && (tempValue <= maxValue));
