@@ -54,7 +54,7 @@ namespace telviRo.Application.Views.ValidationRules
             {
                 // Each pass overwrites the flag, so the result reflects only the last character;
                 // an empty string gives false.
-                isAscii = Convert.ToInt16(c) <= 127;
+                isAscii = Convert.ToInt32(c) <= 127;
             }
 
             return isAscii;
