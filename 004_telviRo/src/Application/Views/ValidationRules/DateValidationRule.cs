@@ -145,6 +145,7 @@ namespace telviRo.Application.Views.ValidationRules
                 temp.Text = sender.Text.Remove(tempLenght);
                 temp.CaretIndex = temp.Text.Length;
             }
+            else return false;
             return ValidateKey(temp, value);
         }
 
