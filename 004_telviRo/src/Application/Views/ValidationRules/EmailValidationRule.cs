@@ -36,10 +36,10 @@ namespace telviRo.Application.Views.ValidationRules
 
             string data = tempValue.ToString();
 
-            // The whole candidate must already be a complete address, so each key press is checked
-            // against the full pattern, not a partial one.
+            // Each key press only checks that the candidate holds characters an address may contain;
+            // the full pattern is checked when focus is lost.
             return data.Length <= maxLength &&
-                Regex.IsMatch(data, @"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$");
+                Regex.IsMatch(data, @"^[\w.@\[\]-]*$");
         }
 
         /// <summary>
