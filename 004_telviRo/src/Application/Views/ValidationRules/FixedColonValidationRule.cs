@@ -28,7 +28,7 @@ namespace telviRo.Application.Views.ValidationRules
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 tempValue.Clear();
-                tempValue.Append(value);
+                tempValue.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -42,7 +42,7 @@ namespace telviRo.Application.Views.ValidationRules
             // "12:30" passes and ":30" fails because a leading digit is required.
             return data.Length <= maxLength && 
                 Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\:?(\d{0," + (maxLength - 2) + "})$") &&
-                IsWithinRange(data, minValue, maxValue);
+                IsWithinRange(data, Math.Min(minValue, 0), maxValue);
         }
 
         /// <summary>
@@ -57,7 +57,8 @@ namespace telviRo.Application.Views.ValidationRules
         {
             var data = sender.Text;
             // The same pattern as the key check is applied to the full text on every change.
-            return Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\:?(\d{0," + (maxLength - 2) + "})$") &&
+            return data.Length <= maxLength &&
+                Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\:?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(data, minValue, maxValue);
         }
 
@@ -77,7 +78,8 @@ namespace telviRo.Application.Views.ValidationRules
                 return true;
             }
 
-            return Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\:?(\d{0," + (maxLength - 2) + "})$") &&
+            return value.Length <= maxLength &&
+                Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\:?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(value, minValue, maxValue);
         }
 
@@ -92,10 +94,10 @@ namespace telviRo.Application.Views.ValidationRules
         /// <returns>True if value entered is within range. False if value entered is not within range.</returns>
         private static bool IsWithinRange(string data, Decimal minValue, Decimal maxValue)
         {
-            // Text with a colon never parses as a decimal, so the result stays 0 and the range
-            // test compares 0, not the typed time.
+            // The colon is dropped before parsing, so the range test compares the typed digits
+            // of the time.
             Decimal tempValue;
-            decimal.TryParse(data, out tempValue);
+            decimal.TryParse(data.Replace(":", string.Empty), out tempValue);
             // A range of 0 to 0 switches the range check off, so a caller cannot ask for exactly
             // zero.
             return (minValue == 0 && maxValue == 0) || ((tempValue >= minValue) && (tempValue <= maxValue));
