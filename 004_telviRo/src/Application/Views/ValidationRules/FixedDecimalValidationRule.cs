@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
@@ -28,7 +29,7 @@ namespace telviRo.Application.Views.ValidationRules
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 tempValue.Clear();
-                tempValue.Append(value);
+                tempValue.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -42,7 +43,7 @@ namespace telviRo.Application.Views.ValidationRules
             // 5, "12.34" passes and ".5" fails.
             return data.Length <= maxLength && 
                 Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
-                IsWithinRange(data, minValue, maxValue);
+                IsWithinRange(data, Math.Min(minValue, 0), maxValue);
         }
 
         /// <summary>
@@ -57,7 +58,8 @@ namespace telviRo.Application.Views.ValidationRules
         {
             var data = sender.Text;
             // The same pattern as the key check is applied to the full text on every change.
-            return Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
+            return data.Length <= maxLength &&
+                Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(data, minValue, maxValue);
         }
 
@@ -77,7 +79,8 @@ namespace telviRo.Application.Views.ValidationRules
                 return true;
             }
 
-            return Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
+            return value.Length <= maxLength &&
+                Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(value, minValue, maxValue);
         }
 
@@ -95,7 +98,7 @@ namespace telviRo.Application.Views.ValidationRules
             // When parsing fails the result stays 0, so unparsable text passes whenever 0 lies
             // within the range.
             Decimal tempValue;
-            decimal.TryParse(data, out tempValue);
+            decimal.TryParse(data, NumberStyles.Number, CultureInfo.InvariantCulture, out tempValue);
             // A range of 0 to 0 switches the range check off, so a caller cannot ask for exactly
             // zero.
             return (minValue == 0 && maxValue == 0) || ((tempValue >= minValue) && (tempValue <= maxValue));
