@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
@@ -28,7 +29,9 @@ namespace telviRo.Application.Views.ValidationRules
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 tempValue.Clear();
-                tempValue.Append(value);
+                tempValue.Append(sender.Text);
+                tempValue.Remove(sender.SelectionStart, sender.SelectionLength);
+                tempValue.Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -39,7 +42,7 @@ namespace telviRo.Application.Views.ValidationRules
             string data = tempValue.ToString();
             // The range is checked on the candidate text, and the result is combined with the
             // length and pattern checks below.
-            var validDate = IsWithinRange(data, minValue, maxValue);
+            var validDate = IsWithinRange(data, Math.Min(minValue, 0), maxValue);
             //*EMS-2371 - Hard code this to 3 and 4 to work with dP and our 4 limit.
             return data.Length <= maxLength &&
                 Regex.IsMatch(data, @"^(\d{0,3})\.?(\d{0,4})$") &&
@@ -59,7 +62,8 @@ namespace telviRo.Application.Views.ValidationRules
             var data = sender.Text;
             // The text-change check uses maxLength and not the fixed 3 and 4, so text accepted key
             // by key can still fail here; with maxLength 5 only 3 decimals are allowed.
-            return Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
+            return data.Length <= maxLength &&
+                Regex.IsMatch(data, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(data, minValue, maxValue);
         }
 
@@ -79,7 +83,8 @@ namespace telviRo.Application.Views.ValidationRules
                 return true;
             }
 
-            return Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
+            return value.Length <= maxLength &&
+                Regex.IsMatch(value, @"^(\d{1," + (maxLength - 1) + @"})\.?(\d{0," + (maxLength - 2) + "})$") &&
                 IsWithinRange(value, minValue, maxValue);
         }
 
@@ -97,7 +102,7 @@ namespace telviRo.Application.Views.ValidationRules
             // When parsing fails the result stays 0, so unparsable text passes whenever 0 lies
             // within the range.
             Decimal tempValue;
-            decimal.TryParse(data, out tempValue);
+            decimal.TryParse(data, NumberStyles.Number, CultureInfo.InvariantCulture, out tempValue);
             // A range of 0 to 0 switches the range check off, so a caller cannot ask for exactly
             // zero.
             return (minValue == 0 && maxValue == 0) || ((tempValue >= minValue) && (tempValue <= maxValue));
