@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
@@ -28,7 +29,9 @@ namespace telviRo.Application.Views.ValidationRules
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 tempValue.Clear();
-                tempValue.Append(value);
+                tempValue.Append(sender.Text);
+                tempValue.Remove(sender.SelectionStart, sender.SelectionLength);
+                tempValue.Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -60,7 +63,7 @@ namespace telviRo.Application.Views.ValidationRules
             // part must fit in maxLength - 1.
             return ((splitparts.Length == 1) ? data.Length <= maxLength + optionalLenghtAdder : splitparts[0].Length <= maxLength -1  + optionalLenghtAdder) &&                
                 ((value.ToString().Equals("-") && data.Length == 1) ? Regex.IsMatch($"{data.ToString()}", $@"^\-?(\d{{0,{maxLength}}})\.?(\d{{0,{maxLength}}})$") : Regex.IsMatch($"{data.ToString()}", $@"^\-?(\d{{1,{maxLength}}})\.?(\d{{0,{maxLength}}})$")) &&
-                IsWithinRange(data, minValue, maxValue);
+                IsWithinRange(data, Math.Min(minValue, 0), Math.Max(maxValue, 0));
         }
 
         /// <summary>
@@ -113,7 +116,7 @@ namespace telviRo.Application.Views.ValidationRules
         {
             // A lone "-" does not parse, so it is treated as 0 in the range test.
             Decimal tempValue;
-            decimal.TryParse(data, out tempValue);
+            decimal.TryParse(data, NumberStyles.Number, CultureInfo.InvariantCulture, out tempValue);
             // A range of 0 to 0 switches the range check off, so a caller cannot ask for exactly
             // zero.
             return (minValue == 0 && maxValue == 0) || ((tempValue >= minValue) && (tempValue <= maxValue));
