@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
@@ -28,7 +29,7 @@ namespace telviRo.Application.Views.ValidationRules
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 tempValue.Clear();
-                tempValue.Append(value);
+                tempValue.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -69,7 +70,7 @@ namespace telviRo.Application.Views.ValidationRules
             // with maxLength 3, "-12" passes.
             return ((splitparts.Length == 1) ? data.Length <= maxLength + optionalLenghtAdder : splitparts[0].Length <= maxLength - 1 + optionalLenghtAdder) &&                
                 ((value.ToString().Equals("-") && data.Length == 1) ? Regex.IsMatch($"{data.ToString()}", $@"^\-?(\d{{0,{maxLength}}})\.?(\d{{0,3}})$") : Regex.IsMatch($"{data.ToString()}", $@"^\-?(\d{{1,{maxLength}}})\.?(\d{{0,3}})$")) &&
-                IsWithinRange(data, minValue, maxValue);
+                IsWithinRange(data, Math.Min(minValue, 0), Math.Max(maxValue, 0));
         }
 
         /// <summary>
@@ -122,7 +123,7 @@ namespace telviRo.Application.Views.ValidationRules
         {
             // A lone "-" does not parse, so it is treated as 0 in the range test.
             Decimal tempValue;
-            decimal.TryParse(data, out tempValue);
+            decimal.TryParse(data, NumberStyles.Number, CultureInfo.InvariantCulture, out tempValue);
             // A range of 0 to 0 switches the range check off, so a caller cannot ask for exactly
             // zero.
             return (minValue == 0 && maxValue == 0) || ((tempValue >= minValue) && (tempValue <= maxValue));
