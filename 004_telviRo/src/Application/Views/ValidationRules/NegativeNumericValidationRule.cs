@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -24,12 +25,11 @@ namespace telviRo.Application.Views.ValidationRules
         public static bool ValidateKey(TextBox sender, object value, int maxLength, long minValue, long maxValue)
         {
             StringBuilder allKeys = new StringBuilder();
-            // When text is selected, the candidate is only the typed value, because the keystroke
-            // replaces the selection.
+            // When text is selected, the typed value replaces the selection in the candidate.
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 allKeys.Clear();
-                allKeys.Append(value);
+                allKeys.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -41,8 +41,9 @@ namespace telviRo.Application.Views.ValidationRules
             string combinedValue = allKeys.ToString();
 
             // Zero digits are allowed here, so a lone "-" passes while the user is still typing;
-            // maxLength counts digits only, not the sign.
-            return Regex.IsMatch(combinedValue, @"^\-?(\d{0," + maxLength + "})$") && IsWithinRange(combinedValue, minValue, maxValue);
+            // maxLength counts digits only, not the sign. Each further digit moves the value away
+            // from zero, so the range is widened to zero here and checked whole by Validate.
+            return Regex.IsMatch(combinedValue, @"^\-?(\d{0," + maxLength + "})$") && IsWithinRange(combinedValue, Math.Min(minValue, 0), Math.Max(maxValue, 0));
         }
 
         /// <summary>
