@@ -25,11 +25,11 @@ namespace telviRo.Application.Views.ValidationRules
         public static bool ValidateKey(TextBox sender, object value, int maxLength, long minValue = Int64.MinValue, long maxValue = Int64.MaxValue)
         {
             StringBuilder allKeys = new StringBuilder();
-            // A selection is replaced by the typed value, so only that value is checked.
+            // A selection is replaced by the typed value in the candidate.
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 allKeys.Clear();
-                allKeys.Append(value);
+                allKeys.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -39,9 +39,9 @@ namespace telviRo.Application.Views.ValidationRules
 
             string combinedValue = allKeys.ToString();
 
-            // At least one digit is required per keystroke result, and the value must be within
-            // the given range.
-            return Regex.IsMatch(combinedValue, @"^(\d{1," + maxLength + "})$") && IsWithinRange(combinedValue, minValue, maxValue);
+            // At least one digit is required per keystroke result, and the value must not exceed
+            // the maximum; a positive minimum is checked by Validate once input is complete.
+            return Regex.IsMatch(combinedValue, @"^(\d{1," + maxLength + "})$") && IsWithinRange(combinedValue, Math.Min(minValue, 0), maxValue);
         }
 
         /// <summary>
