@@ -280,29 +280,36 @@ namespace telviRo.Data.Gateways
                 //---Computations---
                 database.CreateCommand("Set Identity_Insert PR_DIAGNOSIS On")
                 .AsNonQuery();
-                // The next key is MAX + 1, or 1 when the table is empty and MAX returns NULL. For
-                // example, with existing IDs 4 and 9 the new row gets 10. Two callers reading the
-                // same MAX before either inserts would both try to use the same value.
-                int maxSeq =
-                database.CreateCommand("Select CASE WHEN (Max(SQL_PR_DIAGNOSIS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_DIAGNOSIS_ID) + 1 END From PR_DIAGNOSIS")
-                .AsScalar<int>();
+                int rowsAffected;
+                try
+                {
+                    // The next key is MAX + 1, or 1 when the table is empty and MAX returns NULL. For
+                    // example, with existing IDs 4 and 9 the new row gets 10. Two callers reading the
+                    // same MAX before either inserts would both try to use the same value.
+                    int maxSeq =
+                    database.CreateCommand("Select CASE WHEN (Max(SQL_PR_DIAGNOSIS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_DIAGNOSIS_ID) + 1 END From PR_DIAGNOSIS")
+                    .AsScalar<int>();
 
-                // The key computed above is passed explicitly, so this insert depends on
-                // IDENTITY_INSERT still being on. The infield flag is always written as 0 from
-                // this method.
-                int rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertDignosis)
-                .AddParameter("@SQL_PR_DIAGNOSIS_ID", SqlDbType.Int, maxSeq)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                .AddParameter("@ID", SqlDbType.Decimal, id)
-                .AddParameter("@RANK", SqlDbType.Decimal, rank)
-                .AddParameter("@INFIELD", SqlDbType.Decimal, 0)
-                .AsNonQuery();
-
-                // This must run after the insert, because SQL Server Compact allows
-                // IDENTITY_INSERT on only one table at a time. If it is left on here, the next
-                // Insert method in this class would fail when it tries to switch on another table.
-                database.CreateCommand("Set Identity_Insert PR_DIAGNOSIS Off")
-                .AsNonQuery();
+                    // The key computed above is passed explicitly, so this insert depends on
+                    // IDENTITY_INSERT still being on. The infield flag is always written as 0 from
+                    // this method.
+                    rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertDignosis)
+                    .AddParameter("@SQL_PR_DIAGNOSIS_ID", SqlDbType.Int, maxSeq)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                    .AddParameter("@ID", SqlDbType.Decimal, id)
+                    .AddParameter("@RANK", SqlDbType.Decimal, rank)
+                    .AddParameter("@INFIELD", SqlDbType.Decimal, 0)
+                    .AsNonQuery();
+                }
+                finally
+                {
+                    // This runs after the insert, even when it throws, because SQL Server Compact
+                    // allows IDENTITY_INSERT on only one table at a time. If it were left on here, the
+                    // next Insert method in this class would fail when it tries to switch on another
+                    // table.
+                    database.CreateCommand("Set Identity_Insert PR_DIAGNOSIS Off")
+                    .AsNonQuery();
+                }
                 
                 return rowsAffected > 0;
             }            
@@ -423,22 +430,28 @@ namespace telviRo.Data.Gateways
                 //---Computations---
                 database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_ED_INJURY On")
                 .AsNonQuery();
-                // This gives 1 when the table has no rows; otherwise it is one past the current
-                // highest ID.
-                int maxSeq =
-                database.CreateCommand("Select CASE WHEN (Max(SQL_PR_HOSP_UPDATE_ED_INJ_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_HOSP_UPDATE_ED_INJ_ID) + 1 END From PR_HOSP_UPDATE_ED_INJURY")
-                .AsScalar<int>();
+                int rowsAffected;
+                try
+                {
+                    // This gives 1 when the table has no rows; otherwise it is one past the current
+                    // highest ID.
+                    int maxSeq =
+                    database.CreateCommand("Select CASE WHEN (Max(SQL_PR_HOSP_UPDATE_ED_INJ_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_HOSP_UPDATE_ED_INJ_ID) + 1 END From PR_HOSP_UPDATE_ED_INJURY")
+                    .AsScalar<int>();
 
-                int rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertEDCauseofInjury)
-                .AddParameter("@SQL_PR_HOSP_UPDATE_ED_INJ_ID", SqlDbType.Int, maxSeq)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                .AddParameter("@CAUSE_ICD10", SqlDbType.NVarChar, name)
-                .AsNonQuery();
-
-                // The setting is reset only after a successful insert. An exception from the
-                // insert leaves it on for this table.
-                database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_ED_INJURY Off")
-                .AsNonQuery();
+                    rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertEDCauseofInjury)
+                    .AddParameter("@SQL_PR_HOSP_UPDATE_ED_INJ_ID", SqlDbType.Int, maxSeq)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                    .AddParameter("@CAUSE_ICD10", SqlDbType.NVarChar, name)
+                    .AsNonQuery();
+                }
+                finally
+                {
+                    // The setting is reset after the insert, even when the key query or the insert
+                    // throws, so it is never left on for this table.
+                    database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_ED_INJURY Off")
+                    .AsNonQuery();
+                }
 
                 return rowsAffected > 0;
             }
@@ -521,24 +534,30 @@ namespace telviRo.Data.Gateways
                 //---Computations---
                 database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_DIAGNOSIS On")
                 .AsNonQuery();
-                // This gives 1 when the table is empty; otherwise it is the current maximum ID
-                // plus one.
-                int maxSeq =
-                database.CreateCommand("Select CASE WHEN (Max(SQL_PR_HOSP_UPDATE_DIAGNOSIS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_HOSP_UPDATE_DIAGNOSIS_ID) + 1 END From PR_HOSP_UPDATE_DIAGNOSIS")
-                .AsScalar<int>();
+                int rowsAffected;
+                try
+                {
+                    // This gives 1 when the table is empty; otherwise it is the current maximum ID
+                    // plus one.
+                    int maxSeq =
+                    database.CreateCommand("Select CASE WHEN (Max(SQL_PR_HOSP_UPDATE_DIAGNOSIS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_HOSP_UPDATE_DIAGNOSIS_ID) + 1 END From PR_HOSP_UPDATE_DIAGNOSIS")
+                    .AsScalar<int>();
 
-                // The decimal Id is sent with an NVarChar parameter type, so the value goes to the
-                // query typed as text.
-                int rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertEdDiagnosis)
-                .AddParameter("@SQL_PR_HOSP_UPDATE_DIAGNOSIS_ID", SqlDbType.Int, maxSeq)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                .AddParameter("@Id", SqlDbType.NVarChar, Id)
-                .AsNonQuery();
-
-                // This turns off identity insert so that later inserts on other tables can turn it
-                // on.
-                database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_DIAGNOSIS Off")
-                .AsNonQuery();
+                    // The decimal Id is sent with an NVarChar parameter type, so the value goes to the
+                    // query typed as text.
+                    rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertEdDiagnosis)
+                    .AddParameter("@SQL_PR_HOSP_UPDATE_DIAGNOSIS_ID", SqlDbType.Int, maxSeq)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                    .AddParameter("@Id", SqlDbType.NVarChar, Id)
+                    .AsNonQuery();
+                }
+                finally
+                {
+                    // This turns off identity insert so that later inserts on other tables can turn it
+                    // on.
+                    database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_DIAGNOSIS Off")
+                    .AsNonQuery();
+                }
 
                 return rowsAffected > 0;
             }
@@ -606,23 +625,29 @@ namespace telviRo.Data.Gateways
                 //---Computations---
                 database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_PROCEDURES On")
                 .AsNonQuery();
-                // This gives 1 for an empty table; otherwise it is the highest existing ID plus
-                // one.
-                int maxSeq =
-                database.CreateCommand("Select CASE WHEN (Max(SQL_PR_HOSP_UPDATE_PROCEDURES_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_HOSP_UPDATE_PROCEDURES_ID) + 1 END From PR_HOSP_UPDATE_PROCEDURES")
-                .AsScalar<int>();
+                int rowsAffected;
+                try
+                {
+                    // This gives 1 for an empty table; otherwise it is the highest existing ID plus
+                    // one.
+                    int maxSeq =
+                    database.CreateCommand("Select CASE WHEN (Max(SQL_PR_HOSP_UPDATE_PROCEDURES_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_HOSP_UPDATE_PROCEDURES_ID) + 1 END From PR_HOSP_UPDATE_PROCEDURES")
+                    .AsScalar<int>();
 
-                int rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertProcedures)
-                .AddParameter("@SQL_PR_HOSP_UPDATE_PROCEDURES_ID", SqlDbType.Int, maxSeq)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                .AddParameter("@ID", SqlDbType.Decimal, Id)
-                .AddParameter("@TYPE", SqlDbType.NVarChar,type)
-                .AsNonQuery();
-
-                // This reset must follow the insert, because only one table may have
-                // IDENTITY_INSERT on at once.
-                database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_PROCEDURES Off")
-                .AsNonQuery();
+                    rowsAffected = database.CreateCommand(GatewayQueriesResource.InsertProcedures)
+                    .AddParameter("@SQL_PR_HOSP_UPDATE_PROCEDURES_ID", SqlDbType.Int, maxSeq)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                    .AddParameter("@ID", SqlDbType.Decimal, Id)
+                    .AddParameter("@TYPE", SqlDbType.NVarChar,type)
+                    .AsNonQuery();
+                }
+                finally
+                {
+                    // This reset must follow the insert, because only one table may have
+                    // IDENTITY_INSERT on at once.
+                    database.CreateCommand("Set Identity_Insert PR_HOSP_UPDATE_PROCEDURES Off")
+                    .AsNonQuery();
+                }
 
                 return rowsAffected > 0;
             }
