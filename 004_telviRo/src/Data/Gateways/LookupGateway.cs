@@ -396,9 +396,8 @@ namespace telviRo.Data.Gateways
                             .ToArray(), lookupType.ToLower());
                     }
 
-                    // GetFilteredLookupForOtherRefRec caches under the same lower-cased key.
-                    // Whichever method fills a key first decides whether FilterValue is set on the
-                    // items returned here, until the entry is replaced or the store is cleared.
+                    // GetFilteredLookupForOtherRefRec caches under its own key, so the items
+                    // returned here never carry FilterValue.
                     return DataStore.Current.GetObjectFromCache(lookupType.ToLower()) as IEnumerable<LookupValue>;
                 }
 
@@ -467,16 +466,18 @@ namespace telviRo.Data.Gateways
         /// <returns>List of lookUp Values</returns>
         public IEnumerable<LookupValue> GetFilteredLookupForOtherRefRec(string lookupType)
         {
-            // This method uses the same query map, cache keys and always-fill rule as
-            // GetLookupFor, but reads a third column into FilterValue. The query for the type must
-            // therefore return at least three columns.
+            // This method uses the same query map and always-fill rule as GetLookupFor, with its
+            // own cache key, and reads a third column into FilterValue. The query for the type
+            // must therefore return at least three columns.
             using (new Tracer("LookupGateway-GetFilteredLookupForOtherRefRec"))
             {
                 //// Checks whether the lookup exist or not
                 if (rdlLookupQueries.Where(l => l.Key.ToLower() == lookupType.ToLower()).Count() > 0)
                 {
+                    string cacheKey = lookupType.ToLower() + "|filtered";
+
                     //// Checks whether the data has already fetched
-                    if (DataStore.Current.GetObjectFromCache(lookupType.ToLower()) == null ||
+                    if (DataStore.Current.GetObjectFromCache(cacheKey) == null ||
                         (_alwaysFillLookupQueries != null &&
                          _alwaysFillLookupQueries.Contains(lookupType.ToUpper())))
                     {
@@ -484,12 +485,12 @@ namespace telviRo.Data.Gateways
                         DataStore.Current.AddIntoCacheByName(this.database.CreateCommand(
                             rdlLookupQueries.Where(l => l.Key.ToLower() == lookupType.ToLower()).FirstOrDefault().Value)
                             .AsResult(r => new LookupValue { Display = r.GetValue<string>(0), Value = r.GetValue(1), FilterValue = r.GetValue(2) })
-                            .ToArray(), lookupType.ToLower());
+                            .ToArray(), cacheKey);
                     }
 
-                    // If GetLookupFor cached this key first, the cached items are returned
-                    // unchanged, with FilterValue unset.
-                    return DataStore.Current.GetObjectFromCache(lookupType.ToLower()) as IEnumerable<LookupValue>;
+                    // The entry is kept apart from the one GetLookupFor fills, so FilterValue is
+                    // always read.
+                    return DataStore.Current.GetObjectFromCache(cacheKey) as IEnumerable<LookupValue>;
                 }
 
                 //// Throw the exception if specified lookup is not in the predefined list
