@@ -269,9 +269,7 @@ namespace telviRo.Domain
             set
             {
                 this.rhythmId = value;
-                // The notification name here is "Rhythm", not "RhythmId", so bindings to RhythmId
-                // are not refreshed by this setter.
-                this.RaisePropertyChanged("Rhythm");
+                this.RaisePropertyChanged("RhythmId");
             }
         }
 
@@ -443,9 +441,7 @@ namespace telviRo.Domain
             set
             {
                 this.sAO2 = value;
-                // The notification name here is "O2SA", not "SAO2", so bindings to SAO2 are not
-                // refreshed by this setter.
-                this.RaisePropertyChanged("O2SA");
+                this.RaisePropertyChanged("SAO2");
             }
         }
 
