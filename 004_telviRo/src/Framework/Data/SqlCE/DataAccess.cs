@@ -51,10 +51,11 @@ namespace telviRo.Framework.Data.SqlCE
                 }
                 catch (AccessViolationException)
                 {
+                    throw;
                 }
             }
 
-            // Returns 0 when the command ran into an AccessViolationException.
+            // Returns the number of rows affected by the command.
             return ret;
         }
 
