@@ -39,7 +39,7 @@ namespace telviRo.Framework
                 if (string.IsNullOrEmpty(columnName))
                 {
                     // validate entire object's properties.
-                    result = ExecuteValidationRules(this.validationRuleList, columnName);
+                    result = ExecuteValidationRules(this.validationRules.ContainsKey(string.Empty) ? this.validationRules[string.Empty] : this.validationRuleList, columnName);
                 }
                 else
                 {
