@@ -27,6 +27,7 @@ namespace telviRo.Framework
         private static object lockAuditObject = new object();
         private static object lockApplicationExceptionObject = new object();
         private static object lockCommunicationExceptionObject = new object();
+        private static object lockLogObject = new object();
 
         private const string InstrumentationLogFileNameFormat = "Instrumentation{0}.csv";
         private const string AuditLogFileNameFormat = "Audit{0}.txt";
@@ -70,7 +71,10 @@ namespace telviRo.Framework
 
         public void LogWarning(string message)
         {
-            File.AppendAllLines(LogFileNameFormat, new string[] { string.Format("Date-{0}", DateTime.Now), message.ToSafeString() });
+            lock (lockLogObject)
+            {
+                File.AppendAllLines(AppDomain.CurrentDomain.BaseDirectory + "/" + string.Format(LogFileNameFormat, string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day)), new string[] { string.Format("Date-{0}", DateTime.Now), message.ToSafeString() });
+            }
         }
 
         /// <summary>
