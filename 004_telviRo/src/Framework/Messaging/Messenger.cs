@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using telviRo.Application;
 
 
@@ -53,23 +54,26 @@ namespace telviRo.Framework.Messaging
 
         public void Register<TMessage>(object recipient, Action<TMessage> action, Predicate<TMessage> filter, bool receiveDerivedMessage)
         {
-            var messageType = typeof(TMessage);
+            lock (synObject)
+            {
+                var messageType = typeof(TMessage);
 
-            // Derived-message recipients also get messages whose type subclasses or implements
-            // TMessage. Strict recipients get only the exact type.
-            var recipients = receiveDerivedMessage ? _recipientsOfSubclassesAction : _recipientsStrictAction;
+                // Derived-message recipients also get messages whose type subclasses or implements
+                // TMessage. Strict recipients get only the exact type.
+                var recipients = receiveDerivedMessage ? _recipientsOfSubclassesAction : _recipientsStrictAction;
 
-            if (!recipients.Keys.Contains(messageType))
-                recipients.Add(messageType, new List<object>());
+                if (!recipients.Keys.Contains(messageType))
+                    recipients.Add(messageType, new List<object>());
 
-            recipients[messageType].Add
-                (new WeakActionAndToken<TMessage>
-                     {
-                     CanExecute = filter, WeakAction = new WeakAction<TMessage>(recipient, action), Token = null
-                });
+                recipients[messageType].Add
+                    (new WeakActionAndToken<TMessage>
+                         {
+                         CanExecute = filter, WeakAction = new WeakAction<TMessage>(recipient, action), Token = null
+                    });
 
-            // Every registration also sweeps out collected or unregistered recipients.
-            Cleanup();
+                // Every registration also sweeps out collected or unregistered recipients.
+                Cleanup();
+            }
         }
 
         private readonly Dictionary<Type, List<object>> _recipientsOfSubclassesAction = new Dictionary<Type, List<object>>();
@@ -141,21 +145,31 @@ namespace telviRo.Framework.Messaging
 
                 var listClone = _recipientsOfSubclassesAction.
                     Where(k => k.Key == messageType || messageType.IsSubclassOf(k.Key) || Implements(messageType, k.Key))
-                    .SelectMany(k => k.Value)
                     .ToArray();
 
-                list.AddRange(listClone);
+                var deliveries = Deliverable(list, message, targetType);
 
-                list.
-                    Cast<WeakActionAndToken<TMessage>>()
-                    .Where(wa => wa.CanExecute(message))
-                    .Where(wa => wa.IsAlive)
-                    .Where(wa => targetType == null || wa.WeakAction.Target.GetType() == targetType)
-                    .ToList()
-                    .ForEach(a => a.WeakAction.Action(message));
+                foreach (var entry in listClone)
+                    deliveries.AddRange((IEnumerable<Action>)typeof(Messenger)
+                        .GetMethod("Deliverable", BindingFlags.NonPublic | BindingFlags.Static)
+                        .MakeGenericMethod(entry.Key)
+                        .Invoke(null, new object[] { entry.Value.ToList(), message, targetType }));
+
+                deliveries.ForEach(a => a());
 
                 Cleanup();
             }
+        }
+
+        private static List<Action> Deliverable<T>(List<object> list, T message, Type targetType)
+        {
+            return list.
+                Cast<WeakActionAndToken<T>>()
+                .Where(wa => wa.CanExecute(message))
+                .Where(wa => wa.IsAlive)
+                .Where(wa => targetType == null || wa.WeakAction.Target.GetType() == targetType)
+                .Select(wa => (Action)(() => wa.WeakAction.Action(message)))
+                .ToList();
         }
         #endregion
 
@@ -192,28 +206,31 @@ namespace telviRo.Framework.Messaging
         /// </summary>
         private void Unregister(object recipient, Type messageType, object action)
         {
-            var recipientsFiltering = _recipientsStrictAction
-                .Where(k => messageType == null || k.Key == messageType)
-                .SelectMany(k => k.Value.Cast<IWeakActionAndToken>()).ToList();
+            lock (synObject)
+            {
+                var recipientsFiltering = _recipientsStrictAction
+                    .Where(k => messageType == null || k.Key == messageType)
+                    .SelectMany(k => k.Value.Cast<IWeakActionAndToken>()).ToList();
 
 
-            _recipientsOfSubclassesAction
-                .Where(k => messageType == null || k.Key == messageType || messageType.IsSubclassOf(k.Key) || Implements(messageType, k.Key))
-                .SelectMany(k => k.Value.Cast<IWeakActionAndToken>())
-                .ToList()
-                .ForEach(p => recipientsFiltering.Add(p));
+                _recipientsOfSubclassesAction
+                    .Where(k => messageType == null || k.Key == messageType || messageType.IsSubclassOf(k.Key) || Implements(messageType, k.Key))
+                    .SelectMany(k => k.Value.Cast<IWeakActionAndToken>())
+                    .ToList()
+                    .ForEach(p => recipientsFiltering.Add(p));
 
 
-            var recipients = recipientsFiltering
-                                .Where(a => a.IsAlive)
-                                .Where(a => a.Action.Target == recipient);
+                var recipients = recipientsFiltering
+                                    .Where(a => a.IsAlive)
+                                    .Where(a => a.Action.Target == recipient);
 
-            if (action != null)
-                recipients = recipients.Where(a => Equals(a.Action.Action, action));
+                if (action != null)
+                    recipients = recipients.Where(a => Equals(a.Action.Action, action));
 
 
-            recipients.ToList().ForEach(a => a.Action.MarkForDeletion());
-            Cleanup();
+                recipients.ToList().ForEach(a => a.Action.MarkForDeletion());
+                Cleanup();
+            }
         }
         #endregion
     }
