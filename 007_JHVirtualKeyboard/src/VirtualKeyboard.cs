@@ -491,9 +491,13 @@ namespace JHVirtualKeyboard
                     // target window's own handle, which is activated first, rather than being
                     // inserted as text. A newline given to Inject(string) is dropped for
                     // TextBoxes.
-                    IntPtr handle = new WindowInteropHelper(targetWindow as Window).Handle;
-                    (targetWindow as Window).Activate();
-                    VirtualKeyboard.SendMessage(handle, 0x100/*WM_KEYDOWN*/, 13, 0);
+                    Window enterTarget = targetWindow as Window;
+                    if (enterTarget != null)
+                    {
+                        IntPtr handle = new WindowInteropHelper(enterTarget).Handle;
+                        enterTarget.Activate();
+                        VirtualKeyboard.SendMessage(handle, 0x100/*WM_KEYDOWN*/, 13, 0);
+                    }
                 }
                 else if (vm == domain.TabKey)
                 {
@@ -580,6 +584,7 @@ namespace JHVirtualKeyboard
 
                 if (uie != null)
                 {
+                    IInputElement startElement = null;
                     do
                     {
                         // Focus is read per focus scope of the target window, not from keyboard
@@ -588,8 +593,12 @@ namespace JHVirtualKeyboard
                         IInputElement currentFocusedElement = FocusManager.GetFocusedElement((DependencyObject)uie);
                         if (currentFocusedElement == null)
                             break;
+                        if (startElement == null)
+                            startElement = currentFocusedElement;
                         (currentFocusedElement as UIElement).MoveFocus(new TraversalRequest(direction));
                         IInputElement newFocusedElement = FocusManager.GetFocusedElement((DependencyObject)uie);
+                        if (newFocusedElement == null || newFocusedElement == currentFocusedElement || newFocusedElement == startElement)
+                            break;
 
                         // Tab moves exactly once. Prev and Next keep moving past read-only
                         // TextBoxes and any control other than TextBox or PasswordBox.
@@ -703,9 +712,10 @@ namespace JHVirtualKeyboard
             {
                 domain.IsCapsLock = true;
             }
-            // Requires a target; the new state is stored on it so the next keyboard starts the
-            // same way.
-            targetWindow.CapsOnStatus = domain.IsCapsLock;
+            // When there is a target, the new state is stored on it so the next keyboard starts
+            // the same way.
+            if (targetWindow != null)
+                targetWindow.CapsOnStatus = domain.IsCapsLock;
             this.SetFocusOnTarget();
         }
 
@@ -756,9 +766,9 @@ namespace JHVirtualKeyboard
 
         private void closeButton_Click(object sender, RoutedEventArgs e)
         {
-            // The target is told the keyboard is hidden before the window closes, so a target is
-            // required.
-            this.TargetWindow.KeyboardVisibleStatus = false;
+            // The target, if any, is told the keyboard is hidden before the window closes.
+            if (this.TargetWindow != null)
+                this.TargetWindow.KeyboardVisibleStatus = false;
             this.Close();
         }
     }
