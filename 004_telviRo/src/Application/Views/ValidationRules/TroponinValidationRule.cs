@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
@@ -51,7 +52,7 @@ namespace telviRo.Application.Views.ValidationRules
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 tempValue.Clear();
-                tempValue.Append(value);
+                tempValue.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -91,7 +92,7 @@ namespace telviRo.Application.Views.ValidationRules
             // must fit in maxLength - 1, for example 3 digits when maxLength is 4.
             return ((splitparts.Length == 1) ? data.Length <= maxLength : splitparts[0].Length <= maxLength - 1) &&
                 (Regex.IsMatch($"{data}", $@"^(\d{{1,{maxLength}}})\.?(\d{{0,3}})$")) &&
-                IsWithinRange(tempValue_toString, minValue, maxValue);
+                IsWithinRange(tempValue_toString, Math.Min(minValue, 0), maxValue);
         }
 
         #region Private Methods
@@ -108,7 +109,7 @@ namespace telviRo.Application.Views.ValidationRules
         {
             // Text that starts with "<" does not parse, so it is treated as 0 in the range test.
             Decimal tempValue;
-            decimal.TryParse(data, out tempValue);
+            decimal.TryParse(data, NumberStyles.Number, CultureInfo.InvariantCulture, out tempValue);
             // A range of 0 to 0 switches the range check off, so a caller cannot ask for exactly
             // zero.
             return (minValue == 0 && maxValue == 0) || ((tempValue >= minValue) && (tempValue <= maxValue));
