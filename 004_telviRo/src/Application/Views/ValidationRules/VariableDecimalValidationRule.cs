@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Controls;
@@ -12,12 +13,11 @@ namespace telviRo.Application.Views.ValidationRules
                                        decimal minValue = decimal.MinValue, decimal maxValue = decimal.MaxValue)
         {
             StringBuilder sb = new StringBuilder();
-            // With any selection the candidate is the typed value alone, not the current text with
-            // that value inserted.
+            // With a selection the typed value replaces the selected text in the candidate.
             if (!string.IsNullOrEmpty(sender.SelectedText))
             {
                 sb.Clear();
-                sb.Append(value);
+                sb.Append(sender.Text).Remove(sender.SelectionStart, sender.SelectionLength).Insert(sender.SelectionStart, value.ToString());
             }
             else
             {
@@ -57,7 +57,7 @@ namespace telviRo.Application.Views.ValidationRules
 
             return isInLimit &&
                    Regex.IsMatch(data, @"^(\d{1," + maxLength + @"})\.?(\d{0,3})$") &&
-                   IsWithinRange(data, minValue, maxValue);
+                   IsWithinRange(data, Math.Min(minValue, 0), maxValue);
 
         }
         public static bool ValidateText(TextBox sender, int maxLength,
@@ -78,7 +78,7 @@ namespace telviRo.Application.Views.ValidationRules
         static bool IsWithinRange(string data, decimal minValue, decimal maxValue)
         {
             decimal result;
-            decimal.TryParse(data, out result);
+            decimal.TryParse(data, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
 
             // Min and max both zero turns the range check off. Text that fails to parse is checked
             // as 0.
