@@ -63,6 +63,25 @@ namespace telviRo.Tests.Views
         }
 
         [Theory]
+        [InlineData("1234", true)]
+        [InlineData("1.234", true)]
+        [InlineData("1234567", false)]
+        public void ADecimalOnLossOfFocusIsNoLongerThanMaxLength(string value, bool valid)
+        {
+            Assert.Equal(valid, AnyPositionDecimalValidationRule.Validate(value, 5));
+            Assert.Equal(valid, FixedDecimalValidationRule.Validate(value, 5));
+        }
+
+        [Theory]
+        [InlineData("12:30", true)]
+        [InlineData("00:30", false)]
+        [InlineData("24:00", false)]
+        public void ATimeWithAColonIsRangeCheckedByItsDigits(string time, bool valid)
+        {
+            Assert.Equal(valid, FixedColonValidationRule.Validate(time, 5, 100, 2359));
+        }
+
+        [Theory]
         [InlineData("18SUJ23480647", true, "")]
         [InlineData("61SUJ23480647", false, "Number must be between 1 and 60, inclusive.")]
         [InlineData("18IUJ23480647", false, "Letter must be between C and X, excluding I and O")]

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Linq;
+using System.Reflection;
 using meldaRel;
 using Xunit;
 
@@ -56,6 +57,28 @@ namespace telviRo.Tests.MeldaRel
             Assert.Equal("Sulfa", Assert.Single(this.Query("SELECT ALLERGY_NAME FROM PT_ALLERGIES").Rows.Cast<DataRow>())["ALLERGY_NAME"]);
             Assert.Empty(this.Query("SELECT * FROM PT_RELATIVES").Rows);
             Assert.Equal(503m, this.Query("SELECT PTID FROM PR_MAIN").Rows[0]["PTID"]);
+        }
+
+        [Fact]
+        public void InThePrLayoutAPatientIsImportedWhenTheRelativesPatientRowsAreNotSent()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            int prid = this.NewChart();
+            DataSet info = Communications.GetPatientInfo(501);
+            info.Tables.Remove("PT_MAIN_RELATIVES");
+
+            using (var cn = new SqlCeConnection(new mobileDatabase(this.DatabasePath).GetConnectionString()))
+            {
+                var import = new PatientImportHandler(cn, info, "");
+                typeof(PatientImportHandler).GetField("PR_PTMAIN_ACTIVE", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(import, true);
+                import.SetPRID(prid);
+                Assert.True(import.ProcessPatientImport(501, 0));
+            }
+
+            Assert.Equal("Rivera", this.Query("SELECT LNAME FROM PR_PTMAIN WHERE PRID = @PRID", new SqlCeParameter("@PRID", prid)).Rows[0]["LNAME"]);
+            Assert.Empty(this.Query("SELECT * FROM PR_PTRELATIVES").Rows);
+            Assert.Equal(501m, this.Query("SELECT PTID FROM PR_MAIN WHERE PRID = @PRID", new SqlCeParameter("@PRID", prid)).Rows[0]["PTID"]);
         }
 
         [Fact]
