@@ -30,9 +30,19 @@ namespace telviRo.Application.Controllers
         private static int threadCount = 0;
 
         /// <summary>
+        /// The lock for table row saves
+        /// </summary>
+        private static readonly object saveTableRowLock = new object();
+
+        /// <summary>
         /// The thread count for data table
         /// </summary>
         private static int threadCountForDataTable = 0;
+
+        /// <summary>
+        /// The lock for data table saves
+        /// </summary>
+        private static readonly object saveDataTableLock = new object();
 
         /// <summary>
         /// The view model
@@ -191,17 +201,21 @@ namespace telviRo.Application.Controllers
         }
 
         /// <summary>
-        /// Saves the table row. Only the caller that moves the shared counter from 0 to 1 saves, and
-        /// nothing is saved while the chart is uploading.
+        /// Saves the table row. Saves run one at a time: a change raised while another save is
+        /// running waits for it and then saves. Nothing is saved while the chart is uploading.
         /// </summary>
         /// <param name="row">The row.</param>
         private void SaveTableRowThread(object row)
         {
-            if (Interlocked.Increment(ref threadCount) == 1 && !FenveVoContext.Current.IsChartUploading)
+            Interlocked.Increment(ref threadCount);
+            lock (saveTableRowLock)
             {
-                TableRow currentRow = row as TableRow;
-                string tableName = string.IsNullOrEmpty(currentRow.TableAliasName) ? currentRow.TableName : currentRow.TableAliasName;
-                this.chartService.SaveTableRow(this.tables[tableName], currentRow.TableName, currentRow.IdentityColumn, string.Empty);
+                if (!FenveVoContext.Current.IsChartUploading)
+                {
+                    TableRow currentRow = row as TableRow;
+                    string tableName = string.IsNullOrEmpty(currentRow.TableAliasName) ? currentRow.TableName : currentRow.TableAliasName;
+                    this.chartService.SaveTableRow(this.tables[tableName], currentRow.TableName, currentRow.IdentityColumn, string.Empty);
+                }
             }
 
             Interlocked.Decrement(ref threadCount);
@@ -213,15 +227,19 @@ namespace telviRo.Application.Controllers
         /// <param name="row">The row.</param>
         private void SaveDataTableThread(object row)
         {
-            if (Interlocked.Increment(ref threadCountForDataTable) == 1 && !FenveVoContext.Current.IsChartUploading)
+            Interlocked.Increment(ref threadCountForDataTable);
+            lock (saveDataTableLock)
             {
-                TableRow tableRow = row as TableRow;
-                string tableName = tableRow.TableAliasName;
-                var tableDefinition = this.tableDefinitions.FirstOrDefault(d => d.AliasName == tableName);
-                if (tableDefinition != null && this.multiSelectedValues.ContainsKey(tableName))
+                if (!FenveVoContext.Current.IsChartUploading)
                 {
-                    var selectedValues = this.tables[tableName][tableDefinition.ValueProperty].ToSafeString();
-                    this.multiSelectedValues[tableName] = this.viewModel.SaveDataTable(tableDefinition, selectedValues, this.multiSelectedValues[tableName], tableRow.IdentityColumn, this.tables, null);
+                    TableRow tableRow = row as TableRow;
+                    string tableName = tableRow.TableAliasName;
+                    var tableDefinition = this.tableDefinitions.FirstOrDefault(d => d.AliasName == tableName);
+                    if (tableDefinition != null && this.multiSelectedValues.ContainsKey(tableName))
+                    {
+                        var selectedValues = this.tables[tableName][tableDefinition.ValueProperty].ToSafeString();
+                        this.multiSelectedValues[tableName] = this.viewModel.SaveDataTable(tableDefinition, selectedValues, this.multiSelectedValues[tableName], tableRow.IdentityColumn, this.tables, null);
+                    }
                 }
             }
 
