@@ -228,6 +228,20 @@ namespace telviRo.Tests.Data
             Assert.Equal(new[] { "PR_MAIN", "SERVICES" }, FenveVoContext.Current.PrintUploadValidationDataTables.Select(t => t.TableName).OrderBy(t => t));
         }
 
+        [Fact]
+        public void CustomWhereOfARuleKeepsItsColumnsAndOperators()
+        {
+            // The custom where of a data validation rule, split as the start loads the rules: by
+            // AND and OR as words, with the operator each condition names.
+            var controller = new ApplicationController(null, null, null, null, null, null, null, null, null, null, null, null, this.database, new LookupGateway(this.database), null);
+            var conditions = (List<DataValidationCriteria>)typeof(ApplicationController).GetMethod("GetCustomWhereConditions", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(controller, new object[] { "PR_MAIN", "$table$.COLOR_ID=2 and $table$.PAIN_SCORE>=3 or $table$.DT_ONSET IS NULL" });
+
+            Assert.Equal(new[] { "COLOR_ID", "PAIN_SCORE", "DT_ONSET" }, conditions.Select(c => c.ColumnName.Trim()));
+            Assert.Equal(new object[] { DataValidationCompareOperator.Equal, DataValidationCompareOperator.GreaterThenEqual, DataValidationCompareOperator.IsNull }, conditions.Select(c => (object)c.CompOperator));
+            Assert.Equal(new object[] { "2", "3", null }, conditions.Select(c => c.CompValue));
+        }
+
         /// <summary>
         /// A patient and a chart for it, saved as DispatchService.SaveChart saves a new chart.
         /// </summary>

@@ -768,6 +768,36 @@ namespace telviRo.Tests.Services
             Assert.Equal(new object[] { "CAD #", "Run #" }, new[] { "PR_DISPATCH_ID_LABEL", "PR_LOCAL_ID_LABEL" }.Select(c => service[c]));
         }
 
+        [Fact]
+        public void InstructionsAndInjuryLocationsKeepTheirSelectionAndDescriptionWhenSaved()
+        {
+            decimal prid = this.NewChart("Roe", "D-4", 5m);
+            ICCSCHPIService ccschpi = this.container.Resolve<ICCSCHPIService>();
+
+            // As CCSCHPIController loads the chart's rows; the crew then picks instructions 3 (other
+            // transport, with its description) and 5, and injury locations 1 and 2.
+            TableRow instructions = ccschpi.GetEditableInstruction(prid);
+            instructions["PRID"] = prid;
+            instructions.AcceptChanges();
+            instructions["ID"] = "3;5;";
+            instructions["DESCR"] = "Wheelchair van";
+            TableRow locations = ccschpi.GetEditableInjuryLocationDetails(prid);
+            locations["PRID"] = prid;
+            locations.AcceptChanges();
+            locations["LOCATION_ID"] = "1;2;";
+            var complaint = new CCSCHPIController(null, ccschpi, null, null, null, null, null);
+            complaint.tables = new Dictionary<string, TableRow> { { "PR_DISPO_INSTRUCTIONS", instructions }, { "PR_INJURY_LOCATION", locations } };
+            typeof(CCSCHPIController).GetField("patientRecordId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(complaint, (decimal?)prid);
+            typeof(CCSCHPIController).GetMethod("SaveInstructions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(complaint, new object[] { null });
+            typeof(CCSCHPIController).GetMethod("SaveInjuryLocation", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(complaint, new object[] { null });
+
+            Assert.Equal("Wheelchair van", ccschpi.GetInstructionDescription(prid));
+            Assert.Equal(new[] { 3m, 5m }, ccschpi.GetInstruction(prid).Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDecimal(r["ID"])).OrderBy(i => i));
+            Assert.Equal(2, ccschpi.GetInjuryLocation(prid).Rows.Count);
+            // The rows the screen shows still hold the whole selection and the description.
+            Assert.Equal(new object[] { "3;5;", "Wheelchair van", "1;2;" }, new[] { instructions["ID"], instructions["DESCR"], locations["LOCATION_ID"] });
+        }
+
         /// <summary>
         /// A user as the mobile server delivers it, its password encrypted as AuthenticationService
         /// compares it.
