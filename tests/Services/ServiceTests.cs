@@ -798,6 +798,44 @@ namespace telviRo.Tests.Services
             Assert.Equal(new object[] { "3;5;", "Wheelchair van", "1;2;" }, new[] { instructions["ID"], instructions["DESCR"], locations["LOCATION_ID"] });
         }
 
+        [Fact]
+        public void CadTimesKeepTheirSecondsAndAfternoonAsDispatchAndTheChartTakeThem()
+        {
+            // A time as the CAD feed's table gives it as text, and one with the CAD's offset.
+            var afternoon = new DateTime(2024, 5, 1, 14, 30, 15);
+            MethodInfo dispatchTime = typeof(DispatchController).GetMethod("ValidateDataTime", BindingFlags.Static | BindingFlags.NonPublic);
+            MethodInfo chartTime = typeof(ChartController).GetMethod("ValidateDataTime", BindingFlags.Instance | BindingFlags.NonPublic);
+            var chart = (ChartController)FormatterServices.GetUninitializedObject(typeof(ChartController));
+            foreach (string time in new[] { afternoon.ToString(), "2024-05-01T14:30:15-07:00" })
+            {
+                Assert.Equal(afternoon, dispatchTime.Invoke(null, new object[] { time }));
+                Assert.Equal(afternoon, chartTime.Invoke(chart, new object[] { time }));
+            }
+        }
+
+        [Fact]
+        public void ChartFieldsAreStillSavedAfterTheDatabaseRefusedASave()
+        {
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            IChartService charts = this.container.Resolve<IChartService>();
+            var byChart = new Dictionary<string, object> { { "PRID", prid } };
+            TableRow prMain = charts.GetTableRow("PR_MAIN", byChart);
+
+            // As ChartController saves a changed field of the chart on its save thread.
+            var controller = (ChartController)FormatterServices.GetUninitializedObject(typeof(ChartController));
+            Type dynamicChart = typeof(ChartController).BaseType;
+            var fields = new Dictionary<string, object> { { "chartService", charts }, { "tables", new Dictionary<string, TableRow> { { "PR_MAIN", prMain } } }, { "TablesLockObject", new object() } };
+            fields.ForEach(f => dynamicChart.GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            MethodInfo save = typeof(ChartController).GetMethod("SaveTableRowThread", BindingFlags.Instance | BindingFlags.NonPublic);
+            prMain["CATEGORY"] = "on";
+            Assert.Throws<TargetInvocationException>(() => save.Invoke(controller, new object[] { prMain }));
+
+            prMain["CATEGORY"] = 4m;
+            prMain["CC"] = "Chest pain";
+            save.Invoke(controller, new object[] { prMain });
+            Assert.Equal("Chest pain", charts.GetTableRow("PR_MAIN", byChart)["CC"]);
+        }
+
         /// <summary>
         /// A user as the mobile server delivers it, its password encrypted as AuthenticationService
         /// compares it.
