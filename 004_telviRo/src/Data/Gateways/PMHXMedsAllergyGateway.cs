@@ -269,7 +269,9 @@ namespace telviRo.Data.Gateways
                             MedName = p.GetValue<string>(5),
                             Prid = p.GetValue<decimal>(6),
                             Ptid = p.GetValue<decimal>(7),
-                            RouteName = p.GetValue<string>(8)
+                            RouteName = p.GetValue<string>(8),
+                            DoseUnit = GetNullableDecimalValue(p.GetValue(9)),
+                            Route = GetNullableDecimalValue(p.GetValue(10))
                         }).ToArray();
             }
         }
