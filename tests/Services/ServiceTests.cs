@@ -441,6 +441,97 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
+        public void BloodGasCalculatedUnderACommaCultureIsStoredAsCalculated()
+        {
+            decimal prid = this.NewChart("Poe", "D-8", 5m);
+            IStandardLayoutService labs = this.container.Resolve<IStandardLayoutService>();
+            TableRow lab = labs.GetTableRow("PR_LABS", new Dictionary<string, object> { { "PRID", prid } });
+            lab["PRID"] = prid;
+            var form = ViewModelWithoutView<PatientChartLabViewModel>();
+            form.Tables = new DynamicModel();
+            form.Tables.AddTableProperty("PR_LABS", lab);
+            var popup = (PatientChartEnzymesPopupController)FormatterServices.GetUninitializedObject(typeof(PatientChartEnzymesPopupController));
+            typeof(PatientChartEnzymesPopupController).GetField("model", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, form);
+            typeof(PatientChartEnzymesPopupController).GetField("Tables", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, new Dictionary<string, TableRow> { { "PR_LABS", lab } });
+
+            // As the lab form calculates HCO3 and then the base excess from the pCO2 and pH typed
+            // by a crew whose Windows uses a decimal comma.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                lab["PCO2"] = "40";
+                lab["PH"] = "7,4";
+                popup.CalculateHydroCommand();
+                typeof(PatientChartEnzymesPopupController).GetMethod("CalculateBeCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(popup, null);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.True(labs.SaveTableRow(lab));
+            TableRow saved = labs.GetTableRow("PR_LABS", new Dictionary<string, object> { { "PRID", prid } });
+            Assert.Equal(new object[] { "23,943", "-0,446" }, new[] { "HCO3", "BE" }.Select(c => saved[c]));
+        }
+
+        [Fact]
+        public void MedicationEditedWithAHiddenDoseUnitAndRouteKeepsThem()
+        {
+            decimal prid = this.NewChart("Poe", "D-9", 5m);
+            this.schema.Execute("INSERT INTO TB_MEDS (ID, NAME) VALUES (@p0, @p1)", 7m, "Aspirin");
+            this.schema.Execute("INSERT INTO TB_MEDS_DOSEUNIT (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 1m, "mg", 0m);
+            this.schema.Execute("INSERT INTO TB_MEDS_DOSEUNIT (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 2m, "gr", 1m);
+            this.schema.Execute("INSERT INTO TB_MEDS_ROUTE (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 3m, "PO", 0m);
+            this.schema.Execute("INSERT INTO TB_MEDS_ROUTE (ID, NAME, HIDDEN) VALUES (@p0, @p1, @p2)", 4m, "Rectal", 1m);
+            IPMHXMedsAllergyService meds = this.container.Resolve<IPMHXMedsAllergyService>();
+            Assert.True(meds.InsertMedsDetailsForExtendedLayout("Aspirin", 7m, 5m, 2m, prid, 4m));
+
+            // As MedicationSearchController.ShowWindow opens the listed record: the hidden unit and
+            // route are not offered, so none is selected and the ids the record holds are kept.
+            Meds stored = meds.GetMedsDetailsForExtendedLayout(prid).Single();
+            var dialog = ViewModelWithoutView<MedicationSearchViewModel>();
+            dialog.IsMedsDropDownVisible = true;
+            dialog.SelectedMedication = new Meds { Id = 7m, Name = "Aspirin" };
+            dialog.SelectedDose = 10m;
+            var search = (MedicationSearchController)FormatterServices.GetUninitializedObject(typeof(MedicationSearchController));
+            var fields = new Dictionary<string, object> { { "medicationSearchViewModel", dialog }, { "pmhxMedsAllergyService", meds }, { "selectedMedicationRecord", stored }, { "doseUnit", stored.DoseUnit }, { "route", stored.Route } };
+            fields.ForEach(f => typeof(MedicationSearchController).GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(search, f.Value));
+            search.UpdateRecord = () => { };
+
+            // The crew changes the dose only and saves with Save and Add Another.
+            typeof(MedicationSearchController).GetMethod("SaveAddAnotherCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(search, new object[] { dialog });
+
+            Meds saved = meds.GetMedsDetailsForExtendedLayout(prid).Single();
+            Assert.Equal(new object[] { "Aspirin", 10m, "gr", "Rectal" }, new object[] { saved.MedName, saved.Dose, saved.DoseUnitName, saved.RouteName });
+        }
+
+        [Fact]
+        public void ExtremitiesFindingsAreSavedAfterASaveThatFailed()
+        {
+            decimal prid = this.NewChart("Poe", "D-10", 5m);
+            ISecondarySurveyService surveys = this.container.Resolve<ISecondarySurveyService>();
+            var extremities = (ExtremitiesController)FormatterServices.GetUninitializedObject(typeof(ExtremitiesController));
+            var tables = new Dictionary<string, TableRow>();
+            typeof(ExtremitiesController).GetField("secondarySurveyService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(extremities, surveys);
+            typeof(ExtremitiesController).GetField("Tables", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(extremities, tables);
+            MethodInfo save = typeof(ExtremitiesController).GetMethod("SaveTableRowThread", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            // A save thread that fails (here the findings row is not loaded yet) ends quietly, and
+            // the next save of the findings still reaches the database.
+            save.Invoke(extremities, new object[] { "PR_EXAM_EXTREMITIES_FINDINGS" });
+            TableRow findings = surveys.GetEditableBodyFindings(null);
+            findings["PRID"] = prid;
+            findings["COMMENTS"] = "Swollen left ankle";
+            tables["PR_EXAM_EXTREMITIES_FINDINGS"] = findings;
+            save.Invoke(extremities, new object[] { "PR_EXAM_EXTREMITIES_FINDINGS" });
+
+            AssessmentFindings saved = surveys.GetBodyFindings(prid).Single();
+            Assert.Equal("Swollen left ankle", saved.Findings);
+            Assert.Equal(10, Convert.ToInt32(saved.LocationId));
+        }
+
+        [Fact]
         public void SupportTicketIsTakenOnlyOnceTheServiceIsSetUp()
         {
             this.AddUser(5, "medic", "pw");
@@ -834,6 +925,16 @@ namespace telviRo.Tests.Services
             prMain["CC"] = "Chest pain";
             save.Invoke(controller, new object[] { prMain });
             Assert.Equal("Chest pain", charts.GetTableRow("PR_MAIN", byChart)["CC"]);
+        }
+
+        /// <summary>
+        /// A view model of a WPF window, made without its window, that still raises its changes.
+        /// </summary>
+        private static T ViewModelWithoutView<T>() where T : Model
+        {
+            var model = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            typeof(Model).GetField("propertyChanged", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(model, new WeakEvent<System.ComponentModel.PropertyChangedEventHandler, System.ComponentModel.PropertyChangedEventArgs>());
+            return model;
         }
 
         /// <summary>
