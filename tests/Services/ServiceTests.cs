@@ -256,6 +256,36 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
+        public void WastedMedicationQuickActionSavesItsDoseAndUnit()
+        {
+            decimal prid = this.NewChart("Roe", "D-4", 5m);
+            IQuickActionService quick = this.container.Resolve<IQuickActionService>();
+            FenveVoContext.Current.CurrentUser = new User { UserId = 5m };
+
+            // As QuickActionController saves a tap of a wasted medication button, whose procedure
+            // info holds the dose and its unit.
+            var controller = (QuickActionController)FormatterServices.GetUninitializedObject(typeof(QuickActionController));
+            var tables = new Dictionary<string, TableRow>();
+            foreach (string table in new[] { "PR_VITALS", "PR_PROCEDURES", "PR_PROC_COMPLICATIONS" })
+                tables[table] = quick.GetTableRow(table, new Dictionary<string, object>());
+            var fields = new Dictionary<string, object> { { "Tables", tables }, { "Lookups", new Dictionary<string, ObservableCollection<object>>() }, { "ProceduresTables", new Dictionary<string, string[]>() },
+                { "quickActionService", quick }, { "chartDetails", new ChartDetails { PRID = prid } } };
+            fields.ForEach(f => typeof(QuickActionController).GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            try
+            {
+                controller.SaveProcedure(new QuickActionButton { ButtonType = 1, ProcedureCategory = StringDeclarations.WastedMedication, ProcedureAction = "7", ProcedureInfo = "||2.5|3|" });
+            }
+            finally
+            {
+                CommentGenerator.Lookups = null;
+            }
+
+            TableRow saved = quick.GetTableRow("PR_PROCEDURES", new Dictionary<string, object> { { "PRID", prid } });
+            Assert.Equal(new object[] { "Wasted Medication", "2.5", "3" }, new[] { "PROCEDURE", "FIELD1", "FIELD6" }.Select(c => saved[c]));
+            Assert.False(string.IsNullOrEmpty(saved["COMMENTS"].ToSafeString()));
+        }
+
+        [Fact]
         public void NewbornsApgarScoreIsSavedJoinedAndReopenedWithItsParts()
         {
             // As the neonatal APGAR popup saves a new score and opens it again from the list.
@@ -529,6 +559,63 @@ namespace telviRo.Tests.Services
             AssessmentFindings saved = surveys.GetBodyFindings(prid).Single();
             Assert.Equal("Swollen left ankle", saved.Findings);
             Assert.Equal(10, Convert.ToInt32(saved.LocationId));
+        }
+
+        [Fact]
+        public void BloodGasCalculationsKeepTheirMagnitudeWhereTheCommaIsTheDecimalSign()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                // As the lab form (StandardLayoutController) calculates HCO3 from pCO2 and pH, then
+                // the base excess from them, on a machine that writes 7,4 for 7.4.
+                TableRow lab = this.container.Resolve<IStandardLayoutService>().GetTableRow("PR_LABS", new Dictionary<string, object>());
+                lab["PCO2"] = "40";
+                lab["PH"] = "7,4";
+                var model = (PatientChartLabViewModel)FormatterServices.GetUninitializedObject(typeof(PatientChartLabViewModel));
+                typeof(PatientChartLabViewModel).BaseType.GetField("tables", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(model, new DynamicModel());
+                model.Tables.AddTableProperty("PR_LABS", lab);
+                var form = (StandardLayoutController)FormatterServices.GetUninitializedObject(typeof(StandardLayoutController));
+                typeof(StandardLayoutController).GetField("model", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, model);
+                typeof(StandardLayoutController).GetField("Tables", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new Dictionary<string, TableRow> { { "PR_LABS", lab } });
+
+                form.CalculateHco3Command();
+                Assert.Equal("23,943", lab["HCO3"]);
+                typeof(StandardLayoutController).GetMethod("CalculateBECommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+                Assert.Equal("-0,446", lab["BE"]);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ProtocolStepsOfAProtocolNoLongerOfferedAreDroppedWhenTheChartReopens()
+        {
+            decimal prid = this.NewChart("Poe", "D-7", 5m);
+            IProtocolService protocols = this.container.Resolve<IProtocolService>();
+            Guid process = Guid.NewGuid();
+            this.database.CreateCommand("INSERT INTO PT_PROTOCOL_ACTION (PRID, PROTOCOL_CATEGORY_ID, PROTOCOL_ID, BUTTON_ID, DATETIME, PROCESSID, PROTOCOL_INDEX_IN_PROCESS) VALUES (@PRID, 3, 9, 4, @DT, @PROCESSID, 0)")
+                .AddParameter("@PRID", System.Data.SqlDbType.Decimal, prid)
+                .AddParameter("@DT", System.Data.SqlDbType.DateTime, new DateTime(2024, 5, 1, 10, 30, 0))
+                .AddParameter("@PROCESSID", System.Data.SqlDbType.NVarChar, process.ToString())
+                .AsNonQuery();
+
+            // As ProtocolController restores the chart's saved steps when the service's protocols
+            // no longer hold the one they were taken in: the chart opens on a new empty procedure.
+            var model = new ProtocolControlViewModel { ProtocolCategories = new ObservableCollection<ProtocolCategoryViewModel>(), Procedures = new ObservableCollection<ProtocolProcedureViewModel>() };
+            var controller = (ProtocolController)FormatterServices.GetUninitializedObject(typeof(ProtocolController));
+            controller.Model = model;
+            typeof(ProtocolController).GetField("allProceduresFromDataBase", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(controller, protocols.GetDataTable("PT_PROTOCOL_ACTION", new Dictionary<string, object> { { "PRID", prid } }));
+            typeof(ProtocolController).GetMethod("UpdateProtocolActionData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, null);
+
+            ProtocolProcedureViewModel procedure = Assert.Single(model.Procedures);
+            Assert.Same(procedure, model.SelectedProcedure);
+            Assert.Empty(procedure.Protocols);
+            Assert.NotEqual(process, procedure.ProcessId);
         }
 
         [Fact]
