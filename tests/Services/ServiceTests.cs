@@ -129,6 +129,27 @@ namespace telviRo.Tests.Services
         }
 
         [Fact]
+        public void TemplateDefaultsReplaceFilledValuesAndPassOverTablesTheChartDidNotLoad()
+        {
+            // As ChartController applies a template's defaults to a chart shown as a template
+            // (IsFullChart false), whose template also fills the cardiac arrest page.
+            TableRow prMain = new TableRow("PR_MAIN");
+            prMain["CC"] = "Chest pain";
+            var chart = (ChartViewModel)FormatterServices.GetUninitializedObject(typeof(ChartViewModel));
+            chart.ChartDetails = new ChartDetails { PRID = 5m };
+            chart.DefaultValueColumns = new List<DefaultValueColumn>
+            {
+                new DefaultValueColumn { TableName = "PR_MAIN", ColumnName = "CC", DefaultValue = "Fall" },
+                new DefaultValueColumn { TableName = "PR_CARDIAC_ARREST", ColumnName = "WITNESSED", DefaultValue = "1" }
+            };
+            typeof(ChartViewModel).GetMethod("SetDefaultValuesInThread", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(chart, new object[] { new Dictionary<string, TableRow> { { "PR_MAIN", prMain } }, null });
+
+            Assert.Equal("Fall", prMain["CC"]);
+            Assert.True(prMain.HasDefaultValue);
+        }
+
+        [Fact]
         public void AssociatedPatientIsAddedWithTheRelationshipBothWays()
         {
             decimal prid = this.NewChart("Doe", "D-3", 5m);
@@ -767,6 +788,25 @@ namespace telviRo.Tests.Services
             Assert.Equal(2, this.database.CreateCommand("SELECT COUNT(*) FROM PR_MAIN").AsScalar<int>());
             Assert.Equal("Fall", patients.GetEditablePatientDetailsPRMain(prid)["CC"]);
             Assert.Equal(first, Convert.ToDecimal(patients.GetEditablePatientDetailsPRMain(first)["PRID"]));
+        }
+
+        [Fact]
+        public void RecommendedFacilitiesAfterAHospitalListedTwiceAreSaved()
+        {
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            IDispatchService dispatch = this.container.Resolve<IDispatchService>();
+            TableRow prMain = dispatch.PRMainDetails;
+            prMain["PRID"] = prid;
+
+            // As DispatchController reads the facilities of the call's grid, one hospital twice.
+            var recommended = new System.Data.DataTable();
+            recommended.Columns.Add("RECOMMENDED_HOSP_ID", typeof(decimal));
+            foreach (decimal hospital in new[] { 41m, 41m, 42m })
+                recommended.Rows.Add(hospital);
+            dispatch.SaveRecommendedFacilities(prMain, recommended);
+
+            var saved = this.container.Resolve<IChartService>().GetDataTable("PR_RECOMMENDED_FACILITY", new Dictionary<string, object> { { "PRID", prid } });
+            Assert.Equal(new[] { 41m, 42m }, saved.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDecimal(r["HOSP_ID"])).OrderBy(h => h));
         }
 
         [Fact]
