@@ -197,51 +197,57 @@ namespace telviRo.Data.Gateways
                 database.CreateCommand("Set Identity_Insert PR_PRIOR_MEDS On")
                                 .AsNonQuery();
 
-                // The next MEDSEQ is the table-wide maximum plus one, across all PRIDs, and is 1
-                // when the table is empty. For example, if the largest existing MEDSEQ is 7, this
-                // yields 8.
-                medsSeq = database.CreateCommand("Select CASE WHEN (Max(MEDSEQ) + 1) IS NULL THEN 1 ELSE Max(MEDSEQ) + 1 END From PR_PRIOR_MEDS")
-                    .AsScalar<decimal>();
-
-                // The id is worked out the same way, as max + 1 or 1 on an empty table, because
-                // identity insert means the database does not generate it.
-                id = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_PRIOR_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_PRIOR_MEDS_ID) + 1 END From PR_PRIOR_MEDS")
-                    .AsScalar<int>();
-
-                // All selected names are stored together in one row rather than as one row per
-                // medication.
-                string medication = string.Empty;
-
-                // Every element must be a BasePMHXMedsAllergy, or the cast throws
-                // InvalidCastException. If the collection is empty, the loop never runs and an
-                // empty medication string is still inserted.
-                for (int i = 0; i < originalRecord.Count; i++)
+                int result;
+                try
                 {
-                    if (string.IsNullOrEmpty(medication))
+                    // The next MEDSEQ is the table-wide maximum plus one, across all PRIDs, and is 1
+                    // when the table is empty. For example, if the largest existing MEDSEQ is 7, this
+                    // yields 8.
+                    medsSeq = database.CreateCommand("Select CASE WHEN (Max(MEDSEQ) + 1) IS NULL THEN 1 ELSE Max(MEDSEQ) + 1 END From PR_PRIOR_MEDS")
+                        .AsScalar<decimal>();
+
+                    // The id is worked out the same way, as max + 1 or 1 on an empty table, because
+                    // identity insert means the database does not generate it.
+                    id = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_PRIOR_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_PRIOR_MEDS_ID) + 1 END From PR_PRIOR_MEDS")
+                        .AsScalar<int>();
+
+                    // All selected names are stored together in one row rather than as one row per
+                    // medication.
+                    string medication = string.Empty;
+
+                    // Every element must be a BasePMHXMedsAllergy, or the cast throws
+                    // InvalidCastException. If the collection is empty, the loop never runs and an
+                    // empty medication string is still inserted.
+                    for (int i = 0; i < originalRecord.Count; i++)
                     {
-                        medication = ((BasePMHXMedsAllergy)originalRecord[i]).Name;
+                        if (string.IsNullOrEmpty(medication))
+                        {
+                            medication = ((BasePMHXMedsAllergy)originalRecord[i]).Name;
+                        }
+                        else
+                        {
+                            // Names are joined with commas and no spaces. For example, "Aspirin" and
+                            // "Insulin" become "Aspirin,Insulin". Any comma inside a name cannot be
+                            // told apart from a separator.
+                            medication = medication + "," + ((BasePMHXMedsAllergy)originalRecord[i]).Name;
+                        }
                     }
-                    else
-                    {
-                        // Names are joined with commas and no spaces. For example, "Aspirin" and
-                        // "Insulin" become "Aspirin,Insulin". Any comma inside a name cannot be
-                        // told apart from a separator.
-                        medication = medication + "," + ((BasePMHXMedsAllergy)originalRecord[i]).Name;
-                    }
+
+                    // The insert takes the computed id and MEDSEQ from above. Both are read before the
+                    // insert, so the order of these steps matters.
+                    result = database.CreateCommand(GatewayQueriesResource.InsertPtaMedsDetails)
+                        .AddParameter("@SQL_PR_PRIOR_MEDS_ID", SqlDbType.Int, id)
+                        .AddParameter("@MEDSEQ", SqlDbType.Int, medsSeq)
+                        .AddParameter("@MEDICATION", SqlDbType.NVarChar, medication)
+                        .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                        .AsNonQuery();
                 }
-
-                // The insert takes the computed id and MEDSEQ from above. Both are read before the
-                // insert, so the order of these steps matters.
-                int result = database.CreateCommand(GatewayQueriesResource.InsertPtaMedsDetails)
-                    .AddParameter("@SQL_PR_PRIOR_MEDS_ID", SqlDbType.Int, id)
-                    .AddParameter("@MEDSEQ", SqlDbType.Int, medsSeq)
-                    .AddParameter("@MEDICATION", SqlDbType.NVarChar, medication)
-                    .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                    .AsNonQuery();
-
-                // Identity insert is switched back off once the single row has been written.
-                database.CreateCommand("Set Identity_Insert PR_PRIOR_MEDS Off")
-                                .AsNonQuery();
+                finally
+                {
+                    // Identity insert is switched back off once the single row has been written.
+                    database.CreateCommand("Set Identity_Insert PR_PRIOR_MEDS Off")
+                                    .AsNonQuery();
+                }
 
                 // Success means the insert reported at least one affected row.
                 return result > 0;
