@@ -270,21 +270,27 @@ namespace telviRo.Data.Gateways
                 int rowId = -1;
 
                 // Identity insert has to be on before the insert that sets SQL_PR_CREW_ID
-                // explicitly, and is turned off again afterwards. If the insert throws, the Off
-                // statement is skipped and the setting stays on.
+                // explicitly, and is turned off again afterwards, also when the insert throws.
                 database.CreateCommand("Set Identity_Insert PR_CREW On").AsNonQuery();
-                // The next key is the current maximum plus one, or 1 on an empty table, because
-                // identity insert is on and the key has to be supplied by hand. Example: with keys
-                // 4 and 9 present the new row gets 10. Two inserts that read the maximum before
-                // either writes would get the same key.
-                rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ID) + 1 END From PR_CREW").AsScalar<Int32>();
+                int ret;
+                try
+                {
+                    // The next key is the current maximum plus one, or 1 on an empty table, because
+                    // identity insert is on and the key has to be supplied by hand. Example: with keys
+                    // 4 and 9 present the new row gets 10. Two inserts that read the maximum before
+                    // either writes would get the same key.
+                    rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ID) + 1 END From PR_CREW").AsScalar<Int32>();
 
-                var ret = database.CreateCommand(GatewayQueriesResource.InsertCrewLevelStateQuery).AddParameter("@SQL_PR_CREW_ID", SqlDbType.Int, rowId)
-                .AddParameter("@CREWLEVEL", SqlDbType.NVarChar, crewLevel)
-                .AddParameter("@ID", SqlDbType.Decimal, id)
-                .AddParameter("@LEVELSTATE", SqlDbType.NVarChar, levelState)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
-                database.CreateCommand("Set Identity_Insert PR_CREW Off").AsNonQuery();
+                    ret = database.CreateCommand(GatewayQueriesResource.InsertCrewLevelStateQuery).AddParameter("@SQL_PR_CREW_ID", SqlDbType.Int, rowId)
+                    .AddParameter("@CREWLEVEL", SqlDbType.NVarChar, crewLevel)
+                    .AddParameter("@ID", SqlDbType.Decimal, id)
+                    .AddParameter("@LEVELSTATE", SqlDbType.NVarChar, levelState)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
+                }
+                finally
+                {
+                    database.CreateCommand("Set Identity_Insert PR_CREW Off").AsNonQuery();
+                }
 
                 // True only if the insert touched at least one row; a failed insert throws rather
                 // than returning false.
@@ -340,13 +346,20 @@ namespace telviRo.Data.Gateways
                 // Same pattern as the level-state insert: identity insert on, the key taken as the
                 // maximum plus one, then identity insert off.
                 database.CreateCommand("Set Identity_Insert PR_CREW On").AsNonQuery();
-                rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ID) + 1 END From PR_CREW").AsScalar<Int32>();
+                int ret1;
+                try
+                {
+                    rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ID) + 1 END From PR_CREW").AsScalar<Int32>();
 
-                var ret1 = database.CreateCommand(GatewayQueriesResource.InsertCrewLevelQuery).AddParameter("@SQL_PR_CREW_ID", SqlDbType.Int, rowId)
-                .AddParameter("@PS", SqlDbType.NVarChar, ps)
-                .AddParameter("@ID", SqlDbType.Decimal, id)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
-                database.CreateCommand("Set Identity_Insert PR_CREW Off").AsNonQuery();
+                    ret1 = database.CreateCommand(GatewayQueriesResource.InsertCrewLevelQuery).AddParameter("@SQL_PR_CREW_ID", SqlDbType.Int, rowId)
+                    .AddParameter("@PS", SqlDbType.NVarChar, ps)
+                    .AddParameter("@ID", SqlDbType.Decimal, id)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
+                }
+                finally
+                {
+                    database.CreateCommand("Set Identity_Insert PR_CREW Off").AsNonQuery();
+                }
 
                 return ret1 > 0;
             }
@@ -405,13 +418,20 @@ namespace telviRo.Data.Gateways
                 // PR_CREW keys are generated the same way in all three crew inserts, so any change
                 // to the key rule has to be made in each of them.
                 database.CreateCommand("Set Identity_Insert PR_CREW On").AsNonQuery();
-                rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ID) + 1 END From PR_CREW").AsScalar<Int32>();
+                int ret1;
+                try
+                {
+                    rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ID) + 1 END From PR_CREW").AsScalar<Int32>();
 
-                var ret1 = database.CreateCommand(GatewayQueriesResource.InsertCrewRoleQuery).AddParameter("@SQL_PR_CREW_ID", SqlDbType.Int, rowId)
-                .AddParameter("@ROLE", SqlDbType.Decimal, role)
-                .AddParameter("@ID", SqlDbType.Decimal, id)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
-                database.CreateCommand("Set Identity_Insert PR_CREW Off").AsNonQuery();
+                    ret1 = database.CreateCommand(GatewayQueriesResource.InsertCrewRoleQuery).AddParameter("@SQL_PR_CREW_ID", SqlDbType.Int, rowId)
+                    .AddParameter("@ROLE", SqlDbType.Decimal, role)
+                    .AddParameter("@ID", SqlDbType.Decimal, id)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
+                }
+                finally
+                {
+                    database.CreateCommand("Set Identity_Insert PR_CREW Off").AsNonQuery();
+                }
 
                 return ret1 > 0;
             }
@@ -433,13 +453,20 @@ namespace telviRo.Data.Gateways
                 // This insert writes to PR_CREW_ROLES, not PR_CREW, so it switches identity insert
                 // on for that table and takes the next key from SQL_PR_CREW_ROLES_ID.
                 database.CreateCommand("Set Identity_Insert PR_CREW_ROLES On").AsNonQuery();
-                rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ROLES_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ROLES_ID) + 1 END From PR_CREW_ROLES").AsScalar<Int32>();
+                int ret1;
+                try
+                {
+                    rowId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_CREW_ROLES_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_CREW_ROLES_ID) + 1 END From PR_CREW_ROLES").AsScalar<Int32>();
 
-                var ret1 = database.CreateCommand(GatewayQueriesResource.InsertCrewRoleQueryForMultiple).AddParameter("@SQL_PR_CREW_ROLES_ID", SqlDbType.Int, rowId)
-                .AddParameter("@ROLE", SqlDbType.Decimal, role)
-                .AddParameter("@CREW_ID", SqlDbType.Decimal, id)
-                .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
-                database.CreateCommand("Set Identity_Insert PR_CREW_ROLES Off").AsNonQuery();
+                    ret1 = database.CreateCommand(GatewayQueriesResource.InsertCrewRoleQueryForMultiple).AddParameter("@SQL_PR_CREW_ROLES_ID", SqlDbType.Int, rowId)
+                    .AddParameter("@ROLE", SqlDbType.Decimal, role)
+                    .AddParameter("@CREW_ID", SqlDbType.Decimal, id)
+                    .AddParameter("@PRID", SqlDbType.Decimal, prid).AsNonQuery();
+                }
+                finally
+                {
+                    database.CreateCommand("Set Identity_Insert PR_CREW_ROLES Off").AsNonQuery();
+                }
 
                 return ret1 > 0;
             }
