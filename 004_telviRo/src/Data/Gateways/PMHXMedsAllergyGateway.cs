@@ -404,19 +404,26 @@ namespace telviRo.Data.Gateways
                 // Identity_Insert must be on before a row is inserted with an explicit
                 // SQL_PT_PMHX_ID. Without it, the insert with @SQL_PT_PMHX_ID is rejected.
                 this.database.CreateCommand("Set Identity_Insert PT_PMHX On").AsNonQuery();
-                // The next key is one more than the current maximum, or 1 when the table is empty.
-                // For example, a maximum of 41 gives 42. The key is read after Identity_Insert is
-                // switched on, and the insert supplies it explicitly.
-                sql_pmhx_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_PMHX_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_PMHX_ID) + 1 END From PT_PMHX").AsScalar<Int32>();
-                Int32 recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertPMHXDetailsForNormalLayoutQuery)
-                     .AddParameter("@SQL_PT_PMHX_ID", SqlDbType.Int, sql_pmhx_id)
-                     .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                     .AddParameter("@CODED", SqlDbType.Decimal, coded)
-                     .AddParameter("@PMHX_NAME", SqlDbType.NVarChar, name)
-                     .AsNonQuery();
-                // Switch Identity_Insert back off only after the insert, so that later inserts
-                // into PT_PMHX let the identity column generate keys again.
-                this.database.CreateCommand("Set Identity_Insert PT_PMHX Off").AsNonQuery();
+                Int32 recordsAffected;
+                try
+                {
+                    // The next key is one more than the current maximum, or 1 when the table is empty.
+                    // For example, a maximum of 41 gives 42. The key is read after Identity_Insert is
+                    // switched on, and the insert supplies it explicitly.
+                    sql_pmhx_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_PMHX_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_PMHX_ID) + 1 END From PT_PMHX").AsScalar<Int32>();
+                    recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertPMHXDetailsForNormalLayoutQuery)
+                         .AddParameter("@SQL_PT_PMHX_ID", SqlDbType.Int, sql_pmhx_id)
+                         .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                         .AddParameter("@CODED", SqlDbType.Decimal, coded)
+                         .AddParameter("@PMHX_NAME", SqlDbType.NVarChar, name)
+                         .AsNonQuery();
+                }
+                finally
+                {
+                    // Switch Identity_Insert back off only after the insert, so that later inserts
+                    // into PT_PMHX let the identity column generate keys again.
+                    this.database.CreateCommand("Set Identity_Insert PT_PMHX Off").AsNonQuery();
+                }
                 return recordsAffected > 0;
             }
 
@@ -467,16 +474,23 @@ namespace telviRo.Data.Gateways
                 // Identity_Insert must be on for the explicit @SQL_PT_MEDS_ID below to be
                 // accepted. It is switched off again after the insert.
                 database.CreateCommand("Set Identity_Insert PT_MEDS On").AsNonQuery();
-                // The next key is the current maximum plus one, or 1 when PT_MEDS is empty. For
-                // example, a maximum of 9 gives 10.
-                sql_meds_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_MEDS_ID) + 1 END From PT_MEDS").AsScalar<Int32>();
-                Int32 recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertMedsDetailsForSimpleLayoutQuery)
-                     .AddParameter("@SQL_PT_MEDS_ID", SqlDbType.Int, sql_meds_id)
-                     .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                     .AddParameter("@CODED", SqlDbType.Decimal, coded)
-                     .AddParameter("@MED_NAME", SqlDbType.NVarChar, name)
-                     .AsNonQuery();
-                this.database.CreateCommand("Set Identity_Insert PT_MEDS Off").AsNonQuery();
+                Int32 recordsAffected;
+                try
+                {
+                    // The next key is the current maximum plus one, or 1 when PT_MEDS is empty. For
+                    // example, a maximum of 9 gives 10.
+                    sql_meds_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_MEDS_ID) + 1 END From PT_MEDS").AsScalar<Int32>();
+                    recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertMedsDetailsForSimpleLayoutQuery)
+                         .AddParameter("@SQL_PT_MEDS_ID", SqlDbType.Int, sql_meds_id)
+                         .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                         .AddParameter("@CODED", SqlDbType.Decimal, coded)
+                         .AddParameter("@MED_NAME", SqlDbType.NVarChar, name)
+                         .AsNonQuery();
+                }
+                finally
+                {
+                    this.database.CreateCommand("Set Identity_Insert PT_MEDS Off").AsNonQuery();
+                }
                 return recordsAffected > 0;
             }
         }
@@ -492,20 +506,27 @@ namespace telviRo.Data.Gateways
             {
                 Int32 sql_meds_id = -1;
                 database.CreateCommand("Set Identity_Insert PT_MEDS On").AsNonQuery();
-                // The same max-plus-one key rule applies here. An empty PT_MEDS gives 1.
-                sql_meds_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_MEDS_ID) + 1 END From PT_MEDS").AsScalar<Int32>();
-                // Each optional field goes through GetFieldValue, so a null value is stored as
-                // NULL. prid is passed as given.
-                Int32 recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertMedsDetailsForExtendedLayoutQuery)
-                     .AddParameter("@SQL_PT_MEDS_ID", SqlDbType.Int, sql_meds_id)
-                     .AddParameter("@MED_NAME", SqlDbType.NVarChar, GetFieldValue(name))
-                     .AddParameter("@CODED", SqlDbType.Decimal, GetFieldValue(coded))
-                     .AddParameter("@DOSE", SqlDbType.Decimal, GetFieldValue(dose))
-                     .AddParameter("@DOSEUNIT", SqlDbType.Decimal, GetFieldValue(doseUnit))
-                     .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                     .AddParameter("@ROUTE", SqlDbType.Decimal, GetFieldValue(route))
-                     .AsNonQuery();
-                database.CreateCommand("Set Identity_Insert PT_MEDS Off").AsNonQuery();
+                Int32 recordsAffected;
+                try
+                {
+                    // The same max-plus-one key rule applies here. An empty PT_MEDS gives 1.
+                    sql_meds_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_MEDS_ID) + 1 END From PT_MEDS").AsScalar<Int32>();
+                    // Each optional field goes through GetFieldValue, so a null value is stored as
+                    // NULL. prid is passed as given.
+                    recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertMedsDetailsForExtendedLayoutQuery)
+                         .AddParameter("@SQL_PT_MEDS_ID", SqlDbType.Int, sql_meds_id)
+                         .AddParameter("@MED_NAME", SqlDbType.NVarChar, GetFieldValue(name))
+                         .AddParameter("@CODED", SqlDbType.Decimal, GetFieldValue(coded))
+                         .AddParameter("@DOSE", SqlDbType.Decimal, GetFieldValue(dose))
+                         .AddParameter("@DOSEUNIT", SqlDbType.Decimal, GetFieldValue(doseUnit))
+                         .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                         .AddParameter("@ROUTE", SqlDbType.Decimal, GetFieldValue(route))
+                         .AsNonQuery();
+                }
+                finally
+                {
+                    database.CreateCommand("Set Identity_Insert PT_MEDS Off").AsNonQuery();
+                }
                 return recordsAffected > 0;
             }
         }
@@ -587,16 +608,23 @@ namespace telviRo.Data.Gateways
             {
                 Int32 sql_Allergies_id = -1;
                 this.database.CreateCommand("Set Identity_Insert PT_ALLERGIES On").AsNonQuery();
-                // The next allergy key is the maximum plus one, or 1 when PT_ALLERGIES has no
-                // rows.
-                sql_Allergies_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_ALLERGIES_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_ALLERGIES_ID) + 1 END From PT_ALLERGIES").AsScalar<Int32>();
-                Int32 recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertAllergyDetailsQuery)
-                     .AddParameter("@SQL_PT_ALLERGIES_ID", SqlDbType.Int, sql_Allergies_id)
-                     .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                     .AddParameter("@CODED", SqlDbType.Decimal, coded)
-                     .AddParameter("@ALLERGY_NAME", SqlDbType.NVarChar, name)
-                     .AsNonQuery();
-                this.database.CreateCommand("Set Identity_Insert PT_ALLERGIES Off").AsNonQuery();
+                Int32 recordsAffected;
+                try
+                {
+                    // The next allergy key is the maximum plus one, or 1 when PT_ALLERGIES has no
+                    // rows.
+                    sql_Allergies_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_ALLERGIES_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_ALLERGIES_ID) + 1 END From PT_ALLERGIES").AsScalar<Int32>();
+                    recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertAllergyDetailsQuery)
+                         .AddParameter("@SQL_PT_ALLERGIES_ID", SqlDbType.Int, sql_Allergies_id)
+                         .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                         .AddParameter("@CODED", SqlDbType.Decimal, coded)
+                         .AddParameter("@ALLERGY_NAME", SqlDbType.NVarChar, name)
+                         .AsNonQuery();
+                }
+                finally
+                {
+                    this.database.CreateCommand("Set Identity_Insert PT_ALLERGIES Off").AsNonQuery();
+                }
                 return recordsAffected > 0;
             }
         }
@@ -642,16 +670,23 @@ namespace telviRo.Data.Gateways
             {
                 Int32 sql_pmhx_icd9_id = -1;
                 this.database.CreateCommand("Set Identity_Insert PT_PMHX_ICD9 On").AsNonQuery();
-                // The next ICD9 history key is the maximum plus one, or 1 when PT_PMHX_ICD9 has no
-                // rows.
-                sql_pmhx_icd9_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_PMHX_ICD9_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_PMHX_ICD9_ID) + 1 END From PT_PMHX_ICD9").AsScalar<Int32>();
-                Int32 recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertPMHXDetailsForICD9LayoutQuery)
-                     .AddParameter("@SQL_PT_PMHX_ICD9_ID", SqlDbType.Int, sql_pmhx_icd9_id)
-                     .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                     .AddParameter("@ID", SqlDbType.Decimal, id)
-                     .AddParameter("@TYPE", SqlDbType.NVarChar, icd9Type)
-                     .AsNonQuery();
-                this.database.CreateCommand("Set Identity_Insert PT_PMHX_ICD9 Off").AsNonQuery();
+                Int32 recordsAffected;
+                try
+                {
+                    // The next ICD9 history key is the maximum plus one, or 1 when PT_PMHX_ICD9 has no
+                    // rows.
+                    sql_pmhx_icd9_id = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PT_PMHX_ICD9_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PT_PMHX_ICD9_ID) + 1 END From PT_PMHX_ICD9").AsScalar<Int32>();
+                    recordsAffected = this.database.CreateCommand(GatewayQueriesResource.InsertPMHXDetailsForICD9LayoutQuery)
+                         .AddParameter("@SQL_PT_PMHX_ICD9_ID", SqlDbType.Int, sql_pmhx_icd9_id)
+                         .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                         .AddParameter("@ID", SqlDbType.Decimal, id)
+                         .AddParameter("@TYPE", SqlDbType.NVarChar, icd9Type)
+                         .AsNonQuery();
+                }
+                finally
+                {
+                    this.database.CreateCommand("Set Identity_Insert PT_PMHX_ICD9 Off").AsNonQuery();
+                }
                 return recordsAffected > 0;
             }
         }
