@@ -195,36 +195,43 @@ namespace telviRo.Data.Gateways
                 // explicit value below instead of being generated.
                 this.database.CreateCommand("Set Identity_Insert PR_PRIOR_MEDS On").AsNonQuery();
 
-                // Both numbers are table-wide maximums plus one, not per-PRID. Empty table gives
-                // 1; max MEDSEQ 4 gives 5.
-                medseq = this.database.CreateCommand("Select CASE WHEN (Max(MEDSEQ) + 1) IS NULL THEN 1 ELSE Max(MEDSEQ) + 1 END From PR_PRIOR_MEDS").AsScalar<decimal>();
-                sqlprioride = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PR_PRIOR_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_PRIOR_MEDS_ID) + 1 END From PR_PRIOR_MEDS").AsScalar<int>();
-                string medXML = string.Empty;
-
-                // Every item must be a BasePMHXMedsAllergy or the cast throws. With an empty
-                // collection, medXML stays empty and an empty medication string is inserted.
-                for (int i = 0; i < originalRecord.Count; i++)
+                int record;
+                try
                 {
-                    // The first name is taken without a separator so the result never starts with
-                    // a comma. Example: "A","B","C" becomes "A,B,C".
-                    if (string.IsNullOrEmpty(medXML))
-                    {
-                        medXML = ((BasePMHXMedsAllergy)originalRecord[i]).Name;
-                    }
-                    else
-                    {
-						medXML = medXML + "," + ((BasePMHXMedsAllergy)originalRecord[i]).Name;
-                    }
-                }
+                    // Both numbers are table-wide maximums plus one, not per-PRID. Empty table gives
+                    // 1; max MEDSEQ 4 gives 5.
+                    medseq = this.database.CreateCommand("Select CASE WHEN (Max(MEDSEQ) + 1) IS NULL THEN 1 ELSE Max(MEDSEQ) + 1 END From PR_PRIOR_MEDS").AsScalar<decimal>();
+                    sqlprioride = this.database.CreateCommand("Select CASE WHEN (Max(SQL_PR_PRIOR_MEDS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_PRIOR_MEDS_ID) + 1 END From PR_PRIOR_MEDS").AsScalar<int>();
+                    string medXML = string.Empty;
 
-                int record = this.database.CreateCommand(GatewayQueriesResource.InsertPtaMedsDetails)
-                                     .AddParameter("@SQL_PR_PRIOR_MEDS_ID", SqlDbType.Int, sqlprioride)
-                                     .AddParameter("@MEDSEQ", SqlDbType.Int, medseq)
-                                      .AddParameter("@MEDICATION", SqlDbType.NVarChar, medXML)
-                                      .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                                      .AsNonQuery();
-                // Turned back off so later inserts into this table get generated ids again.
-                this.database.CreateCommand("Set Identity_Insert PR_PRIOR_MEDS Off").AsNonQuery();
+                    // Every item must be a BasePMHXMedsAllergy or the cast throws. With an empty
+                    // collection, medXML stays empty and an empty medication string is inserted.
+                    for (int i = 0; i < originalRecord.Count; i++)
+                    {
+                        // The first name is taken without a separator so the result never starts with
+                        // a comma. Example: "A","B","C" becomes "A,B,C".
+                        if (string.IsNullOrEmpty(medXML))
+                        {
+                            medXML = ((BasePMHXMedsAllergy)originalRecord[i]).Name;
+                        }
+                        else
+                        {
+							medXML = medXML + "," + ((BasePMHXMedsAllergy)originalRecord[i]).Name;
+                        }
+                    }
+
+                    record = this.database.CreateCommand(GatewayQueriesResource.InsertPtaMedsDetails)
+                                         .AddParameter("@SQL_PR_PRIOR_MEDS_ID", SqlDbType.Int, sqlprioride)
+                                         .AddParameter("@MEDSEQ", SqlDbType.Int, medseq)
+                                          .AddParameter("@MEDICATION", SqlDbType.NVarChar, medXML)
+                                          .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                                          .AsNonQuery();
+                }
+                finally
+                {
+                    // Turned back off so later inserts into this table get generated ids again.
+                    this.database.CreateCommand("Set Identity_Insert PR_PRIOR_MEDS Off").AsNonQuery();
+                }
                 return record > 0;
             }
         }
