@@ -126,23 +126,30 @@ namespace telviRo.Data.Gateways
                 // Identity insert is switched on so the row can be written with an explicitly
                 // computed SQL_PR_OTHER_EMS_ID instead of a generated one.
                 database.CreateCommand("Set Identity_Insert PR_OTHER_EMS On").AsNonQuery();
-                // The next id is one more than the current maximum, or 1 when the table is empty.
-                // For example, a maximum of 7 gives 8.
-                int sqlId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_OTHER_EMS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_OTHER_EMS_ID) + 1 END From PR_OTHER_EMS").AsScalar<int>();
-                // Each optional value that is null is sent as DBNull so the column is stored as
-                // NULL.
-                var NoOfRows = database.CreateCommand(GatewayQueriesResource.InsertOtherEmsDetails)
-                    .AddParameter("@SQL_PR_OTHER_EMS_ID", SqlDbType.Int, sqlId)
-                    .AddParameter("@PRID", SqlDbType.Decimal, prid)
-                    .AddParameter("@CODED", SqlDbType.Decimal, coded == null ? System.DBNull.Value : (object)coded)
-                    .AddParameter("@EMS_NAME", SqlDbType.NVarChar, name == null ? System.DBNull.Value : (object)name)
-                    .AddParameter("@UNIT_ID", SqlDbType.Decimal, UnitId == null ? System.DBNull.Value : (object)UnitId)
-                    .AddParameter("@AGENCY_NUMBER", SqlDbType.NVarChar, AgencyNumber == null ? System.DBNull.Value : (object)AgencyNumber)
-                    .AddParameter("@TYPE_OF_SERVICE", SqlDbType.Decimal, TypeofService == null ? System.DBNull.Value : (object)TypeofService)
-                    .AsNonQuery();
-                // Identity insert is turned off again once the insert has run. This only happens
-                // when nothing above throws.
-                database.CreateCommand("Set Identity_Insert PR_OTHER_EMS Off").AsNonQuery();
+                int NoOfRows;
+                try
+                {
+                    // The next id is one more than the current maximum, or 1 when the table is empty.
+                    // For example, a maximum of 7 gives 8.
+                    int sqlId = database.CreateCommand("Select CASE WHEN (Max(SQL_PR_OTHER_EMS_ID) + 1) IS NULL THEN 1 ELSE Max(SQL_PR_OTHER_EMS_ID) + 1 END From PR_OTHER_EMS").AsScalar<int>();
+                    // Each optional value that is null is sent as DBNull so the column is stored as
+                    // NULL.
+                    NoOfRows = database.CreateCommand(GatewayQueriesResource.InsertOtherEmsDetails)
+                        .AddParameter("@SQL_PR_OTHER_EMS_ID", SqlDbType.Int, sqlId)
+                        .AddParameter("@PRID", SqlDbType.Decimal, prid)
+                        .AddParameter("@CODED", SqlDbType.Decimal, coded == null ? System.DBNull.Value : (object)coded)
+                        .AddParameter("@EMS_NAME", SqlDbType.NVarChar, name == null ? System.DBNull.Value : (object)name)
+                        .AddParameter("@UNIT_ID", SqlDbType.Decimal, UnitId == null ? System.DBNull.Value : (object)UnitId)
+                        .AddParameter("@AGENCY_NUMBER", SqlDbType.NVarChar, AgencyNumber == null ? System.DBNull.Value : (object)AgencyNumber)
+                        .AddParameter("@TYPE_OF_SERVICE", SqlDbType.Decimal, TypeofService == null ? System.DBNull.Value : (object)TypeofService)
+                        .AsNonQuery();
+                }
+                finally
+                {
+                    // Identity insert is turned off again once the insert has run, also when
+                    // something above throws.
+                    database.CreateCommand("Set Identity_Insert PR_OTHER_EMS Off").AsNonQuery();
+                }
                 return NoOfRows > 0;
             }
         }
