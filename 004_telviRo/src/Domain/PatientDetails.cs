@@ -920,9 +920,7 @@ namespace telviRo.Domain
             set
             {
                 this.relatednok = value;
-                // The notification name is "RelatedNok" with a capital N, while the property is
-                // Relatednok, so the names differ in case.
-                this.RaisePropertyChanged("RelatedNok");
+                this.RaisePropertyChanged("Relatednok");
             }
         }
     }
