@@ -10,6 +10,7 @@ using telviRo.Data.Gateways;
 using telviRo.Data.Gateways.Interfaces;
 using telviRo.Data.Repositories;
 using telviRo.Domain;
+using telviRo.Framework.Cache;
 using telviRo.Framework.Data.Metadata;
 using telviRo.Framework.Data.SqlCE;
 using telviRo.Framework.Dynamic.Views;
@@ -169,6 +170,23 @@ namespace telviRo.Tests.Data
             // with "F".
             Assert.Equal("F", genders[0].Value);
             Assert.Throws<InvalidOperationException>(() => gateway.GetLookupFor("NO_SUCH_LOOKUP"));
+        }
+
+        [Fact]
+        public void ReferringNamesKeepTheirTypeAfterTheStartReadTheirLookup()
+        {
+            this.schema.Execute("INSERT INTO TB_PRADDRESS (ID, NAME, TYPE) VALUES (@p0, @p1, @p2)", 1m, "County Hospital", 2m);
+            this.schema.Execute("INSERT INTO TB_PRADDRESS (ID, NAME, TYPE) VALUES (@p0, @p1, @p2)", 2m, "Oak Nursing Home", 5m);
+            DataStore.Current.Clear();
+            var gateway = new LookupGateway(this.database);
+
+            // The start reads every lookup before the referring page asks for its names with
+            // their address type.
+            Assert.Null(gateway.GetLookupFor("OTHERREFERRINGNAME").First().FilterValue);
+            LookupValue[] names = gateway.GetFilteredLookupForOtherRefRec("OTHERREFERRINGNAME").ToArray();
+
+            Assert.Equal(new[] { "County Hospital", "Oak Nursing Home" }, names.Select(n => n.Display));
+            Assert.Equal(new[] { 2m, 5m }, names.Select(n => Convert.ToDecimal(n.FilterValue)));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Funq;
 using telviRo.Application.Services;
 using telviRo.Application.Services.Interfaces;
@@ -46,6 +47,21 @@ namespace telviRo.Tests.Framework
             Assert.IsType<AuthenticationService>(this.container.Resolve<IAuthenticationService>());
             Assert.IsType<AuthorizationService>(this.container.Resolve<IAuthorizationService>());
             Assert.IsType<PatientRecordService>(this.container.Resolve<IChartService>());
+        }
+
+        [Fact]
+        public void MessagesReachTheRecipientsOfTheirBaseType()
+        {
+            // The splash and upload screens take SplashMessage; a screen may also listen to
+            // every message derived from MessageBase.
+            IMessenger messenger = new Messenger();
+            var received = new List<string>();
+            messenger.Register<SplashMessage>(this, m => received.Add("splash " + m.ProgressValue));
+            messenger.Register<MessageBase>(this, m => received.Add("any " + ((SplashMessage)m).ProgressValue), true);
+
+            messenger.Send(new SplashMessage { StatusMessage = "40% Downloading users", ProgressValue = 40 });
+
+            Assert.Equal(new[] { "splash 40", "any 40" }, received);
         }
     }
 }
