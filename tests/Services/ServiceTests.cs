@@ -726,7 +726,8 @@ namespace telviRo.Tests.Services
             Assert.True(dispatch.SaveChart(prMain, prAddressRef, dispatch.GetTableRow("PR_ADDRESS"), ptMain));
             // The facilities recommended for the call's grid, as DispatchController reads them.
             this.schema.Execute("INSERT INTO TB_RECOMMENDED_FACILITY (ID, NAME, SCENEGRID, RECOMMENDED_HOSP_ID) VALUES (@p0, @p1, @p2, @p3)", 1m, "Trauma", 4m, 41m);
-            var cad = new DispatchController(dispatch, null, null, null, null, null, null, null);
+            // Built without its constructor, which would leave a handler on the shared CAD feed.
+            var cad = FormatterServices.GetUninitializedObject(typeof(DispatchController));
             var recommended = typeof(DispatchController).GetMethod("GetRecommendedFacilities", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(cad, new[] { prMain["SCENEGRID"] });
             dispatch.SaveRecommendedFacilities(prMain, (System.Data.DataTable)recommended);
