@@ -8,7 +8,7 @@ namespace telviRo.Tests
 {
     /// <summary>
     /// A test's local database as the program gets it, in a temporary folder: a new database on
-    /// which the program's schema script (004_telviRo/src/Data/Schema/telviRo.sql, copied beside
+    /// which the program's schema script (telviRo/src/Data/Schema/telviRo.sql, copied beside
     /// the tests) runs statement by statement, split on "\r\nGO" as meldaRel splits the server's
     /// DDL; DataContext then knows its tables, as ApplicationController prepares it.
     /// </summary>

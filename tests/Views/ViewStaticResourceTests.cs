@@ -27,8 +27,8 @@ namespace telviRo.Tests.Views
                 root = root.Parent;
             }
 
-            string presentation = Path.Combine(root.FullName, "002_telviRoPresentation", "src");
-            var applicationKeys = XDocument.Load(Path.Combine(root.FullName, "004_telviRo", "App.xaml"))
+            string presentation = Path.Combine(root.FullName, "telviRo.Presentation", "src");
+            var applicationKeys = XDocument.Load(Path.Combine(root.FullName, "telviRo", "App.xaml"))
                 .Descendants(wpf + "ResourceDictionary").Select(d => (string)d.Attribute("Source")).Where(s => s != null)
                 .SelectMany(s => XDocument.Load(Path.Combine(presentation, s)).Root.Elements().Select(e => (string)e.Attribute(x + "Key")))
                 .ToList();

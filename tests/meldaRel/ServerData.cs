@@ -7,7 +7,7 @@ namespace telviRo.Tests.MeldaRel
 {
     /// <summary>
     /// What the mobile server stand-in holds for the tests: one service with one user, the local
-    /// database's schema (the client's own script, 004_telviRo/src/Data/Schema/telviRo.sql), the
+    /// database's schema (the client's own script, telviRo/src/Data/Schema/telviRo.sql), the
     /// configuration tables a new device downloads, and the patients, dispatches and census tracts
     /// the lookups find.
     /// </summary>
