@@ -51,7 +51,7 @@ namespace telviRo.Application.Controllers
         private DataTable allProtocolsActionData;
 
         //If Vital is updated using advance option in Vital, update main investigation level Patient Ries
-        internal Action<TableRow> UpdatePrMainFromAdvanceVital = tebleRow =>
+        internal Action<TableRow> UpdatePrMainFromAdvanceVital = tableRow =>
         {
         };
         #endregion

@@ -21,7 +21,7 @@ namespace telviRo.Application.Controllers
     using System.Data.SqlServerCe;
     using System.ServiceProcess;
     using System.Diagnostics;
-    using meldaRelunication = meldaRel.Communications;
+    using MeldaRelCommunications = meldaRel.Communications;
     using telviRo.Application.ViewModels;
     using telviRo.Data.Gateways;
     using telviRo.Data.Gateways.Interfaces;
@@ -1621,7 +1621,7 @@ namespace telviRo.Application.Controllers
                     }
 
                     // Get the Automatic Updates from the Server
-                    var configReturn = meldaRelunication.GetMobileAutomaticUpdateConfig(intServiceId, Assembly.GetEntryAssembly().GetName().Version);
+                    var configReturn = MeldaRelCommunications.GetMobileAutomaticUpdateConfig(intServiceId, Assembly.GetEntryAssembly().GetName().Version);
 
                     // Check if configReturn is null and configReturn xml has the correct formatting
                     if (!(configReturn is null))

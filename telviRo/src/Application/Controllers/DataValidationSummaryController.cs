@@ -219,7 +219,7 @@ namespace telviRo.Application.Controllers
         /// <returns>Operator Type</returns>
         private static string GetComp_Operator(DataValidationCompareOperator operator_Value)
         {
-            Dictionary<DataValidationCompareOperator, string> dictciOpertors = new Dictionary<DataValidationCompareOperator, string>
+            Dictionary<DataValidationCompareOperator, string> operatorLabels = new Dictionary<DataValidationCompareOperator, string>
                                             {
                                                 {DataValidationCompareOperator.In, "Is One Of"},
                                                 {DataValidationCompareOperator.Equal, "="},
@@ -235,9 +235,9 @@ namespace telviRo.Application.Controllers
                                             };
             // An operator with no label falls back to its enum name, so a new operator still shows
             // something.
-            if (dictciOpertors.ContainsKey(operator_Value))
+            if (operatorLabels.ContainsKey(operator_Value))
             {
-                return dictciOpertors[operator_Value];
+                return operatorLabels[operator_Value];
             }
             else
             {

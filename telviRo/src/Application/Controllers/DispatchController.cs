@@ -117,7 +117,7 @@ namespace telviRo.Application.Controllers
 
         IConfigurationService configurationService;
 
-        HomeViewModel homeiewModel;
+        HomeViewModel homeViewModel;
 
         ICollectionView filterLookupValueForSearch = null;
 
@@ -203,8 +203,8 @@ namespace telviRo.Application.Controllers
             
                 // No home view model is attached until AttachModel runs, so CAD updates that
                 // arrive before then are dropped.
-                if (homeiewModel == null) return;
-                (homeiewModel.View as Window).Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(delegate
+                if (homeViewModel == null) return;
+                (homeViewModel.View as Window).Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(delegate
                 {
 
                     // Clearing DispatchCalls can clear the selection, so the selection is captured
@@ -443,15 +443,15 @@ namespace telviRo.Application.Controllers
         /// Attaches the model.
         /// </summary>
         /// <param name="dispatchViewModel">The dispatch view model.</param>
-        /// <param name="homeiewModel">The homei view model.</param>
-        public void AttachModel(DispatchViewModel dispatchViewModel, HomeViewModel homeiewModel)
+        /// <param name="homeViewModel">The home view model.</param>
+        public void AttachModel(DispatchViewModel dispatchViewModel, HomeViewModel homeViewModel)
         {
             using (new Tracer("DispatchChartController-AttachModel"))
             {
                 this.dispatchViewModel = dispatchViewModel;
                 this.dispatchViewModel.RefreshCommand = new RelayCommand<DispatchViewModel>(this.RefreshDispatchDetails);
                 this.dispatchViewModel.CreateChartCommand = new RelayCommand<DispatchViewModel>(this.CreateChart, this.CanCreateChart);
-                this.homeiewModel = homeiewModel;
+                this.homeViewModel = homeViewModel;
                 // These rows are fetched again in SaveChart before every save, so the copies taken
                 // here only act as the non-null prMain guard in CreateChart.
                 this.prMain = this.dispatchService.PRMainDetails;
@@ -464,7 +464,7 @@ namespace telviRo.Application.Controllers
                 // present, and CreateChart checks it too.
                 this.service = this.dispatchService.Services;
                 // Asks for a CAD refresh. The data comes back through UpdatedCadData once
-                // homeiewModel is set just above.
+                // homeViewModel is set just above.
                 this.communication.RefreshCAD();
                 /// <summary>
                 /// fill the Units

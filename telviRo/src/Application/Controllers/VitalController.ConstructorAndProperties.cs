@@ -276,7 +276,7 @@ namespace telviRo.Application.Controllers
 
         #region ADVANCE VITAL PROPERTIES
 
-        internal Action<TableRow> UpdatePrMainFromAdvanceVital = (tebleRow) => { };
+        internal Action<TableRow> UpdatePrMainFromAdvanceVital = (tableRow) => { };
 
         string selectedProcedureName = string.Empty; 
 

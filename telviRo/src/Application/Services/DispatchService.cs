@@ -27,7 +27,7 @@ namespace telviRo.Application.Services
                 decimal responseCodeIdOne = 1000;
                 decimal responseCodeIdTwo = 10;
                 decimal outcomeId = 100;
-                decimal reqceivedId = 1L;
+                decimal receivedId = 1L;
                 decimal referenceId = 2L;
                 decimal recievedType = 11L;
                 decimal referenceType = 22L;
@@ -60,7 +60,7 @@ namespace telviRo.Application.Services
                 details1.PatientAddress = "356 La Fontana blvd FlagsStaff AZ";
                 details1.PatientCity = "London";
                 details1.PatientFirstName = "JOHN";
-                details1.ReceivedId = reqceivedId;
+                details1.ReceivedId = receivedId;
                 details1.ReferenceId = referenceId;
                 details1.ReceivedType = recievedType;
                 details1.ReferenceType = referenceType;

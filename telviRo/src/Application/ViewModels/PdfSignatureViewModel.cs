@@ -328,8 +328,8 @@ namespace telviRo.Application.ViewModels
         /// <param name="strokesCount">Stroke Count</param>
         /// <param name="isSelectedTab">Is Tab selected</param>
         /// <param name="isEnabled">Is Enable</param>
-        /// <param name="isSrokesChanged">Is Changed</param>
-        private void SetClearLockEnabled(int strokesCount, bool isSelectedTab, bool isEnabled, ref bool isSrokesChanged)
+        /// <param name="isStrokesChanged">Is Changed</param>
+        private void SetClearLockEnabled(int strokesCount, bool isSelectedTab, bool isEnabled, ref bool isStrokesChanged)
         {
             // Clear and Lock are enabled only when there is at least one stroke, the tab is
             // selected and signing is enabled. For example, three strokes on a selected, enabled
@@ -348,7 +348,7 @@ namespace telviRo.Application.ViewModels
             // This is set on every stroke change, including a removal that empties the collection,
             // so it means the signature was touched, not that strokes exist. It is written through
             // ref to the backing field, so no IsPdfSignatureChanged notification is raised.
-            isSrokesChanged = true;
+            isStrokesChanged = true;
         }
     }
 }

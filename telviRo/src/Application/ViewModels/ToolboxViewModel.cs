@@ -11,7 +11,7 @@ namespace telviRo.Application.ViewModels
         private string openCommandText;
         private FrequencyLookupViewModel frequencyLookup;
         private MedicalInfusionCalculatorViewModel medicalInfusionCalculator;
-        private BroselowToolViewModel BroselowToob;
+        private BroselowToolViewModel broselowTool;
         private MedicalReportViewModel medicalReport;
         private bool frequencyLookupPage;
         private bool medicalReportPage;
@@ -84,10 +84,10 @@ namespace telviRo.Application.ViewModels
         /// </summary>
         public BroselowToolViewModel BroselowTool
         {
-            get { return this.BroselowToob; }
+            get { return this.broselowTool; }
             set
             {
-                this.BroselowToob = value; RaisePropertyChanged("BroselowTool");
+                this.broselowTool = value; RaisePropertyChanged("BroselowTool");
             }
         }
 
