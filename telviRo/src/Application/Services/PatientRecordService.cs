@@ -267,14 +267,14 @@ namespace telviRo.Application.Services
             }
         }
 
-        #region Ticket# 2014041810000040 :: Attachment Type
+        #region Attachment Type
         public TableRow GetEditableAttachmentDetails(decimal? patientId)
         {
             return patientInformationService.GetEditableAttachmentDetails(patientId);
         }
         #endregion
 
-        #region Ticket#2014041010000091--EKG to pdf
+        #region EKG to pdf
         public ObservableCollection<EkgImportAttachment> GetEkgImportAttachment(decimal prid)
         {
             return patientInformationService.GetEkgImportAttachment(prid);
@@ -299,7 +299,7 @@ namespace telviRo.Application.Services
         {
             return chartGateway.GetAlsAssess(responseCode);
         }
-        #region Ticket#2014033110000073 :: Chart Level Diagnosis Control
+        #region Chart Level Diagnosis Control
         /// <summary>
         /// The gateway result is turned into a bool with Convert.ToBoolean, so a numeric flag of 0
         /// gives false and any other number gives true.
@@ -310,7 +310,7 @@ namespace telviRo.Application.Services
         }
         #endregion
 
-        #region Ticket#201404110000002 - 12 LEAD
+        #region 12 LEAD
 
         public void CloseConnection()
         {
@@ -340,7 +340,7 @@ namespace telviRo.Application.Services
         {
             return lookupService.GetFilteredLookupFor(lookupType);
         }
-        #region Ticket #20140523FB::Assign Room Action from iPad
+        #region Assign Room Action from iPad
         public IEnumerable<LookupValue> GetLookup(string query)
         {
             return chartGateway.GetLookup(query);
@@ -420,7 +420,7 @@ namespace telviRo.Application.Services
         {
             return patientInformationService.GetAssignRoomForChartTitle(prid);
         }
-        #region Ticket#2014092410000003 :: Dynamic Mobile Signon
+        #region Dynamic Mobile Signon
         /// <summary>
         /// Get the Mobile SignOn Path
         /// </summary>
