@@ -77,8 +77,6 @@ namespace telviRo.Application.Controllers
 
          private List<string> properties = new List<string>();
 
-        private static int threadCount = 0;
-
         private static readonly object saveLock = new object();
         #endregion Class Variable declaration
 
@@ -282,9 +280,7 @@ namespace telviRo.Application.Controllers
         void SaveNppTableRowThread(object obj)
         {
             // The static lock is shared by every save thread of every instance, so a change made
-            // while another save runs waits for it to finish, and the decrement always runs to
-            // keep the counter balanced.
-            Interlocked.Increment(ref threadCount);
+            // while another save runs waits for it to finish.
             lock (saveLock)
             {
                 // A zero ID with a stored key means the selection was cleared, so the stored row
@@ -309,12 +305,10 @@ namespace telviRo.Application.Controllers
                     tables[TableStringDeclarations.PT_NPP].IsStopRaiseChange = false;
                 }
             }
-            Interlocked.Decrement(ref threadCount);
         }
 
         void SavePrimaryPayMethodTableRowThread(object obj)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
                 // The record ID is written with events off so the assignment does not start
@@ -324,17 +318,14 @@ namespace telviRo.Application.Controllers
                 billingInformationService.SavePatientDetails(tables[TableStringDeclarations.PR_PAYMENT], "SQL_PR_PAYMENT_ID", TableStringDeclarations.PR_PAYMENT, "");
                 tables[TableStringDeclarations.PR_PAYMENT].IsStopRaiseChange = false;
             }
-            Interlocked.Decrement(ref threadCount);
         }
 
          void SavePatientRecordTableRowThread(object obj)
          {
-             Interlocked.Increment(ref threadCount);
              lock (saveLock)
              {
                  billingInformationService.SavePatientDetails(tables[TableStringDeclarations.PR_MAIN], ColumnStringDeclarations.SQL_PR_MAIN_ID, TableStringDeclarations.PR_MAIN, ColumnStringDeclarations.SQL_PR_MAIN_ID);
              }
-             Interlocked.Decrement(ref threadCount);
          }
 
         /// <summary>
@@ -342,7 +333,6 @@ namespace telviRo.Application.Controllers
         /// </summary>
         private void SavePCSReason(object obj)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
                 // Change events stay off while the row is rewritten for each reason; otherwise
@@ -393,7 +383,6 @@ namespace telviRo.Application.Controllers
                 this.model.Tables.GetValue<DynamicModel>(TableStringDeclarations.PR_PCS_REASON).RaisePropertyChangedEvent(PropertyStringDeclarations.REASONVALUE);
                 tables[TableStringDeclarations.PR_PCS_REASON].IsStopRaiseChange = false;
             }
-            Interlocked.Decrement(ref threadCount);
         }
 
         private void AddComboBoxProperty()

@@ -61,11 +61,6 @@ namespace telviRo.Application.Controllers
         private IMessenger messenger;
 
         /// <summary>
-        /// The thread count
-        /// </summary>
-        private static int threadCount;
-
-        /// <summary>
         /// The lock that guards the shared row
         /// </summary>
         private readonly object saveLock = new object();
@@ -207,14 +202,12 @@ namespace telviRo.Application.Controllers
             using (new Tracer("CBEDefaultController-SaveTableRowThread"))
             {
                 // Saves write the row one at a time. A save started while another is still running
-                // waits for it, and the counter is always decremented afterward.
-                Interlocked.Increment(ref threadCount);
+                // waits for it.
                 lock (this.saveLock)
                 {
                 defaultService.SaveTableRow(Tables["PR_CBE"], "PR_CBE", "SQL_PR_CBE_ID", "SQL_PR_CBE_ID");
                 }
 
-                Interlocked.Decrement(ref threadCount);
             }
         }
 

@@ -24,10 +24,6 @@ namespace telviRo.Application.Controllers
     /// </summary>
     public class CCSCHPIController : Controller
     {
-        /// <summary>
-        /// Number of running save threads.
-        /// </summary>
-        private static int threadCount;
 
         /// <summary>
         /// Lock that serializes the save threads.
@@ -523,7 +519,6 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveInstructionTableRowThread(object obj)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
                 if (this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS][ColumnStringDeclarations.ID].ToSafeString().Split(new[] { StringDeclarations.StringDelimiter }, StringSplitOptions.RemoveEmptyEntries).Contains("3"))
@@ -538,7 +533,6 @@ namespace telviRo.Application.Controllers
                 }
             }
 
-            Interlocked.Decrement(ref threadCount);
         }
 
         /// <summary>
@@ -704,7 +698,6 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveMainRecordTableRowThread(object obj)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
                 this.tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = true;
@@ -720,7 +713,6 @@ namespace telviRo.Application.Controllers
 
             this.SetALSAssessmentAndRuleOutDiagnosis();
             this.model.ISVisibleAnatomicLocation = this.iSVisibleAnatomy(this.tables);
-            Interlocked.Decrement(ref threadCount);
         }
 
         /// <summary>
@@ -845,7 +837,6 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveInjuryLocation(object obj)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
                 this.tables[TableStringDeclarations.PR_INJURY_LOCATION].IsStopRaiseChange = true;
@@ -881,7 +872,6 @@ namespace telviRo.Application.Controllers
                 this.tables[TableStringDeclarations.PR_INJURY_LOCATION].IsStopRaiseChange = false;
             }
 
-            Interlocked.Decrement(ref threadCount);
         }
 
         /// <summary>
@@ -890,7 +880,6 @@ namespace telviRo.Application.Controllers
         /// <param name="obj">Thread parameter.</param>
         private void SaveInstructions(object obj)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
                 this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS].IsStopRaiseChange = true;
@@ -929,7 +918,6 @@ namespace telviRo.Application.Controllers
                 this.tables[TableStringDeclarations.PR_DISPO_INSTRUCTIONS].IsStopRaiseChange = false;
             }
 
-            Interlocked.Decrement(ref threadCount);
         }
 
         /// <summary>

@@ -24,7 +24,6 @@ namespace telviRo.Application.Controllers {
     public partial class ChartController : DynamicChartController<ChartViewModel, IChartView> {
         private static int dispatchThreadCount = 0;
         private static string strPagedisplayname = string.Empty;
-        private static int threadCount = 0;
         private static int updateHighlightPropertiesThreadCounter = 0;
         private static int UpdatePR_MAINPropertiesThreadCounter = 0;
 

@@ -309,9 +309,6 @@ namespace telviRo.Application.Controllers
             // raised while another save is running waits for it and then saves. Nothing is saved
             // while a chart upload is running, or when the current page group has no table
             // definitions.
-            try
-            {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
             if (!FenveVoContext.Current.IsChartUploading && TableDictionary.ContainsKey(currentPageGroup))
@@ -448,13 +445,6 @@ namespace telviRo.Application.Controllers
                     }
                 }
             }
-            }
-            }
-            finally
-            {
-                // This runs on every path, including skipped calls and exceptions, to balance the
-                // Increment above.
-                Interlocked.Decrement(ref threadCount);
             }
         }
 

@@ -22,9 +22,6 @@ namespace telviRo.Application.Controllers
             // Saves run one at a time, under the lock shared with SaveDataTableThread, and nothing
             // runs while the chart is uploading. A call raised while another save is running waits
             // for it and then saves.
-            try
-            {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
             if (!FenveVoContext.Current.IsChartUploading)
@@ -438,13 +435,6 @@ namespace telviRo.Application.Controllers
                     ChartService.SaveTableRow(Tables[tabName], tabName, identCol, string.Empty);
                 }
             }
-            }
-            }
-            finally
-            {
-                // Runs on every path, including skipped saves and exceptions, so the counter
-                // always balances the increment above.
-                Interlocked.Decrement(ref threadCount);
             }
         }
 

@@ -25,11 +25,6 @@ namespace telviRo.Application.Controllers
         #region Fileds(Private)
 
         /// <summary>
-        /// The thread count
-        /// </summary>
-        private static int threadCount = 0;
-
-        /// <summary>
         /// The lock for table row saves
         /// </summary>
         private static readonly object saveTableRowLock = new object();
@@ -38,11 +33,6 @@ namespace telviRo.Application.Controllers
         /// The lock for data table saves
         /// </summary>
         private static readonly object saveDataTableLock = new object();
-
-        /// <summary>
-        /// The thread count for data table
-        /// </summary>
-        private static int threadCountForDataTable = 0;
 
         /// <summary>
         /// The view model
@@ -1066,9 +1056,8 @@ namespace telviRo.Application.Controllers
         private void SaveTableRowThread(object row)
         {
             // Saves run one at a time. A change raised while another save is running waits for
-            // it and then saves. The counter and the lock are static, so all instances of this
-            // controller share them.
-            Interlocked.Increment(ref threadCount);
+            // it and then saves. The lock is static, so all instances of this controller share
+            // it.
             lock (saveTableRowLock)
             {
                 TableRow currentRow = row as TableRow;
@@ -1080,7 +1069,6 @@ namespace telviRo.Application.Controllers
                 this.chartService.SaveTableRow(tables[tableName], currentRow.TableName, identityColumnName, string.Empty);
             }
 
-            Interlocked.Decrement(ref threadCount);
         }
 
         /// <summary>
@@ -1089,10 +1077,9 @@ namespace telviRo.Application.Controllers
         /// <param name="row">The row.</param>
         private void SaveDataTableThread(object row)
         {
-            // This works like SaveTableRowThread, with its own static counter and lock. A
+            // This works like SaveTableRowThread, with its own static lock. A
             // multi-select change that overlaps a running multi-select save waits for it and
             // then saves.
-            Interlocked.Increment(ref threadCountForDataTable);
             lock (saveDataTableLock)
             {
                 bool isAPNegativeValue = Convert.ToInt32(this.chartService.GetTableRow(TableStringDeclarations.SERVICES, new Dictionary<string, object>())[ColumnStringDeclarations.PR_PERTNEG]) == 1;
@@ -1370,7 +1357,6 @@ namespace telviRo.Application.Controllers
                 });
             }
 
-            Interlocked.Decrement(ref threadCountForDataTable);
         }
 
         /// <summary>

@@ -25,8 +25,6 @@ namespace telviRo.Application.Controllers
 
         private IMessageBoxService messageBoxService;
 
-        private static int threadCount = 0;
-
         private static readonly object saveLock = new object();
 
         private string[] odometerColumns = new string[] { ColumnStringDeclarations.LPM_START, ColumnStringDeclarations.LPM_ATREF, ColumnStringDeclarations.LPM_ATREC, ColumnStringDeclarations.LPM_END };
@@ -53,8 +51,6 @@ namespace telviRo.Application.Controllers
 
         private string currentPageGroup = string.Empty;
         private Dictionary<string, DataTable> multiSelectedValues = new Dictionary<string, DataTable>();
-
-        private static int threadCount1 = 0;
 
         private static readonly object saveAllTableLock = new object();
 
@@ -134,7 +130,6 @@ namespace telviRo.Application.Controllers
 
         private void SaveTableRowThreadAllTable(object row)
         {
-            Interlocked.Increment(ref threadCount1);
             lock (saveAllTableLock)
             {
                 if (!FenveVoContext.Current.IsChartUploading)
@@ -146,12 +141,10 @@ namespace telviRo.Application.Controllers
                 }
             }
 
-            Interlocked.Decrement(ref threadCount1);
         }
 
         private void SaveDataTableThread(object row)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveLock)
             {
                 if (!FenveVoContext.Current.IsChartUploading)
@@ -177,7 +170,6 @@ namespace telviRo.Application.Controllers
                 }
             }
 
-            Interlocked.Decrement(ref threadCount);
         }
 
         private void OnChanged_SaveTableRow(object sender, PropertyChangedEventArgs args)
@@ -699,7 +691,6 @@ namespace telviRo.Application.Controllers
         {
             using (Tracer tracer = new Tracer("DispatchChartController-SaveTableRowThread"))
             {
-                Interlocked.Increment(ref threadCount);
                 lock (saveLock)
                 {
                     if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_MAIN)
@@ -726,7 +717,6 @@ namespace telviRo.Application.Controllers
                         this.Tables[TableStringDeclarations.PR_MAIN].IsStopRaiseChange = false;
                     }
                 }
-                Interlocked.Decrement(ref threadCount);
             }
         }
         /// <summary>

@@ -19,7 +19,6 @@ namespace telviRo.Application.Controllers
         private ISecondarySurveyService secondarySurveyService;
         private ChartDetails chartDetails;
         private DrainsTubesViewModel drainsTubesViewModel;
-        private static int threadCount = 0;
         private static readonly object saveLock = new object();
         private Dictionary<string, TableRow> Tables = new Dictionary<string, TableRow>();
         private Dictionary<string, ObservableCollection<object>> Lookups = new Dictionary<string, ObservableCollection<object>>();
@@ -151,19 +150,9 @@ namespace telviRo.Application.Controllers
                 // Only one save runs at a time across all instances, since the lock is static.
                 // A call that arrives while another save is in progress waits for it and then
                 // writes the current row.
-                Interlocked.Increment(ref threadCount);
-                try
+                lock (saveLock)
                 {
-                    lock (saveLock)
-                    {
-                        secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_TUBES], TableStringDeclarations.PR_TUBES, TableStringDeclarations.SQL_PR_TUBES_ID, string.Empty);
-                    }
-                }
-                finally
-                {
-                    // The decrement runs whether or not this call saved, so the counter returns to
-                    // zero once every overlapping call has finished.
-                    Interlocked.Decrement(ref threadCount);
+                    secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_TUBES], TableStringDeclarations.PR_TUBES, TableStringDeclarations.SQL_PR_TUBES_ID, string.Empty);
                 }
             }
         }

@@ -26,8 +26,6 @@ namespace telviRo.Application.Controllers
         private TableRow examTableRow;
         private TableRow examTableNegativeRow;
 
-        private static int threadCount;
-
         private static readonly object saveLock = new object();
 
         /// <summary>
@@ -437,9 +435,7 @@ namespace telviRo.Application.Controllers
         {
             // Saves run one at a time; a save requested while another is in progress on any of
             // the three tables waits for it, because the lock is static and shared by every
-            // instance of this controller. The decrement below runs on every path so the count
-            // returns to zero after each attempt.
-            Interlocked.Increment(ref threadCount);
+            // instance of this controller.
             try
             {
                 lock (saveLock)
@@ -469,12 +465,6 @@ namespace telviRo.Application.Controllers
             catch (Exception ex)
             {
                 new FileLogger().LogApplicationError(ex);
-            }
-            finally
-            {
-                // This decrement runs in the finally block so the counter returns to zero even
-                // when a save fails.
-                Interlocked.Decrement(ref threadCount);
             }
         }
         #endregion Extremities Section

@@ -25,19 +25,9 @@ namespace telviRo.Application.Controllers
         #region Fileds(Private)
 
         /// <summary>
-        /// The thread count
-        /// </summary>
-        private static int threadCount = 0;
-
-        /// <summary>
         /// The lock for table row saves
         /// </summary>
         private static readonly object saveTableRowLock = new object();
-
-        /// <summary>
-        /// The thread count for data table
-        /// </summary>
-        private static int threadCountForDataTable = 0;
 
         /// <summary>
         /// The lock for data table saves
@@ -207,7 +197,6 @@ namespace telviRo.Application.Controllers
         /// <param name="row">The row.</param>
         private void SaveTableRowThread(object row)
         {
-            Interlocked.Increment(ref threadCount);
             lock (saveTableRowLock)
             {
                 if (!FenveVoContext.Current.IsChartUploading)
@@ -218,7 +207,6 @@ namespace telviRo.Application.Controllers
                 }
             }
 
-            Interlocked.Decrement(ref threadCount);
         }
 
         /// <summary>
@@ -227,7 +215,6 @@ namespace telviRo.Application.Controllers
         /// <param name="row">The row.</param>
         private void SaveDataTableThread(object row)
         {
-            Interlocked.Increment(ref threadCountForDataTable);
             lock (saveDataTableLock)
             {
                 if (!FenveVoContext.Current.IsChartUploading)
@@ -243,7 +230,6 @@ namespace telviRo.Application.Controllers
                 }
             }
 
-            Interlocked.Decrement(ref threadCountForDataTable);
         }
 
         #endregion Methods

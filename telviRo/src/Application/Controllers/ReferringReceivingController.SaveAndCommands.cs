@@ -51,7 +51,6 @@ namespace telviRo.Application.Controllers
                 case "PR_MAIN":
                     // PR_MAIN saves run one at a time. A caller that arrives while a PR_MAIN save
                     // is running waits for it and then saves.
-                    Interlocked.Increment(ref threadCountPRMAIN);
                     lock (lock_pr_main)
                     {
                         //Validate both usng.
@@ -95,8 +94,6 @@ namespace telviRo.Application.Controllers
                         this.UpdateDispatchInformation(TableStringDeclarations.PR_MAIN);
                     }
 
-                    // The decrement balances the increment above.
-                    Interlocked.Decrement(ref threadCountPRMAIN);
                     break;
 
                 case "PR_REFREC":

@@ -20,7 +20,6 @@ namespace telviRo.Application.Controllers
 {
     public partial class ReferringReceivingController : Controller
     {
-        private static int threadCountPRMAIN;
         private ChartDetails chartDetails;
         private IReferringReceivingService referringReceivingService;
         private ILookupService lookupService;

@@ -23,7 +23,6 @@ namespace telviRo.Application.Controllers
         List<string> properties = new List<string>();
         TableRow examTableRow;
         TableRow examTableNegativeRow;
-        static int threadCount;
         private static readonly object saveLock = new object();
         SkinViewModel skinViewModel;
         ISecondarySurveyService secondarySurveyService;
@@ -355,9 +354,6 @@ namespace telviRo.Application.Controllers
             // Saves run one at a time; a save that starts while another is still running waits
             // for it and then reads the current value. The lock is static, so this gate is
             // shared by every SkinController instance.
-            Interlocked.Increment(ref threadCount);
-            try
-            {
             lock (saveLock)
             {
                 if (obj != null && obj.ToSafeString() == TableStringDeclarations.PR_EXAM)
@@ -378,13 +374,6 @@ namespace telviRo.Application.Controllers
                     Tables[TableStringDeclarations.PR_EXAM_FINDINGS]["EXAM_LOCATION_ID"] = 1;
                     secondarySurveyService.SaveTableRow(Tables[TableStringDeclarations.PR_EXAM_FINDINGS], TableStringDeclarations.PR_EXAM_FINDINGS, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID, ColumnStringDeclarations.SQL_PR_EXAM_FINDINGS_ID);
                 }
-            }
-            }
-            finally
-            {
-            // The decrement runs on every path, including exceptions, so the counter returns to
-            // zero once all running saves end.
-            Interlocked.Decrement(ref threadCount);
             }
         }
         /// <summary>
