@@ -30,8 +30,9 @@ namespace meldaRel
         public ComboBitmap(byte[] image)
         {
             using (MemoryStream ms = new MemoryStream(image))
+            using (Bitmap streamed = new Bitmap(ms))
             {
-                finalImage = new Bitmap(ms);
+                finalImage = new Bitmap(streamed);
             }
         }
         public void SetMode(Mode setting)
@@ -87,7 +88,9 @@ namespace meldaRel
             // Get Rid of the pixels, get right actual edges...
             int hPosition = 0;
             int vPosition = 0;
+            List<Bitmap> tiles = new List<Bitmap>();
             bmp = TrimWhiteSpace(bmp);
+            if (bmp == null) return tiles;
 
             while (hPosition < bmp.Width && vPosition < bmp.Height)
             {
@@ -95,14 +98,15 @@ namespace meldaRel
                 int elementHeight = desiredHeight > (bmp.Height - vPosition) ? (bmp.Height - vPosition) : desiredHeight;
                 if (currentMode.Equals(Mode.Vertical)) elementHeight = FindWhiteRowFromEnd(bmp, vPosition, vPosition + elementHeight) - vPosition;
                 int elementWidth = bmp.Width > (hPosition + desiredWidth) ? (bmp.Width - hPosition) : desiredWidth;
+                if (currentMode.Equals(Mode.Horizontal)) elementWidth = desiredWidth > (bmp.Width - hPosition) ? (bmp.Width - hPosition) : desiredWidth;
 
-                images.Add(Crop(bmp, hPosition, vPosition, elementWidth, elementHeight));
+                tiles.Add(Crop(bmp, hPosition, vPosition, elementWidth, elementHeight));
 
                 hPosition = currentMode.Equals(Mode.Vertical) ? 0 : (hPosition + elementWidth); // if verticly combined, should never have h offset
                 vPosition = currentMode.Equals(Mode.Vertical) ? (vPosition + elementHeight) : 0; // if horizontal there is no v offset
             }
 
-            return images;
+            return tiles;
         }
 
         public Bitmap TrimWhiteSpace(Bitmap bmp)
@@ -140,7 +144,7 @@ namespace meldaRel
                 }
             }
 
-            int bottommost = 0;
+            int bottommost = -1;
             for (int row = height - 1; row >= 0; --row)
             {
                 if (!allWhiteRow(row))
@@ -150,7 +154,7 @@ namespace meldaRel
                 }
             }
 
-            int leftmost = 0, rightmost = 0;
+            int leftmost = 0, rightmost = -1;
             for (int col = 0; col < width; ++col)
             {
                 if (!allWhiteColumn(col))
@@ -169,8 +173,8 @@ namespace meldaRel
                 }
             }
 
-            int adjustedWidth = (rightmost - leftmost);
-            int adjustedHeight = (bottommost - topmost);
+            int adjustedWidth = (rightmost - leftmost + 1);
+            int adjustedHeight = (bottommost - topmost + 1);
             if (adjustedWidth == 0 || adjustedHeight == 0)
             {
                 return null;
@@ -237,7 +241,7 @@ namespace meldaRel
             {
                 startSearchingAt--;
                 bool foundChar = true;
-                for (int col = 0; col < (bmp.Width - 1); col++)
+                for (int col = 0; col < bmp.Width; col++)
                 {
                     if (bmp.GetPixel(col, startSearchingAt).GetBrightness() < 1f)
                         foundChar = false;

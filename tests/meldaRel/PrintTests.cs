@@ -52,8 +52,8 @@ namespace telviRo.Tests.MeldaRel
                 using (var page = new Bitmap(path))
                     return page.Height;
             }).ToArray();
-            // Each page ends at the last blank row it holds: 0-1499, 1500-2899, then the rest.
-            Assert.Equal(new[] { 1500, 1400, 699 }, heights);
+            // Each page ends at the last blank row it holds: 0-1499, 1500-2899, then the rest to 3599.
+            Assert.Equal(new[] { 1500, 1400, 700 }, heights);
         }
     }
 }
