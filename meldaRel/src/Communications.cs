@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.NetworkInformation;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -1192,6 +1193,7 @@ namespace meldaRel
                 //handle exception
                 mobileServer.Abort();
                 LogError(ex, "Aborted during Configuration update");
+                return false;
             }
             //check gReturn.StatusCode.  Fail at this point happens w/ timestamp error, deviceID ...
 
@@ -1977,7 +1979,7 @@ namespace meldaRel
                 DataSet dsTable = new DataSet();
                 cda.Fill(dsTable);
                 DataTable tableDest = dsTable.Tables[0];
-                DataRow drDest = tableDest.Select(selectStatement)[0];
+                DataRow drDest = tableDest.Select(selectStatement).FirstOrDefault();
                 if (drDest != null)
                 {
                     foreach (DataColumn objCol in columnList)
