@@ -355,7 +355,7 @@ namespace telviRo.Application.Controllers
                     {
                         this.PatientUpdated = false;
                         this.addressUnknownChanged = true;
-                        if (this.model.IsNameUnknown == true)
+                        if (this.model.IsAddressUnknown == true)
                         {
                             this.model.IsAddressUnknownChecked = true;
                         }
