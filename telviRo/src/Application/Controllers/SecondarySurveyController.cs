@@ -209,6 +209,7 @@ namespace telviRo.Application.Controllers
                     }
 
                     var assessedBody = this.allBodyAssessments.FirstOrDefault(l => l.Value.Compare(assessment.Value));
+                    if (assessedBody == null) continue;
 
                     if (bodyViewModel.IsPRNEGATIVEApplied && assessedBody != null)
                     {
@@ -237,6 +238,7 @@ namespace telviRo.Application.Controllers
                         }
 
                         var assessedBody = this.allBodyAssessments.FirstOrDefault(l => l.Value.Compare(assessment.Value));
+                        if (assessedBody == null) continue;
                         assessedBody.NotPresent = 1;
                         assessedBody.Present = 0;
 
