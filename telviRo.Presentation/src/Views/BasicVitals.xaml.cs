@@ -30,10 +30,10 @@ namespace telviRo.Presentation.Views
         private void TextBoxTextChanged(object sender, TextChangedEventArgs e)
         {
             var txtbox = sender as TextBox;
-            // Text that mixes P with other characters, and has no minus sign, is cut to its tail
-            // from index MaxLength - 1 and upper-cased.
+            // Text that mixes P with other characters, and has no minus sign, is cut to its last
+            // character and upper-cased.
             if (!txtbox.Text.IsNumeric() && (txtbox.Text.ToUpper() != "P") && (txtbox.Text != "-") && (!txtbox.Text.Contains('-')) && txtbox.Text.ToUpper().Contains("P"))
-                txtbox.Text = txtbox.Text.Substring(txtbox.MaxLength - 1).ToUpper();
+                txtbox.Text = txtbox.Text.Substring(txtbox.Text.Length - 1).ToUpper();
             // A palpated reading is always stored as upper-case P.
             if (txtbox.Text.ToUpper().Contains("P"))
                 txtbox.Text = txtbox.Text.ToUpper();
