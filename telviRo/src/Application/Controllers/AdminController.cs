@@ -507,7 +507,7 @@ namespace telviRo.Application.Controllers
                     Thread.Sleep(2000);
 
                     // DestroyDataStore returns false when the file is still in use. The app then
-                    // keeps running and shows a message instead of restarting.
+                    // shows a message and restarts too, as the subscriptions were all dropped.
                     if (this.dataStoreService.DestroyDataStore())
                     {
                         this.adminViewModel.ClearDatabaseMessage = MessageDeclarations.ClearedDatabaseMessage;
@@ -516,7 +516,11 @@ namespace telviRo.Application.Controllers
                         RestartApplication(StringDeclarations.ForceRestart, null);
                     }
                     else
+                    {
                         this.adminViewModel.ClearDatabaseMessage = "Unable to clear Database. File in use by another process.";
+                        messageBoxService.ShowOk(StringDeclarations.ClearDatabaseConfirmation, this.adminViewModel.ClearDatabaseMessage, CustomDialogIcon.Information);
+                        RestartApplication(StringDeclarations.ForceRestart, null);
+                    }
 
                     FenveVoContext.Current.IsChartUploading = false;
                 }
