@@ -17,7 +17,7 @@ namespace telviRo.Application.Controllers
 {
     public class AutomatedCollisionController : Controller
     {
-        private static int threadCount;
+        private int threadCount;
 
         private AutomatedCollisionViewModel model;
         private IAutomatedCollisionService automatedCollisionService;
