@@ -1397,8 +1397,8 @@ namespace telviRo.Application.Services
         /// <summary>
         /// Get RefMode Descriptors Category details.
         /// </summary>
-        /// <param name="ptid">PTID for which the detail is to be fetched.</param>
-        /// <returns>Resulting Neonatal Eye Care Detail.</returns>
+        /// <param name="ptid">PRID for which the detail is to be fetched.</param>
+        /// <returns>Resulting RefMode Descriptors Category detail.</returns>
         public TableRow GetEditableRefModeDescriptors(decimal? ptid)
         {
             TableRow neoMembranes = null;
@@ -1406,9 +1406,9 @@ namespace telviRo.Application.Services
             if (ptid.HasValue)
             {
                 neoMembranes = DataContext.Current
-                                            .Query(TableStringDeclarations.PT_NEO_EYECARE)
+                                            .Query(TableStringDeclarations.PR_RESPONSEMODE_DESCR)
                                             .SelectAllColumns()
-                                            .Where(new { PTID = ptid.Value })
+                                            .Where(new { PRID = ptid.Value })
                                             .AsRows()
                                             .FirstOrDefault();
             }
@@ -1419,7 +1419,7 @@ namespace telviRo.Application.Services
             }
             else
             {
-                return DataContext.Current.Query(TableStringDeclarations.PT_NEO_EYECARE)
+                return DataContext.Current.Query(TableStringDeclarations.PR_RESPONSEMODE_DESCR)
                                           .SelectAllColumns()
                                           .EmptyRow();
             }
@@ -1432,9 +1432,9 @@ namespace telviRo.Application.Services
         /// <returns>Returns RefMode Descriptors Category detail.</returns>
         public DataTable GetRefModeDescriptors(decimal? ptid)
         {
-            return DataContext.Current.Query(TableStringDeclarations.PT_NEO_EYECARE)
+            return DataContext.Current.Query(TableStringDeclarations.PR_RESPONSEMODE_DESCR)
                                         .SelectAllColumns()
-                                        .Where(new { PTID = ptid.Value })
+                                        .Where(new { PRID = ptid.Value })
                                         .AsTable();
         }
 
