@@ -1903,8 +1903,7 @@ namespace telviRo.Application.ViewModels
         /// <summary>
         /// Turns the ";"-separated stored values into the ";"-joined display text of the lookup.
         /// Values that have no lookup entry are dropped, so "1;9" with only 1 in the lookup gives
-        /// just the display of 1. When AliasName is absent from tables, the final write still
-        /// indexes it.
+        /// just the display of 1. When AliasName is absent from tables, the table is skipped.
         /// </summary>
         internal static void FillSelectedText(DynamicTableDefinition table, Dictionary<string, TableRow> tables, Dictionary<string, ObservableCollection<object>> lookups)
         {
@@ -1918,7 +1917,8 @@ namespace telviRo.Application.ViewModels
                           return selectedItem.Display;
                       return string.Empty;
                   }).Where(d => !string.IsNullOrEmpty(d)).Join(";");
-            tables[table.AliasName][table.TextProperty] = selectedText;
+            if (tables.ContainsKey(table.AliasName))
+                tables[table.AliasName][table.TextProperty] = selectedText;
         }
 
         /// <summary>
