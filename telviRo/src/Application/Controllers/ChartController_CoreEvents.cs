@@ -224,34 +224,32 @@ namespace telviRo.Application.Controllers
                     var S4Checkbox = Convert.ToBoolean(r.Value("ISCHECKEDCREW4STUDENT"));
 
                     // A write happens only when the stored level and the checkbox differ. An
-                    // existing slot is updated and a missing one is inserted. Unchecking both
-                    // boxes still writes the level of whichever box changed, because the call
-                    // passes a fixed "P" or "S" and never clears the level.
+                    // existing slot is updated and a missing one is inserted. The level written
+                    // is the checked box's, and is cleared when neither box is checked.
                     if (P1 != P1Checkbox)
                     {
                         if (chartCrewList.Where(c => c.Id == 1).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("P", 1, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P1Checkbox ? "P" : S1Checkbox ? "S" : string.Empty, 1, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("P", 1, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P1Checkbox ? "P" : S1Checkbox ? "S" : string.Empty, 1, ChartDetails.PRID);
                         }
                     }
 
                     // This runs after the preceptor check, using the same list loaded before both
-                    // writes. If both P1 and S1 differ, the slot gets two writes and the student
-                    // level is written last. When slot 1 is not in the list, it is also inserted
-                    // twice.
+                    // writes. If both P1 and S1 differ, the slot gets the same level twice. When
+                    // slot 1 is not in the list, it is also inserted twice.
                     if (S1 != S1Checkbox)
                     {
                         if (chartCrewList.Where(c => c.Id == 1).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("S", 1, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P1Checkbox ? "P" : S1Checkbox ? "S" : string.Empty, 1, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("S", 1, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P1Checkbox ? "P" : S1Checkbox ? "S" : string.Empty, 1, ChartDetails.PRID);
                         }
                     }
 
@@ -259,11 +257,11 @@ namespace telviRo.Application.Controllers
                     {
                         if (chartCrewList.Where(c => c.Id == 2).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("P", 2, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P2Checkbox ? "P" : S2Checkbox ? "S" : string.Empty, 2, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("P", 2, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P2Checkbox ? "P" : S2Checkbox ? "S" : string.Empty, 2, ChartDetails.PRID);
                         }
                     }
 
@@ -271,11 +269,11 @@ namespace telviRo.Application.Controllers
                     {
                         if (chartCrewList.Where(c => c.Id == 2).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("S", 2, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P2Checkbox ? "P" : S2Checkbox ? "S" : string.Empty, 2, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("S", 2, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P2Checkbox ? "P" : S2Checkbox ? "S" : string.Empty, 2, ChartDetails.PRID);
                         }
                     }
 
@@ -283,11 +281,11 @@ namespace telviRo.Application.Controllers
                     {
                         if (chartCrewList.Where(c => c.Id == 3).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("P", 3, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P3Checkbox ? "P" : S3Checkbox ? "S" : string.Empty, 3, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("P", 3, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P3Checkbox ? "P" : S3Checkbox ? "S" : string.Empty, 3, ChartDetails.PRID);
                         }
                     }
 
@@ -295,11 +293,11 @@ namespace telviRo.Application.Controllers
                     {
                         if (chartCrewList.Where(c => c.Id == 3).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("S", 3, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P3Checkbox ? "P" : S3Checkbox ? "S" : string.Empty, 3, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("S", 3, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P3Checkbox ? "P" : S3Checkbox ? "S" : string.Empty, 3, ChartDetails.PRID);
                         }
                     }
 
@@ -307,11 +305,11 @@ namespace telviRo.Application.Controllers
                     {
                         if (chartCrewList.Where(c => c.Id == 4).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("P", 4, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P4Checkbox ? "P" : S4Checkbox ? "S" : string.Empty, 4, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("P", 4, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P4Checkbox ? "P" : S4Checkbox ? "S" : string.Empty, 4, ChartDetails.PRID);
                         }
                     }
 
@@ -319,11 +317,11 @@ namespace telviRo.Application.Controllers
                     {
                         if (chartCrewList.Where(c => c.Id == 4).Count() > 0)
                         {
-                            crewService.UpdateCrewLevel("S", 4, ChartDetails.PRID);
+                            crewService.UpdateCrewLevel(P4Checkbox ? "P" : S4Checkbox ? "S" : string.Empty, 4, ChartDetails.PRID);
                         }
                         else
                         {
-                            crewService.InsertCrewLevel("S", 4, ChartDetails.PRID);
+                            crewService.InsertCrewLevel(P4Checkbox ? "P" : S4Checkbox ? "S" : string.Empty, 4, ChartDetails.PRID);
                         }
                     }
                     // An empty selected role is treated as "0", so a blank selection is compared
