@@ -59,9 +59,9 @@ namespace telviRo.Application.Views.ValidationRules
             int optionalLenghtAdder = data.StartsWith("-") ? 1 : 0;
 
             // A leading "-" adds one to the length limit, and a lone "-" may have no digits yet;
-            // for example, with maxLength 3, "-123" passes and "-123.4" fails because the whole
-            // part must fit in maxLength - 1.
-            return ((splitparts.Length == 1) ? data.Length <= maxLength + optionalLenghtAdder : splitparts[0].Length <= maxLength -1  + optionalLenghtAdder) &&                
+            // for example, with maxLength 3, "-123" and "-123.4" pass because the whole part fits
+            // in maxLength.
+            return ((splitparts.Length == 1) ? data.Length <= maxLength + optionalLenghtAdder : splitparts[0].Length <= maxLength + optionalLenghtAdder) &&                
                 ((value.ToString().Equals("-") && data.Length == 1) ? Regex.IsMatch($"{data.ToString()}", $@"^\-?(\d{{0,{maxLength}}})\.?(\d{{0,{maxLength}}})$") : Regex.IsMatch($"{data.ToString()}", $@"^\-?(\d{{1,{maxLength}}})\.?(\d{{0,{maxLength}}})$")) &&
                 IsWithinRange(data, Math.Min(minValue, 0), Math.Max(maxValue, 0));
         }
