@@ -129,27 +129,27 @@ namespace telviRo.Application.Controllers
 
                 if (GetColumnValue(row, "REC_TYPE").GetNullableDecimal() == LocationRefTypeAddress || GetColumnValue(row, "REC_TYPE").GetNullableDecimal() == 0)
                 {
-                    // Unlike the pickup block, these fields are assigned directly and replace
-                    // whatever the destination address row held.
+                    // As in the pickup block, these fields only fill blanks of the destination
+                    // address row.
                     var patientAddress = ChartService.GetTableRow(TableStringDeclarations.PR_ADDRESS, new Dictionary<string, object> { { ColumnStringDeclarations.PRID, ChartDetails.PRID }, { ColumnStringDeclarations.REFREC, 2 } });
-                    patientAddress[ColumnStringDeclarations.NAME] = GetColumnValue(row, "REC_NAME");
-                    patientAddress[ColumnStringDeclarations.ADDR1] = GetColumnValue(row, "REC_ADDR");
-                    patientAddress[ColumnStringDeclarations.CITY] = GetColumnValue(row, "REC_CITY");
-                    patientAddress[ColumnStringDeclarations.STATE] = GetColumnValue(row, "REC_STATE");
-                    patientAddress[ColumnStringDeclarations.ZIP] = GetColumnValue(row, "REC_ZIP");
+                    UpdateTableColumn(patientAddress, ColumnStringDeclarations.NAME, GetColumnValue(row, "REC_NAME"), false);
+                    UpdateTableColumn(patientAddress, ColumnStringDeclarations.ADDR1, GetColumnValue(row, "REC_ADDR"), false);
+                    UpdateTableColumn(patientAddress, ColumnStringDeclarations.CITY, GetColumnValue(row, "REC_CITY"), false);
+                    UpdateTableColumn(patientAddress, ColumnStringDeclarations.STATE, GetColumnValue(row, "REC_STATE"), false);
+                    UpdateTableColumn(patientAddress, ColumnStringDeclarations.ZIP, GetColumnValue(row, "REC_ZIP"), false);
                     ChartService.SaveTableRow(patientAddress, TableStringDeclarations.PR_ADDRESS, ColumnStringDeclarations.SQL_PR_ADDRESS_ID, ColumnStringDeclarations.SQL_PR_ADDRESS_ID);
                 }
                 else if (GetColumnValue(row, "REC_TYPE").GetNullableDecimal() == LocationRefTypeHospital)
                 {
-                    // Destination hospital fields are assigned directly as well, overwriting the
-                    // stored hospital row for REC_ID.
+                    // Destination hospital fields only fill blanks as well, in the stored hospital
+                    // row for REC_ID.
                     var hospitalRow = ChartService.GetTableRow(TableStringDeclarations.HOSPITAL, new Dictionary<string, object> { { ColumnStringDeclarations.HOSP_ID, GetColumnValue(row, "REC_ID") } });
-                    hospitalRow[ColumnStringDeclarations.HOSP_ID] = GetColumnValue(row, "REC_ID");
-                    hospitalRow[ColumnStringDeclarations.NAME] = GetColumnValue(row, "REC_NAME");
-                    hospitalRow[ColumnStringDeclarations.ADDR1] = GetColumnValue(row, "REC_ADDR");
-                    hospitalRow[ColumnStringDeclarations.CITY] = GetColumnValue(row, "REC_CITY");
-                    hospitalRow[ColumnStringDeclarations.STATE] = GetColumnValue(row, "REC_STATE");
-                    hospitalRow[ColumnStringDeclarations.ZIP] = GetColumnValue(row, "REC_ZIP");
+                    UpdateTableColumn(hospitalRow, ColumnStringDeclarations.HOSP_ID, GetColumnValue(row, "REC_ID"), false);
+                    UpdateTableColumn(hospitalRow, ColumnStringDeclarations.NAME, GetColumnValue(row, "REC_NAME"), false);
+                    UpdateTableColumn(hospitalRow, ColumnStringDeclarations.ADDR1, GetColumnValue(row, "REC_ADDR"), false);
+                    UpdateTableColumn(hospitalRow, ColumnStringDeclarations.CITY, GetColumnValue(row, "REC_CITY"), false);
+                    UpdateTableColumn(hospitalRow, ColumnStringDeclarations.STATE, GetColumnValue(row, "REC_STATE"), false);
+                    UpdateTableColumn(hospitalRow, ColumnStringDeclarations.ZIP, GetColumnValue(row, "REC_ZIP"), false);
                     ChartService.SaveTableRow(hospitalRow, TableStringDeclarations.HOSPITAL, ColumnStringDeclarations.HOSP_ID, ColumnStringDeclarations.HOSP_ID);
                 }
             }
