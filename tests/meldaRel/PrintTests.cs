@@ -55,5 +55,31 @@ namespace telviRo.Tests.MeldaRel
             // Each page ends at the last blank row it holds: 0-1499, 1500-2899, then the rest to 3599.
             Assert.Equal(new[] { 1500, 1400, 700 }, heights);
         }
+
+        [Fact]
+        public void AChartWhoseFormIsAllWhitePrintsWithoutPagesForTheForm()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            int prid = this.NewChart();
+            this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (@PRID, @PTID, @LNAME, @FNAME)",
+                new SqlCeParameter("@PRID", prid), new SqlCeParameter("@PTID", 0), new SqlCeParameter("@LNAME", "Rivera"), new SqlCeParameter("@FNAME", "Ana"));
+            byte[] form;
+            using (var image = new Bitmap(300, 600))
+            using (var png = new MemoryStream())
+            {
+                using (Graphics g = Graphics.FromImage(image))
+                    g.Clear(Color.White);
+                image.Save(png, ImageFormat.Png);
+                form = png.ToArray();
+            }
+            this.Execute("INSERT INTO PR_FORMS_CUSTOM_PDF (PRID, FORM_ID, SEQ, IMAGEDATA) VALUES (@PRID, @FORM_ID, @SEQ, @IMAGE)",
+                new SqlCeParameter("@PRID", prid), new SqlCeParameter("@FORM_ID", 1), new SqlCeParameter("@SEQ", 1), new SqlCeParameter("@IMAGE", form));
+
+            string html = Communications.PrintChart((ulong)prid, this.DatabasePath);
+
+            Assert.Contains("<h1>Rivera</h1>", html);
+            Assert.DoesNotContain(".png", html);
+        }
     }
 }
