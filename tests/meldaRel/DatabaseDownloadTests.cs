@@ -72,5 +72,39 @@ namespace telviRo.Tests.MeldaRel
             Assert.Equal(new object[] { 1m, 4m }, this.Query("SELECT EVENT_TYPE FROM SERVICE_MDT_EKGIMPORT_EVENTS ORDER BY EVENT_TYPE").Rows.Cast<DataRow>().Select(r => r[0]));
             Assert.Equal("Aspirin", this.Query("SELECT NAME FROM TB_MEDS").Rows.Cast<DataRow>().Single()[0]);
         }
+
+        [Fact]
+        public void AConfigurationUpdateWithAServiceTheDeviceNeverDownloadedStillUpdatesTheUsers()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            DateTime changed = DateTime.Now.AddMinutes(1);
+            // The services come before the users in the update.
+            this.Held.Tables["SERVICES"].Rows.Add(9, 90, 900, "Township Rescue", 1, 1, changed);
+            DataRow medic = this.Held.Tables["USERS"].Rows[0];
+            medic["LNAME"] = "Medic-Smith";
+            medic["TS_MODIFIED"] = changed;
+
+            Assert.True(Communications.StartConfigurationUpdates(this.DatabasePath));
+
+            Assert.Equal("Medic-Smith", this.Query("SELECT LNAME FROM USERS WHERE USER_ID = @USER_ID", new SqlCeParameter("@USER_ID", ServerData.UserId)).Rows[0][0]);
+        }
+
+        [Fact]
+        public void AConfigurationUpdateWithATableTheDeviceLacksReturnsFalse()
+        {
+            this.RegisterDevice();
+            this.DownloadDatabase();
+            // A code table the server lists after the device's database was made, and its schema
+            // has no such table.
+            this.Held.Tables["TB_MDT_DATABASE_POPULATE"].Rows.Add("TB_PRSTRETCHER", "Stretchers");
+            DataTable stretchers = this.Held.Tables.Add("TB_PRSTRETCHER");
+            stretchers.Columns.Add("ID", typeof(decimal));
+            stretchers.Columns.Add("NAME", typeof(string));
+            stretchers.Columns.Add("TS_MODIFIED", typeof(DateTime));
+            stretchers.Rows.Add(1, "Bariatric", DateTime.Now.AddMinutes(1));
+
+            Assert.False(Communications.StartConfigurationUpdates(this.DatabasePath));
+        }
     }
 }
