@@ -17,6 +17,7 @@ using telviRo.Framework;
 using telviRo.Framework.Data.SqlCE;
 using telviRo.Framework.Dynamic.Models;
 using telviRo.Framework.Dynamic.Views;
+using telviRo.Framework.Services.Interfaces;
 using Xunit;
 
 namespace telviRo.Tests.Services
@@ -1065,6 +1066,50 @@ namespace telviRo.Tests.Services
             return model;
         }
 
+        [Fact]
+        public void DeclinedOverwriteOfAWebPatientPutsTheAddressUnknownBoxBack()
+        {
+            // A patient imported from the web, whose name is known; the crew checks address
+            // unknown and declines to overwrite the imported details.
+            TableRow ptMain = new TableRow("PT_MAIN");
+            ptMain["PT_FROM_WEB"] = 1m;
+            var model = ViewModelWithoutView<PatientDetailsViewModel>();
+            var controller = (PatientDetailsController)FormatterServices.GetUninitializedObject(typeof(PatientDetailsController));
+            var fields = new Dictionary<string, object> { { "messageBoxService", new AnsweringMessageBox(CustomDialogResult.No) }, { "Tables", new Dictionary<string, TableRow> { { "PT_MAIN", ptMain } } }, { "model", model } };
+            fields.ForEach(f => typeof(PatientDetailsController).GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            model.IsAddressUnknown = true;
+            typeof(PatientDetailsController).GetMethod("OnAddressUnknownChanged", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(controller, new object[] { model, new System.ComponentModel.PropertyChangedEventArgs("IsAddressUnknown") });
+
+            Assert.False(model.IsAddressUnknown);
+            Assert.True(model.IsAddressUnknownChecked);
+        }
+
+        [Fact]
+        public void ClearDatabaseWhoseDeleteFailsShowsWhyAndRestarts()
+        {
+            // The admin confirms the clear, but the database file is still in use.
+            var box = new AnsweringMessageBox(CustomDialogResult.Yes);
+            var admin = new AdminController(null, null, new FailingDataStore(), box);
+            var model = new AdminViewModel();
+            typeof(AdminController).GetField("adminViewModel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(admin, model);
+            bool restarted = false;
+            admin.RestartApplication += (s, e) => restarted = true;
+            telviRo.Framework.Messaging.Messenger shared = telviRo.Framework.Messaging.Messenger.Default;
+            try
+            {
+                typeof(AdminController).GetMethod("ClearDatabase", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(admin, new object[] { model });
+            }
+            finally
+            {
+                telviRo.Framework.Messaging.Messenger.OverrideDefault(shared);
+            }
+
+            Assert.True(restarted);
+            Assert.Equal(new[] { model.ClearDatabaseMessage }, box.Shown);
+            Assert.Contains("File in use", model.ClearDatabaseMessage);
+        }
+
         /// <summary>
         /// A user as the mobile server delivers it, its password encrypted as AuthenticationService
         /// compares it.
@@ -1091,6 +1136,43 @@ namespace telviRo.Tests.Services
 
             Assert.True(dispatch.SaveChart(prMain, dispatch.GetTableRow("PR_ADDRESS"), dispatch.GetTableRow("PR_ADDRESS"), ptMain));
             return Convert.ToDecimal(prMain["PRID"]);
+        }
+
+        /// <summary>
+        /// A message box whose user gives one answer to every question, and which keeps the
+        /// messages it was shown.
+        /// </summary>
+        private class AnsweringMessageBox : IMessageBoxService
+        {
+            private readonly CustomDialogResult answer;
+
+            public AnsweringMessageBox(CustomDialogResult answer)
+            {
+                this.answer = answer;
+            }
+
+            public List<string> Shown { get; } = new List<string>();
+
+            public CustomDialogResult ShowMessage(string message) { this.Shown.Add(message); return CustomDialogResult.Ok; }
+            public CustomDialogResult ShowYesNo(string windowTitle, string message, CustomDialogIcon icon) { return this.answer; }
+            public CustomDialogResult ShowYesNo(string windowTitle, string message, CustomDialogIcon icon, string button1Label, string button2Label) { return this.answer; }
+            public CustomDialogResult ShowYesNoCancel(string windowTitle, string message, CustomDialogIcon icon) { return this.answer; }
+            public CustomDialogResult ShowOkCancel(string windowTitle, string message, CustomDialogIcon icon) { return this.answer; }
+            public CustomDialogResult ShowOk(string windowTitle, string message, CustomDialogIcon icon) { this.Shown.Add(message); return CustomDialogResult.Ok; }
+            public CustomDialogResult ShowOkCancelWithText(string windowTitle, string message, CustomDialogIcon icon, ref string textValue) { return this.answer; }
+            public CustomDialogResult ShowOkCancelWithLabel(string windowTitle, string message, CustomDialogIcon icon, string RESPACTION, string RESPACTIONDESC, string msg, string msgs) { return this.answer; }
+            public CustomDialogResult ShowUpdateQuestion(string windowTitle, string message, CustomDialogIcon icon) { return this.answer; }
+        }
+
+        /// <summary>
+        /// A database file another process still holds, so it cannot be deleted.
+        /// </summary>
+        private class FailingDataStore : IDataStoreService
+        {
+            public bool DataStoreExists() { return true; }
+            public bool DestroyDataStore() { return false; }
+            public bool CreateDataStore() { return true; }
+            public void ShrinkDataStore() { }
         }
     }
 }
