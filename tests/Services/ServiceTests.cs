@@ -1056,6 +1056,112 @@ namespace telviRo.Tests.Services
             Assert.Equal("Chest pain", charts.GetTableRow("PR_MAIN", byChart)["CC"]);
         }
 
+        [Fact]
+        public void CrewLevelIsClearedWhenItsBoxIsUncheckedAndFollowsASwitchedBox()
+        {
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            IChartService charts = this.container.Resolve<IChartService>();
+            ICrewService crew = this.container.Resolve<ICrewService>();
+            // Crew member 1 is stored as preceptor, and the crew page shows its boxes and roles.
+            crew.InsertCrewLevel("P", 1m, prid);
+            TableRow prCrew = charts.GetTableRow("PR_CREW", new Dictionary<string, object> { { "PRID", prid } });
+            foreach (int slot in new[] { 1, 2, 3, 4 })
+            {
+                prCrew.Add("ISCHECKEDCREW" + slot + "PRECEPTOR", slot == 1);
+                prCrew.Add("ISCHECKEDCREW" + slot + "STUDENT", false);
+                prCrew.Add("SELECTEDCREW" + slot + "ROLE", string.Empty);
+            }
+
+            // As ChartController saves the crew page (page group 11) on its save thread.
+            var controller = (ChartController)FormatterServices.GetUninitializedObject(typeof(ChartController));
+            Type dynamicChart = typeof(ChartController).BaseType;
+            var fields = new Dictionary<string, object> { { "chartService", charts }, { "tables", new Dictionary<string, TableRow> { { "PR_CREW", prCrew } } }, { "TablesLockObject", new object() } };
+            fields.ForEach(f => dynamicChart.GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            dynamicChart.GetProperty("ChartDetails", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, new ChartDetails { PRID = prid });
+            typeof(ChartController).GetField("crewService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, crew);
+            typeof(ChartController).GetField("pageGroups", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, "11");
+            MethodInfo save = typeof(ChartController).GetMethod("SaveTableRowThread", BindingFlags.Instance | BindingFlags.NonPublic);
+            Func<string> level = () => crew.GetCrew(prid).Single(c => c.Id == 1).PS.ToSafeString();
+
+            // The preceptor box is unchecked.
+            prCrew["ISCHECKEDCREW1PRECEPTOR"] = false;
+            save.Invoke(controller, new object[] { prCrew });
+            Assert.Equal(string.Empty, level());
+
+            // The student box is checked, then the preceptor box instead of it.
+            prCrew["ISCHECKEDCREW1STUDENT"] = true;
+            save.Invoke(controller, new object[] { prCrew });
+            Assert.Equal("S", level());
+            prCrew["ISCHECKEDCREW1PRECEPTOR"] = true;
+            prCrew["ISCHECKEDCREW1STUDENT"] = false;
+            save.Invoke(controller, new object[] { prCrew });
+            Assert.Equal("P", level());
+        }
+
+        [Fact]
+        public void CadUpdateKeepsTheDestinationAddressTheCrewEnteredAndFillsItsBlanks()
+        {
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            IChartService charts = this.container.Resolve<IChartService>();
+            var byChart = new Dictionary<string, object> { { "PRID", prid } };
+            var destination = new Dictionary<string, object> { { "PRID", prid }, { "REFREC", 2 } };
+            // The crew picked an address as the destination and typed it, without its zip.
+            TableRow prMain = charts.GetTableRow("PR_MAIN", byChart);
+            prMain["REC_TYPE"] = 1m;
+            Assert.True(charts.SaveTableRow(prMain, "PR_MAIN", "SQL_PR_MAIN_ID", string.Empty));
+            TableRow address = charts.GetTableRow("PR_ADDRESS", destination);
+            address["PRID"] = prid;
+            address["REFREC"] = 2m;
+            address["ADDR1"] = "12 Elm St";
+            address["CITY"] = "Springfield";
+            Assert.True(charts.SaveTableRow(address, "PR_ADDRESS", "SQL_PR_ADDRESS_ID", string.Empty));
+
+            // The CAD's row for the call: the patient, and an address destination whose street and
+            // city are blank.
+            var cad = new System.Data.DataTable();
+            new[] { "DISP_ID", "PT_DOB", "PT_AGE", "REC_TYPE", "REC_NAME", "REC_ADDR", "REC_CITY", "REC_STATE", "REC_ZIP" }.ForEach(c => cad.Columns.Add(c));
+            cad.Rows.Add("D-3", "1980-05-01", "44", "1", "", "", "", "IL", "62701");
+
+            // As ChartController updates the open chart from the CAD's refreshed data.
+            var controller = (ChartController)FormatterServices.GetUninitializedObject(typeof(ChartController));
+            Type dynamicChart = typeof(ChartController).BaseType;
+            var fields = new Dictionary<string, object> { { "chartService", charts }, { "tables", new Dictionary<string, TableRow> { { "PR_MAIN", prMain } } }, { "TablesLockObject", new object() } };
+            fields.ForEach(f => dynamicChart.GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            dynamicChart.GetProperty("ChartDetails", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, new ChartDetails { PRID = prid, PTID = prMain["PTID"].GetDecimal() });
+            try
+            {
+                typeof(ChartController).GetMethod("UpdateCADChart").Invoke(controller, new object[] { cad.Rows[0] });
+            }
+            catch (TargetInvocationException e) when (e.InnerException is NullReferenceException)
+            {
+                // Last, the chart's window shows the updated page again: WPF windows are not built here.
+            }
+
+            TableRow stored = charts.GetTableRow("PR_ADDRESS", destination);
+            Assert.Equal(new object[] { "12 Elm St", "Springfield", "IL", "62701" }, new[] { "ADDR1", "CITY", "STATE", "ZIP" }.Select(c => stored[c]));
+        }
+
+        [Fact]
+        public void CollisionDetailsOfAChartAreSavedWhileAnotherChartsAreSaving()
+        {
+            decimal prid = this.NewChart("Doe", "D-3", 5m);
+            IAutomatedCollisionService collisions = this.container.Resolve<IAutomatedCollisionService>();
+            // Another chart's collision page is saving.
+            FieldInfo saving = typeof(AutomatedCollisionController).GetField("threadCount", BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic);
+            var other = (AutomatedCollisionController)FormatterServices.GetUninitializedObject(typeof(AutomatedCollisionController));
+            saving.SetValue(other, 1);
+
+            // As AutomatedCollisionController loads this chart's collision details and saves an edit.
+            TableRow mvi = collisions.GetEditableMVIDetails(prid);
+            var controller = (AutomatedCollisionController)FormatterServices.GetUninitializedObject(typeof(AutomatedCollisionController));
+            var fields = new Dictionary<string, object> { { "automatedCollisionService", collisions }, { "tables", new Dictionary<string, TableRow> { { "PR_MVI", mvi } } }, { "patientRecordId", (decimal?)prid }, { "messenger", this.container.Resolve<telviRo.Framework.Messaging.IMessenger>() } };
+            fields.ForEach(f => typeof(AutomatedCollisionController).GetField(f.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, f.Value));
+            mvi["ACN_VEHICLE_MFG"] = "Ford";
+            typeof(AutomatedCollisionController).GetMethod("SaveMVIRecordTableRowThread", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, new object[] { null });
+
+            Assert.Equal("Ford", this.container.Resolve<IChartService>().GetTableRow("PR_MVI", new Dictionary<string, object> { { "PRID", prid } })["ACN_VEHICLE_MFG"]);
+        }
+
         /// <summary>
         /// A view model of a WPF window, made without its window, that still raises its changes.
         /// </summary>
