@@ -1116,11 +1116,11 @@ namespace telviRo.Tests.Services
             address["CITY"] = "Springfield";
             Assert.True(charts.SaveTableRow(address, "PR_ADDRESS", "SQL_PR_ADDRESS_ID", string.Empty));
 
-            // The CAD's row for the call: the patient, and an address destination whose street and
-            // city are blank.
+            // The CAD's row for the call, without the patient's age and birth date, and an address
+            // destination whose street and city are blank.
             var cad = new System.Data.DataTable();
-            new[] { "DISP_ID", "PT_DOB", "PT_AGE", "REC_TYPE", "REC_NAME", "REC_ADDR", "REC_CITY", "REC_STATE", "REC_ZIP" }.ForEach(c => cad.Columns.Add(c));
-            cad.Rows.Add("D-3", "1980-05-01", "44", "1", "", "", "", "IL", "62701");
+            new[] { "DISP_ID", "REC_TYPE", "REC_NAME", "REC_ADDR", "REC_CITY", "REC_STATE", "REC_ZIP" }.ForEach(c => cad.Columns.Add(c));
+            cad.Rows.Add("D-3", "1", "", "", "", "IL", "62701");
 
             // As ChartController updates the open chart from the CAD's refreshed data.
             var controller = (ChartController)FormatterServices.GetUninitializedObject(typeof(ChartController));

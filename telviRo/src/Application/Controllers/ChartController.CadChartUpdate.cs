@@ -171,9 +171,9 @@ namespace telviRo.Application.Controllers
                 UpdateTableColumn(patient, ColumnStringDeclarations.CITY, GetColumnValue(row, "PT_CITY"), false);
                 UpdateTableColumn(patient, ColumnStringDeclarations.STATE, GetColumnValue(row, "PT_STATE"), false);
                 UpdateTableColumn(patient, ColumnStringDeclarations.ZIP, GetColumnValue(row, "PT_ZIP"), false);
-                UpdateTableColumn(patient, ColumnStringDeclarations.AGE, GetColumnValue(row, "PT_AGE"), false);
+                UpdateTableColumn(patient, ColumnStringDeclarations.AGE, GetColumnValueAsObject(row, "PT_AGE"), false);
                 UpdateTableColumn(patient, ColumnStringDeclarations.AGE_TYPE, GetColumnValue(row, "PT_AGE_TYPE"), false);
-                UpdateTableColumn(patient, ColumnStringDeclarations.DOB, GetColumnValue(row, "PT_DOB"), false);
+                UpdateTableColumn(patient, ColumnStringDeclarations.DOB, GetColumnValueAsObject(row, "PT_DOB"), false);
                 UpdateTableColumn(patient, ColumnStringDeclarations.SSN, GetColumnValue(row, "PT_SSN"), false);
 
                 ChartService.SaveTableRow(patient, TableStringDeclarations.PT_MAIN, ColumnStringDeclarations.PTID, ColumnStringDeclarations.PTID);
