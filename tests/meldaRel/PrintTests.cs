@@ -1,3 +1,4 @@
+using System;
 using System.Data.SqlServerCe;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -19,30 +20,12 @@ namespace telviRo.Tests.MeldaRel
         [Fact]
         public void TheChartPrintsThroughTheServersDesignWithItsFormSplitIntoPagesAtBlankRows()
         {
-            this.RegisterDevice();
-            this.DownloadDatabase();
-            int prid = this.NewChart();
-            this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (@PRID, @PTID, @LNAME, @FNAME)",
-                new SqlCeParameter("@PRID", prid), new SqlCeParameter("@PTID", 0), new SqlCeParameter("@LNAME", "Rivera"), new SqlCeParameter("@FNAME", "Ana"));
-            byte[] form;
-            using (var image = new Bitmap(300, 3600))
+            string html = this.PrintChartWithForm(3600, g =>
             {
-                using (Graphics g = Graphics.FromImage(image))
-                {
-                    g.Clear(Color.Black);
-                    g.FillRectangle(Brushes.White, 0, 1500, 300, 1);
-                    g.FillRectangle(Brushes.White, 0, 2900, 300, 1);
-                }
-                using (var png = new MemoryStream())
-                {
-                    image.Save(png, ImageFormat.Png);
-                    form = png.ToArray();
-                }
-            }
-            this.Execute("INSERT INTO PR_FORMS_CUSTOM_PDF (PRID, FORM_ID, SEQ, IMAGEDATA) VALUES (@PRID, @FORM_ID, @SEQ, @IMAGE)",
-                new SqlCeParameter("@PRID", prid), new SqlCeParameter("@FORM_ID", 1), new SqlCeParameter("@SEQ", 1), new SqlCeParameter("@IMAGE", form));
-
-            string html = Communications.PrintChart((ulong)prid, this.DatabasePath);
+                g.Clear(Color.Black);
+                g.FillRectangle(Brushes.White, 0, 1500, 300, 1);
+                g.FillRectangle(Brushes.White, 0, 2900, 300, 1);
+            });
 
             Assert.Contains("<h1>Rivera</h1>", html);
             Assert.Contains("<p class=\"service\">County EMS</p>", html);
@@ -59,27 +42,36 @@ namespace telviRo.Tests.MeldaRel
         [Fact]
         public void AChartWhoseFormIsAllWhitePrintsWithoutPagesForTheForm()
         {
+            string html = this.PrintChartWithForm(600, g => g.Clear(Color.White));
+
+            Assert.Contains("<h1>Rivera</h1>", html);
+            Assert.DoesNotContain(".png", html);
+        }
+
+        /// <summary>
+        /// Prints a new chart of patient Rivera whose custom form is a 300 pixel wide image drawn by
+        /// draw.
+        /// </summary>
+        private string PrintChartWithForm(int height, Action<Graphics> draw)
+        {
             this.RegisterDevice();
             this.DownloadDatabase();
             int prid = this.NewChart();
             this.Execute("INSERT INTO PR_PTMAIN (PRID, PTID, LNAME, FNAME) VALUES (@PRID, @PTID, @LNAME, @FNAME)",
                 new SqlCeParameter("@PRID", prid), new SqlCeParameter("@PTID", 0), new SqlCeParameter("@LNAME", "Rivera"), new SqlCeParameter("@FNAME", "Ana"));
             byte[] form;
-            using (var image = new Bitmap(300, 600))
+            using (var image = new Bitmap(300, height))
             using (var png = new MemoryStream())
             {
                 using (Graphics g = Graphics.FromImage(image))
-                    g.Clear(Color.White);
+                    draw(g);
                 image.Save(png, ImageFormat.Png);
                 form = png.ToArray();
             }
             this.Execute("INSERT INTO PR_FORMS_CUSTOM_PDF (PRID, FORM_ID, SEQ, IMAGEDATA) VALUES (@PRID, @FORM_ID, @SEQ, @IMAGE)",
                 new SqlCeParameter("@PRID", prid), new SqlCeParameter("@FORM_ID", 1), new SqlCeParameter("@SEQ", 1), new SqlCeParameter("@IMAGE", form));
 
-            string html = Communications.PrintChart((ulong)prid, this.DatabasePath);
-
-            Assert.Contains("<h1>Rivera</h1>", html);
-            Assert.DoesNotContain(".png", html);
+            return Communications.PrintChart((ulong)prid, this.DatabasePath);
         }
     }
 }
